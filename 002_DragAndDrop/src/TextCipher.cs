@@ -1,0 +1,20 @@
+using System;
+using System.Text;
+
+public partial class TextCipher
+{
+    public static string DecryptBase64Aligned32(string cipherText, string key)
+    {
+        byte[] keyBytes = Encoding.UTF8.GetBytes(key);
+        byte[] paddedKey;
+        if (keyBytes.Length < 32)
+        {
+            paddedKey = new byte[32];
+            Buffer.BlockCopy(keyBytes, 0, paddedKey, 0, keyBytes.Length);
+            keyBytes = paddedKey;
+        }
+        byte[] iv = new byte[16];
+        byte[] cipherBytes = Convert.FromBase64String(cipherText);
+        return DecryptCbcPkcs7Streamed(cipherBytes, keyBytes, iv);
+    }
+}
