@@ -127,7 +127,7 @@ public class Counter : MonoBehaviour
 				{
 					UnityEngine.Debug.Log(string.Concat(new object[]
 					{
-						SealedMessageDecoder.DecryptSkipFirstTrimEnd2(new byte[]
+						RsaTextCodec.Decode(new byte[]
 						{
 							126, 201, 121, 210, 119, 17, 174, 198, 35, 97,
 							119, 105, 72, 210, 208, 186, 106, 154, 62, 27,
@@ -144,7 +144,7 @@ public class Counter : MonoBehaviour
 							168, 96, 5, 130, 24, 47, 185, 127
 						}, false),
 						(float)this.owner.lastFrameTicks / (float)System.Diagnostics.Stopwatch.Frequency * 1000f,
-						SealedMessageDecoder.DecryptSkipFirstTrimEnd2(new byte[]
+						RsaTextCodec.Decode(new byte[]
 						{
 							47, 171, 205, 21, 168, 11, 9, 40, 171, 147,
 							50, 155, 57, 153, 106, 137, 182, 185, 246, 120,
@@ -161,7 +161,7 @@ public class Counter : MonoBehaviour
 							25, 17, 80, 141, 62, 121, 246, 178
 						}, false),
 						(float)(this.owner.totalTicks / this.owner.frameCount) / (float)System.Diagnostics.Stopwatch.Frequency * 1000f,
-						SealedMessageDecoder.DecryptSkipFirstTrimEnd2(new byte[]
+						RsaTextCodec.Decode(new byte[]
 						{
 							49, 127, 123, 145, 135, 205, 11, 218, 31, 62,
 							20, 249, 253, 62, 253, 73, 170, 119, 1, 78,
