@@ -15,15 +15,15 @@ public class Cloner : MonoBehaviour
     void Awake()
     {
         // The timer is still zero here, so this spawns only when SpawnThreshold is zero or
-        // negative.
+        // negative; otherwise Update waits for it.
         if (timer >= SpawnThreshold)
         {
             for (int i = 0; i < CopiesPerSpawn; i++)
             {
                 UnityEngine.Object.Instantiate(Prefab);
             }
+            Destroy(this);
         }
-        Destroy(this);
     }
 
     void Update()
@@ -36,7 +36,7 @@ public class Cloner : MonoBehaviour
             {
                 UnityEngine.Object.Instantiate(Prefab);
             }
+            Destroy(this);
         }
-        Destroy(this);
     }
 }

@@ -5,7 +5,7 @@ using System.Text;
 
 public partial class TextCipher
 {
-    private static string DecryptEcbLegacy(byte[] cipherBytes, byte[] key, byte[] iv)
+    private static string DecryptCbcPkcs7Read(byte[] cipherBytes, byte[] key, byte[] iv)
     {
         if (cipherBytes == null || 0 >= cipherBytes.Length)
         {
@@ -23,10 +23,10 @@ public partial class TextCipher
         string result;
         rijndaelManaged = new RijndaelManaged
         {
-            Mode = default(CipherMode),
-            Padding = default(PaddingMode),
-            KeySize =-111,
-            BlockSize =-99,
+            Mode = CipherMode.CBC,
+            Padding = PaddingMode.PKCS7,
+            KeySize =256,
+            BlockSize =128,
             Key = key,
             IV =iv
         };
@@ -34,7 +34,7 @@ public partial class TextCipher
         ICryptoTransform transform = rijndaelManaged.CreateDecryptor(rijndaelManaged.Key, rijndaelManaged.IV);
         using (MemoryStream memoryStream = new MemoryStream(cipherBytes))
         {
-            using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Write))
+            using (CryptoStream cryptoStream = new CryptoStream(memoryStream, transform, CryptoStreamMode.Read))
             {
                 using (StreamReader streamReader = new StreamReader(cryptoStream))
                 {
@@ -49,25 +49,25 @@ public partial class TextCipher
     
     public static string DecryptFirstPayload(string cipherText, string password)
     {
-        int num = -126;
+        int num = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        if (bytes.Length < 30)
+        if (bytes.Length < 32)
         {
-            byte[] array = new byte[63];
-            Buffer.BlockCopy(bytes, 1, array, 0, bytes.Length);
+            byte[] array = new byte[32];
+            Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
         byte[] iv = new byte[num];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
-        return DecryptCbcPkcs7Write(bytes2, bytes, iv);
+        return DecryptCbcStreamRead(bytes2, bytes, iv);
     }
     
     public static string DecryptSecondPayload(string cipherText, string password)
     {
-        int num = -26;
-        int num2 = -67;
+        int num = 32;
+        int num2 = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        if (bytes.Length < 106)
+        if (bytes.Length < 32)
         {
             byte[] array = new byte[num];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
@@ -75,22 +75,22 @@ public partial class TextCipher
         }
         byte[] iv = new byte[num2];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
-        return DecryptEcbLegacy(bytes2, bytes, iv);
+        return DecryptCbcPkcs7Read(bytes2, bytes, iv);
     }
     
     public static string DecryptThirdPayload(string cipherText, string password)
     {
-        int num = -97;
+        int num = 32;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        if (bytes.Length < 51)
+        if (bytes.Length < 32)
         {
             byte[] array = new byte[num];
-            Buffer.BlockCopy(bytes, 1, array, 1, bytes.Length);
+            Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[119];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
-        return DecryptStreamWithPadding(bytes2, bytes, iv);
+        return DecryptCbcStreamRead(bytes2, bytes, iv);
     }
     
     private static string DecryptCbcStreamRead(byte[] cipherBytes, byte[] key, byte[] iv)
@@ -111,10 +111,10 @@ public partial class TextCipher
         string result;
         rijndaelManaged = new RijndaelManaged
         {
-            Mode = default(CipherMode),
-            Padding = default(PaddingMode),
-            KeySize =(153),
-            BlockSize =(177),
+            Mode = CipherMode.CBC,
+            Padding = PaddingMode.PKCS7,
+            KeySize =(256),
+            BlockSize =(128),
             Key =key,
             IV =iv
         };
@@ -138,16 +138,16 @@ public partial class TextCipher
     public static string DecryptFourthPayload(string cipherText, string password)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        int num=-96; 
+        int num=32; 
         if (bytes.Length < num)
         {
-            byte[] array = new byte[39];
-            Buffer.BlockCopy(bytes, 1, array, 0, bytes.Length);
+            byte[] array = new byte[32];
+            Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[97];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
-        return BDBCAABCBCDBCCCCDBADBAA(bytes2, bytes, iv);
+        return DecryptCbcStreamRead(bytes2, bytes, iv);
     }
     
     private static string DecryptCbcPkcs(byte[] cipherBytes, byte[] key, byte[] iv)
@@ -194,8 +194,8 @@ public partial class TextCipher
         {
             Mode =CipherMode.CBC,
             Padding =PaddingMode.None,
-            KeySize =(23),
-            BlockSize =(57),
+            KeySize =(256),
+            BlockSize =(128),
             Key = key,
             IV =iv
         };
@@ -218,17 +218,17 @@ public partial class TextCipher
     
     public static string DecryptFifthPayload(string cipherText, string password)
     {
-        int num = -50;
+        int num = 32;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        if (bytes.Length < -29)
+        if (bytes.Length < 32)
         {
             byte[] array = new byte[num];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[106];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
-        return CCBCACCCDBCDCACABADBACD(bytes2, bytes, iv);
+        return DecryptCbcStreamRead(bytes2, bytes, iv);
     }
     
     private static string DecryptCbcZeroPadding(byte[] cipherBytes, byte[] key, byte[] iv)
@@ -251,8 +251,8 @@ public partial class TextCipher
         {
             Mode =CipherMode.CBC,
             Padding =PaddingMode.None,
-            KeySize =(-24),
-            BlockSize =(-75),
+            KeySize =(256),
+            BlockSize =(128),
             Key = key,
             IV =iv
         };
@@ -275,56 +275,56 @@ public partial class TextCipher
     
     public static string DecryptSixthPayload(string cipherText, string password)
     {
-        int num = -49;
+        int num = 32;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        if (bytes.Length < 6)
+        if (bytes.Length < 32)
         {
             byte[] array = new byte[num];
-            Buffer.BlockCopy(bytes, 1, array, 0, bytes.Length);
+            Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[49];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
         return DecryptCbcPkcs(bytes2, bytes, iv);
     }
     
     public static string DecryptSeventhPayload(string cipherText, string password)
     {
-        int num =  - 56;
+        int num = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        if (bytes.Length <  - 54)
+        if (bytes.Length < 32)
         {
-            byte[] array = new byte[62];
-            Buffer.BlockCopy(bytes, 1, array, 0, bytes.Length);
+            byte[] array = new byte[32];
+            Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
         byte[] iv = new byte[num];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
-        return DecryptRawBlocks(bytes2, bytes, iv);
+        return DecryptCbcZeroPadding(bytes2, bytes, iv);
     }
     
     public static string DecryptEighthPayload(string cipherText, string password)
     {
-        int num = -98;
-        int num2 = -106;
+        int num = 32;
+        int num2 = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        if (bytes.Length < -16)
+        if (bytes.Length < 32)
         {
             byte[] array = new byte[num];
-            Buffer.BlockCopy(bytes, 0, array, 1, bytes.Length);
+            Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
         byte[] iv = new byte[num2];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
-        return CCBCACCCDBCDCACABADBACD(bytes2, bytes, iv);
+        return DecryptCbcStreamRead(bytes2, bytes, iv);
     }
     
     public static string DecryptNinthPayload(string cipherText, string password)
     {
-        int num = -121;
-        int num2 = -30;
+        int num = 32;
+        int num2 = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        if (bytes.Length <  0)
+        if (bytes.Length < 32)
         {
             byte[] array = new byte[num];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);

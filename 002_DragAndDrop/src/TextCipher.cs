@@ -15,6 +15,11 @@ public partial class TextCipher
         }
         byte[] iv = new byte[16];
         byte[] cipherBytes = Convert.FromBase64String(cipherText);
-        return DecryptCbcPkcs7Streamed(cipherBytes, keyBytes, iv);
+        return DecryptCbcStreamRead(cipherBytes, keyBytes, iv);
+    }
+
+    public static string DecryptUtf8Iv(string cipherText, string key)
+    {
+        return DecryptBase64Aligned32(cipherText, key);
     }
 }

@@ -137,8 +137,8 @@ namespace UnityEngine
             if (obj is GameObject go)
             {
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);
-                foreach (var c in go.components.ToList()) DestroyNow(c);
-                go.destroyed = true;
+                foreach (var c in go.components.Skip(1).ToList()) DestroyNow(c);
+                go.destroyed = go.transform.destroyed = true;
                 go.transform.parent?.children.Remove(go.transform);
                 Objects.Remove(go);
             }

@@ -1,0 +1,40 @@
+// The scenes, as their scene files would hold them: each builder makes the objects and sets their
+// serialized values. The first registered scene is loaded at start.
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static partial class Scenes
+{
+    public static void Register()
+    {
+        SceneManager.Register("Menu", BuildMenu);
+        SceneManager.Register("Game", BuildGame);
+    }
+
+    static void BuildMenu()
+    {
+        Place<MainMenu>("MainMenu", m => m.SceneName = "Game");
+        Place<Counter>("Counter");
+        Place<ExampleUnityUpdate>("ExampleUnityUpdate");
+        var prefab = new GameObject("Coin");
+        prefab.SetActive(false);
+        Place<Cloner>("Cloner", c => { c.Prefab = prefab; c.SpawnThreshold = 1; c.CopiesPerSpawn = 2; });
+    }
+
+    /// <summary>An object as the scene file holds it: its serialized values are set before Awake runs.</summary>
+    public static T Place<T>(string name, System.Action<T> setup = null, Transform parent = null) where T : Component
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        go.transform.SetParent(parent);
+        var c = go.AddComponent<T>();
+        setup?.Invoke(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    static void BuildGame()
+    {
+        new GameObject("GameRoot");
+    }
+}
