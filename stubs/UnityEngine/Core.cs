@@ -74,19 +74,12 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, object> store = new Dictionary<string, object>();
         public static void SetString(string key, string value) => store[key] = value;
-        public static string GetString(string key, string defaultValue = "") => store.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static void SetInt(string key, int value) => store[key] = value;
-        public static int GetInt(string key, int defaultValue = 0) => store.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static bool HasKey(string key) => store.ContainsKey(key);
-        public static void DeleteKey(string key) => store.Remove(key);
-        public static void Save() { }
     }
 
     public static partial class JsonUtility
     {
         static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
         public static T FromJson<T>(string json) => JsonSerializer.Deserialize<T>(json, options);
-        public static object FromJson(string json, Type type) => JsonSerializer.Deserialize(json, type, options);
         public static string ToJson(object obj) => obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), options);
     }
 }

@@ -43,12 +43,6 @@ namespace UnityEngine
             .SelectMany(g => g.components.ToList()).OfType<MonoBehaviour>().Where(b => !b.destroyed)
             .SelectMany(b => b.coroutines.ToList()).ToList();
 
-        /// <summary>Every script of every live object gets the message (OnApplicationPause, OnApplicationQuit ...).</summary>
-        public static void Broadcast(string message, params object[] args)
-        {
-            foreach (var b in Live()) Send(b, message, args);
-        }
-
         internal static MethodInfo FindMessage(Type type, string name, int argCount)
         {
             if (messages.TryGetValue((type, name + argCount), out var m)) return m;
@@ -217,7 +211,6 @@ namespace UnityEngine
 
     public sealed class WaitForSeconds : YieldInstruction { internal readonly float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
     public sealed class WaitForEndOfFrame : YieldInstruction { }
-    public sealed class WaitForFixedUpdate : YieldInstruction { }
 
     public abstract class CustomYieldInstruction : IEnumerator
     {
