@@ -9,6 +9,9 @@ using System.Collections;
 using System.Collections.Generic;
 public partial class GameManager : MonoBehaviour
 {
+    public Vector3 StartPosition;
+    public Vector3 TargetOffset;
+
     IEnumerator WaitFor(float duration, GameObject carToFollow)
     {
         yield return new WaitForSeconds(duration);

@@ -28,7 +28,7 @@ public class LevelManager : MonoBehaviour
 
         if (gameObject.GetComponent<HingeJoint2D>() != null)
         {
-            JointMotor2D motor = new JointMotor2D();
+            JointMotor2D motor = gameObject.GetComponent<HingeJoint2D>().motor;
             // The motor is scaled by speed/SpeedScale; 100 at speed 13 and scale 10 becomes 130.
             motor.motorSpeed = gameObject.GetComponent<HingeJoint2D>().motor.motorSpeed * speed / SpeedScale;
             gameObject.GetComponent<HingeJoint2D>().motor = motor;

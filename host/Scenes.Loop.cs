@@ -1,0 +1,23 @@
+// The scene of the central update loop and the small scene scripts (UpdateManager with the two update
+// examples, Counter, and a LevelManager pair), as its scene file would hold it.
+using UnityEngine;
+
+public static partial class Scenes
+{
+    static void BuildLoop()
+    {
+        Place<UpdateManager>("UpdateManager");
+        Place<ExampleUnityUpdate>("ExampleUnityUpdate");
+        Place<ExampleUpdateManagerUpdate>("ExampleUpdateManagerUpdate");
+        Place<Counter>("Counter");
+        var car = new GameObject("Car").transform;
+        var motor = new JointMotor2D { motorSpeed = 100, maxMotorTorque = 1000 };
+        Place<LevelManager>("FrontWheel", l =>
+        {
+            l.SpeedScale = 10;
+            l.gameObject.AddComponent<Rigidbody2D>();
+            l.gameObject.AddComponent<HingeJoint2D>().motor = motor;
+        }, car);
+        Place<Rigidbody2D>("BackWheel", r => r.gameObject.AddComponent<HingeJoint2D>().motor = motor, car);
+    }
+}
