@@ -1,5 +1,7 @@
 // The scene of the central update loop and the small scene scripts (UpdateManager with the two update
-// examples, Counter, and a LevelManager pair), as its scene file would hold it.
+// examples, Counter, and a LevelManager pair), and the scene of an UltEventHolder whose event presses
+// the menu's start button, as their scene files would hold them.
+using UltEvents;
 using UnityEngine;
 
 public static partial class Scenes
@@ -19,5 +21,11 @@ public static partial class Scenes
             l.gameObject.AddComponent<HingeJoint2D>().motor = motor;
         }, car);
         Place<Rigidbody2D>("BackWheel", r => r.gameObject.AddComponent<HingeJoint2D>().motor = motor, car);
+    }
+
+    static void BuildEvents()
+    {
+        var menu = Place<MainMenu>("MainMenu", m => m.SceneName = "Game");
+        Place<UltEventHolder>("Holder", h => h.Event.PersistentCalls += menu.StartGame);
     }
 }

@@ -10,6 +10,7 @@ public static partial class Scenes
         SceneManager.Register("Menu", BuildMenu);
         SceneManager.Register("Game", BuildGame);
         SceneManager.Register("Loop", BuildLoop);
+        SceneManager.Register("Events", BuildEvents);
     }
 
     static void BuildMenu()
