@@ -51,7 +51,7 @@ public static partial class Host
             foreach (var c in go.GetComponents<Component>().Where(c => !(c is Transform)))
             {
                 var fields = c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                    .Where(f => f.DeclaringType.Assembly != typeof(Component).Assembly || f.IsPublic && !(c is Transform))
+                    .Where(f => f.DeclaringType.Assembly != typeof(Component).Assembly || f.IsPublic)
                     .Select(f => $"{f.Name}={Show(f.GetValue(c))}");
                 Console.WriteLine($"  {c.GetType().Name}{(c is Behaviour b && !b.enabled ? " [disabled]" : "")}: {string.Join(", ", fields)}");
             }

@@ -1,6 +1,6 @@
 // The scene of the central update loop and the small scene scripts (UpdateManager with the two update
-// examples, Counter, and a LevelManager pair), and the scene of an UltEventHolder whose event presses
-// the menu's start button, as their scene files would hold them.
+// examples, Counter, GameManager and a LevelManager pair), and the scene of an UltEventHolder whose
+// event presses the menu's start button, as their scene files would hold them.
 using UltEvents;
 using UnityEngine;
 
@@ -12,6 +12,7 @@ public static partial class Scenes
         Place<ExampleUnityUpdate>("ExampleUnityUpdate");
         Place<ExampleUpdateManagerUpdate>("ExampleUpdateManagerUpdate");
         Place<Counter>("Counter");
+        Place<GameManager>("GameManager");
         var car = new GameObject("Car").transform;
         var motor = new JointMotor2D { motorSpeed = 100, maxMotorTorque = 1000 };
         Place<LevelManager>("FrontWheel", l =>
