@@ -291,7 +291,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		public static explicit operator ObscuredDecimal(ObscuredFloat value)
 		{
 			// Going through float drops decimal precision.
-			return (decimal)(float)value;
+			return (decimal)ObscuredFloat.ToFloat(value);
 		}
 
 		#endregion

@@ -311,7 +311,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static ObscuredDouble FromObscuredFloatChecked(ObscuredFloat value)
         {
-            return FromDouble((double)ObscuredFloat.ToFloatValue(value));
+            return FromDouble((double)ObscuredFloat.ToFloat(value));
         }
 
         public static void ChangeCryptoKey(long newKey)

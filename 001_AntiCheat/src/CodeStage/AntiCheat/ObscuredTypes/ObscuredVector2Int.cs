@@ -43,6 +43,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			get
 			{
+				if (!inited) InternalDecrypt();
 				int revealedX = DecryptInt(hiddenValue.x);
 
 				if (ObscuredCheatingDetector.IsInstanceActive && fakeValueActive && Math.Abs(revealedX - fakeValue.x) > 0)
@@ -73,6 +74,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			get
 			{
+				if (!inited) InternalDecrypt();
 				int revealedY = DecryptInt(hiddenValue.y);
 
 				if (ObscuredCheatingDetector.IsInstanceActive && fakeValueActive && Math.Abs(revealedY - fakeValue.y) > 0)
@@ -144,7 +146,8 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         int EncryptInt(int target)
 		{
-            return ObscuredInt.Encrypt(target, cryptoKey);
+			if (!inited) InternalDecrypt();
+            return ObscuredInt.Encrypt(target, currentCryptoKey);
 		}
 
 		Vector2Int InternalDecrypt()
