@@ -1,0 +1,233 @@
+using System;
+using System.Globalization;
+using CodeStage.AntiCheat.Detectors;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class ObscuredTests : EngineTest
+    {
+        static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+        int hits;
+
+        public ObscuredTests() { CultureInfo.CurrentCulture = Inv; }
+
+        void StartDetector() => ObscuredCheatingDetector.StartDetection(() => hits++);
+
+        /// <summary>What a memory editor leaves: one field of the value changed from outside.</summary>
+        static T Tamper<T>(T value, string field, object newValue)
+        {
+            object boxed = value;
+            typeof(T).GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(boxed, newValue);
+            return (T)boxed;
+        }
+
+        [Fact]
+        public void EachTypeKeepsItsValueEncryptedAndGivesItBack()
+        {
+            ObscuredChar c = 'a';
+            Assert.NotEqual('a', Field<char>(c, "hiddenValue"));
+            c++; Assert.Equal('b', (char)c); c--;
+            Assert.True(c.Equals((ObscuredChar)'a') && c.Equals((object)(ObscuredChar)'a') && !c.Equals((ObscuredChar)'b'));
+            Assert.Equal(('a'.GetHashCode(), "a", "a"), (c.GetHashCode(), c.ToString(), c.ToFormattedStringChecked(Inv)));
+
+            ObscuredDecimal m = 1.5m;
+            Assert.NotEqual(1.5m, m.ReadDecryptedValueB());
+            m++; Assert.Equal(2.5m, (decimal)m); m--;
+            Assert.True(m.Equals((ObscuredDecimal)1.5m) && !m.Equals((object)1.5m));
+            Assert.Equal((1.5m.GetHashCode(), "1.5", "1.50", "1.500"), (m.GetHashCode(), m.ToStringFormat(Inv), m.ToStringFormatted("F2"), m.ToString("F3", Inv)));
+            Assert.Equal(0.25m, (decimal)(ObscuredDecimal)ObscuredFloat.FromFloatValue(0.25f));
+
+            var d = ObscuredDouble.FromDouble(2.25);
+            Assert.NotEqual(BitConverter.DoubleToInt64Bits(2.25), d.GetHiddenLong());
+            Assert.Equal(3.25, ObscuredDouble.ToDouble(ObscuredDouble.Increment(d)));
+            Assert.Equal(1.25, ObscuredDouble.ToDouble(ObscuredDouble.Decrement(d)));
+            Assert.True(d.Equals(ObscuredDouble.FromDouble(2.25)) && d.Equals((object)ObscuredDouble.FromDouble(2.25)) && !d.Equals((object)2.25));
+            Assert.Equal((2.25.GetHashCode(), "2.250"), (d.GetHashCode(), d.FormatValue("F3")));
+            Assert.Equal(0.5, ObscuredDouble.ToDouble(ObscuredDouble.FromObscuredFloatChecked(ObscuredFloat.FromFloatValue(0.5f))));
+
+            var f = ObscuredFloat.FromFloatValue(0.5f);
+            Assert.NotEqual(BitConverter.SingleToInt32Bits(0.5f), f.GetHiddenBits());
+            Assert.Equal((1.5f, -0.5f), (ObscuredFloat.ToFloat(ObscuredFloat.IncrementByOne(f)), ObscuredFloat.ToFloat(ObscuredFloat.DecrementByOne(f))));
+            Assert.True(f.Equals(ObscuredFloat.FromFloatValue(0.5f)) && !f.Equals(ObscuredFloat.FromFloatValue(0.25f)));
+            Assert.Equal((0.5f.GetHashCode(), "0.50", "0,5"), (f.GetHashCode(), f.FormatValueWithPattern("F2"), f.FormatValue(new CultureInfo("de-DE"))));
+
+            var l = ObscuredLong.FromLong(long.MaxValue);
+            Assert.NotEqual(long.MaxValue, l.GetValue());
+            Assert.Equal(long.MinValue, ObscuredLong.ConvertToLong(ObscuredLong.IncrementChecked(l)));
+            Assert.Equal(long.MaxValue - 1, ObscuredLong.ConvertToLong(ObscuredLong.DecrementPlain(l)));
+            Assert.True(l.Equals(ObscuredLong.FromLong(long.MaxValue)) && !l.Equals((object)long.MaxValue));
+            Assert.Equal((long.MaxValue.GetHashCode(), "9,223,372,036,854,775,807"), (l.GetHashCode(), l.FormatStored("N0")));
+
+            var s = ObscuredSByte.FromSByte(-128);
+            Assert.NotEqual((sbyte)-128, s.GetHiddenValue());
+            Assert.Equal(((sbyte)-127, (sbyte)127), (ObscuredSByte.ToSByte(ObscuredSByte.IncrementPlain(s)), ObscuredSByte.ToSByte(ObscuredSByte.Decrement(s))));
+            Assert.True(s.Equals(ObscuredSByte.FromSByte(-128)) && !s.Equals(ObscuredSByte.FromSByte(0)));
+            Assert.Equal(("-128", "-0128", "-128"), (s.ToString(), s.FormatValueWithPattern("D4"), s.FormatValue(Inv)));
+
+            var u = ObscuredULong.WrapULong(0);
+            Assert.NotEqual(0UL, u.GetEncryptedValue());
+            Assert.Equal((1UL, ulong.MaxValue), (ObscuredULong.ToULongDecrypted(ObscuredULong.Increment(u)), ObscuredULong.ToULongDecrypted(ObscuredULong.Decrement(u))));
+            Assert.True(u.Equals(ObscuredULong.WrapULong(0)) && !u.Equals(ObscuredULong.WrapULong(1)));
+            Assert.Equal(("0", "0.0"), (u.ToString(), u.ToString("F1", Inv)));
+
+            ObscuredVector2Int v = new Vector2Int(3, -4);
+            Assert.NotEqual(3, v.ExportRaw().x);
+            Assert.Equal((3, -4, 3, -4), (v.x, v.y, v[0], v[1]));
+            v[1] = 7; v.x = 5;
+            Assert.Equal(new Vector2(5, 7), (Vector2)v);
+            Assert.Equal((new Vector2Int(5, 7).GetHashCode(), "(5, 7)"), (v.GetHashCode(), v.ToString()));
+            Assert.Equal(new Vector2Int(1, 2), new ObscuredVector2Int(1, 2).GetDecryptedValue());
+        }
+
+        [Fact]
+        public void NewRandomKeyKeepsTheValueAndRawFormRoundTrips()
+        {
+            StartDetector();
+
+            ObscuredChar c = 'x'; c.RandomizeKeyFull();
+            var c2 = default(ObscuredChar); c2.SetEncrypted(c.GetValue());
+            Assert.Equal(('x', 'x', ObscuredChar.EncryptChar('x')), ((char)c, (char)c2, c.GetValue()));
+
+            ObscuredDecimal m = -7.25m; m.RandomizeKeyPositive();
+            var m2 = default(ObscuredDecimal); m2.SetDecimalValue(m.ReadDecryptedValueB());
+            Assert.Equal((-7.25m, -7.25m, -7.25m), ((decimal)m, (decimal)m2, ObscuredDecimal.DecryptDefault(m.ReadDecryptedValueB())));
+            Assert.Equal(ObscuredDecimal.DecryptDefaultKey(-7.25m), m.ReadDecryptedValueB());
+
+            var d = ObscuredDouble.FromDouble(Math.PI); d.RandomizeCryptoKey();
+            var d2 = default(ObscuredDouble); d2.SetEncryptedLongAndMark(d.GetHiddenLong());
+            Assert.Equal((Math.PI, Math.PI, Math.PI), (ObscuredDouble.ToDouble(d), ObscuredDouble.ToDouble(d2), ObscuredDouble.DecryptLong(ObscuredDouble.EncryptDoubleBitsWithKey(Math.PI))));
+            Assert.Equal(ObscuredDouble.EncryptDoubleBitsWithKey(Math.PI), d.GetHiddenLong());
+
+            var f = ObscuredFloat.FromFloatValue(-3.5f); f.RandomizeKey();
+            var f2 = default(ObscuredFloat); f2.SetRawBitsChecked(f.GetHiddenBits());
+            Assert.Equal((-3.5f, -3.5f, -3.5f), (ObscuredFloat.ToFloat(f), ObscuredFloat.ToFloat(f2), ObscuredFloat.DecryptFloat(ObscuredFloat.XorFloatBitsDefault(-3.5f))));
+            Assert.Equal(ObscuredFloat.XorFloatBitsDefault(-3.5f), f.GetHiddenBits());
+
+            var l = ObscuredLong.FromLong(-42); l.RandomizeKeyNonZero();
+            var l2 = default(ObscuredLong); l2.AssignWithFlag(l.GetValue());
+            Assert.Equal((-42L, -42L, -42L), (ObscuredLong.ConvertToLong(l), ObscuredLong.ConvertToLong(l2), ObscuredLong.DecryptDefault(l.GetValue())));
+            Assert.Equal(ObscuredLong.Encrypt(-42), l.GetValue());
+
+            var s = ObscuredSByte.FromSByte(99); s.RandomizeKeyWide();
+            var s2 = default(ObscuredSByte); s2.SetValueGuarded(s.GetHiddenValue());
+            Assert.Equal(((sbyte)99, (sbyte)99, ObscuredSByte.EncryptWithDefaultKey(99)), (ObscuredSByte.ToSByte(s), ObscuredSByte.ToSByte(s2), s.GetHiddenValue()));
+
+            var u = ObscuredULong.WrapULong(ulong.MaxValue); u.RefreshKey();
+            var u2 = default(ObscuredULong); u2.AssignWithFakeFromValue(u.GetEncryptedValue());
+            Assert.Equal((ulong.MaxValue, ulong.MaxValue, ulong.MaxValue), (ObscuredULong.ToULongDecrypted(u), ObscuredULong.ToULongDecrypted(u2), ObscuredULong.DecryptPlain(u.GetEncryptedValue())));
+            Assert.Equal(ObscuredULong.EncryptPlain(ulong.MaxValue), u.GetEncryptedValue());
+
+            ObscuredVector2Int v = new Vector2Int(-1, 9); v.RandomizeKeyFull();
+            var v2 = default(ObscuredVector2Int); v2.SetEncrypted(v.ExportRaw());
+            Assert.Equal((new Vector2Int(-1, 9), new Vector2Int(-1, 9)), ((Vector2Int)v, (Vector2Int)v2));
+            Assert.Equal(new Vector2Int(-1, 9), ObscuredVector2Int.DecryptVectorNoKey(ObscuredVector2Int.EncryptVectorDefault(new Vector2Int(-1, 9))));
+            Assert.Equal(new Vector2Int(-1, 9), ObscuredVector2Int.DecryptVectorWithKey(ObscuredVector2Int.Encrypt(-1, 9, 77), 77));
+
+            // Honest changes under the detector are never reported.
+            Assert.Equal(0, hits);
+            Assert.True(ObscuredCheatingDetector.IsInstanceActive);
+        }
+
+        [Fact]
+        public void TamperedValueFiresTheCallbackAndUntouchedOrTolerableOnesDoNot()
+        {
+            StartDetector();
+            var f = Tamper(ObscuredFloat.FromFloatValue(1f), "fakeValue", 1.00005f);
+            var d = Tamper(ObscuredDouble.FromDouble(1), "fakeValue", 1.0000005);
+            Assert.Equal((1f, 1.0), (ObscuredFloat.ToFloat(f), ObscuredDouble.ToDouble(d)));
+            Assert.Equal(0, hits);
+
+            var reads = new Func<object>[]
+            {
+                () => (char)Tamper<ObscuredChar>('a', "hiddenValue", 'z'),
+                () => (decimal)Tamper<ObscuredDecimal>(1m, "fakeValue", 2m),
+                () => ObscuredDouble.ToDouble(Tamper(ObscuredDouble.FromDouble(1), "fakeValue", 1.001)),
+                () => ObscuredFloat.ToFloat(Tamper(ObscuredFloat.FromFloatValue(1), "fakeValue", 1.001f)),
+                () => ObscuredLong.ConvertToLong(Tamper(ObscuredLong.FromLong(1), "hiddenValue", 2L)),
+                () => ObscuredSByte.ToSByte(Tamper(ObscuredSByte.FromSByte(1), "hiddenValue", (sbyte)2)),
+                () => ObscuredULong.ToULongDecrypted(Tamper(ObscuredULong.WrapULong(1), "fakeValue", 2UL)),
+                () => Tamper<ObscuredVector2Int>(new Vector2Int(1, 2), "fakeValue", new Vector2Int(1, 3)).y,
+                () => (Vector2Int)Tamper<ObscuredVector2Int>(new Vector2Int(1, 2), "fakeValue", new Vector2Int(0, 2)),
+            };
+            for (int i = 0; i < reads.Length; i++)
+            {
+                if (i > 0) StartDetector();
+                reads[i]();
+                // The detector disposes itself after a detection (autoDispose), so reads no longer check.
+                Assert.Equal((i + 1, false), (hits, ObscuredCheatingDetector.IsInstanceActive));
+            }
+
+            // Values made while no detector runs keep no plain copy and are never reported.
+            var late = Tamper(ObscuredLong.FromLong(5), "hiddenValue", 6L);
+            StartDetector();
+            Assert.Equal((6L ^ 444442L, reads.Length), (ObscuredLong.ConvertToLong(late), hits));
+        }
+
+        [Fact]
+        public void DetectorOnItsSceneObjectStartsStopsAndDisposes()
+        {
+            var detector = Place<ObscuredCheatingDetector>("ObscuredCheatingDetector", d => { d.autoStart = false; d.autoDispose = false; });
+            Frames(1);
+            Assert.False(ObscuredCheatingDetector.IsInstanceActive);
+            StartDetector();
+            Assert.Same(detector, ObscuredCheatingDetector.Instance);
+            Assert.True(ObscuredCheatingDetector.IsInstanceActive && ObscuredCheatingDetector.HasActiveInstance() && ObscuredCheatingDetector.IsActiveInstanceReady() && ObscuredCheatingDetector.IsInstanceMissingOrReady());
+            Assert.Same(detector, ObscuredCheatingDetector.GetInstance());
+            Assert.Same(detector, ObscuredCheatingDetector.GetCurrentInstance());
+
+            // Without autoDispose a detection only stops it; the object stays.
+            ObscuredCheatingDetector.Instance.OnCheatingDetected();
+            Assert.Equal((1, false, true), (hits, ObscuredCheatingDetector.IsInstanceActive, detector != null));
+
+            StartDetector();
+            ObscuredCheatingDetector.StopDetection();
+            Assert.False(ObscuredCheatingDetector.IsInstanceActive);
+            StartDetector();
+            ObscuredCheatingDetector.Dispose();
+            Frames(1);
+            Assert.True(ObscuredCheatingDetector.Instance == null && detector == null);
+        }
+
+        [Fact]
+        public void DetectorWithNothingToNotifyDoesNotStart()
+        {
+            // Auto start from the scene with no callback and no event listener: it turns itself off.
+            var detector = Place<ObscuredCheatingDetector>("ObscuredCheatingDetector");
+            Frames(1);
+            Assert.False(ObscuredCheatingDetector.IsInstanceActive || detector.enabled);
+
+            // With a listener on its event it starts from the scene and reports through the event.
+            Engine.Reset();
+            int events = 0;
+            var detectionEvent = new UnityEngine.Events.UnityEvent();
+            detectionEvent.AddListener(() => events++);
+            var withEvent = Place<ObscuredCheatingDetector>("ObscuredCheatingDetector", d => typeof(ActDetectorBase).GetField("detectionEvent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(d, detectionEvent));
+            Frames(1);
+            Assert.True(ObscuredCheatingDetector.IsInstanceActive);
+            ObscuredLong.ConvertToLong(Tamper(ObscuredLong.FromLong(1), "fakeValue", 3L));
+            Frames(1);
+            Assert.Equal((1, false), (events, ObscuredCheatingDetector.IsInstanceActive));
+            Assert.True(withEvent == null);
+        }
+
+        [Fact]
+        public void Vector2IntComponentsFollowTheValuesOwnKeyAndADefaultValue()
+        {
+            StartDetector();
+            ObscuredVector2Int v = new Vector2Int(1, 2);
+            v.RandomizeKeyFull();
+            v.x = 10; v[1] = 20;
+            Assert.Equal(new Vector2Int(10, 20), (Vector2Int)v);
+
+            var dv = default(ObscuredVector2Int);
+            Assert.Equal(0, dv.y);
+            var dw = default(ObscuredVector2Int);
+            dw.x = 7;
+            Assert.Equal(new Vector2Int(7, 0), (Vector2Int)dw);
+            Assert.Equal(0, hits);
+        }
+    }
+}
