@@ -52,7 +52,7 @@ namespace Game.Tests
             Assert.NotEqual(BitConverter.SingleToInt32Bits(0.5f), f.GetHiddenBits());
             Assert.Equal((1.5f, -0.5f), (ObscuredFloat.ToFloat(ObscuredFloat.IncrementByOne(f)), ObscuredFloat.ToFloat(ObscuredFloat.DecrementByOne(f))));
             Assert.True(f.Equals(ObscuredFloat.FromFloatValue(0.5f)) && !f.Equals(ObscuredFloat.FromFloatValue(0.25f)));
-            Assert.Equal((0.5f.GetHashCode(), "0.50", "0,5"), (f.GetHashCode(), f.FormatValueWithPattern("F2"), f.FormatValue(new CultureInfo("de-DE"))));
+            Assert.Equal((0.5f.GetHashCode(), "0.50", "0,5"), (f.GetHashCode(), f.FormatValueWithPattern("F2"), f.FormatValue(new NumberFormatInfo { NumberDecimalSeparator = "," })));
 
             var l = ObscuredLong.FromLong(long.MaxValue);
             Assert.NotEqual(long.MaxValue, l.GetValue());
@@ -80,6 +80,9 @@ namespace Game.Tests
             Assert.Equal(new Vector2(5, 7), (Vector2)v);
             Assert.Equal((new Vector2Int(5, 7).GetHashCode(), "(5, 7)"), (v.GetHashCode(), v.ToString()));
             Assert.Equal(new Vector2Int(1, 2), new ObscuredVector2Int(1, 2).GetDecryptedValue());
+            // Another index stops at the hidden message of its exception (ObscuredVector2Int.cs:115 and :124).
+            Assert.ThrowsAny<Exception>(() => v[2]);
+            Assert.ThrowsAny<Exception>(() => v[-1] = 0);
         }
 
         [Fact]
