@@ -11,6 +11,7 @@ public static partial class Scenes
         SceneManager.Register("Game", BuildGame);
         SceneManager.Register("Loop", BuildLoop);
         SceneManager.Register("Events", BuildEvents);
+        SceneManager.Register("Obscured", BuildObscured);
     }
 
     static void BuildMenu()
