@@ -67,7 +67,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			/// </summary>
 			internal void AdvanceSessionFinishVariant01()
 			{
-				this.Owner.Samples[this.SampleIndex] = 853f;
+				this.Owner.Samples[this.SampleIndex] = 1f;
 				// The decrement has to come before the test so that the last step to finish sees
 				// zero and is the one that triggers completion.
 				this.Owner.Remaining--;

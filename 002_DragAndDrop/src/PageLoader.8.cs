@@ -288,7 +288,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     {
         internal Func<IEnumerable<PromiseBase<ConvertedT>>> SourceFactory;
 
-        internal PromiseBase<ConvertedT> ResolveTyped()
+        internal PromiseBase<IEnumerable<ConvertedT>> ResolveTyped()
         {
             // Delegates to Promise<ConvertedT>.All rather than PageLoader.All, so the combined
             // result stays typed.

@@ -15,9 +15,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
     /// throws NullReferenceException inside the try, and Owner is rejected with that exception. If
     /// Owner is null, the Reject call inside catch throws out to the caller.
     /// </summary>
-    class ContinuationRunner {
-        public Promise<PromisedT> Owner;
-        public Action Action;
+    partial class ContinuationRunner {
         /// <summary>
         /// Action runs first so its work is done before Owner sees the failure. Reject(ex) is
         /// inside the try, so if Reject itself throws, the catch calls Reject again with that new

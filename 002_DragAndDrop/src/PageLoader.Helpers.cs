@@ -1,0 +1,114 @@
+/*
+ * The fields of PageLoader's nested helpers that no other file declares, LoadScope's Step (the
+ * only way to build its private LoadRequest), and the callbacks the helpers' wiring names but no
+ * file held, each written after its family's pattern.
+ */
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBridgeHost
+{
+    private sealed partial class CompletionSignaler
+    {
+        internal PageLoader Owner;
+        internal Action<Exception> Continuation;
+    }
+
+    private sealed partial class ActionContinuation
+    {
+        internal PageLoader Owner;
+        internal Action Callback;
+    }
+
+    private sealed partial class SequenceSourceResolver
+    {
+        internal Func<IEnumerable<IPromise2>> CBACAADDACABACDAACADBBD;
+    }
+
+    private sealed partial class LoadScope
+    {
+        internal PageLoader Owner;
+        internal int CallCount;
+
+        /// <summary>Chains one factory after previous: report the step's start, then run it.</summary>
+        internal IPromise2 Step(IPromise2 previous, Func<IPromise2> producer, int generation)
+        {
+            LoadRequest request = new LoadRequest { Scope = this, Generation = generation, Producer = producer };
+            return previous.Then(request.ProduceAfterReport1).Progress(request.ReportScaled1);
+        }
+
+        private sealed partial class LoadRequest
+        {
+            internal LoadScope Scope;
+            internal int Generation;
+            internal Func<IPromise2> Producer;
+        }
+    }
+
+    private sealed partial class ContinuationState
+    {
+        internal void DCDDBBBBCAABBBCDDDBBBCA(float value) { Owner.NotifyValue(value); }
+        internal void CACCAADCACBADBBBDACBACD(float value) { Owner.NotifyValue(value); }
+        internal void CCBBBADADCCCDDDBBACBCDA(float value) { Owner.NotifyValue(value); }
+        internal void DBDBBCCDABCBCADCADBDDBC(float value) { Owner.NotifyValue(value); }
+        internal void ACDABACDCCBBDDDABADACCB(float value) { Owner.NotifyValue(value); }
+        internal void CAADAAADCACBBADBBDADCDB(float value) { Owner.NotifyValue(value); }
+        internal void BBDDBDCDDCBDBDDCCDCCADA(float value) { Owner.NotifyValue(value); }
+        internal void DADBDACDCABBCCCABBDDCCA(float value) { Owner.NotifyValue(value); }
+        internal void ACCDBCDACADABBBCBCCCADC() { Owner.ExecuteNext(); }
+        internal void BBDCBBAACDADACABABBACBC() { Owner.ExecuteNext(); }
+        internal void DDBAAAADBBBCDBDDBCCBDCD() { Owner.ExecuteNext(); }
+        internal void BDDBAABCDCDCDDDBDABBBDA() { Owner.ExecuteNext(); }
+        internal void DABACCCDDAADBDADDDCBADB(Exception exception) { Owner.FailWith(exception); }
+        internal void CCCDCBBDBDACABBBDCDAABA(Exception exception) { Owner.FailWith(exception); }
+        internal void AACACAADBCACCADDBBBCADD(Exception exception) { Owner.FailWith(exception); }
+        internal void ABBBBADCACBABDAAAAACADA(Exception exception) { Owner.FailWith(exception); }
+        internal void ABDBCADBACDADDADCBDCBBD(Exception exception) { Owner.FailWith(exception); }
+        internal void ACAABBABCDCBBBBAACCCCDB(Exception exception) { Owner.FailWith(exception); }
+        internal void CCACABDAABBABCADCBABABB(Exception exception) { Owner.FailWith(exception); }
+        internal void DCBDDACBBBCCBCDBCAAACBC(Exception exception) { Owner.FailWith(exception); }
+    }
+
+    private sealed partial class CallbackBinder
+    {
+        private sealed partial class LoadState
+        {
+            internal void CompleteWithPartial() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CompleteWith1364() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CompleteWith33() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CompleteWith698() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CompleteWithOne() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CompleteWith505() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void ForwardErrorIfClosed(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void ForwardErrorIfOpen(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void ForwardErrorOnce(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void ForwardErrorRelayed(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void StoreAndAverage(float value) { Owner.Samples[SampleIndex] = value; if (Owner.Owner.State == 0) { Owner.Owner.NotifyValue(Owner.Samples.Average()); } }
+            internal void StoreAndAverageRelay(float value) { Owner.Samples[SampleIndex] = value; if (Owner.Owner.State == 0) { Owner.Owner.NotifyValue(Owner.Samples.Average()); } }
+        }
+    }
+
+    private sealed partial class LoadContext
+    {
+        private sealed partial class LoadCallbacks
+        {
+            internal void RecordValueAndNotifyMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
+            internal void RecordValueAndPushMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
+            internal void RecordValueAndRaiseMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
+            internal void RecordValueAndRefreshMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
+            internal void RecordValueAndSendMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
+            internal void CancelWhenIdle() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CancelWhenReady() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CancelWhenReadyAlt() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CancelWhenReadyOnce() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CompleteWhenIdle() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CompleteWhenReady() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void FailAndStop(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void FailSeriesIfIdle(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void FailWhenCancelable(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void FailWhenIdle(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void FailWhenReady(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+        }
+    }
+}
