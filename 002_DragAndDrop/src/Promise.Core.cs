@@ -123,7 +123,9 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     public PromiseBase<PromisedT> BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress) => Progress(onProgress);
 
-    public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected = null)
+    public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved) => Then(onResolved, null);
+
+    public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected)
     {
         Promise<ConvertedT> result = new Promise<ConvertedT>();
         ContinuationState<ConvertedT> state = new ContinuationState<ConvertedT> { Owner = result, Continuation = onResolved, Converter = onRejected };

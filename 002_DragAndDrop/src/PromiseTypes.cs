@@ -39,7 +39,8 @@ public interface AnimationBehaviour : IBridgeHost
 
 public interface PromiseBase<PromisedT>
 {
-    PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected = null);
+    PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved);
+    PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected);
     PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, ConvertedT> transform);
     IPromise2 Then(Action<PromisedT> onResolved);
     IPromise2 DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved);
