@@ -62,7 +62,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			}
 
 			/// <summary>
-			/// Marks this step as finished: it fixes the slot to a constant, lowers the shared
+			/// Marks this step as finished: it marks the slot done (1), lowers the shared
 			/// countdown by one and starts completion once none remain.
 			/// </summary>
 			internal void AdvanceSessionFinishVariant01()

@@ -201,5 +201,44 @@ namespace Game.Tests
             }
             Assert.Equal(new[] { "untyped", "typed" }, reported.Select(e => e.Message));
         }
+    
+        // Recovery handlers, the untyped-to-typed bridge, ContinueWith and ThenAll; late progress from a Race loser is dropped.
+        [Fact]
+        public void RecoveryBridgesAndLateProgress()
+        {
+            var source = new PageLoader();
+            int bridged = 0;
+            source.Then(() => Promise<int>.Resolved(1), e => Promise<int>.Resolved(-1)).Then(v => bridged = v).Done();
+            source.BCCCBACDCBCBCBDCBDAACBC(new Exception("recover"));
+            Assert.Equal(-1, bridged);
+
+            var typed = new Promise<int>();
+            string recovered = null;
+            typed.Then(v => Promise<string>.Resolved("value"), e => Promise<string>.Resolved("recovered " + e.Message)).Then(v => recovered = v).Done();
+            typed.Reject(new Exception("typed"));
+            Assert.Equal("recovered typed", recovered);
+
+            var failed = new PageLoader();
+            var next = new PageLoader();
+            var continued = (PageLoader)failed.ContinueWith(() => next);
+            failed.BCCCBACDCBCBCBDCBDAACBC(new Exception("ignored"));
+            next.DBCDBCDADADDDDDDACABADD();
+            Assert.Equal(PromiseState.Resolved, continued.State);
+
+            var parts = new[] { new PageLoader(), new PageLoader() };
+            var joined = (PageLoader)PageLoader.Resolved().ThenAll(() => parts);
+            parts[0].DBCDBCDADADDDDDDACABADD();
+            Assert.Equal(PromiseState.Pending, joined.State);
+            parts[1].DBCDBCDADADDDDDDACABADD();
+            Assert.Equal(PromiseState.Resolved, joined.State);
+
+            var winner = new PageLoader(); var loser = new PageLoader();
+            var race = (PageLoader)PageLoader.Race(new IPromise2[] { winner, loser });
+            winner.DBCDBCDADADDDDDDACABADD();
+            loser.CACBAAADCBDCADCDBADCCDC(0.5f);
+            loser.DBCDBCDADADDDDDDACABADD();
+            Assert.Equal(PromiseState.Resolved, race.State);
+            Assert.Equal(PromiseState.Resolved, loser.State);
+        }
     }
 }
