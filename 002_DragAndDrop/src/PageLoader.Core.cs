@@ -39,10 +39,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     // Resolve.
     public void DBCDBCDADADDDDDDACABADD()
     {
-        if (State != PromiseState.Pending)
-        {
-            throw new PromiseException("Attempt to resolve a promise that is already in state " + State);
-        }
+        RequirePending(State, "resolve");
         State = PromiseState.Resolved;
         foreach (RouteBinding handler in resolveHandlers)
         {
@@ -54,10 +51,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     // Reject.
     public void BCCCBACDCBCBCBDCBDAACBC(Exception ex)
     {
-        if (State != PromiseState.Pending)
-        {
-            throw new PromiseException("Attempt to reject a promise that is already in state " + State);
-        }
+        RequirePending(State, "reject");
         rejection = ex;
         State = PromiseState.Rejected;
         foreach (ContinuationArgs handler in rejectHandlers)
@@ -94,8 +88,17 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     internal PromiseState ReadState() => State;
     internal PromiseState PeekState() => State;
 
+    /// <summary>A promise settles once: settling it again throws.</summary>
+    internal static void RequirePending(PromiseState state, string action)
+    {
+        if (state != PromiseState.Pending)
+        {
+            throw new PromiseException("Attempt to " + action + " a promise that is already in state " + state);
+        }
+    }
+
     /// <summary>Runs a handler; a throw in it fails the handler's owner.</summary>
-    private static void Invoke(Action handler, IBridgeHost owner)
+    internal static void Invoke(Action handler, IBridgeHost owner)
     {
         try
         {

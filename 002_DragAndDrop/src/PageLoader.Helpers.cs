@@ -49,25 +49,25 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     private sealed partial class ContinuationState
     {
         internal void DCDDBBBBCAABBBCDDDBBBCA(float value) { Owner.NotifyValue(value); }
-        internal void CACCAADCACBADBBBDACBACD(float value) { Owner.NotifyValue(value); }
-        internal void CCBBBADADCCCDDDBBACBCDA(float value) { Owner.NotifyValue(value); }
-        internal void DBDBBCCDABCBCADCADBDDBC(float value) { Owner.NotifyValue(value); }
-        internal void ACDABACDCCBBDDDABADACCB(float value) { Owner.NotifyValue(value); }
-        internal void CAADAAADCACBBADBBDADCDB(float value) { Owner.NotifyValue(value); }
-        internal void BBDDBDCDDCBDBDDCCDCCADA(float value) { Owner.NotifyValue(value); }
-        internal void DADBDACDCABBCCCABBDDCCA(float value) { Owner.NotifyValue(value); }
+        internal void CACCAADCACBADBBBDACBACD(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
+        internal void CCBBBADADCCCDDDBBACBCDA(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
+        internal void DBDBBCCDABCBCADCADBDDBC(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
+        internal void ACDABACDCCBBDDDABADACCB(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
+        internal void CAADAAADCACBBADBBDADCDB(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
+        internal void BBDDBDCDDCBDBDDCCDCCADA(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
+        internal void DADBDACDCABBCCCABBDDCCA(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
         internal void ACCDBCDACADABBBCBCCCADC() { Owner.ExecuteNext(); }
-        internal void BBDCBBAACDADACABABBACBC() { Owner.ExecuteNext(); }
-        internal void DDBAAAADBBBCDBDDBCCBDCD() { Owner.ExecuteNext(); }
-        internal void BDDBAABCDCDCDDDBDABBBDA() { Owner.ExecuteNext(); }
+        internal void BBDCBBAACDADACABABBACBC() => ACCDBCDACADABBBCBCCCADC();
+        internal void DDBAAAADBBBCDBDDBCCBDCD() => ACCDBCDACADABBBCBCCCADC();
+        internal void BDDBAABCDCDCDDDBDABBBDA() => ACCDBCDACADABBBCBCCCADC();
         internal void DABACCCDDAADBDADDDCBADB(Exception exception) { Owner.FailWith(exception); }
-        internal void CCCDCBBDBDACABBBDCDAABA(Exception exception) { Owner.FailWith(exception); }
-        internal void AACACAADBCACCADDBBBCADD(Exception exception) { Owner.FailWith(exception); }
-        internal void ABBBBADCACBABDAAAAACADA(Exception exception) { Owner.FailWith(exception); }
-        internal void ABDBCADBACDADDADCBDCBBD(Exception exception) { Owner.FailWith(exception); }
-        internal void ACAABBABCDCBBBBAACCCCDB(Exception exception) { Owner.FailWith(exception); }
-        internal void CCACABDAABBABCADCBABABB(Exception exception) { Owner.FailWith(exception); }
-        internal void DCBDDACBBBCCBCDBCAAACBC(Exception exception) { Owner.FailWith(exception); }
+        internal void CCCDCBBDBDACABBBDCDAABA(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
+        internal void AACACAADBCACCADDBBBCADD(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
+        internal void ABBBBADCACBABDAAAAACADA(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
+        internal void ABDBCADBACDADDADCBDCBBD(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
+        internal void ACAABBABCDCBBBBAACCCCDB(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
+        internal void CCACABDAABBABCADCBABABB(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
+        internal void DCBDDACBBBCCBCDBCAAACBC(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
     }
 
     private sealed partial class CallbackBinder
@@ -75,17 +75,17 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         private sealed partial class LoadState
         {
             internal void CompleteWithPartial() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CompleteWith1364() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CompleteWith33() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CompleteWith698() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CompleteWithOne() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CompleteWith505() { Owner.Samples[SampleIndex] = 1f; Owner.Remaining--; if (Owner.Remaining <= 0 && Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CompleteWith1364() => CompleteWithPartial();
+            internal void CompleteWith33() => CompleteWithPartial();
+            internal void CompleteWith698() => CompleteWithPartial();
+            internal void CompleteWithOne() => CompleteWithPartial();
+            internal void CompleteWith505() => CompleteWithPartial();
             internal void ForwardErrorIfClosed(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
-            internal void ForwardErrorIfOpen(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
-            internal void ForwardErrorOnce(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
-            internal void ForwardErrorRelayed(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void ForwardErrorIfOpen(Exception error) => ForwardErrorIfClosed(error);
+            internal void ForwardErrorOnce(Exception error) => ForwardErrorIfClosed(error);
+            internal void ForwardErrorRelayed(Exception error) => ForwardErrorIfClosed(error);
             internal void StoreAndAverage(float value) { Owner.Samples[SampleIndex] = value; if (Owner.Owner.State == 0) { Owner.Owner.NotifyValue(Owner.Samples.Average()); } }
-            internal void StoreAndAverageRelay(float value) { Owner.Samples[SampleIndex] = value; if (Owner.Owner.State == 0) { Owner.Owner.NotifyValue(Owner.Samples.Average()); } }
+            internal void StoreAndAverageRelay(float value) => StoreAndAverage(value);
         }
     }
 
@@ -94,21 +94,21 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         private sealed partial class LoadCallbacks
         {
             internal void RecordValueAndNotifyMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
-            internal void RecordValueAndPushMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
-            internal void RecordValueAndRaiseMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
-            internal void RecordValueAndRefreshMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
-            internal void RecordValueAndSendMax(float value) { Owner.Samples[Index] = value; Owner.Owner.NotifyValue(Owner.Samples.Max()); }
+            internal void RecordValueAndPushMax(float value) => RecordValueAndNotifyMax(value);
+            internal void RecordValueAndRaiseMax(float value) => RecordValueAndNotifyMax(value);
+            internal void RecordValueAndRefreshMax(float value) => RecordValueAndNotifyMax(value);
+            internal void RecordValueAndSendMax(float value) => RecordValueAndNotifyMax(value);
             internal void CancelWhenIdle() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CancelWhenReady() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CancelWhenReadyAlt() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CancelWhenReadyOnce() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CompleteWhenIdle() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
-            internal void CompleteWhenReady() { if (Owner.Owner.State == 0) { Owner.Owner.ExecuteNext(); } }
+            internal void CancelWhenReady() => CancelWhenIdle();
+            internal void CancelWhenReadyAlt() => CancelWhenIdle();
+            internal void CancelWhenReadyOnce() => CancelWhenIdle();
+            internal void CompleteWhenIdle() => CancelWhenIdle();
+            internal void CompleteWhenReady() => CancelWhenIdle();
             internal void FailAndStop(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
-            internal void FailSeriesIfIdle(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
-            internal void FailWhenCancelable(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
-            internal void FailWhenIdle(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
-            internal void FailWhenReady(Exception error) { if (Owner.Owner.State == 0) { Owner.Owner.FailWith(error); } }
+            internal void FailSeriesIfIdle(Exception error) => FailAndStop(error);
+            internal void FailWhenCancelable(Exception error) => FailAndStop(error);
+            internal void FailWhenIdle(Exception error) => FailAndStop(error);
+            internal void FailWhenReady(Exception error) => FailAndStop(error);
         }
     }
 }

@@ -37,10 +37,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     public void Resolve(PromisedT value)
     {
-        if (CurState != PromiseState.Pending)
-        {
-            throw new PromiseException("Attempt to resolve a promise that is already in state " + CurState);
-        }
+        PageLoader.RequirePending(CurState, "resolve");
         resolveValue = value;
         CurState = PromiseState.Resolved;
         foreach (ValueHandler handler in resolveHandlers)
@@ -52,10 +49,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     public void Reject(Exception ex)
     {
-        if (CurState != PromiseState.Pending)
-        {
-            throw new PromiseException("Attempt to reject a promise that is already in state " + CurState);
-        }
+        PageLoader.RequirePending(CurState, "reject");
         rejection = ex;
         CurState = PromiseState.Rejected;
         FaultRelay relay = new FaultRelay { ADCADCACDDBDBCBDAABDADB = this, BDDAABCDCBCBADCABAAAABD = ex };
@@ -76,16 +70,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     /// <summary>Runs a handler with its value; a throw in it fails the handler's owner.</summary>
     private void DABADAAABACAABBCAACDCDB<T>(Action<T> callback, IBridgeHost owner, T value)
-    {
-        try
-        {
-            callback(value);
-        }
-        catch (Exception ex)
-        {
-            owner.BCCCBACDCBCBCBDCBDAACBC(ex);
-        }
-    }
+        => PageLoader.Invoke(() => callback(value), owner);
 
     private void ClearHandlers()
     {
