@@ -150,6 +150,23 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         return result.Then<PromisedT>(runner.InvokeAndReturn);
     }
 
+    /// <summary>Runs onComplete after this promise settles either way.</summary>
+    public IPromise2 ContinueWith(Func<IPromise2> onComplete)
+    {
+        PageLoader result = new PageLoader();
+        ResolveHandler handler = new ResolveHandler { Core = result };
+        AddHandlers(handler.CompleteWithValue, handler.CompleteOnErrorOne, result);
+        return result.Then(onComplete);
+    }
+
+    public PromiseBase<ConvertedT> ContinueWith<ConvertedT>(Func<PromiseBase<ConvertedT>> onComplete)
+    {
+        PageLoader result = new PageLoader();
+        RejectHandler<ConvertedT> handler = new RejectHandler<ConvertedT> { Core = result };
+        AddHandlers(handler.CompleteChainThree, handler.CompleteChainOne, result);
+        return result.Then(onComplete);
+    }
+
     /// <summary>Registers both handlers directly; a throw in either is reported as unhandled.</summary>
     public void Done(Action<PromisedT> onResolved, Action<Exception> onRejected)
     {

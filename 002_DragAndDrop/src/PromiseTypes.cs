@@ -48,6 +48,8 @@ public interface PromiseBase<PromisedT>
     PromiseBase<PromisedT> Progress(Action<float> onProgress);
     PromiseBase<PromisedT> BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress);
     PromiseBase<PromisedT> Finally(Action onComplete);
+    IPromise2 ContinueWith(Func<IPromise2> onComplete);
+    PromiseBase<ConvertedT> ContinueWith<ConvertedT>(Func<PromiseBase<ConvertedT>> onComplete);
     void Done(Action<PromisedT> onResolved, Action<Exception> onRejected);
     void DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved, Action<Exception> onRejected);
     void Done();

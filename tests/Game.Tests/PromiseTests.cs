@@ -224,6 +224,11 @@ namespace Game.Tests
             failed.BCCCBACDCBCBCBDCBDAACBC(new Exception("ignored"));
             next.DBCDBCDADADDDDDDACABADD();
             Assert.Equal(PromiseState.Resolved, continued.State);
+            int after = 0;
+            var typedFailed = new Promise<int>();
+            typedFailed.ContinueWith(() => Promise<int>.Resolved(7)).Then(v => after = v).Done();
+            typedFailed.Reject(new Exception("ignored"));
+            Assert.Equal(7, after);
 
             var parts = new[] { new PageLoader(), new PageLoader() };
             var joined = (PageLoader)PageLoader.Resolved().ThenAll(() => parts);
