@@ -34,7 +34,7 @@ public static partial class Host
             inner.DBCDBCDADADDDDDDACABADD();
         },
         ["all"] = () => Combine(PageLoader.All, 3, (ps, i) => ps[i].DBCDBCDADADDDDDDACABADD()),
-        ["race"] = () => Combine(PageLoader.Race, 3, (ps, i) => ps[2 - i].DBCDBCDADADDDDDDACABADD()),
+        ["race"] = () => Combine(PageLoader.Race, 3, (ps, i) => { if (i == 0) ps[i].BCCCBACDCBCBCBDCBDAACBC(new Exception("input 0 failed first")); else ps[i].DBCDBCDADADDDDDDACABADD(); }),
         ["any"] = () => Combine(PageLoader.Any, 3, (ps, i) => { if (i < 2) ps[i].BCCCBACDCBCBCBDCBDAACBC(new Exception("input " + i)); else ps[i].DBCDBCDADADDDDDDACABADD(); }),
         ["sequence"] = () =>
         {
