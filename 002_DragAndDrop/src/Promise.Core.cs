@@ -37,10 +37,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     public void Resolve(PromisedT value)
     {
-        if (CurState != PromiseState.Pending)
-        {
-            throw new PromiseException("Attempt to resolve a promise that is already in state " + CurState);
-        }
+        PageLoader.RequirePending(CurState, "resolve");
         resolveValue = value;
         CurState = PromiseState.Resolved;
         foreach (ValueHandler handler in resolveHandlers)
@@ -52,10 +49,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     public void Reject(Exception ex)
     {
-        if (CurState != PromiseState.Pending)
-        {
-            throw new PromiseException("Attempt to reject a promise that is already in state " + CurState);
-        }
+        PageLoader.RequirePending(CurState, "reject");
         rejection = ex;
         CurState = PromiseState.Rejected;
         FaultRelay relay = new FaultRelay { ADCADCACDDBDBCBDAABDADB = this, BDDAABCDCBCBADCABAAAABD = ex };
@@ -76,16 +70,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     /// <summary>Runs a handler with its value; a throw in it fails the handler's owner.</summary>
     private void DABADAAABACAABBCAACDCDB<T>(Action<T> callback, IBridgeHost owner, T value)
-    {
-        try
-        {
-            callback(value);
-        }
-        catch (Exception ex)
-        {
-            owner.BCCCBACDCBCBCBDCBDAACBC(ex);
-        }
-    }
+        => PageLoader.Invoke(() => callback(value), owner);
 
     private void ClearHandlers()
     {
@@ -123,7 +108,9 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     public PromiseBase<PromisedT> BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress) => Progress(onProgress);
 
-    public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected = null)
+    public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved) => Then(onResolved, null);
+
+    public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected)
     {
         Promise<ConvertedT> result = new Promise<ConvertedT>();
         ContinuationState<ConvertedT> state = new ContinuationState<ConvertedT> { Owner = result, Continuation = onResolved, Converter = onRejected };
@@ -161,6 +148,23 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         ContinuationRunner runner = new ContinuationRunner { Owner = result, Action = onComplete };
         AddHandlers(runner.ResolveWith, runner.InvokeGuarded1, result);
         return result.Then<PromisedT>(runner.InvokeAndReturn);
+    }
+
+    /// <summary>Runs onComplete after this promise settles either way.</summary>
+    public IPromise2 ContinueWith(Func<IPromise2> onComplete)
+    {
+        PageLoader result = new PageLoader();
+        ResolveHandler handler = new ResolveHandler { Core = result };
+        AddHandlers(handler.CompleteWithValue, handler.CompleteOnErrorOne, result);
+        return result.Then(onComplete);
+    }
+
+    public PromiseBase<ConvertedT> ContinueWith<ConvertedT>(Func<PromiseBase<ConvertedT>> onComplete)
+    {
+        PageLoader result = new PageLoader();
+        RejectHandler<ConvertedT> handler = new RejectHandler<ConvertedT> { Core = result };
+        AddHandlers(handler.CompleteChainThree, handler.CompleteChainOne, result);
+        return result.Then(onComplete);
     }
 
     /// <summary>Registers both handlers directly; a throw in either is reported as unhandled.</summary>

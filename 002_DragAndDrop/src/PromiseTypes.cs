@@ -39,7 +39,8 @@ public interface AnimationBehaviour : IBridgeHost
 
 public interface PromiseBase<PromisedT>
 {
-    PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected = null);
+    PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved);
+    PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected);
     PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, ConvertedT> transform);
     IPromise2 Then(Action<PromisedT> onResolved);
     IPromise2 DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved);
@@ -47,6 +48,8 @@ public interface PromiseBase<PromisedT>
     PromiseBase<PromisedT> Progress(Action<float> onProgress);
     PromiseBase<PromisedT> BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress);
     PromiseBase<PromisedT> Finally(Action onComplete);
+    IPromise2 ContinueWith(Func<IPromise2> onComplete);
+    PromiseBase<ConvertedT> ContinueWith<ConvertedT>(Func<PromiseBase<ConvertedT>> onComplete);
     void Done(Action<PromisedT> onResolved, Action<Exception> onRejected);
     void DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved, Action<Exception> onRejected);
     void Done();
