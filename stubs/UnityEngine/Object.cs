@@ -67,8 +67,8 @@ namespace UnityEngine
         {
             this.name = name;
             Engine.Objects.Add(this);
-            AddComponent<Transform>();
-            foreach (var t in components) AddComponent(t);
+            AddComponent(components.FirstOrDefault(t => typeof(Transform).IsAssignableFrom(t)) ?? typeof(Transform)); // UI objects ask for a RectTransform
+            foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
         public Transform transform => (Transform)components[0];
@@ -89,6 +89,7 @@ namespace UnityEngine
         {
             var c = (Component)Activator.CreateInstance(type, true);
             c.gameObject = this;
+            Engine.NewSerializedFields(c, false);
             components.Add(c);
             if (activeInHierarchy) Engine.Awaken(c);
             return c;
@@ -105,7 +106,7 @@ namespace UnityEngine
 
         internal GameObject Clone(Transform parent)
         {
-            var copy = new GameObject(name + "(Clone)") { tag = tag, activeSelfFlag = false };
+            var copy = new GameObject(name + "(Clone)", transform.GetType()) { tag = tag, activeSelfFlag = false };
             var map = new Dictionary<object, object> { [this] = copy, [transform] = copy.transform };
             CopyInto(copy, map);
             copy.transform.SetParent(parent);
@@ -116,16 +117,17 @@ namespace UnityEngine
         void CopyInto(GameObject copy, Dictionary<object, object> map)
         {
             copy.transform.localPosition = transform.localPosition;
+            (copy.transform as RectTransform)?.CopyRect(transform);
             foreach (var c in components.Skip(1))
             {
                 var cc = (Component)c.CloneMembers();
-                cc.gameObject = copy; cc.ResetState();
+                cc.gameObject = copy; cc.ResetState(); Engine.NewSerializedFields(cc, true);
                 copy.components.Add(cc);
                 map[c] = cc;
             }
             foreach (var child in transform.children.ToList())
             {
-                var cg = new GameObject(child.gameObject.name) { tag = child.gameObject.tag, activeSelfFlag = child.gameObject.activeSelfFlag };
+                var cg = new GameObject(child.gameObject.name, child.GetType()) { tag = child.gameObject.tag, activeSelfFlag = child.gameObject.activeSelfFlag };
                 map[child.gameObject] = cg; map[child] = cg.transform;
                 cg.transform.SetParent(copy.transform);
                 child.gameObject.CopyInto(cg, map);

@@ -20,7 +20,7 @@ namespace DragAndDropShop
 		public override void DroppedInSlot(DragAndDrop.Slot slot, DragAndDrop.ObjectContainer from)
 		{
 			// Guardamos un item de las cosas que movemos
-			Item coche = slot.CurrentItem.item as Item;
+			Item coche = slot.CurrentItem.obj as Item;
 
             // Compara si coche se puede convertir a Item (si es un item)
 			if(coche != null)
@@ -58,14 +58,14 @@ namespace DragAndDropShop
 				
 				// Starting at 1 means Capacity must be at least the price plus one: a cost of 50
 				// needs a Capacity of 51.
-				Item cocheEntero = objeto.item as Item;
+				Item cocheEntero = objeto.obj as Item;
 				
 				if(cocheEntero != null)
 					dineroPosible += cocheEntero.cost;
 				
 				// When the target slot is occupied, its item's cost is subtracted. Moving a 50
 				// onto a 20 gives 1+50−20 = 31 needed.
-				Item cocheQuieto = slot.FetchCurrent().item as Item;
+				Item cocheQuieto = slot.FetchCurrent().obj as Item;
 				// Si el slot ya tiene un coche, su precio se descuenta de lo que hace falta
 				if(cocheQuieto != null)
 					dineroPosible -= cocheQuieto.cost;
