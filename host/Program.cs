@@ -15,6 +15,8 @@ public static partial class Host
         ["scene"] = a => SceneManager.LoadScene(a[1]),
         ["send"] = a => Find(a[1])?.SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null),
         ["print"] = a => Print(a.Length > 1 ? a[1] : null),
+        ["pointer"] = Pointer,
+        ["drag"] = Drag,
     };
 
     public static void Main()
@@ -34,7 +36,7 @@ public static partial class Host
 
     static GameObject Find(string name)
     {
-        var go = Engine.Objects.FirstOrDefault(g => g.name == name);
+        var go = Engine.Objects.FirstOrDefault(g => g.name == name) ?? FindChild(name);
         if (go == null) Console.Error.WriteLine($"unknown object: {name}");
         return go;
     }
@@ -48,10 +50,10 @@ public static partial class Host
         {
             var parent = go.transform.parent;
             Console.WriteLine($"{go.name}{(parent != null ? " (in " + parent.name + ")" : "")}{(go.activeSelf ? "" : " [inactive]")} at {go.transform.position}");
-            foreach (var c in go.GetComponents<Component>().Where(c => !(c is Transform)))
+            foreach (var c in go.GetComponents<Component>().Where(c => c.GetType() != typeof(Transform)))
             {
                 var fields = c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                    .Where(f => f.DeclaringType.Assembly != typeof(Component).Assembly)
+                    .Where(Shown)
                     .Select(f => $"{f.Name}={Show(f.GetValue(c))}");
                 Console.WriteLine($"  {c.GetType().Name}{(c is Behaviour b && !b.enabled ? " [disabled]" : "")}: {string.Join(", ", fields)}");
             }

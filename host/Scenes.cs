@@ -9,6 +9,8 @@ public static partial class Scenes
     {
         SceneManager.Register("Menu", BuildMenu);
         SceneManager.Register("Game", BuildGame);
+        SceneManager.Register("Shop", BuildShop);
+        SceneManager.Register("ShopClosed", BuildShopClosed);
     }
 
     static void BuildMenu()

@@ -109,7 +109,7 @@ namespace UnityEngine
             var copy = new GameObject(name + "(Clone)", transform.GetType()) { tag = tag, activeSelfFlag = false };
             var map = new Dictionary<object, object> { [this] = copy, [transform] = copy.transform };
             CopyInto(copy, map);
-            copy.transform.SetParent(parent);
+            copy.transform.SetParent(parent, false); // keeps its local place under the new parent, as Instantiate(original, parent) does
             if (activeSelfFlag) copy.SetActive(true);
             return copy;
         }
