@@ -15,7 +15,7 @@ namespace UnityEngine
             foreach (var f in FieldsOf(c.GetType()))
             {
                 var t = f.FieldType;
-                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || !t.IsClass || t.IsArray || t.IsAbstract
+                if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || !t.IsClass || t.IsArray || t.IsAbstract
                     || typeof(Object).IsAssignableFrom(t) || t.Assembly == typeof(object).Assembly || !t.IsDefined(typeof(SerializableAttribute), false)
                     || t.GetConstructor(Type.EmptyTypes) == null) continue;
                 var value = f.GetValue(c);
