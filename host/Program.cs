@@ -16,6 +16,8 @@ public static partial class Host
         ["send"] = a => Find(a[1])?.SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null),
         ["print"] = a => Print(a.Length > 1 ? a[1] : null),
         ["promise"] = RunPromiseJob,
+        ["pointer"] = Pointer,
+        ["drag"] = Drag,
     };
 
     public static void Main()
@@ -35,7 +37,7 @@ public static partial class Host
 
     static GameObject Find(string name)
     {
-        var go = Engine.Objects.FirstOrDefault(g => g.name == name);
+        var go = Engine.Objects.FirstOrDefault(g => g.name == name) ?? FindChild(name);
         if (go == null) Console.Error.WriteLine($"unknown object: {name}");
         return go;
     }
@@ -49,10 +51,10 @@ public static partial class Host
         {
             var parent = go.transform.parent;
             Console.WriteLine($"{go.name}{(parent != null ? " (in " + parent.name + ")" : "")}{(go.activeSelf ? "" : " [inactive]")} at {go.transform.position}");
-            foreach (var c in go.GetComponents<Component>().Where(c => !(c is Transform)))
+            foreach (var c in go.GetComponents<Component>().Where(c => c.GetType() != typeof(Transform)))
             {
                 var fields = c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)
-                    .Where(f => f.DeclaringType.Assembly != typeof(Component).Assembly || f.IsPublic)
+                    .Where(f => Shown(f) || f.IsPublic)
                     .Select(f => $"{f.Name}={Show(f.GetValue(c))}");
                 Console.WriteLine($"  {c.GetType().Name}{(c is Behaviour b && !b.enabled ? " [disabled]" : "")}: {string.Join(", ", fields)}");
             }

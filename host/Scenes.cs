@@ -12,6 +12,8 @@ public static partial class Scenes
         SceneManager.Register("Loop", BuildLoop);
         SceneManager.Register("Events", BuildEvents);
         SceneManager.Register("Obscured", BuildObscured);
+        SceneManager.Register("Shop", BuildShop);
+        SceneManager.Register("ShopClosed", BuildShopClosed);
     }
 
     static void BuildMenu()
