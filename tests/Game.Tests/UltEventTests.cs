@@ -71,7 +71,7 @@ namespace Game.Tests
             });
             SceneManager.Register("Level", () => new GameObject("LevelRoot"));
 
-            var empty = Place<UltEventHolder>("Empty");
+            var empty = Place<UltEventHolder>("Empty", h => h.Event = null);   // the serializer fills it; cleared as a script may
             empty.Invoke();                    // no event assigned: nothing, and none is created
             Assert.Null(Field<UltEvent>(empty, "_Event"));
             Assert.Same(empty.Event, empty.Event);
