@@ -9,6 +9,10 @@ public partial class Charm : ScriptableObject
     public enum CharmKind
     {
         FlagOne      = 1,
+        /// <summary>
+        /// The plain kind: no EquipScreen slot takes it, so it stays in the charm rows.
+        /// </summary>
+        Standard     = FlagOne,
         FlagTwo      = 2,
         FlagFour     = 4,
         FlagEight    = 8,

@@ -16,4 +16,6 @@ public partial class Charm : ScriptableObject
     public float level;
 
     public Sprite icon;
+
+    public string GetDisplayName() { return name; }
 }
