@@ -17,6 +17,9 @@ namespace DragAndDrop
                 AddSlot(i, items[i]);
         }
 
+        /// <summary>Only a T (or nothing) can be stored in the list.</summary>
+        public override bool CanDrop(Draggable draggable, Slot slot) { return draggable.obj == null || draggable.obj is T; }
+
         protected override void Store(Slot slot)
         {
             items[slot.Index] = (T)slot.CurrentItem.obj;
