@@ -54,55 +54,51 @@ public static partial class Scenes
         // Prefabs: under an inactive root, so they are not in play; the containers copy them.
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
-        var slotPrefab = UI<Slot>("Slot", 0, 0, prefabs.transform, s => s.gameObject.AddComponent<Image>());
-        var charmPrefab = UI<CharmUI>("CharmItem", 0, 0, prefabs.transform, c => c.iconImage = c.gameObject.AddComponent<Image>());
-        var powerPrefab = UI<PowerUI>("PowerItem", 0, 0, prefabs.transform, p =>
+        var cell = new Vector2(100, 100);
+        var slotPrefab = PlaceUI<Slot>("Slot", Vector2.zero, cell, EquipSlot, prefabs.transform);
+        var charmPrefab = PlaceUI<CharmUI>("CharmItem", Vector2.zero, new Vector2(80, 80), c => c.iconImage = c.gameObject.AddComponent<Image>(), prefabs.transform);
+        var powerPrefab = PlaceUI<PowerUI>("PowerItem", Vector2.zero, new Vector2(80, 80), p =>
         {
             p.IconImage = p.gameObject.AddComponent<Image>();
-            p.NameLabel = UI<Text>("Name", 0, 0, p.transform, t => t.raycastTarget = false);
-        });
+            p.NameLabel = PlaceUI<Text>("Name", Vector2.zero, new Vector2(80, 20), t => t.raycastTarget = false, p.transform);
+        }, prefabs.transform);
 
-        var equip = UI<EquipScreen>("EquipScreen", 0, 0, null, e => { e.Owner = player; e.ItemPrefab = charmPrefab; });
-        Slot S(string name, int i) => UI<Slot>(name, 100 + i * 130, 1750, equip.transform, s => s.gameObject.AddComponent<Image>());
+        var equip = PlaceUI<EquipScreen>("EquipScreen", Vector2.zero, Vector2.zero, e => { e.Owner = player; e.ItemPrefab = charmPrefab; });
+        Slot S(string name, int i) => PlaceUI<Slot>(name, new Vector2(100 + i * 130, 1750), cell, EquipSlot, equip.transform);
         equip.HelmetSlot = S("HelmetSlot", 0); equip.WeaponSlot = S("WeaponSlot", 1); equip.ShieldSlot = S("ShieldSlot", 2);
         equip.BootsSlot = S("BootsSlot", 3); equip.AmuletSlot = S("AmuletSlot", 4); equip.GloveSlot = S("GloveSlot", 5);
         equip.RingSlot = S("RingSlot", 6);
 
+        Text Label(string name, float y) => PlaceUI<Text>(name, new Vector2(800, y), new Vector2(300, 40), t => t.raycastTarget = false);
         Row<CharmsArrayUI>("EquippedRow", 1550, 4, slotPrefab, charmPrefab, r =>
         {
             r.Owner = player; r.SlotKey = Player.SlotKind.Equipped;
-            r.DescriptionLabel = UI<Text>("EquippedLabel", 600, 1550, null, t => t.raycastTarget = false);
+            r.DescriptionLabel = Label("EquippedLabel", 1500);
         });
         Row<CharmsArrayUI>("StoredRow", 1400, 10, slotPrefab, charmPrefab, r =>
         {
             r.Owner = player; r.SlotKey = Player.SlotKind.Stored;
-            r.DescriptionLabel = UI<Text>("StoredLabel", 600, 1150, null, t => t.raycastTarget = false);
+            r.DescriptionLabel = Label("StoredLabel", 1130);
         });
         Row<PowerSetUI>("PowerSetRow", 950, 5, slotPrefab, powerPrefab, r => r.SourceSet = spells);
         Row<PowersUI>("PlayerPowers", 800, 5, slotPrefab, powerPrefab, r => r.ActivePlayer = player);
     }
 
+    /// <summary>A slot's image, and its events logged, so the host shows each drop's answer.</summary>
+    static void EquipSlot(Slot s)
+    {
+        s.gameObject.AddComponent<Image>();
+        s.OnAccepted.AddListener(() => Debug.Log("Slot: drop accepted"));
+        s.OnRejected.AddListener(() => Debug.Log("Slot: drop refused"));
+    }
+
     /// <summary>A container whose slots a grid lays out from its top-left corner at (50, y), cells of 100 with a gap of 10.</summary>
     static T Row<T>(string name, float y, int perRow, Slot slotPrefab, Draggable itemPrefab, System.Action<T> setup) where T : ObjectContainer =>
-        UI<T>(name, 50, y, null, r =>
+        PlaceUI<T>(name, new Vector2(50, y), Vector2.zero, r =>
         {
-            ((RectTransform)r.transform).sizeDelta = Vector2.zero;
             var grid = r.gameObject.AddComponent<GridLayoutGroup>();
             grid.constraintCount = perRow; grid.spacing = new Vector2(10, 10);
             r.SlotPrefab = slotPrefab; r.ItemPrefab = itemPrefab;
             setup(r);
         });
-
-    /// <summary>A UI object (with a RectTransform) at a screen point, as the scene file holds it.</summary>
-    static T UI<T>(string name, float x, float y, Transform parent, System.Action<T> setup = null) where T : Component
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.SetActive(false);
-        go.transform.SetParent(parent);
-        go.transform.position = new Vector3(x, y, 0);
-        var c = go.AddComponent<T>();
-        setup?.Invoke(c);
-        go.SetActive(true);
-        return c;
-    }
 }
