@@ -168,5 +168,18 @@ namespace Game.Tests
             Assert.Equal("Helm1", player.StoredCharms[0].name);
             Assert.Empty(Debug.Logged);
         }
+
+        [Fact]
+        public void ASwapIsRefusedWhenTheSourceCannotTakeTheTargetsItem()
+        {
+            Build();
+            Drag(SlotOf(storedRow, 0), equip.HelmetSlot);
+            Drag(equip.HelmetSlot, SlotOf(storedRow, 3));          // Ring1 would land in the helmet slot
+            Drag(SlotOf(powers, 0), equip.HelmetSlot);             // Helm1 would land in the power list
+            Assert.Equal("Helm1", player.HeadCharm.name);
+            Assert.Equal(new[] { null, "Helm2", "Sword1", "Ring1", null }, System.Array.ConvertAll(player.StoredCharms, c => c?.name));
+            Assert.Equal("Blink", player.Powers[0].name);
+            Assert.Empty(Debug.Logged);
+        }
     }
 }

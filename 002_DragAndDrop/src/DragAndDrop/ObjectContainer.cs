@@ -22,10 +22,11 @@ namespace DragAndDrop
             if (dragged == null) return false;
             Slot source = dragged.slot;
             ObjectContainer from = source.Container;
-            if (!AllowsDrop() || !from.AllowsDrag()) return false;
-            if (!CanDrop(dragged, target) || !CanDropCharm(dragged, target) || !CanAcceptCharm(dragged, target)) return false;
-
+            if (!Takes(dragged, target) || !from.AllowsDrag()) return false;
             Draggable other = target.CurrentItem;
+            // The target's item goes to the source slot, so the source must take it too.
+            if (other != null && other.obj != null && !from.Takes(other, source)) return false;
+
             source.AssignAndSwap(other);
             target.AssignAndDrop(dragged);
             if (other != null) { other.slot = source; other.PlaceIn(source); }
@@ -43,6 +44,9 @@ namespace DragAndDrop
             }
             return true;
         }
+
+        bool Takes(Draggable item, Slot slot) =>
+            AllowsDrop() && CanDrop(item, slot) && CanDropCharm(item, slot) && CanAcceptCharm(item, slot);
 
         /// <summary>Makes the slot this container's and shows the data in its item, which it gets first if it has none.</summary>
         public Slot Setup(object data, Slot slot)
