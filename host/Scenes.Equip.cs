@@ -35,14 +35,14 @@ public static partial class Scenes
             C("Amulet1", Charm.CharmKind.FlagSixtyFour, 1, red), C("Amulet2", Charm.CharmKind.FlagSixtyFour, 2, red),
             C("Glove1", Charm.CharmKind.FlagThirtyTwo, 1, blue), C("Glove2", Charm.CharmKind.FlagThirtyTwo, 2, blue),
             C("Ring1", Charm.CharmKind.FlagFour, 1, green), C("Ring2", Charm.CharmKind.FlagFour, 2, green),
-            C("Plain1", Charm.CharmKind.Standard, 1, Color.white),
+            C("Plain1", Charm.CharmKind.Standard, 1, Color.white), C("Plain2", Charm.CharmKind.Standard, 2, Color.white),
         };
         var fireball = P("Fireball", red);
         var player = Place<Player>("Player", p =>
         {
             p.Score = 1;
             p.HeadCharm = C("OldHelm", Charm.CharmKind.FlagTwo, 0, Color.grey);
-            p.EquippedCharms = new[] { C("Plain2", Charm.CharmKind.Standard, 2, Color.white), null, null, null };
+            p.EquippedCharms = new[] { C("Guard0", Charm.CharmKind.FlagEight, 0, green), null, null, null };
             p.StoredCharms = new Charm[20];
             stored.CopyTo(p.StoredCharms, 0);
             p.Powers = new System.Collections.Generic.List<Power> { P("Blink", green), null, null };
@@ -73,6 +73,7 @@ public static partial class Scenes
         Row<CharmsArrayUI>("EquippedRow", 1550, 4, slotPrefab, charmPrefab, r =>
         {
             r.Owner = player; r.SlotKey = Player.SlotKind.Equipped;
+            r.AcceptedKinds = Charm.CharmKind.AllFlags & ~Charm.CharmKind.Standard; // body kinds only
             r.DescriptionLabel = Label("EquippedLabel", 1500);
         });
         Row<CharmsArrayUI>("StoredRow", 1400, 10, slotPrefab, charmPrefab, r =>
