@@ -14,6 +14,7 @@ public static partial class Scenes
         SceneManager.Register("Obscured", BuildObscured);
         SceneManager.Register("Shop", BuildShop);
         SceneManager.Register("ShopClosed", BuildShopClosed);
+        SceneManager.Register("Equip", BuildEquip);
     }
 
     static void BuildMenu()
