@@ -15,7 +15,7 @@ public partial class Loader : MonoBehaviour
         WebRequestWrapper request = new WebRequestWrapper();
         request.RequestUrl = url;
         request.Timeout = 8;
-        RequestSender.Get(request).Then(OnSettingsFetched).Catch(HandleError);
+        RequestSender.Get(request).Then(OnSettingsFetched).Catch(HandleFetchError);
     }
 
     private void FetchAppLinks()
@@ -30,7 +30,7 @@ public partial class Loader : MonoBehaviour
         Application.targetFrameRate = 60;
         Application.runInBackground = true;
         DontDestroyOnLoad(this);
-        FB.Init(RequestAppLinks);
+        FB.Init(FetchAppLinks);
         AppsFlyer.setAppsFlyerKey(AppsFlyerKey);
         AppsFlyer.setAppID(Application.identifier);
         AppsFlyer.init(AppsFlyerKey);
@@ -75,7 +75,7 @@ public partial class Loader : MonoBehaviour
 
     private void ForwardConfigResponse(ResponseHelper response)
     {
-        OnConfigLoaded(response);
+        ParseConfigResponse(response);
     }
 
     public static Loader GetInstance2()
@@ -85,7 +85,7 @@ public partial class Loader : MonoBehaviour
 
     private void OnDataReceived(ResponseHelper response)
     {
-        OnSaveSuccess(response);
+        SendTrackingRequest(response);
     }
 
     private void RefreshAppLinks()
@@ -117,7 +117,7 @@ public partial class Loader : MonoBehaviour
 
     private void HandleFallbackError(Exception e)
     {
-        LogFailureAndContinue(e);
+        LogAndFallBack(e);
     }
 
     private void ReloadAppLinks()
@@ -129,7 +129,7 @@ public partial class Loader : MonoBehaviour
 
     private void HandleLinkFailure(Exception e)
     {
-        LogFailureAndContinue(e);
+        LogAndFallBack(e);
     }
 
     private void RequeryAppLinks()
@@ -225,12 +225,12 @@ public partial class Loader : MonoBehaviour
 
     private void OnAppLinkResponse(ResponseHelper response)
     {
-        OnConfigReceived(response);
+        OnConfigReceived2(response);
     }
 
     private void OnSettingsFetched(ResponseHelper response)
     {
-        ProcessConfigResponse(response);
+        ParseConfigResponse(response);
     }
 
     private void InitializeNotificationState()
@@ -252,6 +252,6 @@ public partial class Loader : MonoBehaviour
 
     private void OnConfigReceived2(ResponseHelper response)
     {
-        OnConfigLoaded(response);
+        ParseConfigResponse(response);
     }
 }
