@@ -11,6 +11,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
+using Proyecto26;
 using UnityEngine;
 using UnityEngine.Networking;
 
@@ -153,7 +154,7 @@ public static partial class ResponseCallbacks
 				bool? followRedirects = Source.GetFollowRedirects();
 				if (followRedirects.HasValue)
 				{
-					Request.chunkedTransfer = Source.ChunkedTransfer.Value;
+					Request.chunkedTransfer = Source.FollowRedirects.Value;
 				}
 				bool? useHttpContinue = Source.UseHttpContinue;
 				if (useHttpContinue.HasValue)
@@ -165,9 +166,9 @@ public static partial class ResponseCallbacks
 				{
 					Request.redirectLimit = Source.MaxRedirects.Value;
 				}
-				// PrepareRequest runs after every setting, so anything it changes wins. The send
-				// operation then becomes the current value for the coroutine runner to wait on.
-				Source.PrepareRequest(Request);
+				// The request is attached to Source after every setting, so Source reports on it. The
+				// send operation then becomes the current value for the coroutine runner to wait on.
+				Source.ActiveRequest = Request;
 				CurrentValue = Request.SendWebRequest();
 				// If disposal was requested during setup, State stays -1, so the next MoveNext2
 				// returns false instead of entering step 1.
