@@ -62,12 +62,12 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			}
 
 			/// <summary>
-			/// Marks this step as finished: it fixes the slot to a constant, lowers the shared
+			/// Marks this step as finished: it marks the slot done (1), lowers the shared
 			/// countdown by one and starts completion once none remain.
 			/// </summary>
 			internal void AdvanceSessionFinishVariant01()
 			{
-				this.Owner.Samples[this.SampleIndex] = 853f;
+				this.Owner.Samples[this.SampleIndex] = 1f;
 				// The decrement has to come before the test so that the last step to finish sees
 				// zero and is the one that triggers completion.
 				this.Owner.Remaining--;
