@@ -41,4 +41,16 @@ public static partial class Host
 
     static object Arg(string text, Type type) => type.IsEnum ? Enum.Parse(type, text)
         : Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+
+    /// <summary>`fail OBJECT METHOD TEXT`: hands an object's error handler the failure a request would bring
+    /// (the send path stops at a hidden string before any request leaves, so no real failure arrives).</summary>
+    static void Fail(string[] a)
+    {
+        var go = Find(a[1]);
+        if (go == null) return;
+        const System.Reflection.BindingFlags any = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+        var handler = go.GetComponents<MonoBehaviour>().FirstOrDefault(b => b.GetType().GetMethod(a[2], any, new[] { typeof(Exception) }) != null);
+        if (handler == null) { Console.Error.WriteLine($"no error handler {a[2]} on {a[1]}"); return; }
+        Engine.Send(handler, a[2], new Exception(string.Join(" ", a.Skip(3))));
+    }
 }

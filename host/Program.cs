@@ -17,6 +17,7 @@ public static partial class Host
         ["print"] = a => Print(a.Length > 1 ? a[1] : null),
         ["notification"] = a => NotificationTapped(),
         ["webview"] = a => WebView(a),
+        ["fail"] = a => Fail(a),
         ["promise"] = RunPromiseJob,
     };
 

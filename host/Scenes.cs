@@ -7,6 +7,7 @@ public static partial class Scenes
 {
     public static void Register()
     {
+        SceneManager.Register("Loader", BuildLoader);
         SceneManager.Register("Menu", BuildMenu);
         SceneManager.Register("Game", BuildGame);
         SceneManager.Register("WebView", BuildWebView);

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Proyecto26;
 using UnityEngine;
-using CodeStage.AntiCheat.ObscuredTypes;
 using Unity.Notifications.Android;
 using Facebook.Unity;
 
