@@ -7,6 +7,7 @@ public static partial class Scenes
 {
     public static void Register()
     {
+        SceneManager.Register("Loader", BuildLoader);
         SceneManager.Register("Menu", BuildMenu);
         SceneManager.Register("Game", BuildGame);
         SceneManager.Register("Loop", BuildLoop);
@@ -15,6 +16,7 @@ public static partial class Scenes
         SceneManager.Register("Shop", BuildShop);
         SceneManager.Register("ShopClosed", BuildShopClosed);
         SceneManager.Register("Equip", BuildEquip);
+        SceneManager.Register("WebView", BuildWebView);
     }
 
     static void BuildMenu()
