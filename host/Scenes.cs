@@ -44,5 +44,8 @@ public static partial class Scenes
     static void BuildGame()
     {
         new GameObject("GameRoot");
+        BuildLoop();
+        BuildEquip();
+        BuildObscured();
     }
 }
