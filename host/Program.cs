@@ -16,6 +16,7 @@ public static partial class Host
         ["send"] = a => Find(a[1])?.SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null),
         ["print"] = a => Print(a.Length > 1 ? a[1] : null),
         ["promise"] = RunPromiseJob,
+        ["http"] = RunHttpJob,
     };
 
     public static void Main()

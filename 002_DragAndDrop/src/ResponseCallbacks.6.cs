@@ -36,12 +36,12 @@ public static partial class ResponseCallbacks
         return new RequestEnumerator { Options = options, Method = method, Callback = callback };
     }
 
-    internal static Action<RecordException, ResponseHelper> ParseInto<TResponse>(WebRequestWrapper options, Action<RecordException, ResponseHelper, TResponse> callback)
+    public static Action<RecordException, ResponseHelper> ParseInto<TResponse>(WebRequestWrapper options, Action<RecordException, ResponseHelper, TResponse> callback)
     {
         return new CallbackWrapper<TResponse> { options = options, Callback = callback }.ParseJsonTextPlain;
     }
 
-    internal static Action<RecordException, ResponseHelper> ParseArrayInto<TResponse>(WebRequestWrapper options, Action<RecordException, ResponseHelper, TResponse[]> callback)
+    public static Action<RecordException, ResponseHelper> ParseArrayInto<TResponse>(WebRequestWrapper options, Action<RecordException, ResponseHelper, TResponse[]> callback)
     {
         return new ResponseHandler<TResponse> { Errors = options, Completed = callback }.InvokeTextGuardTextParseLogged;
     }
