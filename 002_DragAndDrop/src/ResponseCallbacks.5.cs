@@ -4,7 +4,7 @@
  * raw text or JSON of user data, then a simple form, then multipart sections. It records a content
  * type, seeded first by a header lookup or a decoded default. It then installs certificate, upload
  * and download handlers, copies default and then per-request headers, applies optional timeout and
- * transfer settings, lets Source.PrepareRequest adjust the request, and yields the send operation.
+ * transfer settings, attaches the request to Source, and yields the send operation.
  * State holds the resume point: 0 runs setup, 1 finishes, and -1 means done.
  */
 using System;
