@@ -21,6 +21,7 @@ public static partial class Host
         ["promise"] = RunPromiseJob,
         ["pointer"] = Pointer,
         ["drag"] = Drag,
+        ["http"] = RunHttpJob,
     };
 
     public static void Main()
