@@ -15,6 +15,8 @@ public static partial class Host
         ["scene"] = a => SceneManager.LoadScene(a[1]),
         ["send"] = a => Find(a[1])?.SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null),
         ["print"] = a => Print(a.Length > 1 ? a[1] : null),
+        ["play"] = a => Play(double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture)),
+        ["speed"] = a => Time.speed = double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture),
     };
 
     public static void Main()

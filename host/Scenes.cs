@@ -9,6 +9,7 @@ public static partial class Scenes
     {
         SceneManager.Register("Menu", BuildMenu);
         SceneManager.Register("Game", BuildGame);
+        SceneManager.Register("SpeedHack", BuildSpeedHack);
     }
 
     static void BuildMenu()

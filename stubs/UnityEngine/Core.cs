@@ -17,7 +17,7 @@ namespace UnityEngine
         public static float fixedDeltaTime { get; set; } = 1f / 60f;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float realtimeSinceStartup => (float)realClock.Elapsed.TotalSeconds;
+        public static float realtimeSinceStartup => (float)SpedUp(realClock.Elapsed.TotalSeconds);
 
         internal static void Advance(float dt)
         {
@@ -25,7 +25,7 @@ namespace UnityEngine
             unscaledDeltaTime = dt; unscaledTime += dt;
             deltaTime = dt * timeScale; time += deltaTime;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1f; }
+        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1f; speed = 1; }
     }
 
     public static partial class Debug

@@ -1,0 +1,22 @@
+// The detector scenes: each detector on a scene object with a listener on its detection event that prints
+// what it found, as a scene file wires it.
+using System.Reflection;
+using CodeStage.AntiCheat.Detectors;
+using UnityEngine;
+using UnityEngine.Events;
+
+public static partial class Scenes
+{
+    static void BuildSpeedHack()
+    {
+        Place<SpeedHackDetector>("SpeedHackDetector", d => { d.CheckInterval = 0.25f; Listen(d, "speed hack detected"); });
+    }
+
+    /// <summary>Serialized detection event with one listener that prints the message.</summary>
+    static void Listen(ActDetectorBase detector, string message)
+    {
+        var e = new UnityEvent();
+        e.AddListener(() => Debug.Log(message));
+        typeof(ActDetectorBase).GetField("detectionEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(detector, e);
+    }
+}

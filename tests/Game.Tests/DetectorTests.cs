@@ -1,0 +1,44 @@
+using System.Diagnostics;
+using System.Reflection;
+using System.Threading;
+using CodeStage.AntiCheat.Detectors;
+using UnityEngine;
+using UnityEngine.Events;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class DetectorTests : EngineTest
+    {
+        /// <summary>A detector on a scene object whose serialized detection event counts detections.</summary>
+        static T PlaceDetector<T>(System.Action<T> setup, int[] detections) where T : ActDetectorBase => Place<T>(typeof(T).Name, d =>
+        {
+            var e = new UnityEvent();
+            e.AddListener(() => detections[0]++);
+            typeof(ActDetectorBase).GetField("detectionEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(d, e);
+            setup(d);
+        });
+
+        /// <summary>Frames at the real clock's pace.</summary>
+        static void Play(double seconds)
+        {
+            for (var clock = Stopwatch.StartNew(); clock.Elapsed.TotalSeconds < seconds; Thread.Sleep(10)) Engine.RunFrame();
+        }
+
+        [Fact]
+        public void SpeedHackFiresOnlyWhenTheEngineClockRunsAhead()
+        {
+            var detections = new int[1];
+            var detector = PlaceDetector<SpeedHackDetector>(d => d.CheckInterval = 0.1f, detections);
+            Play(0.6);
+            Assert.Equal(0, detections[0]);
+
+            Time.speed = 8; // 0.7 s of extra engine time per 0.1 s check: over the 0.5 s threshold
+            Play(0.2);
+            Assert.Equal(0, detections[0]); // three mismatches are allowed
+            Play(0.6);
+            Assert.Equal(1, detections[0]);
+            Assert.True(detector == null); // disposed after detection
+        }
+    }
+}
