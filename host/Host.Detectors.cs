@@ -1,5 +1,7 @@
 // Host commands for the detectors: real-time play and the cheats (a speed hack on the engine's clock).
+using System;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using UnityEngine;
 
@@ -14,5 +16,29 @@ public static partial class Host
             Engine.RunFrame();
             Thread.Sleep(16);
         }
+    }
+}
+
+public static partial class Host
+{
+    /// <summary>Calls an AndroidBridge method (arguments: strings, true/false as bool) and prints its answer and the plugin calls.</summary>
+    static void Bridge(string method, string[] args)
+    {
+        var m = typeof(AndroidBridge).GetMethod(method);
+        var ps = m.GetParameters();
+        var values = args.Select((v, i) => ps[i].ParameterType == typeof(bool) ? (object)bool.Parse(v) : v).ToArray();
+        int before = AndroidJavaClass.Calls.Count;
+        var result = m.Invoke(null, values);
+        Console.WriteLine($"{method} -> {(m.ReturnType == typeof(void) ? "done" : result)}");
+        foreach (var c in AndroidJavaClass.Calls.Skip(before)) Console.WriteLine($"  plugin {c.className}.{c.method}({string.Join(", ", c.args)})");
+    }
+
+    /// <summary>Uses VerticalScope once, as an OnGUI block does, and prints the open vertical groups inside and after.</summary>
+    static void Vertical()
+    {
+        var type = typeof(AndroidBridge).Assembly.GetType("VerticalScope");
+        using (var scope = (IDisposable)Activator.CreateInstance(type, new object[] { new GUILayoutOption[0] }))
+            Console.WriteLine($"inside: {GUILayout.OpenVerticalGroups} open");
+        Console.WriteLine($"after: {GUILayout.OpenVerticalGroups} open");
     }
 }

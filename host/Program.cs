@@ -16,6 +16,9 @@ public static partial class Host
         ["send"] = a => Find(a[1])?.SendMessage(a[2], a.Length > 3 ? string.Join(" ", a.Skip(3)) : null),
         ["print"] = a => Print(a.Length > 1 ? a[1] : null),
         ["play"] = a => Play(double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture)),
+        ["platform"] = a => Application.platform = System.Enum.Parse<RuntimePlatform>(a[1], true),
+        ["bridge"] = a => Bridge(a[1], a.Skip(2).ToArray()),
+        ["vertical"] = a => Vertical(),
         ["speed"] = a => Time.speed = double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture),
     };
 

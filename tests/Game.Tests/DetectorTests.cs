@@ -40,5 +40,42 @@ namespace Game.Tests
             Assert.Equal(1, detections[0]);
             Assert.True(detector == null); // disposed after detection
         }
+    
+        [Fact]
+        public void AndroidBridgeReachesThePluginOnlyOnAndroid()
+        {
+            AndroidJavaClass.Calls.Clear();
+            AndroidBridge.SendNativeFlag("sound", true);
+            AndroidBridge.LogNativeMessage("tag", "hi");
+            Assert.False(AndroidBridge.HasNativeFeature("vibration"));
+            Assert.Empty(AndroidJavaClass.Calls);
+
+            Application.platform = RuntimePlatform.Android;
+            AndroidJavaClass.Answers["ADBCCDDBABDBCABDBDBCBDC"] = true;
+            try
+            {
+                AndroidBridge.SendNativeFlag("sound", true);
+                AndroidBridge.PostNativeFlag("sound", false);
+                AndroidBridge.LogNativeMessage("tag", "hi");
+                Assert.True(AndroidBridge.HasNativeFeature("vibration"));
+            }
+            finally { Application.platform = RuntimePlatform.LinuxPlayer; AndroidJavaClass.Answers.Clear(); }
+
+            Assert.Equal(new[] { "CBDCBCDADDCCCAAACBABCBA", "CDCDCCBDCBCDBCDBCBBDAAB", "DBBAACCBDDCDCBACADBADDC", "ADBCCDDBABDBCABDBDBCBDC" },
+                AndroidJavaClass.Calls.ConvertAll(c => c.method));
+            Assert.Equal(new object[] { "sound", false }, AndroidJavaClass.Calls[1].args);
+            Assert.Equal(new object[] { "tag", "hi" }, AndroidJavaClass.Calls[2].args);
+        }
+
+        [Fact]
+        public void VerticalScopeOpensAndClosesOneGroup()
+        {
+            using (new VerticalScope(new GUIStyle()))
+            {
+                Assert.Equal(1, GUILayout.OpenVerticalGroups);
+                using (new VerticalScope()) Assert.Equal(2, GUILayout.OpenVerticalGroups);
+            }
+            Assert.Equal(0, GUILayout.OpenVerticalGroups);
+        }
     }
 }
