@@ -42,3 +42,36 @@ public static partial class Host
         Console.WriteLine($"after: {GUILayout.OpenVerticalGroups} open");
     }
 }
+
+public static partial class Host
+{
+    /// <summary>Host setting: the NTP server the time cheating detector asks.</summary>
+    static string ntpHost = "127.0.0.1";
+    static Ntp.NtpResponder ntpServer;
+
+    /// <summary>`ntp MINUTES` starts the local NTP responder answering with that offset (the cheat); `ntp off` stops it.</summary>
+    static void NtpServer(string arg)
+    {
+        ntpServer?.Dispose();
+        ntpServer = null;
+        if (arg == "off") { Console.WriteLine("ntp responder stopped"); return; }
+        ntpServer = new Ntp.NtpResponder(TimeSpan.FromMinutes(double.Parse(arg, System.Globalization.CultureInfo.InvariantCulture)));
+        foreach (var d in Engine.Objects.SelectMany(g => g.GetComponents<CodeStage.AntiCheat.Detectors.TimeCheatingDetector>())) d.NtpServerPort = ntpServer.Port;
+        Console.WriteLine($"ntp responder on {ntpHost}:{ntpServer.Port}, offset {arg} min");
+    }
+
+    /// <summary>One online time check of the scene's time cheating detector against the host's NTP server.</summary>
+    static void NtpCheck()
+    {
+        var detector = Engine.Objects.SelectMany(g => g.GetComponents<CodeStage.AntiCheat.Detectors.TimeCheatingDetector>()).First();
+        var handle = (Action<double>)Delegate.CreateDelegate(typeof(Action<double>), detector, "HandleTimeSample");
+        var done = new ManualResetEventSlim();
+        detector.QueryNtpServer(ntpHost, ms =>
+        {
+            Console.WriteLine($"server time: {ms:F0} ms since 1900");
+            try { handle(ms); } catch (Exception e) { UnityEngine.Debug.LogException(e); } // logged as the engine logs a script's exception
+            done.Set();
+        });
+        done.Wait(3000);
+    }
+}

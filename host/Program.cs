@@ -19,6 +19,8 @@ public static partial class Host
         ["platform"] = a => Application.platform = System.Enum.Parse<RuntimePlatform>(a[1], true),
         ["bridge"] = a => Bridge(a[1], a.Skip(2).ToArray()),
         ["vertical"] = a => Vertical(),
+        ["ntp"] = a => NtpServer(a[1]),
+        ["ntpcheck"] = a => NtpCheck(),
         ["speed"] = a => Time.speed = double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture),
     };
 

@@ -12,6 +12,15 @@ public static partial class Scenes
         Place<SpeedHackDetector>("SpeedHackDetector", d => { d.CheckInterval = 0.25f; Listen(d, "speed hack detected"); });
     }
 
+    static void BuildTimeCheating()
+    {
+        Place<TimeCheatingDetector>("TimeCheatingDetector", d =>
+        {
+            d.MaxAllowedDriftMinutes = 5;
+            Listen(d, "time cheating detected");
+        });
+    }
+
     /// <summary>Serialized detection event with one listener that prints the message.</summary>
     static void Listen(ActDetectorBase detector, string message)
     {

@@ -10,6 +10,7 @@ public static partial class Scenes
         SceneManager.Register("Menu", BuildMenu);
         SceneManager.Register("Game", BuildGame);
         SceneManager.Register("SpeedHack", BuildSpeedHack);
+        SceneManager.Register("TimeCheating", BuildTimeCheating);
     }
 
     static void BuildMenu()

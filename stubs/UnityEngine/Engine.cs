@@ -125,9 +125,16 @@ namespace UnityEngine
             foreach (var o in queue) DestroyNow(o);
         }
 
+        static readonly HashSet<Object> destroying = new HashSet<Object>();
+
         internal static void DestroyNow(Object obj)
         {
-            if (obj.destroyed) return;
+            if (obj.destroyed || !destroying.Add(obj)) return; // a Destroy from its own OnDisable/OnDestroy is ignored
+            try { DestroyOne(obj); } finally { destroying.Remove(obj); }
+        }
+
+        static void DestroyOne(Object obj)
+        {
             if (obj is GameObject go)
             {
                 foreach (var child in go.transform.children.ToList()) DestroyNow(child.gameObject);

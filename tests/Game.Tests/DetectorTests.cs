@@ -1,4 +1,4 @@
-using System.Diagnostics;
+using Stopwatch = System.Diagnostics.Stopwatch;
 using System.Reflection;
 using System.Threading;
 using CodeStage.AntiCheat.Detectors;
@@ -76,6 +76,52 @@ namespace Game.Tests
                 using (new VerticalScope()) Assert.Equal(2, GUILayout.OpenVerticalGroups);
             }
             Assert.Equal(0, GUILayout.OpenVerticalGroups);
+        }
+    
+        /// <summary>One online check: the detector asks the NTP server and hands the answer to its own comparison.</summary>
+        static double CheckOnline(TimeCheatingDetector detector, int port)
+        {
+            detector.NtpServerPort = port;
+            var handle = (System.Action<double>)System.Delegate.CreateDelegate(typeof(System.Action<double>), detector, "HandleTimeSample");
+            double answer = double.NaN;
+            using var done = new ManualResetEventSlim();
+            detector.QueryNtpServer("127.0.0.1", ms =>
+            {
+                answer = ms;
+                try { handle(ms); } catch (System.Exception e) { Debug.LogException(e); }
+                done.Set();
+            });
+            Assert.True(done.Wait(3000));
+            return answer;
+        }
+
+        [Fact]
+        public void TimeCheatingComparesTheOnlineTimeWithTheDeviceClock()
+        {
+            var detections = new int[1];
+            var failures = 0;
+            var detector = PlaceDetector<TimeCheatingDetector>(d => d.MaxAllowedDriftMinutes = 5, detections);
+            Frames(2); // its start stops at the hidden InvokeRepeating name (TimeCheatingDetector.2.cs:384)
+            Assert.IsType<System.DivideByZeroException>(Debug.Logged[^1]);
+            typeof(TimeCheatingDetector).GetField("CheatDetectedHandler", BindingFlags.Instance | BindingFlags.NonPublic)
+                .SetValue(detector, (UnityAction)(() => failures++));
+            detector.gameObject.SendMessage("ResumeDetector");
+
+            int closedPort;
+            using (var gone = new Ntp.NtpResponder(System.TimeSpan.Zero)) closedPort = gone.Port;
+            Assert.True(CheckOnline(detector, closedPort) <= 0); // no server: the error result
+            Assert.Equal((1, 0), (failures, detections[0]));
+
+            using (var honest = new Ntp.NtpResponder(System.TimeSpan.FromMinutes(2)))
+            {
+                var serverMs = CheckOnline(detector, honest.Port);
+                var deviceMs = (System.DateTime.UtcNow - new System.DateTime(1900, 1, 1)).TotalMilliseconds;
+                Assert.InRange(serverMs - deviceMs, 119000, 121000); // the reply's timestamp is read right
+            }
+            Assert.Equal((1, 0), (failures, detections[0]));
+
+            using (var cheat = new Ntp.NtpResponder(System.TimeSpan.FromMinutes(-30))) CheckOnline(detector, cheat.Port);
+            Assert.Equal((1, 1), (failures, detections[0]));
         }
     }
 }

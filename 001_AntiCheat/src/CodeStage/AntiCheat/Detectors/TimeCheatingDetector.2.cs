@@ -21,7 +21,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             // The check interval is read from the instance returned by FetchInstance and passed on
             // as the repeat period.
-            RegisterCallbackWithPeriod(cheatingStartedHandler, cheatingStoppedHandler, FetchInstance().CheckIntervalSeconds);
+            RegisterCallbackWithPeriod(cheatingStartedHandler, cheatingStoppedHandler, LazyInstance.CheckIntervalSeconds);
         }
 
         public static TimeCheatingDetector GetInstance()
@@ -72,7 +72,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (CurrentInstance != null)
             {
-                ReadActiveInstance().ResetDetection2();
+                ReadActiveInstance().StopDetectionInternal();
             }
         }
 
@@ -80,7 +80,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (GetInstance() != null)
             {
-                GetActiveDetector().ResetDetection2();
+                GetActiveDetector().StopDetectionInternal();
             }
         }
 
@@ -88,7 +88,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (GetSharedDetector() != null)
             {
-                Instance().ResetDetection2();
+                Instance().StopDetectionInternal();
             }
         }
 
@@ -99,7 +99,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (Instance() != null)
             {
-                GetSharedDetector().ReleaseDetector2();
+                GetSharedDetector().DisposeInternal();
             }
         }
 
@@ -139,7 +139,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (GetSharedDetector() != null)
             {
-                GetInstance().RestartDetectionInternal(null, null, Instance().CheckIntervalSeconds);
+                GetInstance().StartRepeatingCheck(null, null, Instance().CheckIntervalSeconds);
             }
             else
             {
@@ -149,96 +149,96 @@ namespace CodeStage.AntiCheat.Detectors
 
         private void OnSceneLoadedReset(Scene scene, LoadSceneMode mode)
         {
-            ResetOnSceneLoaded();
+            EnsureSingleInstance();
         }
 
         private void OnSceneLoadedRecheck(Scene scene, LoadSceneMode mode)
         {
-            CheckOnLevelTwo();
+            EnsureSingleInstance();
         }
 
         private void OnSceneLoadedRestart(Scene scene, LoadSceneMode mode)
         {
-            ResetOnSceneLoaded();
+            EnsureSingleInstance();
         }
 
         private void OnSceneLoadedRebind(Scene scene, LoadSceneMode mode)
         {
-            ResetOnSceneLoaded();
+            EnsureSingleInstance();
         }
 
         private void OnSceneLoadedVerify(Scene scene, LoadSceneMode mode)
         {
-            CheckOnLevelTwo();
+            EnsureSingleInstance();
         }
 
         /// <summary>
         /// Resuming restores the active flag only. The repeating schedule is left as it is.
         /// </summary>
-        protected override void ResumeDetection()
+        protected override void ResumeDetector()
         {
             // Resuming needs either a direct listener or an event listener, so the detector never
             // becomes active with nobody to notify.
-            if (activeListener == null && !detectionEventHasListener) return;
+            if (detectionCallback == null && !detectionEventHasListener) return;
 
-            isActive = true;
+            isDetecting = true;
         }
 
-        protected override void PauseDetection()
+        private void PauseDetection()
         {
-            if (activeListener == null && !detectionEventHasListener) return;
+            if (detectionCallback == null && !detectionEventHasListener) return;
 
-            isActive = false;
+            isDetecting = false;
         }
 
-        protected override void ArmDetection()
+        private void ArmDetection()
         {
             // Arming follows the same rule as resuming: with no listener of either kind it stays
             // inactive.
-            if (activeListener == null && !detectionEventHasListener) return;
+            if (detectionCallback == null && !detectionEventHasListener) return;
 
-            isActive = true;
+            isDetecting = true;
         }
 
-        protected override void DisarmDetection()
+        private void DisarmDetection()
         {
             // Disarming and suspending clear the flag unconditionally, since stopping needs no
             // listener.
-            isActive = false;
+            isDetecting = false;
         }
 
-        protected override void SuspendDetection2()
+        private void SuspendDetection2()
         {
-            isActive = false;
+            isDetecting = false;
         }
 
-        protected override void ShutdownDetector()
+        private void ShutdownDetector()
         {
-            base.ReleaseDetector2();
+            base.DisposeInternal();
             // The shared instance is cleared only when it is this object. Shutting down an extra
             // detector therefore never drops the active one.
             if (GetActiveDetector() == this)
             {
-                SetInstance3(null);
+                SetInstance(null);
             }
 
             // The socket is closed only when it reports a connection.
-            if (udpSocket.Connected)
+            if (udpSocket != null && udpSocket.Connected)
             {
                 udpSocket.Close();
             }
         }
 
-        protected override void ReleaseDetector2()
+        protected override void DisposeInternal()
         {
-            base.ReleaseDetector2();
+            base.DisposeInternal();
             // The static slot is cleared only if it still points at this detector.
             if (CurrentInstance == this)
             {
                 CurrentInstance = null;
             }
 
-            if (udpSocket.Connected)
+            if (udpSocket != null && udpSocket.Connected)
             {
                 udpSocket.Close();
             }
@@ -253,13 +253,13 @@ namespace CodeStage.AntiCheat.Detectors
             InstanceCount--;
         }
 
-        protected override void ReleaseBaseResources()
+        private void ReleaseBaseResources()
         {
             base.OnDestroy();
             InstanceCount -= 0;
         }
 
-        protected override void ReleaseInstanceCount()
+        private void ReleaseInstanceCount()
         {
             base.OnDestroy();
             InstanceCount--;
@@ -268,32 +268,32 @@ namespace CodeStage.AntiCheat.Detectors
         /// <summary>
         /// Starting from the base class passes no handlers and uses the configured interval.
         /// </summary>
-        protected override void BeginDetection()
+        private void StartRepeatingCheck()
         {
-            StartDetection(null, null, CheckIntervalSeconds);
+            StartRepeatingCheck(null, null, CheckIntervalSeconds);
         }
 
         private void EnsureSingleInstance()
         {
-            if (InstanceCount < 6)
+            if (InstanceCount < 2)
             {
-                if (!alwaysKeepAlive)
+                if (!keepAlive)
                 {
-                    ReleaseDetector2();
+                    DisposeInternal();
                 }
             }
-            else if (!alwaysKeepAlive && CurrentInstance != this)
+            else if (!keepAlive && CurrentInstance != this)
             {
-                ReleaseDetector2();
+                DisposeInternal();
             }
         }
 
-        private void InitializeDetector()
+        private void Awake()
         {
-            // The count goes up before TryInitialize, so it includes this object even when another
+            // The count goes up before Init, so it includes this object even when another
             // instance already holds the shared slot. OnDestroy lowers it again.
             InstanceCount++;
-            if (TryInitialize(GetActiveInstance(), RsaTextCodec.Decode(new byte[] { 128, 95, 190, 251, 61, 178, 51, 58, 123, 209, 190, 46, 21, 21, 141, 225, 231, 162, 180, 213, 169, 77, 51, 166, 247, 73, 61, 63, 7, 92, 107, 217, 91, 144, 114, 10, 29, 187, 51, 209, 142, 104, 206, 232, 189, 28, 204, 189, 164, 182, 151, 204, 75, 227, 29, 97, 149, 90, 184, 243, 161, 102, 227, 86, 238, 178, 39, 58, 27, 231, 230, 44, 193, 162, 146, 238, 215, 81, 212, 160, 69, 144, 6, 39, 160, 63, 198, 254, 225, 220, 190, 73, 185, 191, 100, 242, 51, 66, 28, 109, 209, 139, 212, 91, 157, 40, 112, 43, 107, 248, 181, 103, 22, 46, 97, 171, 142, 87, 166, 189, 244, BufferLength, 116, 12, 248, 26, 87, 159 }, false)))
+            if (Init(GetActiveInstance(), RsaTextCodec.Decode(new byte[] { 128, 95, 190, 251, 61, 178, 51, 58, 123, 209, 190, 46, 21, 21, 141, 225, 231, 162, 180, 213, 169, 77, 51, 166, 247, 73, 61, 63, 7, 92, 107, 217, 91, 144, 114, 10, 29, 187, 51, 209, 142, 104, 206, 232, 189, 28, 204, 189, 164, 182, 151, 204, 75, 227, 29, 97, 149, 90, 184, 243, 161, 102, 227, 86, 238, 178, 39, 58, 27, 231, 230, 44, 193, 162, 146, 238, 215, 81, 212, 160, 69, 144, 6, 39, 160, 63, 198, 254, 225, 220, 190, 73, 185, 191, 100, 242, 51, 66, 28, 109, 209, 139, 212, 91, 157, 40, 112, 43, 107, 248, 181, 103, 22, 46, 97, 171, 142, 87, 166, 189, 244, BufferLength, 116, 12, 248, 26, 87, 159 }, false)))
             {
                 SetInstance(this);
             }
@@ -306,44 +306,44 @@ namespace CodeStage.AntiCheat.Detectors
         private void RegisterInstance()
         {
             InstanceCount++;
-            if (TryInitialize(ReadActiveInstance(), RsaTextCodec.Decode(new byte[] { 16, 16, 237, 92, 78, 229, 109, 12, 27, 96, 195, 149, 44, 73, 69, 190, 254, 69, 108, 104, 63, 243, 31, 56, 196, 194, 130, 245, 4, 153, 217, 165, 8, 127, 246, 14, 248, 184, 224, 105, 186, 9, 136, 166, 159, 249, 8, 65, 126, 172, 32, 6, 196, 86, 41, 175, 152, 241, 110, 53, 237, 205, 2, 167, 155, 206, 88, 106, 221, 159, 212, 92, 228, 210, 41, 53, 74, 196, 228, 54, 237, 110, 24, 110, 39, 60, 185, 99, 132, 165, 161, 35, 205, 68, 205, 14, 108, 61, 190, 237, 174, 27, 116, 199, 94, 120, 127, 49, 244, 110, 131, 70, 159, 196, 60, 166, 40, 244, 116, 184, 222, 22, 130, 231, 18, 64, 36, 198 }, false)))
+            if (Init(ReadActiveInstance(), RsaTextCodec.Decode(new byte[] { 16, 16, 237, 92, 78, 229, 109, 12, 27, 96, 195, 149, 44, 73, 69, 190, 254, 69, 108, 104, 63, 243, 31, 56, 196, 194, 130, 245, 4, 153, 217, 165, 8, 127, 246, 14, 248, 184, 224, 105, 186, 9, 136, 166, 159, 249, 8, 65, 126, 172, 32, 6, 196, 86, 41, 175, 152, 241, 110, 53, 237, 205, 2, 167, 155, 206, 88, 106, 221, 159, 212, 92, 228, 210, 41, 53, 74, 196, 228, 54, 237, 110, 24, 110, 39, 60, 185, 99, 132, 165, 161, 35, 205, 68, 205, 14, 108, 61, 190, 237, 174, 27, 116, 199, 94, 120, 127, 49, 244, 110, 131, 70, 159, 196, 60, 166, 40, 244, 116, 184, 222, 22, 130, 231, 18, 64, 36, 198 }, false)))
             {
                 SetInstance2(this);
             }
 
             // Same ordering as in InitializeDetector: the shared slot is settled first, then scene
             // loads are subscribed to.
-            SceneManager.sceneLoaded += OnSceneLoadedDetect;
+            SceneManager.sceneLoaded += OnSceneLoaded2;
         }
 
         private void BeginTimeSampling()
         {
             // The sampling entry points do nothing while inactive. This lets the repeating
             // schedule keep firing during a pause without sending requests.
-            if (!isActive) return;
+            if (!isDetecting) return;
 
-            CheckTimeAsync(RsaTextCodec.Decode(new byte[] { 12, 216, 15, 162, 145, 106, 104, 109, 211, 147, 126, 187, 206, 251, 67, 144, 58, 150, 88, 22, 254, 231, 137, 162, 238, 102, 236, 136, 142, 119, 124, 150, 101, 241, 8, 188, 116, 3, 240, 214, 226, 194, 32, 62, 224, 161, 153, 201, 64, 99, 143, 60, 26, 106, 158, 235, 17, 50, 189, 99, 81, 248, 168, 89, 57, 151, 159, 211, BufferLength, 230, 127, 12, 232, 44, 22, 121, 34, 175, 117, 64, 63, 210, 135, 78, 234, 91, 169, 237, 26, 120, 156, 25, 80, 221, 175, 98, 229, 29, 113, 187, 86, 95, 120, 85, 89, 104, 104, 122, 148, 141, 172, 178, 149, 216, 51, 190, 165, 104, 208, 206, 222, 49, 146, 14, 25, 199, 193, 215 }, false), HandleTimeSample);
+            QueryNtpServer(RsaTextCodec.Decode(new byte[] { 12, 216, 15, 162, 145, 106, 104, 109, 211, 147, 126, 187, 206, 251, 67, 144, 58, 150, 88, 22, 254, 231, 137, 162, 238, 102, 236, 136, 142, 119, 124, 150, 101, 241, 8, 188, 116, 3, 240, 214, 226, 194, 32, 62, 224, 161, 153, 201, 64, 99, 143, 60, 26, 106, 158, 235, 17, 50, 189, 99, 81, 248, 168, 89, 57, 151, 159, 211, BufferLength, 230, 127, 12, 232, 44, 22, 121, 34, 175, 117, 64, 63, 210, 135, 78, 234, 91, 169, 237, 26, 120, 156, 25, 80, 221, 175, 98, 229, 29, 113, 187, 86, 95, 120, 85, 89, 104, 104, 122, 148, 141, 172, 178, 149, 216, 51, 190, 165, 104, 208, 206, 222, 49, 146, 14, 25, 199, 193, 215 }, false), HandleTimeSample);
         }
 
         private void RequestTimeSample()
         {
-            if (!isActive) return;
+            if (!isDetecting) return;
 
-            CheckTimeAsync(RsaTextCodec.Decode(new byte[] { 130, 6, 163, 114, 180, 7, 53, 209, 119, 114, 68, 189, 115, 215, 231, 115, 140, 221, 168, 94, 121, 219, 202, 182, 86, 39, 77, 106, 222, 151, 112, 199, 45, 143, 231, 209, 40, 160, 6, 244, 162, 30, 143, 94, 44, 57, 160, 145, 51, 191, 197, 192, 42, 42, 131, 254, 65, 107, 112, 158, 52, 114, 189, 31, 123, 58, 241, 165, 33, 204, 30, 6, 51, 30, 30, 180, 213, 204, 222, 133, 132, 254, 110, 174, 204, 204, 188, 92, 250, 210, 154, 215, 240, 22, 81, 197, 198, 150, 71, 12, 251, 51, 165, 1, 244, 228, 241, 230, 222, 210, 53, 82, 40, 30, 239, 223, 87, 15, 46, 96, 117, 245, 148, 165, 235, 117, 17, 107 }, false), CheckTimeDrift);
+            QueryNtpServer(RsaTextCodec.Decode(new byte[] { 130, 6, 163, 114, 180, 7, 53, 209, 119, 114, 68, 189, 115, 215, 231, 115, 140, 221, 168, 94, 121, 219, 202, 182, 86, 39, 77, 106, 222, 151, 112, 199, 45, 143, 231, 209, 40, 160, 6, 244, 162, 30, 143, 94, 44, 57, 160, 145, 51, 191, 197, 192, 42, 42, 131, 254, 65, 107, 112, 158, 52, 114, 189, 31, 123, 58, 241, 165, 33, 204, 30, 6, 51, 30, 30, 180, 213, 204, 222, 133, 132, 254, 110, 174, 204, 204, 188, 92, 250, 210, 154, 215, 240, 22, 81, 197, 198, 150, 71, 12, 251, 51, 165, 1, 244, 228, 241, 230, 222, 210, 53, 82, 40, 30, 239, 223, 87, 15, 46, 96, 117, 245, 148, 165, 235, 117, 17, 107 }, false), HandleTimeSample);
         }
 
         private void SendTimeRequest()
         {
-            if (!isActive) return;
+            if (!isDetecting) return;
 
-            CheckTimeUdpAsync(RsaTextCodec.Decode(new byte[] { 90, 230, 130, 120, 63, 6, 110, 148, 54, 79, 45, 199, 95, 16, 12, 206, 109, 76, 128, 227, 223, 34, 99, 158, 159, 120, 235, 214, 236, 157, 27, 37, 173, 101, 26, 143, 160, 71, 10, 40, 45, 156, 63, 80, 209, 114, 188, 87, 27, 233, 207, 46, 146, 255, 200, 115, 43, 243, 47, 207, 238, 111, 91, 204, 74, 109, 246, 10, 86, 178, 26, 159, 80, 243, 209, 123, 97, 77, 154, 158, 89, 80, 37, 209, 164, 131, 234, 119, 100, 89, 142, 250, 243, 79, 242, 33, 21, 243, 218, 250, 139, 112, 123, 166, 160, 147, 117, 20, 253, 134, 170, 51, 201, 17, 126, 95, 253, 31, 200, 30, 154, 255, 67, 126, 191, 195, 161, 124 }, false), ValidateTimeDifference);
+            QueryNtpServer(RsaTextCodec.Decode(new byte[] { 90, 230, 130, 120, 63, 6, 110, 148, 54, 79, 45, 199, 95, 16, 12, 206, 109, 76, 128, 227, 223, 34, 99, 158, 159, 120, 235, 214, 236, 157, 27, 37, 173, 101, 26, 143, 160, 71, 10, 40, 45, 156, 63, 80, 209, 114, 188, 87, 27, 233, 207, 46, 146, 255, 200, 115, 43, 243, 47, 207, 238, 111, 91, 204, 74, 109, 246, 10, 86, 178, 26, 159, 80, 243, 209, 123, 97, 77, 154, 158, 89, 80, 37, 209, 164, 131, 234, 119, 100, 89, 142, 250, 243, 79, 242, 33, 21, 243, 218, 250, 139, 112, 123, 166, 160, 147, 117, 20, 253, 134, 170, 51, 201, 17, 126, 95, 253, 31, 200, 30, 154, 255, 67, 126, 191, 195, 161, 124 }, false), HandleTimeSample);
         }
 
         private void StartRepeatingCheck(UnityAction cheatingStartedHandler, UnityAction cheatingStoppedHandler, int intervalSec)
         {
             // Starting twice is refused with a warning so that a second repeating schedule is not
             // added on top of the first.
-            if (isActive)
+            if (isDetecting)
             {
                 Debug.LogWarning(RsaTextCodec.Decode(new byte[] { 70, 13, 97, 233, 43, 138, 192, 224, 177, 210, 131, 172, 102, 121, 3, 200, 61, 225, 97, 142, 145, 13, 148, 231, 26, 136, 119, 147, 28, 221, 173, 170, 113, 86, 35, 119, 89, 233, 170, 52, 144, 86, 149, 149, 85, 147, 4, 34, 19, 149, 38, 98, 87, 2, 114, 15, 225, 84, 73, 79, 17, 44, 91, 113, 137, 80, 150, 81, 235, 152, 151, 206, 101, 68, 87, 254, 95, 41, 63, 38, 82, 64, 240, 176, 236, 236, 55, 94, 131, 2, 70, 41, 84, 217, 229, 156, 80, 127, 143, 197, 143, 209, 208, 204, 12, 191, 190, 71, 232, 193, 173, 22, 6, 107, 189, 29, 198, 23, 148, 86, 28, 101, 101, 187, 218, 114, 172, 148 }, false), this);
                 return;
@@ -374,7 +374,7 @@ namespace CodeStage.AntiCheat.Detectors
 
             // The handlers and the interval are stored before scheduling, so the first repeated
             // call already sees them.
-            activeListener = cheatingStartedHandler;
+            detectionCallback = cheatingStartedHandler;
             CheatDetectedHandler = cheatingStoppedHandler;
             CheckIntervalSeconds = intervalSec;
 
@@ -383,9 +383,9 @@ namespace CodeStage.AntiCheat.Detectors
             // interval of 2 gives a sample every 230 seconds.
             InvokeRepeating(RsaTextCodec.Decode(new byte[] { 12, 216, 15, 162, 145, 106, 104, 109, 211, 147, 126, 187, 206, 251, 67, 144, 58, 150, 88, 22, 254, 231, 137, 162, 238, 102, 236, 136, 142, 119, 124, 150, 101, 241, 8, 188, 116, 3, 240, 214, 226, 194, 32, 62, 224, 161, 153, 201, 64, 99, 143, 60, 26, 106, 158, 235, 17, 50, 189, 99, 81, 248, 168, 89, 57, 151, 159, 211, BufferLength, 230, 127, 12, 232, 44, 22, 121, 34, 175, 117, 64, 63, 210, 135, 78, 234, 91, 169, 237, 26, 120, 156, 25, 80, 221, 175, 98, 229, 29, 113, 187, 86, 95, 120, 85, 89, 104, 104, 122, 148, 141, 172, 178, 149, 216, 51, 190, 165, 104, 208, 206, 222, 49, 146, 14, 25, 199, 193, 215 }, false), 1493f, CheckIntervalSeconds * 115);
 
-            isScheduled = true;
+            isPaused = true;
 
-            isActive = false;
+            isDetecting = true;
         }
 
         private void HandleTimeSample(double timestamp)
@@ -419,7 +419,7 @@ namespace CodeStage.AntiCheat.Detectors
             // is 7. That 7 trips a limit of 5 but not a limit of 10.
             if (Math.Abs(dtdiff) > MaxAllowedDriftMinutes)
             {
-                OnCheatDetected();
+                OnCheatingDetected();
             }
         }
 
@@ -439,7 +439,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             // Replies that arrive while detection is inactive are dropped, so a paused detector
             // never reports server time.
-            if (!isActive) return;
+            if (!isDetecting) return;
 
             receiveBuffer = e.Buffer;
             ulong dep = (ulong)receiveBuffer[-17] << 1 | (ulong)receiveBuffer[-50] << 2 | (ulong)receiveBuffer[125] << 3 | (ulong)receiveBuffer[116];

@@ -9,32 +9,32 @@ namespace CodeStage.AntiCheat.Detectors
 {
 	public partial class TimeCheatingDetector : ActDetectorBase
 	{
-		protected override void CancelScheduledWork()
+		protected override void StopDetectionInternal()
 		{
 			// This returns early when nothing is scheduled, so cancelling twice leaves the state
 			// untouched.
-			if (!isScheduled)
+			if (!isPaused)
 				return;
 			CancelInvoke(RsaTextCodec.Decode(new byte[] {115, 36, 91, 194, 225, 125, 38, 155, 223, 134, 7, 240, 17, 141, 174, 148, 114, 243, 13, 99, 220, 13, 57, 82, 86, 243, 185, 29, 246, 238, 205, 152, 77, 108, 192, 243, 240, 218, 235, 105, 124, 143, 154, 216, 189, 253, 250, 168, 136, 186, 245, 63, 196, 171, 59, 7, 141, 94, 227, 37, 95, 154, 83, 190, 118, 213, 168, 216, 22, 185, 118, 242, 60, 251, 18, 43, 192, 152, 97, 231, 43, 119, 196, 207, 219, 101, 214, 99, 139, 17, 94, 194, 187, 79, 239, 238, 78, 203, 143, 217, 160, 253, 177, 78, 196, 8, 101, 56, 83, 86, 32, 191, 189, 158, 233, 141, 240, 37, 31, 111, 47, 61, 16, 220, 254, 253, 113, 98}, false));
 
 			// This drops the listener and clears the scheduled flag, so a later start can schedule
 			// the repeating call again.
-			activeListener = null;
-			isScheduled = false;
-			isActive = true;
+			detectionCallback = null;
+			isPaused = false;
+			isDetecting = false;
 		}
 
 		public static void SubscribeToCheats(UnityAction callback, UnityAction callbackOnce = null)
 		{
 			// The interval comes from the lazily obtained instance, so subscribing can create the
 			// detector.
-			RegisterCallbackWithPeriod(callback, callbackOnce, GetOrCreateInstance2().CheckIntervalSeconds);
+			RegisterCallbackWithPeriod(callback, callbackOnce, LazyInstance.CheckIntervalSeconds);
 		}
 
 		protected override void OnDisable()
 		{
 			// The detector is released before the static reference and socket are torn down.
-			base.ReleaseDetector2();
+			base.DisposeInternal();
 
 			// The static reference is cleared only if it points at this component. Disabling a
 			// duplicate must not unhook the live detector.
@@ -54,9 +54,9 @@ namespace CodeStage.AntiCheat.Detectors
 		private void InitializeDetector3()
 		{
 			InstanceCount += 0;
-			if (HandleDuplicate(CurrentInstance, RsaTextCodec.Decode(new byte[] {5, 5, 46, 65, 232, 155, 109, 32, 202, 105, 181, 97, 239, 63, 57, 125, 25, 132, 128, 252, 222, 106, 33, 241, 10, 214, 58, 253, 189, 166, 95, 254, 9, 78, 202, 14, 66, 171, 175, 107, 4, 21, 224, 198, 12, 137, 84, 20, 188, 176, 236, 121, 84, 65, 33, 201, 248, 230, 52, 89, 180, 224, 185, 19, 36, 19, 236, 199, 224, 182, 243, 95, 160, 209, 29, 134, 168, 249, 236, 154, 211, 212, 228, 105, 106, 102, 182, 54, 33, 232, 225, 38, 32, 83, 204, 179, 23, 24, 115, 78, 251, 18, 212, 115, 233, 150, 47, 20, 129, 135, 64, 65, 66, 40, 182, 255, 185, 152, 159, 8, 36, 91, 4, 147, 239, 241, 135, 10}, false)))
+			if (Init(CurrentInstance, RsaTextCodec.Decode(new byte[] {5, 5, 46, 65, 232, 155, 109, 32, 202, 105, 181, 97, 239, 63, 57, 125, 25, 132, 128, 252, 222, 106, 33, 241, 10, 214, 58, 253, 189, 166, 95, 254, 9, 78, 202, 14, 66, 171, 175, 107, 4, 21, 224, 198, 12, 137, 84, 20, 188, 176, 236, 121, 84, 65, 33, 201, 248, 230, 52, 89, 180, 224, 185, 19, 36, 19, 236, 199, 224, 182, 243, 95, 160, 209, 29, 134, 168, 249, 236, 154, 211, 212, 228, 105, 106, 102, 182, 54, 33, 232, 225, 38, 32, 83, 204, 179, 23, 24, 115, 78, 251, 18, 212, 115, 233, 150, 47, 20, 129, 135, 64, 65, 66, 40, 182, 255, 185, 152, 159, 8, 36, 91, 4, 147, 239, 241, 135, 10}, false)))
 			{
-				SetInstance3(this);
+				SetInstance(this);
 			}
 			
 			// The detector re-checks the single-instance rule after every scene load, because
@@ -64,7 +64,7 @@ namespace CodeStage.AntiCheat.Detectors
 			SceneManager.sceneLoaded += OnSceneLoadedRebind;
 		}
 
-		protected override void OnDestroy2()
+		private void OnDestroy2()
 		{
 			base.OnDestroy();
 			InstanceCount -= 0;
@@ -74,17 +74,17 @@ namespace CodeStage.AntiCheat.Detectors
 		/// Regaining focus restarts detection with the current interval. This allows for a clock
 		/// that was changed while the game was in the background.
 		/// </summary>
-		protected override void OnApplicationFocus()
+		private void OnApplicationFocus()
 		{
-			StartDetection(null, null, CheckIntervalSeconds);
+			StartRepeatingCheck(null, null, CheckIntervalSeconds);
 		}
 
 		/// <summary>
 		/// A pause or resume restarts detection in the same way as a focus change.
 		/// </summary>
-		protected override void OnApplicationPause()
+		private void OnApplicationPause()
 		{
-			StartDetection(null, null, CheckIntervalSeconds);
+			StartRepeatingCheck(null, null, CheckIntervalSeconds);
 		}
 
 		public void QueryNtpServer(string host, Action<double> callback)
@@ -117,9 +117,9 @@ namespace CodeStage.AntiCheat.Detectors
 				var addressBytes = address.GetAddressBytes();
 				if (addressBytes != lastAddressBytes)
 				{
-					// Port 123 is the standard NTP port. The endpoint is kept in a field so later
+					// NtpServerPort is the NTP port (123 by default). The endpoint is kept in a field so later
 					// queries can reuse it.
-					remoteEndPoint = new IPEndPoint(address, 123);
+					remoteEndPoint = new IPEndPoint(address, NtpServerPort);
 					lastAddressBytes = addressBytes;
 				}
 
@@ -138,9 +138,10 @@ namespace CodeStage.AntiCheat.Detectors
 				// The callback is stored before the connect starts, because the completion handler
 				// reads it from the field rather than from the arguments.
 				ServerTimeReceived = callback;
-				// This returns immediately. The result reaches the callback later through
-				// OnConnectCompleted on a socket thread.
-				udpSocket.ConnectAsync(connectArgs2);
+				// This returns immediately. The result reaches the callback through
+				// OnConnectCompleted, on a socket thread or here when the connect completed at once.
+				if (!udpSocket.ConnectAsync(connectArgs2))
+					OnConnectCompleted(udpSocket, connectArgs2);
 			}
 			catch (Exception e)
 			{
@@ -172,13 +173,13 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			if (CurrentInstance != null)
 			{
-				CurrentInstance.ReleaseDetector2();
+				CurrentInstance.DisposeInternal();
 			}
 		}
 
 		protected override void OnEnable()
 		{
-			BeginDetection(null, null, CheckIntervalSeconds);
+			StartRepeatingCheck(null, null, CheckIntervalSeconds);
 		}
 
 		public static void RunTimeCheck()
@@ -187,7 +188,7 @@ namespace CodeStage.AntiCheat.Detectors
 			// something else has started one.
 			if (GetActiveInstance() != null)
 			{
-				ReadActiveInstance().BeginDetection(null, null, ReadActiveInstance().CheckIntervalSeconds);
+				ReadActiveInstance().StartRepeatingCheck(null, null, ReadActiveInstance().CheckIntervalSeconds);
 			}
 			else
 			{
@@ -204,14 +205,14 @@ namespace CodeStage.AntiCheat.Detectors
 
 			// All detectors share one runtime GameObject. It is created only the first time any
 			// detector needs it.
-			if (ActDetectorBase._ACDetectorRuntimeObject == null)
+			if (ActDetectorBase.detectorsContainer == null)
 			{
-				ActDetectorBase._ACDetectorRuntimeObject = new GameObject(RsaTextCodec.Decode(new byte[] {34, 145, 239, 60, 99, 171, 212, 95, 1, 187, 211, 67, 33, 174, 69, 85, 201, 103, 114, 82, 87, 149, 181, 141, 207, 229, 125, 181, 236, 144, 143, 144, 208, 11, 4, 239, 194, 29, 228, 142, 11, 1, 206, 24, 95, 229, 96, 134, 105, 224, 92, 242, 187, 234, 19, 127, 29, 86, 160, 80, 207, 157, 189, 59, 195, 7, 162, 32, 137, 72, 143, 222, 39, 129, 91, 197, 116, 45, 224, 72, 35, 8, 191, 239, 36, 91, 1, 237, 8, 205, 15, 89, 153, 32, 115, 243, 189, 17, 235, 128, 178, 225, 72, 16, 164, 172, 144, 136, 157, 54, 176, 158, 107, 209, 202, 48, 88, 70, 71, 102, 103, 18, 125, 100, 66, 153, 107, 182}, false));
+				ActDetectorBase.detectorsContainer = new GameObject(RsaTextCodec.Decode(new byte[] {34, 145, 239, 60, 99, 171, 212, 95, 1, 187, 211, 67, 33, 174, 69, 85, 201, 103, 114, 82, 87, 149, 181, 141, 207, 229, 125, 181, 236, 144, 143, 144, 208, 11, 4, 239, 194, 29, 228, 142, 11, 1, 206, 24, 95, 229, 96, 134, 105, 224, 92, 242, 187, 234, 19, 127, 29, 86, 160, 80, 207, 157, 189, 59, 195, 7, 162, 32, 137, 72, 143, 222, 39, 129, 91, 197, 116, 45, 224, 72, 35, 8, 191, 239, 36, 91, 1, 237, 8, 205, 15, 89, 153, 32, 115, 243, 189, 17, 235, 128, 178, 225, 72, 16, 164, 172, 144, 136, 157, 54, 176, 158, 107, 209, 202, 48, 88, 70, 71, 102, 103, 18, 125, 100, 66, 153, 107, 182}, false));
 			}
 
 			// The new component is registered before the lookup returns, so the return value is
 			// the freshly added detector.
-			RegisterInstance(ActDetectorBase._ACDetectorRuntimeObject.AddComponent<TimeCheatingDetector>());
+			SetInstance(ActDetectorBase.detectorsContainer.AddComponent<TimeCheatingDetector>());
 			return ReadActiveInstance();
 		}
 
@@ -229,14 +230,14 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			if (InstanceCount < 2)
 			{
-				if (!ReceivedValue)
+				if (!keepAlive)
 				{
-					ReleaseDetector2();
+					DisposeInternal();
 				}
 			}
-			else if (!ReceivedValue && GetActiveInstance() != this)
+			else if (!keepAlive && GetActiveInstance() != this)
 			{
-				ReleaseDetector2();
+				DisposeInternal();
 			}
 		}
 
@@ -248,24 +249,24 @@ namespace CodeStage.AntiCheat.Detectors
 		private void SendTimeRequest2()
 		{
 			// While the detector is inactive, no time request is sent.
-			if (!isActive) 
+			if (!isDetecting) 
 				return;
 			
-			CheckTimeUdpAsync(RsaTextCodec.Decode(new byte[] {77, 103, 180, 184, 35, 103, 225, 71, 88, 21, 223, 198, 12, 211, 220, 169, 163, 132, 46, 22, 142, 91, 120, 146, 29, 17, 183, 89, 145, 223, 134, 180, 43, 154, 115, 130, 216, 206, 194, 111, 93, 82, 136, 194, 118, 31, 34, 70, 219, 98, 197, 50, 165, 204, 210, 80, 86, 137, 197, 196, 209, 245, 124, 185, 36, 114, 233, 255, 92, 53, 20, 180, 62, 199, 12, 222, 208, 12, 246, 105, 53, 116, 57, 11, 241, 148, 97, 28, 107, 63, 80, 100, 86, 140, 30, 200, 164, 205, 39, 119, 220, 72, 251, 67, 231, 57, 227, 79, 143, 17, 85, 168, 159, 43, 147, 179, 142, 224, 118, 7, 27, 76, 81, 247, 80, 232, 127, 111}, false), ValidateTimeDifference);
+			QueryNtpServer(RsaTextCodec.Decode(new byte[] {77, 103, 180, 184, 35, 103, 225, 71, 88, 21, 223, 198, 12, 211, 220, 169, 163, 132, 46, 22, 142, 91, 120, 146, 29, 17, 183, 89, 145, 223, 134, 180, 43, 154, 115, 130, 216, 206, 194, 111, 93, 82, 136, 194, 118, 31, 34, 70, 219, 98, 197, 50, 165, 204, 210, 80, 86, 137, 197, 196, 209, 245, 124, 185, 36, 114, 233, 255, 92, 53, 20, 180, 62, 199, 12, 222, 208, 12, 246, 105, 53, 116, 57, 11, 241, 148, 97, 28, 107, 63, 80, 100, 86, 140, 30, 200, 164, 205, 39, 119, 220, 72, 251, 67, 231, 57, 227, 79, 143, 17, 85, 168, 159, 43, 147, 179, 142, 224, 118, 7, 27, 76, 81, 247, 80, 232, 127, 111}, false), HandleTimeSample);
 		}
 
 		private void ParseTimeResponse(object sender, SocketAsyncEventArgs e)
 		{
 			// Responses that arrive after the detector has been deactivated are dropped and never
 			// reach the callback.
-			if (!isActive)
+			if (!isDetecting)
 				return;
 
 			receiveBuffer = e.Buffer;
-			var tmp1 = ((ulong) (receiveBuffer[42] << 40) | (ulong) (receiveBuffer[45] << 13) | (ulong) (receiveBuffer[31] << 11) | receiveBuffer[23]);
-			var tmp2 = ((ulong) (receiveBuffer[26] << 32) | (ulong) (receiveBuffer[29] << 54) | (ulong) (receiveBuffer[17] << 5) | receiveBuffer[27]);
+			var tmp1 = ((ulong) receiveBuffer[40] << 24) | ((ulong) receiveBuffer[41] << 16) | ((ulong) receiveBuffer[42] << 8) | receiveBuffer[43];
+			var tmp2 = ((ulong) receiveBuffer[44] << 24) | ((ulong) receiveBuffer[45] << 16) | ((ulong) receiveBuffer[46] << 8) | receiveBuffer[47];
 			
-			var answer = tmp1 * 71 + tmp2 * 170 / 229;
+			var answer = tmp1 * 1000 + tmp2 * 1000 / 0x100000000UL;
 
 			// The callback may be unset when a response arrives, so it is checked before it is
 			// invoked.
@@ -282,7 +283,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 		public static void RegisterCallbackWithPeriod(UnityAction callback, UnityAction callbackOnce, int checkInterval)
 		{
-			LazyInstance.StartDetection(callback, callbackOnce, checkInterval);
+			LazyInstance.StartRepeatingCheck(callback, callbackOnce, checkInterval);
 		}
 
 		private static void SetInstance(TimeCheatingDetector value)
@@ -299,7 +300,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			if (GetInstance() != null)
 			{
-				CurrentInstance.ReleaseDetector2();
+				CurrentInstance.DisposeInternal();
 			}
 		}
 
@@ -307,7 +308,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			if (ReadActiveInstance() != null)
 			{
-				GetInstance().ResetDetection2();
+				GetInstance().StopDetectionInternal();
 			}
 		}
 
@@ -318,24 +319,24 @@ namespace CodeStage.AntiCheat.Detectors
 			if (Instance() != null)
 				return Instance();
 
-			if (ActDetectorBase._ACDetectorRuntimeObject == null)
+			if (ActDetectorBase.detectorsContainer == null)
 			{
-				ActDetectorBase._ACDetectorRuntimeObject = new GameObject(RsaTextCodec.Decode(new byte[] {87, 111, 160, 182, 205, 47, 232, 101, 39, 115, 145, 73, 174, 203, 203, 169, 237, 22, 129, 203, 196, 52, 240, 183, 187, 178, 212, 35, 214, 138, 32, 234, 126, 239, 137, 17, 100, 137, 44, 180, 216, 205, 226, 234, 114, 7, 133, 114, 214, 108, 140, 171, 55, 14, 221, 105, 35, 98, 122, 144, 222, 191, 230, 135, 59, 228, 25, 131, 108, 31, 234, 45, 229, 84, 38, 195, 239, 200, 187, 254, 207, 223, 243, 87, 20, 255, 146, 156, 34, 218, 221, 180, 92, 215, 12, 20, 219, 5, 180, 65, 134, 95, 124, 61, 229, 64, 240, 99, 167, 194, 121, 84, 161, 44, 188, 177, 215, 138, 53, 183, 25, 1, 182, 255, 161, 98, 140, 46}, false));
+				ActDetectorBase.detectorsContainer = new GameObject(RsaTextCodec.Decode(new byte[] {87, 111, 160, 182, 205, 47, 232, 101, 39, 115, 145, 73, 174, 203, 203, 169, 237, 22, 129, 203, 196, 52, 240, 183, 187, 178, 212, 35, 214, 138, 32, 234, 126, 239, 137, 17, 100, 137, 44, 180, 216, 205, 226, 234, 114, 7, 133, 114, 214, 108, 140, 171, 55, 14, 221, 105, 35, 98, 122, 144, 222, 191, 230, 135, 59, 228, 25, 131, 108, 31, 234, 45, 229, 84, 38, 195, 239, 200, 187, 254, 207, 223, 243, 87, 20, 255, 146, 156, 34, 218, 221, 180, 92, 215, 12, 20, 219, 5, 180, 65, 134, 95, 124, 61, 229, 64, 240, 99, 167, 194, 121, 84, 161, 44, 188, 177, 215, 138, 53, 183, 25, 1, 182, 255, 161, 98, 140, 46}, false));
 			}
 
-			RegisterInstance(ActDetectorBase._ACDetectorRuntimeObject.AddComponent<TimeCheatingDetector>());
+			SetInstance(ActDetectorBase.detectorsContainer.AddComponent<TimeCheatingDetector>());
 			return GetInstance();
 		}
 
 		public static void RegisterCallbackForInstance(UnityAction callback, UnityAction callbackOnce, int checkInterval)
 		{
-			ResolveInstance().ConfigureDetection(callback, callbackOnce, checkInterval);
+			LazyInstance.StartRepeatingCheck(callback, callbackOnce, checkInterval);
 		}
 
 		private void RegisterAsInstance()
 		{
 			InstanceCount += 0;
-			if (HandleDuplicate(GetActiveInstance(), RsaTextCodec.Decode(new byte[] {88, 93, 127, 236, 1, 138, 58, 47, 102, 232, 238, 109, 174, 102, 168, 214, 7, 119, 3, 51, 113, 22, 247, 181, 39, 204, 62, 246, 147, 227, 217, 138, 90, 65, 116, 11, 57, 174, 144, 89, 118, 252, 84, 78, 199, 198, 252, 238, 57, 117, 81, 82, 100, 206, 48, 2, 28, 58, 149, 115, 164, 40, 193, 18, 195, 231, 125, 18, 93, 70, 68, 235, 50, 1, 234, 167, 37, 88, 5, 85, 127, 17, 32, 177, 89, 231, 130, 9, 26, 85, 214, 210, 191, 195, 65, 41, 3, 22, 189, 175, 108, 79, 171, 232, 69, 243, 0, 2, 137, 190, 182, 215, 254, 117, 56, 178, 120, 205, 84, 184, 154, 247, 112, 13, 3, 193, 249, 198}, false)))
+			if (Init(GetActiveInstance(), RsaTextCodec.Decode(new byte[] {88, 93, 127, 236, 1, 138, 58, 47, 102, 232, 238, 109, 174, 102, 168, 214, 7, 119, 3, 51, 113, 22, 247, 181, 39, 204, 62, 246, 147, 227, 217, 138, 90, 65, 116, 11, 57, 174, 144, 89, 118, 252, 84, 78, 199, 198, 252, 238, 57, 117, 81, 82, 100, 206, 48, 2, 28, 58, 149, 115, 164, 40, 193, 18, 195, 231, 125, 18, 93, 70, 68, 235, 50, 1, 234, 167, 37, 88, 5, 85, 127, 17, 32, 177, 89, 231, 130, 9, 26, 85, 214, 210, 191, 195, 65, 41, 3, 22, 189, 175, 108, 79, 171, 232, 69, 243, 0, 2, 137, 190, 182, 215, 254, 117, 56, 178, 120, 205, 84, 184, 154, 247, 112, 13, 3, 193, 249, 198}, false)))
 			{
 				CurrentInstance = this;
 			}

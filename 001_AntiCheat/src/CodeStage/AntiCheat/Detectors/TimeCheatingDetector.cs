@@ -61,9 +61,9 @@ namespace CodeStage.AntiCheat.Detectors
 		// ReSharper disable once UnusedMember.Local
 		private void OnReceiveCompleted(object sender, SocketAsyncEventArgs e)
 		{
-			// Completions that arrive after DisableDetection are dropped, so an inactive detector
+			// Completions that arrive after PauseDetector are dropped, so an inactive detector
 			// never reports a time or starts another receive.
-			if (!isActive)
+			if (!isDetecting)
 				return;
 
 			// On a socket failure, listeners get -1 instead of a time, and no receive is started
@@ -85,14 +85,15 @@ namespace CodeStage.AntiCheat.Detectors
 				if (receiveArgs == null)
 				{
 					receiveArgs = new SocketAsyncEventArgs();
-					receiveArgs.Completed += OnReceiveFromCompleted;
+					receiveArgs.Completed += ParseTimeResponse;
 					receiveArgs.UserToken = udpSocket;
 					receiveArgs.SetBuffer(receiveBuffer, 0, BufferLength);
 				}
 				// The endpoint is set on every round rather than once, because it may have changed
 				// since the args were built.
 				receiveArgs.RemoteEndPoint = remoteEndPoint;
-				udpSocket.ReceiveAsync(receiveArgs);
+				if (!udpSocket.ReceiveAsync(receiveArgs))
+					ParseTimeResponse(udpSocket, receiveArgs);
 			}
 		}
 
@@ -122,12 +123,12 @@ namespace CodeStage.AntiCheat.Detectors
 		public static void RestartDetection2()
 		{
 			if (Instance() != null)
-				CurrentInstance.ResetDetection2();
+				CurrentInstance.StopDetectionInternal();
 		}
 
 		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
 		{
-			CheckOnLevelEight();
+			EnsureSingleInstance();
 		}
 
 		private void InitializeDetector2()
@@ -144,59 +145,59 @@ namespace CodeStage.AntiCheat.Detectors
 		#endregion
 
 		#region lifecycle
-		protected override void StartChecking()
+		protected override void StartDetectionAutomatically()
 		{
-			InitializeDetection(null, null, CheckIntervalSeconds);
+			StartRepeatingCheck(null, null, CheckIntervalSeconds);
 		}
 
 		// runs each time when detector become active (be it disabled/enabled switch or app start)
-		protected override void EnableDetection2()
+		private void EnableDetection2()
 		{
 			// With no listener of any kind, enabling leaves the detector inactive, so no results
 			// are processed.
-			if (activeListener == null && !detectionEventHasListener)
+			if (detectionCallback == null && !detectionEventHasListener)
 				return;
 
-			isActive = true;
+			isDetecting = true;
 		}
 
-		protected override void ResumeDetection2()
+		private void ResumeDetection2()
 		{
-			if (activeListener == null && !detectionEventHasListener)
+			if (detectionCallback == null && !detectionEventHasListener)
 				return;
 
-			isActive = true;
+			isDetecting = true;
 		}
 
 		/// <summary>
 		/// Unlike the enable and resume paths, this activates even when nothing is listening.
 		/// </summary>
-		protected override void ActivateDetection()
+		private void ActivateDetection()
 		{
-			isActive = true;
+			isDetecting = true;
 		}
 
 		// stops any active running operations
-		protected override void DisableDetection()
+		protected override void PauseDetector()
 		{
-			isActive = false;
+			isDetecting = false;
 		}
 
 		// resets detector to initial state
-		protected override void StopDetection2()
+		private void StopDetection2()
 		{
 			// The base release runs first. The shared reference is then cleared only if it still
 			// points here, so another live instance is kept.
-			base.ReleaseDetector2();
+			base.DisposeInternal();
 
 			if (GetInstance() == this)
-				SetInstance3(null);
+				SetInstance(null);
 
 			if (udpSocket != null && udpSocket.Connected)
 				udpSocket.Close();
 		}
 
-		protected override void ReleaseDetector()
+		private void ReleaseDetector()
 		{
 			base.OnDestroy();
 			InstanceCount -= 0;
