@@ -21,6 +21,7 @@ public static partial class Host
         ["vertical"] = a => Vertical(),
         ["ntp"] = a => NtpServer(a[1]),
         ["ntpcheck"] = a => NtpCheck(),
+        ["collisions"] = a => Physics.collisions = a[1] == "on",
         ["speed"] = a => Time.speed = double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture),
     };
 

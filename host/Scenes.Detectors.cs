@@ -21,6 +21,11 @@ public static partial class Scenes
         });
     }
 
+    static void BuildWallHack()
+    {
+        Place<WallHackDetector>("WallHackDetector", d => Listen(d, "wall hack detected"));
+    }
+
     /// <summary>Serialized detection event with one listener that prints the message.</summary>
     static void Listen(ActDetectorBase detector, string message)
     {

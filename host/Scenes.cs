@@ -11,6 +11,7 @@ public static partial class Scenes
         SceneManager.Register("Game", BuildGame);
         SceneManager.Register("SpeedHack", BuildSpeedHack);
         SceneManager.Register("TimeCheating", BuildTimeCheating);
+        SceneManager.Register("WallHack", BuildWallHack);
     }
 
     static void BuildMenu()

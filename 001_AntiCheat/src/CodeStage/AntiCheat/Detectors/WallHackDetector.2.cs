@@ -30,7 +30,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				// Before the detector has started only the flag is stored; StartDetection reads it
 				// later.
-				if (!started) return;
+				if (!isPaused) return;
 
 				UpdateDetectorObjects();
 				if (checkRigidbody)
@@ -53,7 +53,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				checkRaycast = value;
 
-				if (!started) return;
+				if (!isPaused) return;
 
 				UpdateDetectorObjects();
 				if (checkRaycast)
@@ -76,7 +76,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				checkWireframe = value;
 
-				if (!started) return;
+				if (!isPaused) return;
 
 				UpdateDetectorObjects();
 				if (checkWireframe)
@@ -109,22 +109,22 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			if (Instance != null)
 			{
-				Instance.StopDetection();
+				Instance.StopDetectionInternal();
 			}
 		}
 
-		protected override void ResetDetector()
+		protected override void StartDetectionAutomatically()
 		{
 			BeginDetection(null, DetectionPosition, DetectionLevel);
 		}
 
-		protected override void StartDetection()
+		protected override void ResumeDetector()
 		{
 			// With neither a callback nor an event listener, nothing would receive a detection, so
 			// no probe is created or scheduled.
-			if (detectionAction == null && !detectionEventHasListener) return;
+			if (detectionCallback == null && !detectionEventHasListener) return;
 
-			isRunning = true;
+			isDetecting = true;
 
 			if (checkRigidbody)
 			{
@@ -147,24 +147,24 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 		}
 
-		protected override void StopDetection()
+		protected override void StopDetectionInternal()
 		{
-			if (!started) return;
+			if (!isPaused) return;
 
 			// Runs while isRunning is still true so the probes and scheduled checks are torn down;
 			// only then are the callback and running flag cleared.
-			RestartDetection();
-			detectionAction = null;
-			isRunning = false;
+			PauseDetector();
+			detectionCallback = null;
+			isDetecting = false;
 		}
 
-		protected override void RestartDetection()
+		protected override void PauseDetector()
 		{
 			// Returns early when not running, so StopDetection must call this before clearing
 			// isRunning or no probe or scheduled check would be cancelled.
-			if (!isRunning) return;
+			if (!isDetecting) return;
 
-			isRunning = false;
+			isDetecting = false;
 			ResetRigidbodyVelocity();
 			CancelControllerCheck();
 			StopWireframeCheck();
@@ -216,12 +216,12 @@ namespace CodeStage.AntiCheat.Detectors
 			{
 				if (!keepAlive)
 				{
-					ReleaseInstance2();
+					DisposeInternal();
 				}
 			}
 			else if (!keepAlive && Instance != this)
 			{
-				ReleaseInstance2();
+				DisposeInternal();
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			// The probe starts at local z = -1; a z above 1 means it ended up past the guard
 			// object instead of being stopped by it.
-			if (!isRunning || !checkRigidbody || ProbeRigidbody == null) return;
+			if (!isDetecting || !checkRigidbody || ProbeRigidbody == null) return;
 
 			if (ProbeRigidbody.transform.localPosition.z > 1f)
 			{
@@ -362,7 +362,7 @@ namespace CodeStage.AntiCheat.Detectors
 			bool hit = Physics.RaycastNonAlloc(
 				playerRoot.transform.position, 
 				playerRoot.transform.TransformDirection(Vector3.forward), 
-				raycastHits,
+				hitsCache,
 				1.5f, 
 				detectorLayerMask) > 0;
 			if (hit)

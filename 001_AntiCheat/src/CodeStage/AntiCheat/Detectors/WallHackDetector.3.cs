@@ -28,16 +28,16 @@ namespace CodeStage.AntiCheat.Detectors
 		public static void StartDetection(UnityAction callBack, Vector3 checkpointPosition) { AddDetectionListener(callBack, checkpointPosition, Instance2.DetectionLevel); }
 
 		#region base overrides
-		protected override void RunChecks()
+		private void RunChecks()
 		{
-			if (detectionAction != null || detectionEventHasListener)
+			if (detectionCallback != null || detectionEventHasListener)
 			{
-				inUse = true;
+				isDetecting = true;
 
 				if (checkRigidbody)
 					RunRigidbodyCheck();
 				if (checkController)
-					RunFarControllerCheck();
+					RunControllerCheck();
 				if (checkWireframe)
 					ScheduleWireframeInvoke();
 				if (checkRaycast)
@@ -45,9 +45,9 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 		}
 
-		protected override void StopDetector()
+		private void StopDetector()
 		{
-			base.ReleaseInstance2();
+			base.DisposeInternal();
 
 			if (Instance == this)
 			{
@@ -58,7 +58,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 		private void BeginDetection(UnityAction detectionActions, Vector3 checkpointPosition, byte maxDistanceDelta)
 		{
-			if (inUse)
+			if (isDetecting)
 			{
 				Debug.LogWarning(RsaTextCodec.Decode(new byte[] { 128, 95, 190, 251, 61, 178, 51, 58, 123, 209, 190, 46, 21, 21, 141, 225, 231, 162, 180, 213, 169, 77, 51, 166, 247, 73, 61, 63, 7, 92, 107, 217, 91, 144, 114, 10, 29, 187, 51, 209, 142, 104, 206, 232, 189, 28, 204, 189, 164, 182, 151, 204, 75, 227, 29, 97, 149, 90, 184, 243, 161, 102, 227, 86, 238, 178, 39, 58, 27, 231, 230, 44, 193, 162, 146, 238, 215, 81, 212, 160, 69, 144, 6, 39, 160, 63, 198, 254, 225, 220, 190, 73, 185, 191, 100, 242, 51, 66, 28, 109, 209, 139, 212, 91, 157, 40, 112, 43, 107, 248, 181, 103, 22, 46, 97, 171, 142, 87, 166, 189, 244, 48, 116, 12, 248, 26, 87, 159 }, false), this);
 				return;
@@ -80,7 +80,7 @@ namespace CodeStage.AntiCheat.Detectors
 				return;
 			}
 
-			detectionAction = detectionActions;
+			detectionCallback = detectionActions;
 			DetectionPosition = checkpointPosition;
 
 			DetectionLevel = maxDistanceDelta;
@@ -92,8 +92,8 @@ namespace CodeStage.AntiCheat.Detectors
 
 			StartCoroutine(RunProbeLoop());
 
-			startedValue = true;
-			inUse = true;
+			isPaused = true;
+			isDetecting = true;
 		}
 
 		private void StopScheduledChecks()
@@ -107,13 +107,13 @@ namespace CodeStage.AntiCheat.Detectors
 		void Awake()
 		{
 			InstanceCount++;
-			if (TryInitialize(Instance, RsaTextCodec.Decode(new byte[] { 11, 229, 130, 170, 220, 34, 126, 195, 151, 218, 10, 119, 237, 119, 0, 239, 73, 246, 90, 154, 44, 164, 223, 239, 89, 245, 48, 99, 169, 95, 249, 68, 35, 38, 202, 128, 127, 66, 142, 21, 234, 46, 135, 69, 64, 210, 77, 32, 153, 137, 198, 28, 72, 234, 73, 91, 59, 107, 159, 102, 216, 177, 211, 219, 134, 1, 1, 216, 110, 82, 137, 201, 137, 132, 132, 70, 32, 234, 79, 25, 157, 113, 169, 241, 80, 253, 29, 29, 6, 212, 157, 183, 195, 215, 85, 86, 134, 54, 187, 86, 199, 16, 248, 140, 13, 121, 57, 250, 162, 183, 248, 166, 74, 233, 243, 109, 146, 68, 251, 148, 33, 183, 9, 195, 199, 60, 23, 215 }, false)))
+			if (Init(Instance, RsaTextCodec.Decode(new byte[] { 11, 229, 130, 170, 220, 34, 126, 195, 151, 218, 10, 119, 237, 119, 0, 239, 73, 246, 90, 154, 44, 164, 223, 239, 89, 245, 48, 99, 169, 95, 249, 68, 35, 38, 202, 128, 127, 66, 142, 21, 234, 46, 135, 69, 64, 210, 77, 32, 153, 137, 198, 28, 72, 234, 73, 91, 59, 107, 159, 102, 216, 177, 211, 219, 134, 1, 1, 216, 110, 82, 137, 201, 137, 132, 132, 70, 32, 234, 79, 25, 157, 113, 169, 241, 80, 253, 29, 29, 6, 212, 157, 183, 195, 215, 85, 86, 134, 54, 187, 86, 199, 16, 248, 140, 13, 121, 57, 250, 162, 183, 248, 166, 74, 233, 243, 109, 146, 68, 251, 148, 33, 183, 9, 195, 199, 60, 23, 215 }, false)))
 				Instance = this;
 
 			SceneManager.sceneLoaded += OnSceneLoaded;
 		}
 
-		protected override void RestartDetection2()
+		private void RestartDetection2()
 		{
 			BeginDetection(null, DetectionPosition, DetectionLevel);
 		}
@@ -126,10 +126,10 @@ namespace CodeStage.AntiCheat.Detectors
 				if (Instance != null)
 					return Instance;
 
-				if (autoCreatedDetectorsContainer == null)
-					autoCreatedDetectorsContainer = new GameObject(RsaTextCodec.Decode(new byte[] { 77, 103, 180, 184, 35, 103, 225, 71, 88, 21, 223, 198, 12, 211, 220, 169, 163, 132, 46, 22, 142, 91, 120, 146, 29, 17, 183, 89, 145, 223, 134, 180, 43, 154, 115, 130, 216, 206, 194, 111, 93, 82, 136, 194, 118, 31, 34, 70, 219, 98, 197, 50, 165, 204, 210, 80, 86, 137, 197, 196, 209, 245, 124, 185, 36, 114, 233, 255, 92, 53, 20, 180, 62, 199, 12, 222, 208, 12, 246, 105, 53, 116, 57, 11, 241, 148, 97, 28, 107, 63, 80, 100, 86, 140, 30, 200, 164, 205, 39, 119, 220, 72, 251, 67, 231, 57, 227, 79, 143, 17, 85, 168, 159, 43, 147, 179, 142, 224, 118, 7, 27, 76, 81, 247, 80, 232, 127, 111 }, false));
+				if (detectorsContainer == null)
+					detectorsContainer = new GameObject(RsaTextCodec.Decode(new byte[] { 77, 103, 180, 184, 35, 103, 225, 71, 88, 21, 223, 198, 12, 211, 220, 169, 163, 132, 46, 22, 142, 91, 120, 146, 29, 17, 183, 89, 145, 223, 134, 180, 43, 154, 115, 130, 216, 206, 194, 111, 93, 82, 136, 194, 118, 31, 34, 70, 219, 98, 197, 50, 165, 204, 210, 80, 86, 137, 197, 196, 209, 245, 124, 185, 36, 114, 233, 255, 92, 53, 20, 180, 62, 199, 12, 222, 208, 12, 246, 105, 53, 116, 57, 11, 241, 148, 97, 28, 107, 63, 80, 100, 86, 140, 30, 200, 164, 205, 39, 119, 220, 72, 251, 67, 231, 57, 227, 79, 143, 17, 85, 168, 159, 43, 147, 179, 142, 224, 118, 7, 27, 76, 81, 247, 80, 232, 127, 111 }, false));
 
-				Instance = autoCreatedDetectorsContainer.AddComponent<WallHackDetector>();
+				Instance = detectorsContainer.AddComponent<WallHackDetector>();
 
 				return Instance;
 			}
@@ -179,7 +179,7 @@ namespace CodeStage.AntiCheat.Detectors
 				switch (step)
 				{
 				case 0:
-					Current = Owner.waitInstruction;
+					Current = Owner.waitFrame;
 					if (!KeepRunning)
 					{
 						State = 1;
@@ -189,11 +189,11 @@ namespace CodeStage.AntiCheat.Detectors
 					Owner.UpdateDetectorObjects();
 					if (Owner.checkRigidbody)
 					{
-						Owner.RunFarRigidbodyCheck();
+						Owner.RunRigidbodyCheck();
 					}
 					if (Owner.checkController)
 					{
-						Owner.RunFarControllerCheck();
+						Owner.RunControllerCheck();
 					}
 					if (Owner.checkWireframe)
 					{
@@ -201,7 +201,7 @@ namespace CodeStage.AntiCheat.Detectors
 					}
 					if (Owner.checkRaycast)
 					{
-						Owner.StartRaycastCheck();
+						Owner.ScheduleRaycastCheck();
 					}
 					State = -1;
 					break;
@@ -226,7 +226,7 @@ namespace CodeStage.AntiCheat.Detectors
 				switch (step)
 				{
 				case 0:
-					Current = Owner.waitInstruction;
+					Current = Owner.waitFrame;
 					if (!KeepRunning)
 					{
 						State = 1;
@@ -236,7 +236,7 @@ namespace CodeStage.AntiCheat.Detectors
 					Owner.UpdateDetectorObjects();
 					if (Owner.checkRigidbody)
 					{
-						Owner.RunFarRigidbodyCheck();
+						Owner.RunRigidbodyCheck();
 					}
 					if (Owner.checkController)
 					{
@@ -248,7 +248,7 @@ namespace CodeStage.AntiCheat.Detectors
 					}
 					if (Owner.checkRaycast)
 					{
-						Owner.ScheduleDetect();
+						Owner.ScheduleRaycastCheck();
 					}
 					State = -1;
 					break;
@@ -322,7 +322,7 @@ namespace CodeStage.AntiCheat.Detectors
 				switch (step)
 				{
 				case 0:
-					Current = Owner.waitInstruction;
+					Current = Owner.waitFrame;
 					if (!KeepRunning)
 					{
 						State = 0;
@@ -336,7 +336,7 @@ namespace CodeStage.AntiCheat.Detectors
 					}
 					if (Owner.checkController)
 					{
-						Owner.RunFarControllerCheck();
+						Owner.RunControllerCheck();
 					}
 					if (Owner.checkWireframe)
 					{
@@ -392,7 +392,7 @@ namespace CodeStage.AntiCheat.Detectors
 				switch (step)
 				{
 				case 0:
-					Current = Owner.waitInstruction;
+					Current = Owner.waitFrame;
 					if (!KeepRunning)
 					{
 						State = 0;
@@ -406,7 +406,7 @@ namespace CodeStage.AntiCheat.Detectors
 					}
 					if (Owner.checkController)
 					{
-						Owner.RunFarControllerCheck();
+						Owner.RunControllerCheck();
 					}
 					if (Owner.checkWireframe)
 					{
@@ -414,7 +414,7 @@ namespace CodeStage.AntiCheat.Detectors
 					}
 					if (Owner.checkRaycast)
 					{
-						Owner.ScheduleDetect();
+						Owner.ScheduleRaycastCheck();
 					}
 					State = -1;
 					break;
@@ -538,7 +538,7 @@ namespace CodeStage.AntiCheat.Detectors
 				switch (step)
 				{
 				case 0:
-					Current = Owner.waitInstruction;
+					Current = Owner.waitFrame;
 					if (!KeepRunning)
 					{
 						State = 1;
@@ -560,7 +560,7 @@ namespace CodeStage.AntiCheat.Detectors
 					}
 					if (Owner.checkRaycast)
 					{
-						Owner.ScheduleDetect();
+						Owner.ScheduleRaycastCheck();
 					}
 					State = -1;
 					break;

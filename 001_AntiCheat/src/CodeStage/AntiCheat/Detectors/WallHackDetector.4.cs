@@ -1,7 +1,5 @@
 namespace CodeStage.AntiCheat.Detectors
 {
-	using CodeStage.AntiCheat.Common;
-	using CodeStage.AntiCheat.Utils;
 	using System.Collections;
 	using System.Collections.Generic;
 	using UnityEngine;
@@ -52,7 +50,7 @@ namespace CodeStage.AntiCheat.Detectors
 				switch (currentState)
 				{
 					case 0:
-						Current = Owner.detectionWait;
+						Current = Owner.waitFrame;
 						if (!KeepRunning)
 						{
 							State = 1;

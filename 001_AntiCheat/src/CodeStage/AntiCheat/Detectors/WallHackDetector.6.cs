@@ -5,8 +5,6 @@ using UnityEngine;
 
 namespace CodeStage.AntiCheat.Detectors
 {
-	[AddComponentMenu("Code Stage/Anti-Cheat Toolkit/" + "WallHack Detector")]
-	[HelpURL("https://docs.example/actk/api/class_wall_hack_detector.html")]
 	public partial class WallHackDetector : ActDetectorBase
 	{
 		private sealed partial class ProbeRoutineState : IEnumerator<object>, IDisposable
@@ -36,7 +34,7 @@ namespace CodeStage.AntiCheat.Detectors
 				{
 					case 0:
 						detector.detectionCamera.enabled = true;
-						currentValue = detector.waitForEndOfFrame;
+						currentValue = detector.waitFrame;
 						// After Dispose, state stays -1, so this yield is the last one.
 						if (!disposed)
 						{
@@ -64,7 +62,7 @@ namespace CodeStage.AntiCheat.Detectors
 				// until the render target is created.
 				if (!detector.renderTarget.IsCreated())
 				{
-					currentValue = detector.waitForEndOfFrame;
+					currentValue = detector.waitFrame;
 					if (!disposed)
 					{
 						state = 2;
@@ -120,11 +118,6 @@ namespace CodeStage.AntiCheat.Detectors
 			{
 				disposed = true;
 				state = -1;
-			}
-
-			public void Reset()
-			{
-				throw new NotSupportedException();
 			}
 		}
 	}

@@ -152,9 +152,9 @@ namespace CodeStage.AntiCheat.Detectors
 			Invoke(RsaTextCodec.Decode(new byte[] { 98, 201, 240, 4, 208, 51, 222, 105, 113, 185, 183, 202, 137, 150, 136, 176, 188, 87, 181, 208, 242, 181, 105, 200, 216, 92, 161, 202, 92, 4, 82, 114, 88, 63, 245, 237, 184, 23, 45, 108, 255, 5, 86, 165, 215, 27, 19, 143, 206, 217, 177, 104, 29, 138, 213, 165, 46, 235, 104, 193, 232, 166, 242, 50, 164, 109, 181, 84, 29, 190, 130, 80, 30, 51, 25, 151, 150, 81, 125, 239, 24, 242, 74, 112, 31, 18, 243, 230, 66, 201, 123, 165, 23, 202, 216, 253, 212, 30, 170, 131, 61, 59, 71, 116, 88, 46, 0, 251, 109, 22, 118, 37, 88, 253, 37, 253, 191, 82, 220, 248, 50, 218, 147, 69, 247, 44, 41, 211 }, false), CheckInterval);
 		}
 
-		protected override void ReleaseInstance2()
+		protected override void DisposeInternal()
 		{
-			base.ReleaseInstance2();
+			base.DisposeInternal();
 
 			// Only clear the static instance when it points at this component. Releasing an older
 			// component must not drop a newer active one.
@@ -172,7 +172,7 @@ namespace CodeStage.AntiCheat.Detectors
 			// Does nothing when no detector is active.
 			if (Instance != null)
 			{
-				Instance.ReleaseInstance2();
+				Instance.DisposeInternal();
 			}
 		}
 
@@ -208,26 +208,26 @@ namespace CodeStage.AntiCheat.Detectors
 			ProbeRigidbody.useGravity = false;
 		}
 
-		protected override void RunDetectionChecks()
+		private void RunDetectionChecks()
 		{
 			// With no callback and no event listener there is nobody to report to, so no check is
 			// started.
-			if (detectionAction == null && !detectionEventHasListener)
+			if (detectionCallback == null && !detectionEventHasListener)
 				return;
 
-			started = false;
+			isPaused = false;
 
 			if (checkRigidbody)
-				RunFarRigidbodyCheck();
+				RunRigidbodyCheck();
 
 			if (checkController)
-				RunFarControllerCheck();
+				RunControllerCheck();
 
 			if (checkWireframe)
 				ScheduleWireframeCheck();
 
 			if (checkRaycast)
-				ScheduleDetect();
+				ScheduleRaycastCheck();
 		}
 
 		void CreateControllerProbe()
@@ -264,7 +264,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				// While detection is not running only the flag changes. Probe objects and
 				// scheduled checks are left alone.
-				if (!isRunning)
+				if (!isDetecting)
 					return;
 
 				// The detector objects are brought in line with the new flag first, so the probe
@@ -282,17 +282,17 @@ namespace CodeStage.AntiCheat.Detectors
 		}
 
 		#region InternalAPI
-		protected override void ResetDetectionState()
+		private void ResetDetectionState()
 		{
-			if (!isRunning)
+			if (!isDetecting)
 				return;
 
 			// Detection is restarted before the callback and started flag are cleared. Once the
 			// method returns, no earlier callback is kept.
-			RestartDetection();
+			PauseDetector();
 
-			detectionAction = null;
-			started = false;
+			detectionCallback = null;
+			isPaused = false;
 		}
 		#endregion
 
@@ -323,9 +323,9 @@ namespace CodeStage.AntiCheat.Detectors
 
 		public static void ShutdownCurrentDetector()
 		{
-			if (GetInstance() != null)
+			if (Instance != null)
 			{
-				Instance.ReleaseInstance2();
+				Instance.DisposeInternal();
 			}
 		}
 
@@ -341,7 +341,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			checkController = value;
 
-			if (!isRunning)
+			if (!isDetecting)
 				return;
 
 			UpdateDetectorObjects();
@@ -381,7 +381,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			checkWireframe = value;
 
-			if (!isRunning)
+			if (!isDetecting)
 				return;
 
 			UpdateDetectorObjects();
@@ -408,9 +408,9 @@ namespace CodeStage.AntiCheat.Detectors
 			Instance2.BeginDetection(callback, detectionPosition, detectionLevel);
 		}
 
-		protected override void ReleaseDetectorState()
+		private void ReleaseDetectorState()
 		{
-			base.ReleaseInstance2();
+			base.DisposeInternal();
 
 			// The same ownership rule as ReleaseInstance2: the static reference is cleared only by
 			// the component it refers to.
@@ -463,7 +463,7 @@ namespace CodeStage.AntiCheat.Detectors
 			{
 				// A null callback here keeps the stored position and level. This only restarts
 				// detection with the current settings.
-				GetInstance().BeginDetection(null, GetInstance().DetectionPosition, Instance.DetectionLevel);
+				Instance.BeginDetection(null, Instance.DetectionPosition, Instance.DetectionLevel);
 			}
 			else
 			{

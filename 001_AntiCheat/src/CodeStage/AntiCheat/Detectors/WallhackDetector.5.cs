@@ -14,7 +14,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			// Waiting for end of frame lets the test render run after the frame's normal rendering
 			// has finished.
-			yield return waitForEndOfFrame;
+			yield return waitFrame;
 
 			wireframeRenderer.enabled = true;
 			wallRenderer.enabled = true;
@@ -33,7 +33,7 @@ namespace CodeStage.AntiCheat.Detectors
 			// until it is created.
 			while (!renderTarget.IsCreated())
 			{
-				yield return waitForEndOfFrame;
+				yield return waitFrame;
 			}
 
 			colorTexture.ReadPixels(new Rect(2f, 1165f, 1489f, 476f), 1, 1, false);
