@@ -123,5 +123,29 @@ namespace Game.Tests
             using (var cheat = new Ntp.NtpResponder(System.TimeSpan.FromMinutes(-30))) CheckOnline(detector, cheat.Port);
             Assert.Equal((1, 1), (failures, detections[0]));
         }
+    
+        [Fact]
+        public void WallHackRaycastCheckFiresOnlyWhenRaysPassTheWall()
+        {
+            var detections = new int[1];
+            var detector = PlaceDetector<WallHackDetector>(d => d.DetectionLevel = 2, detections);
+            Frames(3); // builds its objects, then stops at the rigidbody probe's hidden name (WallHackDetector.cs:311)
+            Assert.NotNull(GameObject.Find("Shield").GetComponent<BoxCollider>());
+            Assert.True(Field<bool>(detector, "isDetecting"));
+
+            // Each send is the engine's Invoke of the raycast check; its own reschedule is a hidden name.
+            for (int i = 0; i < 4; i++) detector.gameObject.SendMessage("RunRaycastCheck");
+            Assert.Equal((byte)0, Field<byte>(detector, "RaycastSample"));
+
+            Physics.collisions = false;
+            try
+            {
+                for (int i = 0; i < 2; i++) detector.gameObject.SendMessage("RunRaycastCheck");
+                Assert.Equal(0, detections[0]);
+                detector.gameObject.SendMessage("RunRaycastCheck");
+                Assert.Equal(1, detections[0]); // the third miss in a row is over DetectionLevel 2
+            }
+            finally { Physics.collisions = true; }
+        }
     }
 }
