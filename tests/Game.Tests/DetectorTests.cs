@@ -147,5 +147,27 @@ namespace Game.Tests
             }
             finally { Physics.collisions = true; }
         }
+    
+        [Fact]
+        public void DetectorWithoutAutoDisposeStopsAfterDetectionAndStaysStoppedOnReEnable()
+        {
+            var detections = new int[1];
+            var detector = PlaceDetector<SpeedHackDetector>(d => { d.CheckInterval = 0.1f; d.AllowedCheatCount = 0; d.autoDispose = false; }, detections);
+            Frames(1);
+            detector.enabled = false; // paused while started, resumed on enable
+            detector.enabled = true;
+            Assert.True(Field<bool>(detector, "isDetecting"));
+
+            Time.speed = 8;
+            Play(0.5);
+            Assert.Equal(1, detections[0]);
+            Assert.True(detector != null);
+            Assert.False(Field<bool>(detector, "isDetecting"));
+
+            detector.enabled = false;
+            detector.enabled = true;
+            Play(0.3);
+            Assert.Equal((1, false), (detections[0], Field<bool>(detector, "isDetecting")));
+        }
     }
 }
