@@ -26,6 +26,11 @@ public static partial class Scenes
         Place<WallHackDetector>("WallHackDetector", d => Listen(d, "wall hack detected"));
     }
 
+    static void BuildPerformanceTests()
+    {
+        Place<CodeStage.AntiCheat.Examples.ObscuredPerformanceTests>("ObscuredPerformanceTests");
+    }
+
     /// <summary>Serialized detection event with one listener that prints the message.</summary>
     static void Listen(ActDetectorBase detector, string message)
     {

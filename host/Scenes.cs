@@ -12,6 +12,7 @@ public static partial class Scenes
         SceneManager.Register("SpeedHack", BuildSpeedHack);
         SceneManager.Register("TimeCheating", BuildTimeCheating);
         SceneManager.Register("WallHack", BuildWallHack);
+        SceneManager.Register("PerformanceTests", BuildPerformanceTests);
         SceneManager.Register("Obscured", BuildObscured);
     }
 
