@@ -22,6 +22,14 @@ public static partial class Host
         ["pointer"] = Pointer,
         ["drag"] = Drag,
         ["http"] = RunHttpJob,
+        ["play"] = a => Play(double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture)),
+        ["platform"] = a => Application.platform = System.Enum.Parse<RuntimePlatform>(a[1], true),
+        ["bridge"] = a => Bridge(a[1], a.Skip(2).ToArray()),
+        ["vertical"] = a => Vertical(),
+        ["ntp"] = a => NtpServer(a[1]),
+        ["ntpcheck"] = a => NtpCheck(),
+        ["collisions"] = a => Physics.collisions = a[1] == "on",
+        ["speed"] = a => Time.speed = double.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture),
     };
 
     public static void Main()

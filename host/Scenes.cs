@@ -12,6 +12,10 @@ public static partial class Scenes
         SceneManager.Register("Game", BuildGame);
         SceneManager.Register("Loop", BuildLoop);
         SceneManager.Register("Events", BuildEvents);
+        SceneManager.Register("SpeedHack", BuildSpeedHack);
+        SceneManager.Register("TimeCheating", BuildTimeCheating);
+        SceneManager.Register("WallHack", BuildWallHack);
+        SceneManager.Register("PerformanceTests", BuildPerformanceTests);
         SceneManager.Register("Obscured", BuildObscured);
         SceneManager.Register("Shop", BuildShop);
         SceneManager.Register("ShopClosed", BuildShopClosed);
