@@ -41,18 +41,12 @@ namespace UnityEngine
     public partial class CapsuleCollider : Collider
     {
         public float height = 2f;
-        public float radius = 0.5f;
-        internal override Vector3 Extents => new Vector3(radius, height / 2, radius);
+        internal override Vector3 Extents => new Vector3(0.5f, height / 2, 0.5f);
     }
 
     public partial class CharacterController : Collider { }
 
-    public struct RaycastHit
-    {
-        public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
-        public Vector3 point { get; internal set; }
-    }
+    public struct RaycastHit { }
 
     public static partial class Physics
     {
@@ -87,8 +81,8 @@ namespace UnityEngine
             foreach (var c in Colliders(layerMask))
             {
                 if (count == results.Length) break;
-                if (Enter(c.Min, c.Max, origin, direction, maxDistance) is float t)
-                    results[count++] = new RaycastHit { collider = c, distance = t, point = origin + direction * t };
+                if (Enter(c.Min, c.Max, origin, direction, maxDistance) != null)
+                    results[count++] = new RaycastHit();
             }
             return count;
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's rendering, the plainest: a camera "renders" by filling its target
-// texture with the colour of the first enabled renderer in front of it (its material's colour), or its
-// background colour; Texture2D.ReadPixels copies from RenderTexture.active.
+// texture with the colour of the first enabled renderer in front of it (its material's colour), or black;
+// Texture2D.ReadPixels copies from RenderTexture.active.
 using System.Linq;
 
 namespace UnityEngine
@@ -28,7 +28,7 @@ namespace UnityEngine
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < width && y < height ? pixels[y * width + x] : default;
-        public void ReadPixels(Rect source, int destX, int destY)
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
         {
             var from = RenderTexture.active;
             for (int y = 0; y < (int)source.height; y++)
@@ -38,7 +38,6 @@ namespace UnityEngine
                     if (from != null && sx < from.width && sy < from.height && dx < width && dy < height) pixels[dy * width + dx] = from.pixels[sy * from.width + sx];
                 }
         }
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps) => ReadPixels(source, destX, destY);
         public void Apply() { }
     }
 
@@ -70,7 +69,6 @@ namespace UnityEngine
     public partial class Camera : Behaviour
     {
         public RenderTexture targetTexture;
-        public Color backgroundColor = Color.black;
 
         public void Render()
         {
@@ -78,7 +76,7 @@ namespace UnityEngine
             var seen = Engine.Objects.ToList().Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Renderer>())
                 .Where(r => r.enabled && r.sharedMaterial != null && r.transform.position.z > transform.position.z)
                 .OrderBy(r => r.transform.position.z).FirstOrDefault();
-            var colour = seen != null ? seen.sharedMaterial.color : backgroundColor;
+            var colour = seen != null ? seen.sharedMaterial.color : Color.black;
             for (int i = 0; i < targetTexture.pixels.Length; i++) targetTexture.pixels[i] = colour;
         }
     }

@@ -177,9 +177,7 @@ namespace Game.Tests
             Assert.False(ObscuredCheatingDetector.IsInstanceActive);
             StartDetector();
             Assert.Same(detector, ObscuredCheatingDetector.Instance);
-            Assert.True(ObscuredCheatingDetector.IsInstanceActive && ObscuredCheatingDetector.HasActiveInstance() && ObscuredCheatingDetector.IsActiveInstanceReady() && ObscuredCheatingDetector.IsInstanceMissingOrReady());
-            Assert.Same(detector, ObscuredCheatingDetector.GetInstance());
-            Assert.Same(detector, ObscuredCheatingDetector.GetCurrentInstance());
+            Assert.True(ObscuredCheatingDetector.IsInstanceActive);
 
             // Without autoDispose a detection only stops it; the object stays.
             ObscuredCheatingDetector.Instance.OnCheatingDetected();

@@ -134,10 +134,27 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected abstract void StartDetectionAutomatically();
 
-		protected abstract void StopDetectionInternal();
+		protected virtual void StopDetectionInternal()
+		{
+			if (!isPaused)
+				return;
 
-		protected abstract void PauseDetector();
+			detectionCallback = null;
+			isPaused = false;
+			isDetecting = false;
+		}
 
-		protected abstract void ResumeDetector();
+		protected virtual void PauseDetector()
+		{
+			isDetecting = false;
+		}
+
+		protected virtual void ResumeDetector()
+		{
+			if (detectionCallback == null && !detectionEventHasListener)
+				return;
+
+			isDetecting = true;
+		}
 	}
 }

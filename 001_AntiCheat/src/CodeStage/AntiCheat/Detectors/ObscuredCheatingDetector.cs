@@ -18,11 +18,6 @@ namespace CodeStage.AntiCheat.Detectors
 		public float ValueTolerance = 0.0001f;
 
 		/// <summary>
-		/// Instances come only from AddComponent or from the scene.
-		/// </summary>
-		private ObscuredCheatingDetector() { }
-
-		/// <summary>
 		/// Returns the current detector instance, if any.
 		/// </summary>
 		public static ObscuredCheatingDetector Instance { get; private set; }
@@ -142,29 +137,6 @@ namespace CodeStage.AntiCheat.Detectors
 			// A start from code before the first frame has already run; the inspector start is then skipped.
 			if (!isDetecting)
 				StartDetectionInternal(null);
-		}
-
-		protected override void StopDetectionInternal()
-		{
-			if (!isPaused)
-				return;
-
-			detectionCallback = null;
-			isPaused = false;
-			isDetecting = false;
-		}
-
-		protected override void PauseDetector()
-		{
-			isDetecting = false;
-		}
-
-		protected override void ResumeDetector()
-		{
-			if (detectionCallback == null && !detectionEventHasListener)
-				return;
-
-			isDetecting = true;
 		}
 
 		protected override void DisposeInternal()
