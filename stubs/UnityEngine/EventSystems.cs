@@ -8,16 +8,10 @@ using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
-    public partial class BaseEventData
+    public partial class PointerEventData
     {
-        public BaseEventData(EventSystem eventSystem) { }
-    }
-
-    public partial class PointerEventData : BaseEventData
-    {
-        public Vector2 position, pressPosition, delta;
-        public GameObject pointerDrag;
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public Vector2 position;
+        public PointerEventData(EventSystem eventSystem) { }
     }
 
     public partial struct RaycastResult
@@ -58,16 +52,14 @@ namespace UnityEngine.EventSystems
         /// object under the press that takes drags (it or its nearest parent) gets begin drag, drag, end drag.</summary>
         public void Drag(Vector2 from, Vector2 to)
         {
-            var data = new PointerEventData(this) { position = from, pressPosition = from };
+            var data = new PointerEventData(this) { position = from };
             Input.mousePosition = from;
             var hits = new List<RaycastResult>();
             RaycastAll(data, hits);
             var target = hits.Count > 0 ? hits[0].gameObject.transform : null;
             while (target != null && !Handlers<IDragHandler>(target.gameObject).Any()) target = target.parent;
             if (target == null) return;
-            data.pointerDrag = target.gameObject;
             Execute<IBeginDragHandler>(target.gameObject, h => h.OnBeginDrag(data));
-            data.delta = to - from;
             data.position = to;
             Input.mousePosition = to;
             Execute<IDragHandler>(target.gameObject, h => h.OnDrag(data));

@@ -112,12 +112,17 @@ namespace Game.Tests
             Assert.Equal("Helm2", player.StoredCharms[1].name);
 
             Drag(SlotOf(storedRow, 0), equip.HelmetSlot);   // Helm1
+            Drag(equip.HelmetSlot, SlotOf(storedRow, 3));   // refused: Ring1 would land in the helmet slot
+            Drag(SlotOf(powers, 0), equip.HelmetSlot);      // refused: Helm1 would land in the power list
+            Assert.Equal("Helm1", player.HeadCharm.name);
+            Assert.Equal("Blink", player.Powers[0].name);
             Drag(SlotOf(storedRow, 2), equip.WeaponSlot);   // Sword1 -> ChestCharm
             Drag(SlotOf(storedRow, 3), equip.RingSlot);     // Ring1 -> AmuletCharm, as EquipScreen maps them
             Assert.Equal(new[] { "Helm1", "Sword1", "Ring1" }, new[] { player.HeadCharm.name, player.ChestCharm.name, player.AmuletCharm.name });
             Assert.Null(player.RingCharm);
             Assert.Equal(new Charm[] { null, player.StoredCharms[1], null, null, null }, player.StoredCharms);
             Assert.Same(player.HeadCharm, equip.HelmetSlot.CurrentItem.obj);
+            Assert.Empty(Debug.Logged);
         }
 
         [Fact]
@@ -150,36 +155,18 @@ namespace Game.Tests
             Assert.Equal(new Color(0, 0, 1), fireball.IconImage.color);
             Assert.False(SlotOf(powers, 1).CurrentItem.gameObject.activeSelf);
 
+            Drag(SlotOf(storedRow, 0), SlotOf(powers, 1));         // a charm into the power list: refused
+            Drag(SlotOf(powers, 0), SlotOf(equippedRow, 0));       // a power into a charm row: refused
+            Assert.Equal(new[] { "Blink", null }, player.Powers.ConvertAll(p => p?.name));
+            Assert.Equal(new Charm[2], player.EquippedCharms);
+            Assert.Equal("Helm1", player.StoredCharms[0].name);
+            Assert.Empty(Debug.Logged);
+
             Drag(SlotOf(powerSet, 0), SlotOf(powers, 1));
             Assert.Equal(new[] { "Blink", "Fireball" }, player.Powers.ConvertAll(p => p?.name));
             Drag(SlotOf(powers, 0), SlotOf(powerSet, 1));         // the set takes no drops
             Assert.Equal("Blink", player.Powers[0].name);
             Assert.Equal("Frost", powerSet.SourceSet.PowerItems[1].name);
-        }
-
-        [Fact]
-        public void ForeignItemsAreRefusedWhereTheirDataCannotBeStored()
-        {
-            Build();
-            Drag(SlotOf(storedRow, 0), SlotOf(powers, 1));         // a charm into the power list
-            Drag(SlotOf(powers, 0), SlotOf(equippedRow, 0));       // a power into a charm row
-            Assert.Equal(new[] { "Blink", null }, player.Powers.ConvertAll(p => p?.name));
-            Assert.Equal(new Charm[2], player.EquippedCharms);
-            Assert.Equal("Helm1", player.StoredCharms[0].name);
-            Assert.Empty(Debug.Logged);
-        }
-
-        [Fact]
-        public void ASwapIsRefusedWhenTheSourceCannotTakeTheTargetsItem()
-        {
-            Build();
-            Drag(SlotOf(storedRow, 0), equip.HelmetSlot);
-            Drag(equip.HelmetSlot, SlotOf(storedRow, 3));          // Ring1 would land in the helmet slot
-            Drag(SlotOf(powers, 0), equip.HelmetSlot);             // Helm1 would land in the power list
-            Assert.Equal("Helm1", player.HeadCharm.name);
-            Assert.Equal(new[] { null, "Helm2", "Sword1", "Ring1", null }, System.Array.ConvertAll(player.StoredCharms, c => c?.name));
-            Assert.Equal("Blink", player.Powers[0].name);
-            Assert.Empty(Debug.Logged);
         }
     }
 }

@@ -65,28 +65,23 @@ namespace Game.Tests
             Assert.True(b == null && b.gameObject == null);
             Assert.All(Arrays, x => Assert.Equal(0, Field<int>(manager, x.count)));
             Assert.All(Arrays, x => Assert.Empty(Field<OverridableMonoBehaviour[]>(manager, x.array)));
-        }
 
-        [Fact]
-        public void TheLoopSkipsDestroyedScriptsAndTheArrayHelpersKeepOrder()
-        {
-            var manager = Place<UpdateManager>("UpdateManager");
-            var scripts = new[] { "A", "B", "C" }.Select(n => Place<Hooked>(n)).ToArray();
-            foreach (var s in scripts) Join(manager, s);
-            var (a, b, c) = (scripts[0], scripts[1], scripts[2]);
-            var bac = new OverridableMonoBehaviour[] { b, a, c };
-            Assert.Equal(new OverridableMonoBehaviour[] { b, c }, manager.ExcludeFixedUpdateBehaviour(bac, a));
-            Assert.Equal(new OverridableMonoBehaviour[] { b, a, c, a }, manager.IncludeLateUpdateBehaviour(bac, a));
-            Assert.True(manager.ContainsBehaviourLate(bac, c));
-            Assert.False(manager.ContainsBehaviourLate(new[] { b }, c));
-            Assert.Throws<System.IndexOutOfRangeException>(() => manager.ExcludeFixedUpdateBehaviour(new[] { b }, c));
+            // The array helpers keep order.
+            var (c, d) = (Place<Hooked>("C"), Place<Hooked>("D"));
+            var dac = new OverridableMonoBehaviour[] { d, a, c };
+            Assert.Equal(new OverridableMonoBehaviour[] { d, c }, manager.ExcludeFixedUpdateBehaviour(dac, a));
+            Assert.Equal(new OverridableMonoBehaviour[] { d, a, c, a }, manager.IncludeLateUpdateBehaviour(dac, a));
+            Assert.True(manager.ContainsBehaviourLate(dac, c));
+            Assert.False(manager.ContainsBehaviourLate(new[] { d }, c));
+            Assert.Throws<System.IndexOutOfRangeException>(() => manager.ExcludeFixedUpdateBehaviour(new[] { d }, c));
 
             // A script destroyed without being removed is skipped as null, and the others still run.
+            Join(manager, d); Join(manager, a); Join(manager, c);
             int logged = Debug.Logged.Count;
             Object.Destroy(a.gameObject);
             Frames(1);
             Assert.Equal(logged, Debug.Logged.Count);
-            Assert.Equal((1, 1), (b.updates, c.lateUpdates));
+            Assert.Equal((1, 1), (d.updates, c.lateUpdates));
         }
 
         [Fact]
