@@ -32,7 +32,7 @@ namespace Game.Tests
             itemPrefab = UI<Draggable>("Item", Vector2.zero, d => d.gameObject.AddComponent<Image>(), prefabs.transform);
         }
 
-        static T UI<T>(string name, Vector2 at, Action<T> setup = null, Transform parent = null) where T : Component
+        internal static T UI<T>(string name, Vector2 at, Action<T> setup = null, Transform parent = null) where T : Component
         {
             var go = new GameObject(name, typeof(RectTransform));
             go.SetActive(false);
@@ -155,29 +155,18 @@ namespace Game.Tests
             Drag(bagUI, 0, shopUI, 2);
             Assert.Equal(new[] { null, crown, null }, shop.Items);
             Assert.Equal((50, 50, 2), (shop.Capacity, bag.Capacity, refused));
-        }
 
-        [Fact]
-        public void ShopSwapPaysBackTheOccupantAndMovesInsideOneInventoryAreFree()
-        {
-            Item New(int cost) { var i = ScriptableObject.CreateInstance<Item>(); i.cost = cost; return i; }
-            Item bow = New(80), potion = New(10);
-            var shop = Place<Inventory>("Shop", i => { i.IsEnabled = true; i.Capacity = 0; i.Items = new[] { bow, null }; });
-            var bag = Place<Inventory>("Bag", i => { i.IsEnabled = true; i.Capacity = 71; i.Items = new[] { potion, null }; });
-            var shopUI = Grid<InventoryUI>("ShopGrid", 1000, g => g.LinkedInventory = shop);
-            var bagUI = Grid<InventoryUI>("BagGrid", 500, g => g.LinkedInventory = bag);
-            Frames(1);
+            Drag(shopUI, 1, shopUI, 0);        // inside one inventory, even a disabled one: free
+            Assert.Equal(new[] { crown, null, null }, shop.Items);
+            Assert.Equal((50, 50), (shop.Capacity, bag.Capacity));
 
-            // 80 - 10 + 1 = 71 is just affordable; the potion goes back to the shop, which pays for it.
+            // A swap: 500 - 10 + 1 = 491 is just affordable; the potion goes back to the shop, which pays for it.
+            shop.IsEnabled = true;
+            bag.Capacity = 491;
             Drag(shopUI, 0, bagUI, 0);
-            Assert.Equal(new[] { potion, null }, shop.Items);
-            Assert.Equal(new[] { bow, null }, bag.Items);
-            Assert.Equal((80 - 10, 71 - 80 + 10), (shop.Capacity, bag.Capacity));
-
-            bag.IsEnabled = false;
-            Drag(bagUI, 0, bagUI, 1);
-            Assert.Equal(new[] { null, bow }, bag.Items);
-            Assert.Equal((70, 1), (shop.Capacity, bag.Capacity));
+            Assert.Equal(new[] { potion, null, null }, shop.Items);
+            Assert.Equal(new[] { crown, sword }, bag.Items);
+            Assert.Equal((50 + 500 - 10, 491 - 500 + 10), (shop.Capacity, bag.Capacity));
         }
     }
 }
