@@ -55,7 +55,7 @@ public static partial class Scenes
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
         var cell = new Vector2(100, 100);
-        var slotPrefab = PlaceUI<Slot>("Slot", Vector2.zero, cell, EquipSlot, prefabs.transform);
+        var slotPrefab = PlaceUI<Slot>("Slot", Vector2.zero, cell, LoggingSlot, prefabs.transform);
         var charmPrefab = PlaceUI<CharmUI>("CharmItem", Vector2.zero, new Vector2(80, 80), c => c.iconImage = c.gameObject.AddComponent<Image>(), prefabs.transform);
         var powerPrefab = PlaceUI<PowerUI>("PowerItem", Vector2.zero, new Vector2(80, 80), p =>
         {
@@ -64,7 +64,7 @@ public static partial class Scenes
         }, prefabs.transform);
 
         var equip = PlaceUI<EquipScreen>("EquipScreen", Vector2.zero, Vector2.zero, e => { e.Owner = player; e.ItemPrefab = charmPrefab; });
-        Slot S(string name, int i) => PlaceUI<Slot>(name, new Vector2(100 + i * 130, 1750), cell, EquipSlot, equip.transform);
+        Slot S(string name, int i) => PlaceUI<Slot>(name, new Vector2(100 + i * 130, 1750), cell, LoggingSlot, equip.transform);
         equip.HelmetSlot = S("HelmetSlot", 0); equip.WeaponSlot = S("WeaponSlot", 1); equip.ShieldSlot = S("ShieldSlot", 2);
         equip.BootsSlot = S("BootsSlot", 3); equip.AmuletSlot = S("AmuletSlot", 4); equip.GloveSlot = S("GloveSlot", 5);
         equip.RingSlot = S("RingSlot", 6);
@@ -86,7 +86,7 @@ public static partial class Scenes
     }
 
     /// <summary>A slot's image, and its events logged, so the host shows each drop's answer.</summary>
-    static void EquipSlot(Slot s)
+    static void LoggingSlot(Slot s)
     {
         s.gameObject.AddComponent<Image>();
         s.OnAccepted.AddListener(() => Debug.Log("Slot: drop accepted"));

@@ -18,12 +18,7 @@ public static partial class Scenes
         Place<EventSystem>("EventSystem");
         var prefabs = new GameObject("Prefabs");
         prefabs.SetActive(false);
-        var slot = PlaceUI<Slot>("Slot", Vector2.zero, new Vector2(100, 100), s =>
-        {
-            s.gameObject.AddComponent<Image>();
-            s.OnAccepted.AddListener(() => Debug.Log("Slot: drop accepted"));
-            s.OnRejected.AddListener(() => Debug.Log("Slot: drop refused"));
-        }, prefabs.transform);
+        var slot = PlaceUI<Slot>("Slot", Vector2.zero, new Vector2(100, 100), LoggingSlot, prefabs.transform);
         var item = PlaceUI<Draggable>("Item", Vector2.zero, new Vector2(80, 80), d =>
         {
             d.gameObject.AddComponent<Image>();
