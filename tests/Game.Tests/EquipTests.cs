@@ -31,18 +31,6 @@ namespace Game.Tests
             return p;
         }
 
-        static T Ui<T>(string name, float x, float y, Transform parent, System.Action<T> setup) where T : Component
-        {
-            var go = new GameObject(name, typeof(RectTransform));
-            go.SetActive(false);
-            go.transform.SetParent(parent);
-            go.transform.position = new Vector3(x, y, 0);
-            var c = go.AddComponent<T>();
-            setup(c);
-            go.SetActive(true);
-            return c;
-        }
-
         /// <summary>The equipment scene in small: Score 1; stored Helm1, Helm2 (level 2), Sword1, Ring1; powers [Blink, empty].</summary>
         void Build()
         {
@@ -68,15 +56,15 @@ namespace Game.Tests
             charmUI.iconImage = charmUI.GetComponent<Image>();
             var powerUI = Prefab<PowerUI>("PowerItem");
             powerUI.IconImage = powerUI.GetComponent<Image>();
-            powerUI.NameLabel = Ui<Text>("Name", 0, 0, powerUI.transform, t => t.raycastTarget = false);
-            equip = Ui<EquipScreen>("EquipScreen", 0, 0, null, e =>
+            powerUI.NameLabel = DragAndDropTests.UI<Text>("Name", Vector2.zero, t => t.raycastTarget = false, powerUI.transform);
+            equip = DragAndDropTests.UI<EquipScreen>("EquipScreen", Vector2.zero, e =>
             {
                 e.Owner = player; e.ItemPrefab = charmUI;
                 var s = new Slot[7];
-                for (int i = 0; i < 7; i++) s[i] = Ui<Slot>("Equip" + i, 100 + 110 * i, 1000, e.transform, x => x.gameObject.AddComponent<Image>());
+                for (int i = 0; i < 7; i++) s[i] = DragAndDropTests.UI<Slot>("Equip" + i, new Vector2(100 + 110 * i, 1000), x => x.gameObject.AddComponent<Image>(), e.transform);
                 (e.HelmetSlot, e.WeaponSlot, e.ShieldSlot, e.BootsSlot, e.AmuletSlot, e.GloveSlot, e.RingSlot) = (s[0], s[1], s[2], s[3], s[4], s[5], s[6]);
             });
-            T Row<T>(string name, float y, Draggable item, System.Action<T> setup) where T : ObjectContainer => Ui<T>(name, 0, y, null, r =>
+            T Row<T>(string name, float y, Draggable item, System.Action<T> setup) where T : ObjectContainer => DragAndDropTests.UI<T>(name, new Vector2(0, y), r =>
             {
                 ((RectTransform)r.transform).sizeDelta = Vector2.zero;
                 r.gameObject.AddComponent<GridLayoutGroup>().constraintCount = 10;
@@ -87,7 +75,7 @@ namespace Game.Tests
             storedRow = Row<CharmsArrayUI>("StoredRow", 600, charmUI, r =>
             {
                 r.Owner = player; r.SlotKey = Player.SlotKind.Stored;
-                r.DescriptionLabel = Ui<Text>("StoredLabel", 0, 100, null, t => t.raycastTarget = false);
+                r.DescriptionLabel = DragAndDropTests.UI<Text>("StoredLabel", new Vector2(0, 100), t => t.raycastTarget = false);
             });
             powerSet = Row<PowerSetUI>("PowerSet", 400, powerUI, r => r.SourceSet = set);
             powers = Row<PowersUI>("Powers", 200, powerUI, r => r.ActivePlayer = player);
@@ -112,12 +100,17 @@ namespace Game.Tests
             Assert.Equal("Helm2", player.StoredCharms[1].name);
 
             Drag(SlotOf(storedRow, 0), equip.HelmetSlot);   // Helm1
+            Drag(equip.HelmetSlot, SlotOf(storedRow, 3));   // refused: Ring1 would land in the helmet slot
+            Drag(SlotOf(powers, 0), equip.HelmetSlot);      // refused: Helm1 would land in the power list
+            Assert.Equal("Helm1", player.HeadCharm.name);
+            Assert.Equal("Blink", player.Powers[0].name);
             Drag(SlotOf(storedRow, 2), equip.WeaponSlot);   // Sword1 -> ChestCharm
             Drag(SlotOf(storedRow, 3), equip.RingSlot);     // Ring1 -> AmuletCharm, as EquipScreen maps them
             Assert.Equal(new[] { "Helm1", "Sword1", "Ring1" }, new[] { player.HeadCharm.name, player.ChestCharm.name, player.AmuletCharm.name });
             Assert.Null(player.RingCharm);
             Assert.Equal(new Charm[] { null, player.StoredCharms[1], null, null, null }, player.StoredCharms);
             Assert.Same(player.HeadCharm, equip.HelmetSlot.CurrentItem.obj);
+            Assert.Empty(Debug.Logged);
         }
 
         [Fact]
@@ -150,36 +143,18 @@ namespace Game.Tests
             Assert.Equal(new Color(0, 0, 1), fireball.IconImage.color);
             Assert.False(SlotOf(powers, 1).CurrentItem.gameObject.activeSelf);
 
+            Drag(SlotOf(storedRow, 0), SlotOf(powers, 1));         // a charm into the power list: refused
+            Drag(SlotOf(powers, 0), SlotOf(equippedRow, 0));       // a power into a charm row: refused
+            Assert.Equal(new[] { "Blink", null }, player.Powers.ConvertAll(p => p?.name));
+            Assert.Equal(new Charm[2], player.EquippedCharms);
+            Assert.Equal("Helm1", player.StoredCharms[0].name);
+            Assert.Empty(Debug.Logged);
+
             Drag(SlotOf(powerSet, 0), SlotOf(powers, 1));
             Assert.Equal(new[] { "Blink", "Fireball" }, player.Powers.ConvertAll(p => p?.name));
             Drag(SlotOf(powers, 0), SlotOf(powerSet, 1));         // the set takes no drops
             Assert.Equal("Blink", player.Powers[0].name);
             Assert.Equal("Frost", powerSet.SourceSet.PowerItems[1].name);
-        }
-
-        [Fact]
-        public void ForeignItemsAreRefusedWhereTheirDataCannotBeStored()
-        {
-            Build();
-            Drag(SlotOf(storedRow, 0), SlotOf(powers, 1));         // a charm into the power list
-            Drag(SlotOf(powers, 0), SlotOf(equippedRow, 0));       // a power into a charm row
-            Assert.Equal(new[] { "Blink", null }, player.Powers.ConvertAll(p => p?.name));
-            Assert.Equal(new Charm[2], player.EquippedCharms);
-            Assert.Equal("Helm1", player.StoredCharms[0].name);
-            Assert.Empty(Debug.Logged);
-        }
-
-        [Fact]
-        public void ASwapIsRefusedWhenTheSourceCannotTakeTheTargetsItem()
-        {
-            Build();
-            Drag(SlotOf(storedRow, 0), equip.HelmetSlot);
-            Drag(equip.HelmetSlot, SlotOf(storedRow, 3));          // Ring1 would land in the helmet slot
-            Drag(SlotOf(powers, 0), equip.HelmetSlot);             // Helm1 would land in the power list
-            Assert.Equal("Helm1", player.HeadCharm.name);
-            Assert.Equal(new[] { null, "Helm2", "Sword1", "Ring1", null }, System.Array.ConvertAll(player.StoredCharms, c => c?.name));
-            Assert.Equal("Blink", player.Powers[0].name);
-            Assert.Empty(Debug.Logged);
         }
     }
 }
