@@ -12,20 +12,16 @@ namespace UnityEngine
         static readonly Stopwatch realClock = Stopwatch.StartNew();
         public static float time { get; private set; }
         public static float deltaTime { get; private set; }
-        public static float unscaledTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 1f / 60f;
         public static int frameCount { get; private set; }
-        public static float timeScale { get; set; } = 1f;
         public static float realtimeSinceStartup => (float)SpedUp(realClock.Elapsed.TotalSeconds);
 
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt; unscaledTime += dt;
-            deltaTime = dt * timeScale; time += deltaTime;
+            deltaTime = dt; time += deltaTime;
         }
-        internal static void Reset() { time = deltaTime = unscaledTime = unscaledDeltaTime = 0; frameCount = 0; timeScale = 1f; speed = 1; }
+        internal static void Reset() { time = deltaTime = 0; frameCount = 0; speed = 1; }
     }
 
     public static partial class Debug
@@ -42,7 +38,7 @@ namespace UnityEngine
         public static readonly List<Exception> Logged = new List<Exception>();
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+    public enum RuntimePlatform { Android = 11, LinuxPlayer = 13 }
 
     public static partial class Application
     {
@@ -54,7 +50,7 @@ namespace UnityEngine
         public static string identifier { get; set; } = "com.example.game";
     }
 
-    public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5 }
+    public enum ScreenOrientation { Unknown = 0, Portrait = 1, AutoRotation = 5 }
 
     public static partial class Screen
     {

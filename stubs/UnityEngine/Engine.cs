@@ -176,10 +176,9 @@ namespace UnityEngine
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waitingOn;
         float resumeAt;
-        internal IEnumerator Routine { get; }
         public bool IsDone { get; private set; }
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; Routine = routine; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
         internal void Stop() { IsDone = true; owner.coroutines.Remove(this); }
 
@@ -189,7 +188,6 @@ namespace UnityEngine
             switch (waitingOn)
             {
                 case WaitForSeconds w when Time.time < resumeAt: return;
-                case WaitForSecondsRealtime w when Time.realtimeSinceStartup < resumeAt: return;
                 case CustomYieldInstruction c when c.keepWaiting: return;
                 case AsyncOperation a when !a.isDone: return;
                 case Coroutine c when !c.IsDone: return;
@@ -209,7 +207,6 @@ namespace UnityEngine
                 waitingOn = top.Current;
                 if (waitingOn is IEnumerator nested && !(waitingOn is CustomYieldInstruction)) { stack.Push(nested); continue; }
                 if (waitingOn is WaitForSeconds ws) resumeAt = Time.time + ws.seconds;
-                if (waitingOn is WaitForSecondsRealtime wr) resumeAt = Time.realtimeSinceStartup + wr.waitTime;
                 return;
             }
             Stop();
@@ -226,23 +223,11 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public void Reset() { }
     }
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting => false; // the coroutine's Tick compares the real clock
-    }
     public sealed class WaitUntil : CustomYieldInstruction
     {
         readonly Func<bool> predicate;
         public WaitUntil(Func<bool> predicate) { this.predicate = predicate; }
         public override bool keepWaiting => !predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) { this.predicate = predicate; }
-        public override bool keepWaiting => predicate();
     }
 
     public partial class AsyncOperation : YieldInstruction
