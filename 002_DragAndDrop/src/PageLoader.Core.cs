@@ -25,10 +25,6 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     public int ACBCCCBADDDDBBBBADBCBAA => id;
 
-    public PageLoader()
-    {
-    }
-
     public static IPromise2 Resolved()
     {
         PageLoader promise = new PageLoader();

@@ -24,10 +24,6 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     public PromiseState CurState { get; private set; }
 
-    public Promise()
-    {
-    }
-
     public static PromiseBase<PromisedT> Resolved(PromisedT value)
     {
         Promise<PromisedT> promise = new Promise<PromisedT>();

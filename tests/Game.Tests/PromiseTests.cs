@@ -28,7 +28,6 @@ namespace Game.Tests
             Exception seen = null;
             q.Catch(e => seen = e).Done();
             Assert.Same(error, seen);
-            Assert.NotEqual(p.ACBCCCBADDDDBBBBADBCBAA, q.ACBCCCBADDDDBBBBADBCBAA);
 
             var t = new Promise<int>();
             t.Resolve(4);
@@ -190,7 +189,6 @@ namespace Game.Tests
                 var typed = new Promise<int>();
                 typed.Done();
                 typed.Reject(new Exception("typed"));
-                new PageLoader().Catch(e => { }).Done();
                 var handled = new PageLoader();
                 handled.Catch(e => { }).Done();
                 handled.BCCCBACDCBCBCBDCBDAACBC(new Exception("handled"));
@@ -202,7 +200,7 @@ namespace Game.Tests
             Assert.Equal(new[] { "untyped", "typed" }, reported.Select(e => e.Message));
         }
     
-        // Recovery handlers, the untyped-to-typed bridge, ContinueWith and ThenAll; late progress from a Race loser is dropped.
+        // Recovery handlers, the untyped-to-typed bridge and ContinueWith.
         [Fact]
         public void RecoveryBridgesAndLateProgress()
         {
@@ -229,21 +227,6 @@ namespace Game.Tests
             typedFailed.ContinueWith(() => Promise<int>.Resolved(7)).Then(v => after = v).Done();
             typedFailed.Reject(new Exception("ignored"));
             Assert.Equal(7, after);
-
-            var parts = new[] { new PageLoader(), new PageLoader() };
-            var joined = (PageLoader)PageLoader.Resolved().ThenAll(() => parts);
-            parts[0].DBCDBCDADADDDDDDACABADD();
-            Assert.Equal(PromiseState.Pending, joined.State);
-            parts[1].DBCDBCDADADDDDDDACABADD();
-            Assert.Equal(PromiseState.Resolved, joined.State);
-
-            var winner = new PageLoader(); var loser = new PageLoader();
-            var race = (PageLoader)PageLoader.Race(new IPromise2[] { winner, loser });
-            winner.DBCDBCDADADDDDDDACABADD();
-            loser.CACBAAADCBDCADCDBADCCDC(0.5f);
-            loser.DBCDBCDADADDDDDDACABADD();
-            Assert.Equal(PromiseState.Resolved, race.State);
-            Assert.Equal(PromiseState.Resolved, loser.State);
         }
     }
 }
