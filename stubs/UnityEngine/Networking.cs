@@ -60,7 +60,7 @@ namespace UnityEngine.Networking
 
     public partial class UnityWebRequest : IDisposable
     {
-        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE", kHttpVerbHEAD = "HEAD";
+        public const string kHttpVerbGET = "GET";
 
         readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>();
         readonly CancellationTokenSource abort = new CancellationTokenSource();

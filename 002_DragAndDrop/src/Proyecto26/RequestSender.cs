@@ -1,5 +1,5 @@
 /*
- * The static sender the game calls (Loader: RequestSender.Get(request)). Each verb starts the send
+ * The static sender the game calls (Loader: RequestSender.Get(request)). Each Get starts the send
  * coroutine for a WebRequestWrapper on the runner object and returns a promise: the reply itself,
  * the reply's JSON read into T, or a JSON array of T. A failed request rejects the promise with
  * its RecordException. DefaultHeaders go on every request before the request's own headers.
@@ -33,14 +33,8 @@ namespace Proyecto26
         }
 
         public static PromiseBase<ResponseHelper> Get(WebRequestWrapper options) => Send(options, UnityWebRequest.kHttpVerbGET);
-        public static PromiseBase<ResponseHelper> Post(WebRequestWrapper options) => Send(options, UnityWebRequest.kHttpVerbPOST);
-        public static PromiseBase<ResponseHelper> Put(WebRequestWrapper options) => Send(options, UnityWebRequest.kHttpVerbPUT);
-        public static PromiseBase<ResponseHelper> Delete(WebRequestWrapper options) => Send(options, UnityWebRequest.kHttpVerbDELETE);
-        public static PromiseBase<ResponseHelper> Head(WebRequestWrapper options) => Send(options, UnityWebRequest.kHttpVerbHEAD);
 
         public static PromiseBase<T> Get<T>(WebRequestWrapper options) => Send<T>(options, UnityWebRequest.kHttpVerbGET);
-        public static PromiseBase<T> Post<T>(WebRequestWrapper options) => Send<T>(options, UnityWebRequest.kHttpVerbPOST);
-        public static PromiseBase<T> Put<T>(WebRequestWrapper options) => Send<T>(options, UnityWebRequest.kHttpVerbPUT);
 
         public static PromiseBase<T[]> GetArray<T>(WebRequestWrapper options)
         {
