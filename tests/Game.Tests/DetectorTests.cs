@@ -108,16 +108,16 @@ namespace Game.Tests
             detector.gameObject.SendMessage("ResumeDetector");
 
             int closedPort;
-            using (var gone = new Ntp.NtpResponder(System.TimeSpan.Zero)) closedPort = gone.Port;
-            Assert.True(CheckOnline(detector, closedPort) <= 0); // no server: the error result
-            Assert.Equal((1, 0), (failures, detections[0]));
-
             using (var honest = new Ntp.NtpResponder(System.TimeSpan.FromMinutes(2)))
             {
+                closedPort = honest.Port;
                 var serverMs = CheckOnline(detector, honest.Port);
                 var deviceMs = (System.DateTime.UtcNow - new System.DateTime(1900, 1, 1)).TotalMilliseconds;
                 Assert.InRange(serverMs - deviceMs, 119000, 121000); // the reply's timestamp is read right
             }
+            Assert.Equal((0, 0), (failures, detections[0]));
+
+            Assert.Equal(-1, CheckOnline(detector, closedPort)); // the server is gone: the error result, not the last reply
             Assert.Equal((1, 0), (failures, detections[0]));
 
             using (var cheat = new Ntp.NtpResponder(System.TimeSpan.FromMinutes(-30))) CheckOnline(detector, cheat.Port);

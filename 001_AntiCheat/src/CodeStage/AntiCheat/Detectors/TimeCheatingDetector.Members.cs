@@ -79,5 +79,20 @@ namespace CodeStage.AntiCheat.Detectors
 			if (!udpSocket.SendAsync(sendArgs))
 				OnReceiveCompleted(udpSocket, sendArgs);
 		}
+
+		/// <summary>
+		/// A failed receive gives listeners -1, as a failed connect does; a reply goes to ParseTimeResponse.
+		/// </summary>
+		private void OnReceiveFromCompleted(object sender, SocketAsyncEventArgs e)
+		{
+			if (e.SocketError != SocketError.Success)
+			{
+				if (ServerTimeReceived != null)
+					ServerTimeReceived(-1);
+				return;
+			}
+
+			ParseTimeResponse(sender, e);
+		}
 	}
 }

@@ -85,7 +85,7 @@ namespace CodeStage.AntiCheat.Detectors
 				if (receiveArgs == null)
 				{
 					receiveArgs = new SocketAsyncEventArgs();
-					receiveArgs.Completed += ParseTimeResponse;
+					receiveArgs.Completed += OnReceiveFromCompleted;
 					receiveArgs.UserToken = udpSocket;
 					receiveArgs.SetBuffer(receiveBuffer, 0, BufferLength);
 				}
@@ -93,7 +93,7 @@ namespace CodeStage.AntiCheat.Detectors
 				// since the args were built.
 				receiveArgs.RemoteEndPoint = remoteEndPoint;
 				if (!udpSocket.ReceiveAsync(receiveArgs))
-					ParseTimeResponse(udpSocket, receiveArgs);
+					OnReceiveFromCompleted(udpSocket, receiveArgs);
 			}
 		}
 
