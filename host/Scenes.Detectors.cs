@@ -31,11 +31,12 @@ public static partial class Scenes
         Place<CodeStage.AntiCheat.Examples.ObscuredPerformanceTests>("ObscuredPerformanceTests");
     }
 
-    /// <summary>Serialized detection event with one listener that prints the message.</summary>
-    static void Listen(ActDetectorBase detector, string message)
+    /// <summary>Serialized detection event with a listener that prints the message, and another where given.</summary>
+    static void Listen(ActDetectorBase detector, string message, UnityAction also = null)
     {
         var e = new UnityEvent();
         e.AddListener(() => Debug.Log(message));
+        if (also != null) e.AddListener(also);
         typeof(ActDetectorBase).GetField("detectionEvent", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(detector, e);
     }
 }

@@ -1,5 +1,6 @@
-// The Obscured scene: one object with the ObscuredCheatingDetector, started from that object with a
-// callback, and an obscured score the commands can read, raise and tamper with as a memory editor would.
+// The Obscured scene: one object with the ObscuredCheatingDetector, started by the engine (autoStart) with a
+// listener on its detection event, and an obscured score the commands can read, raise and tamper with as a
+// memory editor would.
 using CodeStage.AntiCheat.Detectors;
 using CodeStage.AntiCheat.ObscuredTypes;
 using UnityEngine;
@@ -8,22 +9,23 @@ public static partial class Scenes
 {
     static void BuildObscured()
     {
-        Place<ObscuredCheatingDetector>("ObscuredCheatingDetector", d => { d.autoStart = false; d.autoDispose = false; })
-            .gameObject.AddComponent<ObscuredScore>();
+        Place<ObscuredCheatingDetector>("ObscuredCheatingDetector", d =>
+        {
+            d.autoDispose = false;
+            var score = d.gameObject.AddComponent<ObscuredScore>();
+            Listen(d, "cheating detected", () => score.Detections++);
+        });
     }
 }
 
-/// <summary>Host-side script on the detector's object: `send ObscuredCheatingDetector Begin|Stop|Dispose|Add|Read|Cheat N`.</summary>
+/// <summary>Host-side script on the detector's object: `send ObscuredCheatingDetector Add|Read|Cheat N`.</summary>
 public class ObscuredScore : MonoBehaviour
 {
     public int Detections;
     ObscuredLong score;
 
-    void Start() { Begin(); score = ObscuredLong.FromLong(100); }
+    void Start() { score = ObscuredLong.FromLong(100); }
 
-    void Begin() => ObscuredCheatingDetector.StartDetection(() => { Detections++; Debug.Log("cheating detected"); });
-    void Stop() => ObscuredCheatingDetector.StopDetection();
-    void Dispose() => ObscuredCheatingDetector.Dispose();
     void Add() => score = ObscuredLong.IncrementChecked(score);
     void Read() => Debug.Log($"score {ObscuredLong.ConvertToLong(score)}, active {ObscuredCheatingDetector.IsInstanceActive}");
 

@@ -14,7 +14,18 @@ namespace Game.Tests
 
         public ObscuredTests() { CultureInfo.CurrentCulture = Inv; }
 
-        void StartDetector() => ObscuredCheatingDetector.StartDetection(() => hits++);
+        /// <summary>The detector as its scene holds it: a listener on its detection event; the engine starts it.</summary>
+        ObscuredCheatingDetector StartDetector()
+        {
+            var detector = Place<ObscuredCheatingDetector>("ObscuredCheatingDetector", d =>
+            {
+                var detectionEvent = new UnityEngine.Events.UnityEvent();
+                detectionEvent.AddListener(() => hits++);
+                typeof(ActDetectorBase).GetField("detectionEvent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(d, detectionEvent);
+            });
+            Frames(1);
+            return detector;
+        }
 
         /// <summary>What a memory editor leaves: one field of the value changed from outside.</summary>
         static T Tamper<T>(T value, string field, object newValue)
@@ -170,48 +181,21 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void DetectorOnItsSceneObjectStartsStopsAndDisposes()
-        {
-            var detector = Place<ObscuredCheatingDetector>("ObscuredCheatingDetector", d => { d.autoStart = false; d.autoDispose = false; });
-            Frames(1);
-            Assert.False(ObscuredCheatingDetector.IsInstanceActive);
-            StartDetector();
-            Assert.Same(detector, ObscuredCheatingDetector.Instance);
-            Assert.True(ObscuredCheatingDetector.IsInstanceActive);
-
-            // Without autoDispose a detection only stops it; the object stays.
-            ObscuredCheatingDetector.Instance.OnCheatingDetected();
-            Assert.Equal((1, false, true), (hits, ObscuredCheatingDetector.IsInstanceActive, detector != null));
-
-            StartDetector();
-            ObscuredCheatingDetector.StopDetection();
-            Assert.False(ObscuredCheatingDetector.IsInstanceActive);
-            StartDetector();
-            ObscuredCheatingDetector.Dispose();
-            Frames(1);
-            Assert.True(ObscuredCheatingDetector.Instance == null && detector == null);
-        }
-
-        [Fact]
-        public void DetectorWithNothingToNotifyDoesNotStart()
+        public void DetectorStartsFromItsSceneOnlyWithSomethingToNotify()
         {
             // Auto start from the scene with no callback and no event listener: it turns itself off.
             var detector = Place<ObscuredCheatingDetector>("ObscuredCheatingDetector");
             Frames(1);
             Assert.False(ObscuredCheatingDetector.IsInstanceActive || detector.enabled);
 
-            // With a listener on its event it starts from the scene and reports through the event.
+            // With a listener on its event it starts from the scene and reports through the event, then disposes.
             Engine.Reset();
-            int events = 0;
-            var detectionEvent = new UnityEngine.Events.UnityEvent();
-            detectionEvent.AddListener(() => events++);
-            var withEvent = Place<ObscuredCheatingDetector>("ObscuredCheatingDetector", d => typeof(ActDetectorBase).GetField("detectionEvent", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(d, detectionEvent));
-            Frames(1);
+            var withEvent = StartDetector();
             Assert.True(ObscuredCheatingDetector.IsInstanceActive);
             ObscuredLong.ConvertToLong(Tamper(ObscuredLong.FromLong(1), "fakeValue", 3L));
             Frames(1);
-            Assert.Equal((1, false), (events, ObscuredCheatingDetector.IsInstanceActive));
-            Assert.True(withEvent == null);
+            Assert.Equal((1, false), (hits, ObscuredCheatingDetector.IsInstanceActive));
+            Assert.True(withEvent == null && ObscuredCheatingDetector.Instance == null);
         }
 
         [Fact]

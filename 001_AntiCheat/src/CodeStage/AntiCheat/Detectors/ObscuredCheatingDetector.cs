@@ -55,50 +55,6 @@ namespace CodeStage.AntiCheat.Detectors
 			return IsInstanceActive;
 		}
 
-		/// <summary>
-		/// Creates the detector on the shared container when there is none yet.
-		/// </summary>
-		private static ObscuredCheatingDetector GetOrCreateInstance
-		{
-			get
-			{
-				if (Instance != null)
-					return Instance;
-
-				if (detectorsContainer == null)
-					detectorsContainer = new GameObject("Detectors");
-
-				Instance = detectorsContainer.AddComponent<ObscuredCheatingDetector>();
-				return Instance;
-			}
-		}
-
-		/// <summary>
-		/// Starts detection with a callback, creating the detector if needed.
-		/// </summary>
-		public static void StartDetection(UnityAction newCallback)
-		{
-			GetOrCreateInstance.StartDetectionInternal(newCallback);
-		}
-
-		/// <summary>
-		/// Stops detection on the existing detector.
-		/// </summary>
-		public static void StopDetection()
-		{
-			if (Instance != null)
-				Instance.StopDetectionInternal();
-		}
-
-		/// <summary>
-		/// Disposes the existing detector.
-		/// </summary>
-		public static void Dispose()
-		{
-			if (Instance != null)
-				Instance.DisposeInternal();
-		}
-
 		private void Awake()
 		{
 			if (Init(Instance, DetectorTitle))
@@ -134,7 +90,6 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected override void StartDetectionAutomatically()
 		{
-			// A start from code before the first frame has already run; the inspector start is then skipped.
 			if (!isDetecting)
 				StartDetectionInternal(null);
 		}
