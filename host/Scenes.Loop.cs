@@ -12,8 +12,15 @@ public static partial class Scenes
         Place<ExampleUnityUpdate>("ExampleUnityUpdate");
         Place<ExampleUpdateManagerUpdate>("ExampleUpdateManagerUpdate");
         Place<Counter>("Counter");
-        Place<GameManager>("GameManager");
         var car = new GameObject("Car").transform;
+        car.position = new Vector3(4, 1, 0);
+        Place<GameManager>("GameManager", g =>
+        {
+            g.CarToFollow = car.gameObject;
+            g.Delay = 1;
+            g.TargetOffset = new Vector3(2, 0, 5);
+            g.transform.position = new Vector3(0, 0, -10);
+        });
         var motor = new JointMotor2D { motorSpeed = 100, maxMotorTorque = 1000 };
         Place<LevelManager>("FrontWheel", l =>
         {

@@ -11,6 +11,13 @@ public partial class GameManager : MonoBehaviour
 {
     public Vector3 StartPosition;
     public Vector3 TargetOffset;
+    public GameObject CarToFollow;
+    public float Delay;
+
+    void Start()
+    {
+        StartCoroutine(WaitFor(Delay, CarToFollow));
+    }
 
     IEnumerator WaitFor(float duration, GameObject carToFollow)
     {

@@ -114,6 +114,22 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void GameManagerTakesTheCarsPositionAfterItsDelay()
+        {
+            var car = new GameObject("Car");
+            var manager = Place<GameManager>("GameManager", g =>
+            {
+                g.CarToFollow = car; g.Delay = 0.5f; g.TargetOffset = new Vector3(2, 0, 5);
+                g.transform.position = new Vector3(0, 0, -10);
+            });
+            Frames(20);
+            Assert.Equal(Vector3.zero, manager.StartPosition);
+            car.transform.position = new Vector3(4, 1, 3); // moved during the wait: read after it
+            Frames(20);
+            Assert.Equal(new Vector3(2, 1, -10), manager.StartPosition);
+        }
+
+        [Fact]
         public void LevelManagerDrivesThePairApartAndMirrorsTheMotor()
         {
             var car = new GameObject("Car").transform;
