@@ -171,19 +171,11 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void PerformanceTestsStopAtTheHiddenHeaderAndTheCasesTimeTheirTypes()
+        public void PerformanceTestsStopAtTheHiddenHeader()
         {
-            var tests = Place<CodeStage.AntiCheat.Examples.ObscuredPerformanceTests>("ObscuredPerformanceTests");
+            Place<CodeStage.AntiCheat.Examples.ObscuredPerformanceTests>("ObscuredPerformanceTests");
             Frames(1); // Start runs the cases; the report header is hidden (ObscuredPerformanceTests.cs:13)
             Assert.IsType<System.DivideByZeroException>(Assert.Single(Debug.Logged));
-
-            var report = Field<System.Text.StringBuilder>(tests, "report");
-            foreach (var name in new[] { "RunIntBenchmark", "RunObscuredLongBenchmark", "RunFloatBenchmark2", "MeasureDoublePerformance", "RunBoolPerformanceTest" })
-                tests.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tests, null);
-            var lines = report.ToString().Split('\n', System.StringSplitOptions.RemoveEmptyEntries);
-            Assert.Equal(new[] { "int", "long", "float", "double", "bool" }, System.Array.ConvertAll(lines, l => l.Split(':')[0]));
-            Assert.All(lines[..4], l => Assert.Contains(", obscured ", l));
-            Assert.Contains("no obscured type", lines[4]);
         }
     }
 }

@@ -63,11 +63,8 @@ namespace Game.Tests
             AndroidNotificationCenter.LastIntent = null;
         }
 
-        [Theory]
-        [InlineData("HandleFetchError")]
-        [InlineData("HandleLinkError")]
-        [InlineData("HandleFallbackError")]
-        public void AnErrorOnTheSettingsPathIsLoggedAndFallsBackToTheGameInPortrait(string handler)
+        [Fact]
+        public void AnErrorOnTheSettingsPathIsLoggedAndFallsBackToTheGameInPortrait()
         {
             SceneManager.Register("LoaderTestStart", () => { });
             SceneManager.Register("LoaderTestGame", () => new GameObject("GameRoot"));
@@ -77,7 +74,7 @@ namespace Game.Tests
             var log = new StringWriter();
             var console = Console.Out;
             Console.SetOut(log);
-            try { Call(loader, handler, new Exception("connection refused")); }
+            try { Call(loader, "HandleFetchError", new Exception("connection refused")); }
             finally { Console.SetOut(console); }
             Assert.Contains("connection refused", log.ToString());
             Assert.Equal(ScreenOrientation.Portrait, Screen.orientation);

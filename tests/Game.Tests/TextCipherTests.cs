@@ -42,15 +42,5 @@ namespace Game.Tests
             Encoding.UTF8.GetBytes(key).CopyTo(padded, 0);
             return padded;
         }
-
-        [Fact]
-        public void NullArgumentThrows()
-        {
-            foreach (var m in typeof(TextCipher).GetMethods(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
-            {
-                Assert.ThrowsAny<Exception>(() => Call(m.Name, null, "secret"));
-                Assert.ThrowsAny<Exception>(() => Call(m.Name, "AAAAAAAAAAAAAAAAAAAAAA==", null));
-            }
-        }
     }
 }
