@@ -517,7 +517,7 @@ public class UniWebView: MonoBehaviour {
 
     public void SetAllowsZoom(bool enabled)
     {
-        UniWebViewInterface.SetScrollEnabled(this.gameObject.name, enabled);
+        UniWebViewInterface.SetZoomEnabled(this.gameObject.name, enabled);
     }
 
     public void Close(string key = null) {
@@ -536,7 +536,7 @@ public class UniWebView: MonoBehaviour {
     }
 
     public bool IsPageLoading() {
-        return UniWebViewInterface.IsLoaded(this.gameObject.name);
+        return !UniWebViewInterface.IsLoaded(this.gameObject.name);
     }
 
     public bool IsInteractable {
@@ -649,8 +649,8 @@ public class UniWebView: MonoBehaviour {
 
     public event UrlChangedHandler UrlChanged;
 
-    public void SetUserAgentString(string script) {
-        UniWebViewInterface.InjectJavaScript(this.gameObject.name, script);
+    public void SetUserAgentString(string userAgent) {
+        UniWebViewInterface.SetUserAgent(this.gameObject.name, userAgent);
     }
 
     /// <summary>

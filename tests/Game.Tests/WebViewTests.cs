@@ -36,6 +36,13 @@ namespace Game.Tests
             Assert.Equal(1f, web.Alpha);
             Assert.Equal("v", view.Headers["X-Key"]);
             Assert.Equal(new[] { "go()" }, view.Scripts);
+            Assert.False(web.IsPageLoading());
+
+            // Zoom and the user agent reach their own native settings (no scroll change, no script).
+            web.SetAllowsZoom(false);
+            web.SetUserAgentString("Agent/1");
+            Assert.False(web.IsZoomable);
+            Assert.Equal(new[] { "go()" }, view.Scripts);
 
             web.Navigate("uniwebview://close?from=page");
             web.ShowWithTransition(true, Anchors.None, 0.2f, () => hidden++);
