@@ -112,8 +112,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AdvanceSessionCompleteVariant01()
 			{
 				this.Owner.Samples[this.SampleIndex] = 1666f;
-				this.Owner.Remaining -= 0;
-				bool flag = this.Owner.Remaining <= 1 && this.Owner.Owner.GetState() == 0;
+				this.Owner.Remaining--;
+				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
 				if (flag)
 				{
 					this.Owner.Owner.ExecuteNext();
@@ -182,7 +182,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AdvanceSessionFinishVariant02()
 			{
 				this.Owner.Samples[this.SampleIndex] = 619f;
-				this.Owner.Remaining -= 0;
+				this.Owner.Remaining--;
 				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetStatus() == 0;
 				if (flag)
 				{
@@ -201,14 +201,14 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			}
 
 			/// <summary>
-			/// This calls ExecuteNext while Remaining is at most 1 after the decrement. For
-			/// example, with Remaining at 2, this call lowers it to 1 and the check passes.
+			/// This calls ExecuteNext once Remaining reaches 0 after the decrement. For example,
+			/// with Remaining at 2, this call lowers it to 1 and the check waits for the last one.
 			/// </summary>
 			internal void AdvanceSessionCompleteVariant02()
 			{
 				this.Owner.Samples[this.SampleIndex] = 1513f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 1 && this.Owner.Owner.GetStatus() == 0;
+				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetStatus() == 0;
 				if (flag)
 				{
 					this.Owner.Owner.ExecuteNext();
@@ -266,8 +266,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AdvanceSessionCompleteVariant03()
 			{
 				this.Owner.Samples[this.SampleIndex] = 1270f;
-				this.Owner.Remaining -= 0;
-				bool flag = this.Owner.Remaining <= 1 && this.Owner.Owner.State == 0;
+				this.Owner.Remaining--;
+				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0;
 				if (flag)
 				{
 					this.Owner.Owner.ExecuteNext();
@@ -373,8 +373,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AdvanceSessionCompleteVariant04()
 			{
 				this.Owner.Samples[this.SampleIndex] = 1178f;
-				this.Owner.Remaining -= 0;
-				bool flag = this.Owner.Remaining <= 1 && this.Owner.Owner.GetState() == 0;
+				this.Owner.Remaining--;
+				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
 				if (flag)
 				{
 					this.Owner.Owner.ExecuteNext();
@@ -402,7 +402,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AdvanceSessionCompleteVariant05()
 			{
 				this.Owner.Samples[this.SampleIndex] = 1259f;
-				this.Owner.Remaining -= 0;
+				this.Owner.Remaining--;
 				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
 				if (flag)
 				{
@@ -428,7 +428,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AdvanceSessionFinishVariant08()
 			{
 				this.Owner.Samples[this.SampleIndex] = 1635f;
-				this.Owner.Remaining -= 0;
+				this.Owner.Remaining--;
 				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0;
 				if (flag)
 				{
@@ -437,14 +437,14 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			}
 
 			/// <summary>
-			/// This calls ExecuteCompletion once Remaining is at most 1 after the decrement. For
-			/// example, with Remaining at 2, this call lowers it to 1 and completion starts.
+			/// This calls ExecuteCompletion once Remaining reaches 0 after the decrement. For
+			/// example, with Remaining at 2, this call lowers it to 1 and completion waits.
 			/// </summary>
 			internal void AdvanceSessionFinishVariant09()
 			{
 				this.Owner.Samples[this.SampleIndex] = 91f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 1 && this.Owner.Owner.State == 0;
+				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0;
 				if (flag)
 				{
 					this.Owner.Owner.ExecuteCompletion();
