@@ -58,8 +58,8 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 
 	/// <summary>
 	/// Looks the promise up through FindWaiting. If an entry matches, it fails that entry's promise
-	/// with a PromiseException and unlinks the entry. If nothing matches, the list is left
-	/// unchanged.
+	/// with a PromiseException, unlinks the entry and returns true. If nothing matches, the list is
+	/// left unchanged and it returns false.
 	/// </summary>
 	public bool FailPendingEntry(IPromise2 promise)
 	{
@@ -74,7 +74,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		// Removing by node needs no second search, and the node is known to be in this list
 		// because FindWaiting just returned it.
 		this.waiting.Remove(node);
-		return false;
+		return true;
 	}
 
 	/// <summary>
