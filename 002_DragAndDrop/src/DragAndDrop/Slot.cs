@@ -549,8 +549,8 @@ namespace DragAndDrop
             available;
 
         /// <summary>
-        /// The getter returns the stored item. Every set, including a non-null value, runs
-        /// OnItemRemoved and not OnItemSet.
+        /// The getter returns the stored item. A set runs OnItemSet for a non-null value and
+        /// OnItemRemoved for null.
         /// </summary>
         public DragAndDrop.Draggable CurrentItem
         {
@@ -558,7 +558,10 @@ namespace DragAndDrop
             set
             {
                 item = value;
-                OnItemRemoved();
+                if (value != null)
+                    OnItemSet();
+                else
+                    OnItemRemoved();
             }
         }
 
