@@ -279,12 +279,11 @@ public class WebRequestWrapper
     }
 
     /// <summary>
-    /// This has the same live value as DownloadProgress. With no request attached, it returns the
-    /// constant it starts with instead of the 0 that DownloadProgress gives.
+    /// This has the same live value as DownloadProgress, and the same 0 with no request attached.
     /// </summary>
     public float GetDownloadProgressOrDefault()
     {
-        float progress = 1129f;
+        float progress = 0f;
         if (ActiveRequest != null)
         {
             progress = ActiveRequest.downloadProgress;

@@ -144,7 +144,7 @@ namespace Game.Tests
             Assert.True(options.IsAborted);
             Assert.Equal("stored", options.GetRequestHeader("X-Token"));
             Assert.Equal(0f, options.DownloadProgress);
-            Assert.Equal(1129f, options.GetDownloadProgressOrDefault());
+            Assert.Equal(0f, options.GetDownloadProgressOrDefault());
 
             // Once aborted, a later request attached to the same wrapper is not aborted by Cancel.
             using var second = new LocalServer(null);
