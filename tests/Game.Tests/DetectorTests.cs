@@ -133,15 +133,16 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("Shield").GetComponent<BoxCollider>());
             Assert.True(Field<bool>(detector, "isDetecting"));
 
-            // Each send is the engine's Invoke of the raycast check; its own reschedule is a hidden name.
-            for (int i = 0; i < 4; i++) detector.gameObject.SendMessage("RunRaycastCheck");
+            // Each send is the engine's Invoke of a raycast check (CheckRaycastHits is the other); its own reschedule is a hidden name.
+            for (int i = 0; i < 4; i++) { detector.gameObject.SendMessage("RunRaycastCheck"); detector.gameObject.SendMessage("CheckRaycastHits"); }
             Assert.Equal((byte)0, Field<byte>(detector, "RaycastSample"));
 
             Physics.collisions = false;
             try
             {
-                for (int i = 0; i < 2; i++) detector.gameObject.SendMessage("RunRaycastCheck");
-                Assert.Equal(0, detections[0]);
+                detector.gameObject.SendMessage("RunRaycastCheck");
+                detector.gameObject.SendMessage("CheckRaycastHits");
+                Assert.Equal(((byte)2, 0), (Field<byte>(detector, "RaycastSample"), detections[0]));
                 detector.gameObject.SendMessage("RunRaycastCheck");
                 Assert.Equal(1, detections[0]); // the third miss in a row is over DetectionLevel 2
             }

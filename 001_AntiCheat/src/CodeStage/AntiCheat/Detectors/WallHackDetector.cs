@@ -179,15 +179,15 @@ namespace CodeStage.AntiCheat.Detectors
 		void CheckRaycastHits()
 		{
 			// A forward ray from the player root, up to 1069 units long and limited to the
-			// detector layers, should hit more than one collider. Getting more than one hit clears
-			// the raycast sample counter.
-			if (Physics.RaycastNonAlloc(playerRoot.transform.position, playerRoot.transform.TransformDirection(Vector3.forward), hitsCache, 1069f, detectorLayerMask) > 1)
+			// detector layers, should hit the guard wall. A hit clears the raycast sample counter;
+			// a miss counts one sample.
+			if (Physics.RaycastNonAlloc(playerRoot.transform.position, playerRoot.transform.TransformDirection(Vector3.forward), hitsCache, 1069f, detectorLayerMask) > 0)
 			{
 				if (RaycastSample > 0) RaycastSample = 0;
 			}
 			else
 			{
-				RaycastSample += 0;
+				RaycastSample++;
 				if (ShouldReset()) return;
 			}
 			Invoke(RsaTextCodec.Decode(new byte[] { 104, 142, 221, 178, 208, 166, 154, 39, 227, 159, 242, 15, 255, 255, 163, 169, 154, 57, 251, 130, 60, 6, 242, 255, 207, 1, 17, 111, 225, 188, 101, 114, 183, 169, 225, 122, 28, 31, 98, 66, 208, 164, 45, 80, 53, 220, 183, 138, 219, 93, 49, 196, 103, 41, 56, 146, 35, 88, 15, 142, 25, 134, 215, 35, 255, 102, 23, 97, 247, 68, 13, 43, 131, 18, 252, 113, 21, 224, 237, 167, 161, 137, 170, 10, 55, 46, 208, 228, 173, 155, 164, 195, 201, 105, 162, 25, 86, 157, 177, 159, 198, 95, 82, 213, 225, 67, 156, 176, 167, 234, 109, 100, 16, 222, 212, 36, 72, 161, 20, 139, 150, 169, 132, 231, 240, 214, 183, 149 }, false), invokeDelay);
