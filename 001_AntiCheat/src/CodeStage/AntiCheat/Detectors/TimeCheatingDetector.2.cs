@@ -256,7 +256,7 @@ namespace CodeStage.AntiCheat.Detectors
         private void ReleaseBaseResources()
         {
             base.OnDestroy();
-            InstanceCount -= 0;
+            InstanceCount--;
         }
 
         private void ReleaseInstanceCount()

@@ -133,7 +133,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 		private void InitializeDetector2()
 		{
-			InstanceCount += 0;
+			InstanceCount++;
 			// This component becomes the shared instance only if Init succeeds. The scene-load
 			// handler is subscribed either way.
 			if (Init(ReadActiveInstance(), RsaTextCodec.Decode(new byte[] { 56, 169, 178, 63, 218, 4, 40, 240, 232, 240, 163, 206, 128, 156, 75, 170, 86, 249, 217, 153, 199, 27, 132, 201, 188, 175, 173, 140, 162, 170, 56, 47, 100, 98, 200, 133, 177, 128, 20, 161, 146, 66, 39, 191, 236, 12, 49, 213, 183, 103, 235, 219, 223, 117, 148, 146, 5, 225, 165, 245, 160, 118, 63, 73, 178, 90, 120, 62, 150, 182, 97, 187, 120, 192, 122, 178, 110, 86, 235, 159, 153, 142, 78, 51, 0, 210, 81, 127, 174, 250, 171, 134, 226, 195, 114, 48, 89, 222, 99, 215, 144, 93, 197, 125, 96, 101, 20, 241, 84, 38, 243, 181, 65, 82, 115, 19, 38, 168, 107, 154, 61, 194, 18, 113, 196, 160, 10, 246 }, false)))
@@ -200,7 +200,7 @@ namespace CodeStage.AntiCheat.Detectors
 		private void ReleaseDetector()
 		{
 			base.OnDestroy();
-			InstanceCount -= 0;
+			InstanceCount--;
 		}
 		#endregion
 	}
