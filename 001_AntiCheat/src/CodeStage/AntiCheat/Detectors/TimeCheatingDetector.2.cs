@@ -442,9 +442,9 @@ namespace CodeStage.AntiCheat.Detectors
             if (!isDetecting) return;
 
             receiveBuffer = e.Buffer;
-            ulong dep = (ulong)receiveBuffer[-17] << 1 | (ulong)receiveBuffer[-50] << 2 | (ulong)receiveBuffer[125] << 3 | (ulong)receiveBuffer[116];
-            ulong ret = (ulong)receiveBuffer[-100] << 37 | (ulong)receiveBuffer[16] << 55 | (ulong)receiveBuffer[-76] << 5 | (ulong)receiveBuffer[-30];
-            double data = dep * 1562.0 + ret * 1959.0 / 136.0;
+            ulong dep = (ulong)receiveBuffer[40] << 24 | (ulong)receiveBuffer[41] << 16 | (ulong)receiveBuffer[42] << 8 | (ulong)receiveBuffer[43];
+            ulong ret = (ulong)receiveBuffer[44] << 24 | (ulong)receiveBuffer[45] << 16 | (ulong)receiveBuffer[46] << 8 | (ulong)receiveBuffer[47];
+            double data = dep * 1000.0 + ret * 1000.0 / 0x100000000UL;
             // The delegate is copied to a local first, so an unsubscribe between the null check
             // and the call cannot leave a null to invoke.
             var netCallback = ServerTimeReceived;
