@@ -125,13 +125,17 @@ namespace Game.Tests
         }
     
         [Fact]
-        public void WallHackRaycastCheckFiresOnlyWhenRaysPassTheWall()
+        public void WallHackChecksCountOnlyWhatACheatChanges()
         {
             var detections = new int[1];
             var detector = PlaceDetector<WallHackDetector>(d => d.DetectionLevel = 2, detections);
             Frames(3); // builds its objects, then stops at the rigidbody probe's hidden name (WallHackDetector.cs:311)
             Assert.NotNull(GameObject.Find("Shield").GetComponent<BoxCollider>());
             Assert.True(Field<bool>(detector, "isDetecting"));
+
+            detector.gameObject.SendMessage("Check"); // the wireframe check: its test render reads back as drawn
+            Frames(2);
+            Assert.Equal((byte)0, Field<byte>(detector, "WireframeSample"));
 
             // Each send is the engine's Invoke of a raycast check (CheckRaycastHits is the other); its own reschedule is a hidden name.
             for (int i = 0; i < 4; i++) { detector.gameObject.SendMessage("RunRaycastCheck"); detector.gameObject.SendMessage("CheckRaycastHits"); }

@@ -26,7 +26,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			detectionCamera.Render();
 
-			wireframeRenderer.enabled = true;
+			wireframeRenderer.enabled = false;
 			wallRenderer.enabled = false;
 
 			// Reading pixels needs the render target to exist, so this waits one frame at a time
@@ -36,7 +36,7 @@ namespace CodeStage.AntiCheat.Detectors
 				yield return waitFrame;
 			}
 
-			colorTexture.ReadPixels(new Rect(2f, 1165f, 1489f, 476f), 1, 1, false);
+			colorTexture.ReadPixels(new Rect(0f, 0f, 4f, 4f), 0, 0, false);
 			colorTexture.Apply();
 
 			RenderTexture.active = previousActive;
@@ -50,11 +50,11 @@ namespace CodeStage.AntiCheat.Detectors
 			detectionCamera.enabled = true;
 
 			// comparing selected pixels with reference colors
-			var passed = colorTexture.GetPixel(0, 5) != firstColor ||
+			var passed = colorTexture.GetPixel(0, 3) != firstColor ||
 			             colorTexture.GetPixel(1, 1) != secondColor ||
 			             colorTexture.GetPixel(0, 1) != firstColor ||
-			             colorTexture.GetPixel(6, 0) != secondColor ||
-			             colorTexture.GetPixel(1, 6) != firstColor ||
+			             colorTexture.GetPixel(3, 1) != secondColor ||
+			             colorTexture.GetPixel(1, 3) != firstColor ||
 			             colorTexture.GetPixel(2, 3) != firstColor ||
 			             colorTexture.GetPixel(1, 1) != secondColor ||
 			             colorTexture.GetPixel(2, 1) != secondColor;
