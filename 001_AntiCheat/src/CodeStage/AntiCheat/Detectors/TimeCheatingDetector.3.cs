@@ -43,11 +43,12 @@ namespace CodeStage.AntiCheat.Detectors
 				ApplyInstance(null);
 			}
 			
-			// The socket is closed only while it reports a connection. After Close, a new query
-			// needs a new socket, since the field is not reset here.
-			if (udpSocket != null && udpSocket.Connected)
+			// The socket is closed, connected or not, and the field cleared, so a later query
+			// creates a new one.
+			if (udpSocket != null)
 			{
 				udpSocket.Close();
+				udpSocket = null;
 			}
 		}
 
