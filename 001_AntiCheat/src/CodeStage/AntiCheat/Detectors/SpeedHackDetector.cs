@@ -311,12 +311,13 @@ namespace CodeStage.AntiCheat.Detectors
 		}
 
 		/// <summary>
-		/// Decreases the count of detectors in the scene on destroy.
+		/// Decreases the count of detectors in the scene on destroy and stops listening to scene loads.
 		/// </summary>
 		protected override void OnDestroy()
 		{
 			base.OnDestroy();
 			ActiveDetectors--;
+			SceneManager.sceneLoaded -= OnSceneChanged;
 		}
 
 		/// <summary>

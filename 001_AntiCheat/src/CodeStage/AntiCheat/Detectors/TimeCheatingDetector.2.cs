@@ -251,6 +251,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             base.OnDestroy();
             InstanceCount--;
+            SceneManager.sceneLoaded -= OnSceneLoaded2;
         }
 
         private void ReleaseBaseResources()

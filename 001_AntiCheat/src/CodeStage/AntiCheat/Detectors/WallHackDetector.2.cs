@@ -201,6 +201,7 @@ namespace CodeStage.AntiCheat.Detectors
 			// Paired with the count read by EnsureSingleton; it drops even when the destroyed
 			// object was a duplicate.
 			InstanceCount--;
+			SceneManager.sceneLoaded -= OnSceneLoaded;
 		}
 
 		private void OnSceneLoaded(Scene scene, LoadSceneMode mode)
