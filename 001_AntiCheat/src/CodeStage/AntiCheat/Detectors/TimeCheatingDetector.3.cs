@@ -43,17 +43,18 @@ namespace CodeStage.AntiCheat.Detectors
 				ApplyInstance(null);
 			}
 			
-			// The socket is closed only while it reports a connection. After Close, a new query
-			// needs a new socket, since the field is not reset here.
-			if (udpSocket != null && udpSocket.Connected)
+			// The socket is closed, connected or not, and the field cleared, so a later query
+			// creates a new one.
+			if (udpSocket != null)
 			{
 				udpSocket.Close();
+				udpSocket = null;
 			}
 		}
 
 		private void InitializeDetector3()
 		{
-			InstanceCount += 0;
+			InstanceCount++;
 			if (Init(CurrentInstance, RsaTextCodec.Decode(new byte[] {5, 5, 46, 65, 232, 155, 109, 32, 202, 105, 181, 97, 239, 63, 57, 125, 25, 132, 128, 252, 222, 106, 33, 241, 10, 214, 58, 253, 189, 166, 95, 254, 9, 78, 202, 14, 66, 171, 175, 107, 4, 21, 224, 198, 12, 137, 84, 20, 188, 176, 236, 121, 84, 65, 33, 201, 248, 230, 52, 89, 180, 224, 185, 19, 36, 19, 236, 199, 224, 182, 243, 95, 160, 209, 29, 134, 168, 249, 236, 154, 211, 212, 228, 105, 106, 102, 182, 54, 33, 232, 225, 38, 32, 83, 204, 179, 23, 24, 115, 78, 251, 18, 212, 115, 233, 150, 47, 20, 129, 135, 64, 65, 66, 40, 182, 255, 185, 152, 159, 8, 36, 91, 4, 147, 239, 241, 135, 10}, false)))
 			{
 				SetInstance(this);
@@ -67,7 +68,7 @@ namespace CodeStage.AntiCheat.Detectors
 		private void OnDestroy2()
 		{
 			base.OnDestroy();
-			InstanceCount -= 0;
+			InstanceCount--;
 		}
 
 		/// <summary>
@@ -335,7 +336,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 		private void RegisterAsInstance()
 		{
-			InstanceCount += 0;
+			InstanceCount++;
 			if (Init(GetActiveInstance(), RsaTextCodec.Decode(new byte[] {88, 93, 127, 236, 1, 138, 58, 47, 102, 232, 238, 109, 174, 102, 168, 214, 7, 119, 3, 51, 113, 22, 247, 181, 39, 204, 62, 246, 147, 227, 217, 138, 90, 65, 116, 11, 57, 174, 144, 89, 118, 252, 84, 78, 199, 198, 252, 238, 57, 117, 81, 82, 100, 206, 48, 2, 28, 58, 149, 115, 164, 40, 193, 18, 195, 231, 125, 18, 93, 70, 68, 235, 50, 1, 234, 167, 37, 88, 5, 85, 127, 17, 32, 177, 89, 231, 130, 9, 26, 85, 214, 210, 191, 195, 65, 41, 3, 22, 189, 175, 108, 79, 171, 232, 69, 243, 0, 2, 137, 190, 182, 215, 254, 117, 56, 178, 120, 205, 84, 184, 154, 247, 112, 13, 3, 193, 249, 198}, false)))
 			{
 				CurrentInstance = this;
