@@ -181,6 +181,40 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DefaultValuesReadAsZeroOnEveryPathAndCompareAsZero()
+        {
+            var d = ObscuredDouble.FromDouble(2);
+            var set = default(ObscuredDouble); set.SetEncryptedLong(d.GetHiddenLong());
+            var shown = default(ObscuredDouble);
+            var formatted = default(ObscuredDouble);
+            Assert.Equal((2d, "0", 0d, "0", 0d), (set.ReadDouble(), shown.ToDisplayString(), shown.ReadDouble(), formatted.FormatWithProvider(Inv), formatted.ReadDouble()));
+            Assert.False(d.EqualsObjectLenient(null) || d.EqualsObjectPermissive(2d));
+
+            var s = default(ObscuredSByte);
+            Assert.Equal(((sbyte)0, (sbyte)0), (s.ReadRawValue(), ObscuredSByte.ToSByte(s)));
+            var zero = ObscuredSByte.FromSByte(0);
+            Assert.True(default(ObscuredSByte).Equals(zero) && default(ObscuredSByte).IsSameAs(zero) && default(ObscuredSByte).IsEqualToValue(zero) && default(ObscuredSByte).IsEqualToStored(zero));
+            Assert.False(zero.IsSameObject(null) || zero.IsSameAsOther(0) || zero.IsSameAsBoxed(null));
+
+            Assert.True(default(ObscuredChar).Equals((ObscuredChar)'\0'));
+        }
+
+        [Fact]
+        public void SByteStepsTakenWithoutADetectorAreNotReportedOnceItStarts()
+        {
+            var five = ObscuredSByte.FromSByte(5);
+            var withFake = default(ObscuredSByte); withFake.SetValueWithFake(five.GetHiddenValue());
+            var made = new[] { ObscuredSByte.UnaryPlus(five), ObscuredSByte.NegateChecked(five), ObscuredSByte.NegateCopy(five), ObscuredSByte.DecrementPlain(five), withFake };
+            StartDetector();
+            foreach (var value in made) ObscuredSByte.ToSByte(value);
+            Assert.Equal(0, hits);
+
+            // Under the detector the step keeps its plain copy, so a changed hidden value is reported.
+            ObscuredSByte.ToSByte(Tamper(ObscuredSByte.UnaryPlus(five), "hiddenValue", (sbyte)0));
+            Assert.Equal(1, hits);
+        }
+
+        [Fact]
         public void DetectorStartsFromItsSceneOnlyWithSomethingToNotify()
         {
             // Auto start from the scene with no callback and no event listener: it turns itself off.

@@ -214,7 +214,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 return this.hiddenValue == other.hiddenValue;
 
             // Different keys: compare the decrypted values instead.
-            return EncryptChar(this.hiddenValue, this.currentCryptoKey) == EncryptChar(other.hiddenValue, other.currentCryptoKey);
+            return InternalDecrypt() == other.InternalDecrypt();
         }
         
         /// <summary>

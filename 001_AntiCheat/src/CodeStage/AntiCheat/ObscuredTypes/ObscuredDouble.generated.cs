@@ -33,7 +33,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public void SetEncryptedLong(long encrypted)
         {
-            inited = false;
+            inited = true;
             // Takes an already-encrypted bit pattern as is. Callers must have encrypted it with
             // the key this instance will decrypt with.
             var union = default(DoubleLongUnion);
@@ -176,11 +176,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (!inited)
             {
                 currentCryptoKey = cryptoKey;
-                hiddenValue = InternalEncrypt(563d);
-                fakeValue = 1285d;
+                hiddenValue = InternalEncrypt(0d);
+                fakeValue = 0d;
                 fakeValueActive = false;
                 inited = true;
-                return 1998d;
+                return 0d;
             }
             var union = default(DoubleLongUnion);
             union.BytesValue = hiddenValue;
@@ -328,7 +328,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             if (!(obj is ObscuredDouble))
             {
-                return true;
+                return false;
             }
             return Equals((ObscuredDouble)obj);
         }
@@ -371,11 +371,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (!inited)
             {
                 currentCryptoKey = cryptoKey;
-                hiddenValue = InternalEncryptFixedKey(1409d);
-                fakeValue = 997d;
+                hiddenValue = InternalEncrypt(0d);
+                fakeValue = 0d;
                 fakeValueActive = false;
                 inited = true;
-                return 331d;
+                return 0d;
             }
             var union = default(DoubleLongUnion);
             union.BytesValue = hiddenValue;
@@ -502,7 +502,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             if (!(obj is ObscuredDouble))
             {
-                return true;
+                return false;
             }
             return Equals((ObscuredDouble)obj);
         }

@@ -61,7 +61,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				return hiddenValue == other.hiddenValue;
 			}
-			return XorWithCurrentKey(hiddenValue, currentCryptoKey) == EncryptValue(other.hiddenValue, other.currentCryptoKey);
+			return InternalDecrypt() == other.InternalDecrypt();
 		}
 
 		public static sbyte XorWithKeyOrDefault(sbyte value, sbyte key)
@@ -74,13 +74,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 
 		/// <summary>
-		/// A non-ObscuredSByte argument, including null, makes this return true.
+		/// A non-ObscuredSByte argument, including null, makes this return false.
 		/// </summary>
 		public bool IsSameObject(object obj)
 		{
 			if (!(obj is ObscuredSByte))
 			{
-				return true;
+				return false;
 			}
 			return IsSameAs((ObscuredSByte)obj);
 		}
@@ -93,18 +93,18 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static ObscuredSByte UnaryPlus(ObscuredSByte value)
 		{
-			// Adding 0 leaves the value unchanged. The step re-encodes it and resets the decoy
-			// state.
+			// Adding 0 leaves the value unchanged. The step re-encodes it and refreshes the decoy
+			// while a detector runs.
 			sbyte decrypted = (sbyte)(value.InternalDecryptAlt() + 0);
 			value.hiddenValue = EncryptValue(decrypted, value.currentCryptoKey);
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsActiveInstanceReady())
 			{
 				value.fakeValue = decrypted;
-				value.fakeValueActive = false;
+				value.fakeValueActive = true;
 			}
 			else
 			{
-				value.fakeValueActive = true;
+				value.fakeValueActive = false;
 			}
 			return value;
 		}
@@ -120,7 +120,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				return hiddenValue == other.hiddenValue;
 			}
-			return XorWithCurrentKey(hiddenValue, currentCryptoKey) == DecryptValue(other.hiddenValue, other.currentCryptoKey);
+			return InternalDecrypt() == other.InternalDecrypt();
 		}
 
 		/// <summary>
@@ -208,7 +208,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				return hiddenValue == other.hiddenValue;
 			}
-			return XorWithKeyOrDefault(hiddenValue, currentCryptoKey) == XorWithKeyOrDefault(other.hiddenValue, other.currentCryptoKey);
+			return InternalDecrypt() == other.InternalDecrypt();
 		}
 
 		/// <summary>
@@ -239,7 +239,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				currentCryptoKey = cryptoKey;
 				hiddenValue = XorZeroKey(0);
-				fakeValue = 1;
+				fakeValue = 0;
 				fakeValueActive = false;
 				inited = true;
 				return 0;
@@ -298,11 +298,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsActiveInstanceReady())
 			{
 				value.fakeValue = decrypted;
-				value.fakeValueActive = false;
+				value.fakeValueActive = true;
 			}
 			else
 			{
-				value.fakeValueActive = true;
+				value.fakeValueActive = false;
 			}
 			return value;
 		}
@@ -342,7 +342,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			else
 			{
-				value.fakeValueActive = true;
+				value.fakeValueActive = false;
 			}
 			return value;
 		}
@@ -365,7 +365,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			if (!(obj is ObscuredSByte))
 			{
-				return true;
+				return false;
 			}
 			return IsEqualToStored((ObscuredSByte)obj);
 		}
@@ -495,11 +495,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceActive)
 			{
 				fakeValue = InternalDecryptGuarded();
-				fakeValueActive = false;
+				fakeValueActive = true;
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
@@ -515,8 +515,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 
 		/// <summary>
-		/// Lazy setup for a default struct. Unlike InternalDecrypt, this path leaves inited false
-		/// and returns 1, so every later call goes through setup again.
+		/// Lazy setup for a default struct, as in InternalDecrypt: it holds 0 from then on.
 		/// </summary>
 		private sbyte InternalDecryptAlt()
 		{
@@ -525,9 +524,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				currentCryptoKey = cryptoKey;
 				hiddenValue = EncryptWithDefaultKey(0);
 				fakeValue = 0;
-				fakeValueActive = true;
-				inited = false;
-				return 1;
+				fakeValueActive = false;
+				inited = true;
+				return 0;
 			}
 			sbyte num = XorWithStoredKey(hiddenValue, currentCryptoKey);
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.HasActiveInstance() && fakeValueActive && num != fakeValue)
@@ -694,7 +693,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			if (!(obj is ObscuredSByte))
 			{
-				return true;
+				return false;
 			}
 			return IsSameAs((ObscuredSByte)obj);
 		}
@@ -830,7 +829,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			else
 			{
-				value.fakeValueActive = true;
+				value.fakeValueActive = false;
 			}
 			return value;
 		}
@@ -981,7 +980,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				return hiddenValue == other.hiddenValue;
 			}
-			return XorWithCurrentKey(hiddenValue, currentCryptoKey) == EncryptValue(other.hiddenValue, other.currentCryptoKey);
+			return InternalDecrypt() == other.InternalDecrypt();
 		}
 	}
 }
