@@ -215,6 +215,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void RawValueSetOverALiveValueUnderTheDetectorIsNoCheat()
+        {
+            StartDetector();
+            var d = ObscuredDouble.FromDouble(1);
+            d.SetEncryptedLongAndMark(ObscuredDouble.FromDouble(100).GetHiddenLong()); d.SetEncryptedLong(ObscuredDouble.FromDouble(2).GetHiddenLong());
+            sbyte hundred = ObscuredSByte.FromSByte(100).GetHiddenValue(), one = ObscuredSByte.FromSByte(1).GetHiddenValue();
+            var s = ObscuredSByte.FromSByte(1);
+            s.SetValueGuarded(hundred); s.SetValueArmed(one); s.SetValueWithFake(hundred); s.SetValue(one);
+            s.SetValueArmed(hundred); s.SetValueDisarmed(one);
+            ObscuredVector2Int v = new Vector2Int(1, 2);
+            v.SetEncrypted(((ObscuredVector2Int)new Vector2Int(5, 6)).ExportRaw());
+            Assert.Equal((2d, (sbyte)1, new Vector2Int(5, 6), 0), (ObscuredDouble.ToDouble(d), ObscuredSByte.ToSByte(s), (Vector2Int)v, hits));
+        }
+
+        [Fact]
         public void DetectorStartsFromItsSceneOnlyWithSomethingToNotify()
         {
             // Auto start from the scene with no callback and no event listener: it turns itself off.

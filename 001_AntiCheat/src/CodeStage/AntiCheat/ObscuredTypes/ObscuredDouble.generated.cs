@@ -47,7 +47,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             }
             if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
             {
-                fakeValue = InternalDecryptAlt();
+                fakeValue = DecryptLong(encrypted, currentCryptoKey);
                 fakeValueActive = true;
             }
             else
@@ -246,7 +246,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             // rather than against a stale copy.
             if (ObscuredCheatingDetector.IsInstanceActive)
             {
-                fakeValue = InternalDecrypt();
+                fakeValue = DecryptLong(encrypted, currentCryptoKey);
                 fakeValueActive = true;
             }
             else

@@ -161,7 +161,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.HasActiveInstance())
 			{
-				fakeValue = InternalDecryptGuarded();
+				fakeValue = DecryptValue(newValue, currentCryptoKey);
 				fakeValueActive = false;
 			}
 			else
@@ -494,7 +494,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceActive)
 			{
-				fakeValue = InternalDecryptGuarded();
+				fakeValue = DecryptValue(newValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
@@ -661,7 +661,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceActive)
 			{
-				fakeValue = InternalDecryptGuarded();
+				fakeValue = DecryptValue(newValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
@@ -680,7 +680,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.HasActiveInstance())
 			{
-				fakeValue = InternalDecryptGuarded();
+				fakeValue = DecryptValue(newValue, currentCryptoKey);
 				fakeValueActive = false;
 			}
 			else
@@ -708,7 +708,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceActive)
 			{
-				fakeValue = InternalDecrypt();
+				fakeValue = DecryptValue(newValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else

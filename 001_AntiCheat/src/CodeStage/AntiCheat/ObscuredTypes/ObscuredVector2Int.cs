@@ -208,7 +208,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			{
 				// The imported value becomes the plaintext copy, and later reads are compared
 				// against it.
-				fakeValue = InternalDecrypt();
+				fakeValue = DecryptVectorWithKey(encrypted, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
