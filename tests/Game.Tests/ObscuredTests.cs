@@ -81,7 +81,7 @@ namespace Game.Tests
             var u = ObscuredULong.WrapULong(0);
             Assert.NotEqual(0UL, u.GetEncryptedValue());
             Assert.Equal((1UL, ulong.MaxValue), (ObscuredULong.ToULongDecrypted(ObscuredULong.Increment(u)), ObscuredULong.ToULongDecrypted(ObscuredULong.Decrement(u))));
-            Assert.True(u.Equals(ObscuredULong.WrapULong(0)) && !u.Equals(ObscuredULong.WrapULong(1)));
+            Assert.True(u.Equals(ObscuredULong.WrapULong(0)) && !u.Equals(ObscuredULong.WrapULong(1)) && !u.IsDifferentObject(ObscuredULong.WrapULong(0)) && u.IsDifferentObject(ObscuredULong.WrapULong(1)));
             Assert.Equal(("0", "0.0"), (u.ToString(), u.ToString("F1", Inv)));
 
             ObscuredVector2Int v = new Vector2Int(3, -4);
@@ -132,7 +132,7 @@ namespace Game.Tests
             var u = ObscuredULong.WrapULong(ulong.MaxValue); u.RefreshKey();
             var u2 = default(ObscuredULong); u2.AssignWithFakeFromValue(u.GetEncryptedValue());
             Assert.Equal((ulong.MaxValue, ulong.MaxValue, ulong.MaxValue), (ObscuredULong.ToULongDecrypted(u), ObscuredULong.ToULongDecrypted(u2), ObscuredULong.DecryptPlain(u.GetEncryptedValue())));
-            Assert.Equal(ObscuredULong.EncryptPlain(ulong.MaxValue), u.GetEncryptedValue());
+            Assert.Equal((ObscuredULong.EncryptPlain(ulong.MaxValue), ObscuredULong.EncryptPlain(ulong.MaxValue)), (u.GetEncryptedValue(), ObscuredULong.EncryptRaw(ulong.MaxValue)));
 
             ObscuredVector2Int v = new Vector2Int(-1, 9); v.RandomizeKeyFull();
             var v2 = default(ObscuredVector2Int); v2.SetEncrypted(v.ExportRaw());
@@ -143,6 +143,15 @@ namespace Game.Tests
             // Honest changes under the detector are never reported.
             Assert.Equal(0, hits);
             Assert.True(ObscuredCheatingDetector.IsInstanceActive);
+        }
+
+        [Fact]
+        public void ULongDefaultValueReadsZeroOnEveryPath()
+        {
+            var synced = default(ObscuredULong); synced.GetValueSynced();
+            var lazy = default(ObscuredULong); lazy.ToStringLazyFormat(null);
+            Assert.Equal((0UL, 0UL, "0"), (synced.GetValue(), ObscuredULong.ToULongSynced(default), default(ObscuredULong).FormatValue()));
+            Assert.Equal((ObscuredULong.EncryptPlain(0), ulong.MaxValue), (lazy.GetEncryptedValue(), ObscuredULong.ToULongDecrypted(ObscuredULong.DecrementRaw(default))));
         }
 
         [Fact]

@@ -89,7 +89,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static ulong EncryptRaw(ulong value)
 		{
-			return XorOneKeyC(value, 0ul);
+			return XorOneKeyC(value, 1ul);
 		}
 
 		public static ulong DecryptPlain(ulong value)
@@ -452,7 +452,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				fakeValue = 0ul;
 				fakeValueActive = false;
 				inited = true;
-				return 1ul;
+				return 0ul;
 			}
 
 			var decrypted = XorWithOneKey(hiddenValue, currentCryptoKey);
@@ -470,10 +470,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptPlain(1ul);
-				fakeValue = 1ul;
+				hiddenValue = EncryptPlain(0ul);
+				fakeValue = 0ul;
 				fakeValueActive = true;
-				inited = false;
+				inited = true;
 				return 0ul;
 			}
 
@@ -492,11 +492,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptRaw(1ul);
-				fakeValue = 1ul;
+				hiddenValue = EncryptRaw(0ul);
+				fakeValue = 0ul;
 				fakeValueActive = true;
 				inited = true;
-				return 1ul;
+				return 0ul;
 			}
 
 			var decrypted = XorOneKeyE(hiddenValue, currentCryptoKey);
@@ -514,11 +514,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptPlain(1ul);
-				fakeValue = 1ul;
+				hiddenValue = EncryptPlain(0ul);
+				fakeValue = 0ul;
 				fakeValueActive = true;
 				inited = true;
-				return 1ul;
+				return 0ul;
 			}
 
 			var decrypted = DecryptWithOneKey(hiddenValue, currentCryptoKey);
@@ -812,7 +812,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             if (!(obj is ObscuredULong))
                 return true;
-            return MatchesObscured((ObscuredULong)obj);
+            return !MatchesObscured((ObscuredULong)obj);
         }
 
         public bool MatchesObscured(ObscuredULong other)
