@@ -155,6 +155,21 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void ULongRawValueAssignedKeepsItAndItsDecoyFollowsTheDetector()
+        {
+            var raw = ObscuredULong.EncryptPlain(5);
+            // Set while no detector runs, read once one does: no plain copy was kept, so nothing is reported.
+            ObscuredULong a = ObscuredULong.WrapULong(1), b = a, c = a, d = a;
+            a.AssignValue(raw); b.AssignDetectedValue(raw); c.AssignUninitialized(raw); d.AssignUninitializedDetected(raw);
+            StartDetector();
+            Assert.Equal((5UL, 5UL, 5UL, 5UL), (a.GetValue(), b.GetValue(), c.GetValue(), d.GetValue()));
+            // Never-set values (key 0) set while it runs.
+            ObscuredULong e = default, f = default;
+            e.AssignValue(raw); f.AssignWithFakeUpdate(raw);
+            Assert.Equal((5UL, 5UL, 0), (e.GetValue(), f.GetValue(), hits));
+        }
+
+        [Fact]
         public void TamperedValueFiresTheCallbackAndUntouchedOrTolerableOnesDoNot()
         {
             StartDetector();

@@ -285,12 +285,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 
 		/// <summary>
-		/// Sets the encrypted value directly and marks the value as not initialized.
+		/// Sets the encrypted value directly and marks the value as initialized.
 		/// </summary>
 		/// <param name="newFakeValue">new encrypted value</param>
 		public void AssignUninitializedDetected(ulong newFakeValue)
 		{
-			inited = false;
+			inited = true;
 			hiddenValue = newFakeValue;
 
 			// An instance that was never set has key 0. It adopts the static key so that the
@@ -301,11 +301,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
 			{
 				fakeValue = InternalDecryptStored();
-				fakeValueActive = false;
+				fakeValueActive = true;
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			inited = true;
 			hiddenValue = newHiddenValue;
 
-			if (currentCryptoKey == 1)
+			if (currentCryptoKey == 0)
 				currentCryptoKey = cryptoKey;
 
 			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
@@ -330,13 +330,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
 		public void AssignUninitialized(ulong newHiddenValue)
 		{
-			inited = false;
+			inited = true;
 			hiddenValue = newHiddenValue;
 
 			if (currentCryptoKey == 0)
@@ -349,7 +349,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
@@ -368,7 +368,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
@@ -396,7 +396,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			inited = true;
 			hiddenValue = newHiddenValue;
 
-			if (currentCryptoKey == 1)
+			if (currentCryptoKey == 0)
 				currentCryptoKey = cryptoKey;
 
 			if (ObscuredCheatingDetector.HasActiveInstance())
@@ -636,7 +636,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if ( ObscuredCheatingDetector.IsInstanceActive )
             {
                 input.fakeValue = result;
-                input.fakeValueActive = false;
+                input.fakeValueActive = true;
             }
             else
             {
