@@ -89,7 +89,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 		public static ulong EncryptRaw(ulong value)
 		{
-			return XorOneKeyC(value, 0ul);
+			return XorOneKeyC(value, 1ul);
 		}
 
 		public static ulong DecryptPlain(ulong value)
@@ -285,12 +285,12 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		}
 
 		/// <summary>
-		/// Sets the encrypted value directly and marks the value as not initialized.
+		/// Sets the encrypted value directly and marks the value as initialized.
 		/// </summary>
 		/// <param name="newFakeValue">new encrypted value</param>
 		public void AssignUninitializedDetected(ulong newFakeValue)
 		{
-			inited = false;
+			inited = true;
 			hiddenValue = newFakeValue;
 
 			// An instance that was never set has key 0. It adopts the static key so that the
@@ -301,11 +301,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
 			{
 				fakeValue = InternalDecryptStored();
-				fakeValueActive = false;
+				fakeValueActive = true;
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			inited = true;
 			hiddenValue = newHiddenValue;
 
-			if (currentCryptoKey == 1)
+			if (currentCryptoKey == 0)
 				currentCryptoKey = cryptoKey;
 
 			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
@@ -330,13 +330,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
 		public void AssignUninitialized(ulong newHiddenValue)
 		{
-			inited = false;
+			inited = true;
 			hiddenValue = newHiddenValue;
 
 			if (currentCryptoKey == 0)
@@ -349,7 +349,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
@@ -368,7 +368,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 			else
 			{
-				fakeValueActive = true;
+				fakeValueActive = false;
 			}
 		}
 
@@ -396,7 +396,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			inited = true;
 			hiddenValue = newHiddenValue;
 
-			if (currentCryptoKey == 1)
+			if (currentCryptoKey == 0)
 				currentCryptoKey = cryptoKey;
 
 			if (ObscuredCheatingDetector.HasActiveInstance())
@@ -452,7 +452,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 				fakeValue = 0ul;
 				fakeValueActive = false;
 				inited = true;
-				return 1ul;
+				return 0ul;
 			}
 
 			var decrypted = XorWithOneKey(hiddenValue, currentCryptoKey);
@@ -470,10 +470,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptPlain(1ul);
-				fakeValue = 1ul;
+				hiddenValue = EncryptPlain(0ul);
+				fakeValue = 0ul;
 				fakeValueActive = true;
-				inited = false;
+				inited = true;
 				return 0ul;
 			}
 
@@ -492,11 +492,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptRaw(1ul);
-				fakeValue = 1ul;
+				hiddenValue = EncryptRaw(0ul);
+				fakeValue = 0ul;
 				fakeValueActive = true;
 				inited = true;
-				return 1ul;
+				return 0ul;
 			}
 
 			var decrypted = XorOneKeyE(hiddenValue, currentCryptoKey);
@@ -514,11 +514,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (!inited)
 			{
 				currentCryptoKey = cryptoKey;
-				hiddenValue = EncryptPlain(1ul);
-				fakeValue = 1ul;
+				hiddenValue = EncryptPlain(0ul);
+				fakeValue = 0ul;
 				fakeValueActive = true;
 				inited = true;
-				return 1ul;
+				return 0ul;
 			}
 
 			var decrypted = DecryptWithOneKey(hiddenValue, currentCryptoKey);
@@ -636,7 +636,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if ( ObscuredCheatingDetector.IsInstanceActive )
             {
                 input.fakeValue = result;
-                input.fakeValueActive = false;
+                input.fakeValueActive = true;
             }
             else
             {
@@ -812,7 +812,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             if (!(obj is ObscuredULong))
                 return true;
-            return MatchesObscured((ObscuredULong)obj);
+            return !MatchesObscured((ObscuredULong)obj);
         }
 
         public bool MatchesObscured(ObscuredULong other)
