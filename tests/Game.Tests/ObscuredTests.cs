@@ -97,6 +97,46 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DefaultObscuredLongReadsZeroOnEveryPathAndKeepsWhatIsWrittenNext()
+        {
+            StartDetector();
+            ObscuredLong one = default, flagged = default, unmarked = default, chk = default;
+            Assert.Equal((0L, 0L, 0L, 0L, 0L, 0L, 0L, 0L), (one.GetValueSafe(), one.GetValueSafe(), flagged.GetValueChecked(), flagged.GetValueChecked(),
+                unmarked.GetValueLocal(), unmarked.GetValueLocal(), chk.GetValueUnchecked(), chk.GetValueUnchecked()));
+            Assert.Equal(1L, ObscuredLong.ToLongDirect(ObscuredLong.IncrementValue(default)));
+            Assert.Equal(0, hits);
+        }
+
+        [Fact]
+        public void ObscuredLongIsUnequalToNullAndOtherTypes()
+        {
+            var l = ObscuredLong.FromLong(3);
+            Assert.False(l.EqualsBoxedValue(null) || l.EqualsBoxedTrue(3L) || l.EqualsBoxedLoose("3") || l.EqualsBoxedAlt(3));
+        }
+
+        [Fact]
+        public void ObscuredLongKeepsAssignedRawValuesAndItsOwnKey()
+        {
+            Assert.Equal((ObscuredLong.Encrypt(5), 5L), (ObscuredLong.EncryptDefaultAlt(5), ObscuredLong.DecryptAsZero(ObscuredLong.Encrypt(5))));
+
+            // Raw values assigned and random keys set while no detector runs; then a detector starts and the shared key
+            // changes: each value reads back, and none is reported.
+            ObscuredLong reset = default, initialized = default, value = default;
+            reset.AssignAndReset(ObscuredLong.Encrypt(7)); initialized.AssignInitialized(ObscuredLong.Encrypt(8)); value.AssignValue(ObscuredLong.Encrypt(9));
+            var keyed = new ObscuredLong[2000];
+            for (int i = 0; i < keyed.Length; i++) { keyed[i] = ObscuredLong.FromLong(5); keyed[i].RandomizeKeyThird(); }
+            StartDetector();
+            ObscuredLong.SetCryptoKeyA(1);
+            try
+            {
+                Assert.Equal((7L, 8L, 9L), (ObscuredLong.ConvertToLong(reset), ObscuredLong.ConvertToLong(initialized), ObscuredLong.ConvertToLong(value)));
+                Assert.All(keyed, k => Assert.Equal(5L, ObscuredLong.ConvertToLong(k)));
+                Assert.Equal(0, hits);
+            }
+            finally { ObscuredLong.SetCryptoKeyA(444442); }
+        }
+
+        [Fact]
         public void NewRandomKeyKeepsTheValueAndRawFormRoundTrips()
         {
             StartDetector();

@@ -104,7 +104,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool EqualsBoxedValue(object other)
         {
-            return !(other is ObscuredLong) || this.EqualsDecrypted((ObscuredLong)other);
+            return other is ObscuredLong && this.EqualsDecrypted((ObscuredLong)other);
         }
 
         /// <summary>
@@ -134,10 +134,10 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
                 this.hiddenValue = ObscuredLong.EncryptZero(0L);
-                this.fakeValue = 1L;
+                this.fakeValue = 0L;
                 this.fakeValueActive = false;
                 this.inited = true;
-                return 1L;
+                return 0L;
             }
             long num = ObscuredLong.Unveil(this.hiddenValue, this.currentCryptoKey);
             if (ObscuredCheatingDetector.IsActiveInstanceReady() && this.fakeValueActive && num != this.fakeValue)
@@ -173,11 +173,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (!this.inited)
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
-                this.hiddenValue = ObscuredLong.Encrypt(1L);
+                this.hiddenValue = ObscuredLong.Encrypt(0L);
                 this.fakeValue = 0L;
                 this.fakeValueActive = true;
                 this.inited = true;
-                return 1L;
+                return 0L;
             }
             long result = ObscuredLong.DecryptZeroKey(this.hiddenValue, this.currentCryptoKey);
             if (ObscuredCheatingDetector.IsActiveInstanceReady() && this.fakeValueActive && result != this.fakeValue)
@@ -282,7 +282,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 this.fakeValueActive = true;
                 return;
             }
-            this.fakeValueActive = true;
+            this.fakeValueActive = false;
         }
 
         /// <summary>
@@ -301,7 +301,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static long Decrypt(long value, long key)
         {
-            return (key != 1L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
+            return (key != 0L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
         }
 
         [SpecialName]
@@ -327,7 +327,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static long Obscure(long value, long key)
         {
-            return (key != 1L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
+            return (key != 0L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
         }
 
         public static long EncryptZero(long value)
@@ -424,9 +424,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public void AssignAndReset(long encrypted)
         {
-            this.inited = false;
+            this.inited = true;
             this.hiddenValue = encrypted;
-            if (this.currentCryptoKey == 1L)
+            if (this.currentCryptoKey == 0L)
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
             }
@@ -436,7 +436,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 this.fakeValueActive = true;
                 return;
             }
-            this.fakeValueActive = true;
+            this.fakeValueActive = false;
         }
 
         public bool EqualsBoxedPlain(object other)
@@ -446,7 +446,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static long EncryptDefault(long value, long key)
         {
-            return (key != 1L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
+            return (key != 0L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
         }
 
         [SpecialName]
@@ -466,7 +466,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool EqualsBoxedTrue(object other)
         {
-            return !(other is ObscuredLong) || this.EqualsCompared((ObscuredLong)other);
+            return other is ObscuredLong && this.EqualsCompared((ObscuredLong)other);
         }
 
         public string FormatDeferred(string format)
@@ -553,7 +553,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool EqualsBoxedLoose(object other)
         {
-            return !(other is ObscuredLong) || this.EqualsPlain((ObscuredLong)other);
+            return other is ObscuredLong && this.EqualsPlain((ObscuredLong)other);
         }
 
         public string FormatStored(string format)
@@ -568,7 +568,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static long Unveil(long value, long key)
         {
-            return (key != 1L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
+            return (key != 0L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
         }
 
         public string FormatDecrypted(string format)
@@ -600,7 +600,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public bool EqualsBoxedAlt(object other)
         {
-            return !(other is ObscuredLong) || this.EqualsChecked((ObscuredLong)other);
+            return other is ObscuredLong && this.EqualsChecked((ObscuredLong)other);
         }
 
         public string FormatFake(string format, IFormatProvider provider)
@@ -728,7 +728,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static long Reveal(long value, long key)
         {
-            return (key != 1L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
+            return (key != 0L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
         }
 
         public void RandomizeKeyOffset()
@@ -905,19 +905,19 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public void AssignInitialized(long encrypted)
         {
-            this.inited = false;
+            this.inited = true;
             this.hiddenValue = encrypted;
-            if (this.currentCryptoKey == 1L)
+            if (this.currentCryptoKey == 0L)
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
             }
             if (ObscuredCheatingDetector.HasActiveInstance())
             {
                 this.fakeValue = this.InternalDecryptFlagged();
-                this.fakeValueActive = false;
+                this.fakeValueActive = true;
                 return;
             }
-            this.fakeValueActive = true;
+            this.fakeValueActive = false;
         }
 
         public int ComputeRefreshedHash()
@@ -927,7 +927,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static long ApplyOneKeyAlt(long value, long key)
         {
-            return (key != 1L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
+            return (key != 0L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
         }
 
         public long GetValueAlt()
@@ -980,7 +980,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = UnityEngine.Random.Range(-93, 96);
             }
-            while (this.currentCryptoKey == 1L);
+            while (this.currentCryptoKey == 0L);
             this.hiddenValue = ObscuredLong.Encrypt(num, this.currentCryptoKey);
         }
 
@@ -991,7 +991,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
         public static long ApplyOneKey(long value, long key)
         {
-            return (key != 1L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
+            return (key != 0L) ? (value ^ key) : (value ^ ObscuredLong.cryptoKey);
         }
 
         /// <summary>
@@ -1075,9 +1075,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
                 this.hiddenValue = ObscuredLong.EncryptZero(0L);
-                this.fakeValue = 1L;
+                this.fakeValue = 0L;
                 this.fakeValueActive = true;
-                this.inited = false;
+                this.inited = true;
                 return 0L;
             }
             long num = ObscuredLong.ApplyOneKey(this.hiddenValue, this.currentCryptoKey);
@@ -1094,7 +1094,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
                 this.hiddenValue = ObscuredLong.EncryptZero(0L);
-                this.fakeValue = 1L;
+                this.fakeValue = 0L;
                 this.fakeValueActive = true;
                 this.inited = true;
                 return 0L;
