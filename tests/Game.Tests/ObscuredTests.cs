@@ -121,19 +121,43 @@ namespace Game.Tests
 
             // Raw values assigned and random keys set while no detector runs; then a detector starts and the shared key
             // changes: each value reads back, and none is reported.
-            ObscuredLong reset = default, initialized = default, value = default;
-            reset.AssignAndReset(ObscuredLong.Encrypt(7)); initialized.AssignInitialized(ObscuredLong.Encrypt(8)); value.AssignValue(ObscuredLong.Encrypt(9));
+            ObscuredLong reset = default, initialized = default, value = default, plain = default;
+            reset.AssignAndReset(ObscuredLong.Encrypt(7)); initialized.AssignInitialized(ObscuredLong.Encrypt(8)); value.AssignValue(ObscuredLong.Encrypt(9)); plain.AssignPlain(ObscuredLong.Encrypt(10));
             var keyed = new ObscuredLong[2000];
             for (int i = 0; i < keyed.Length; i++) { keyed[i] = ObscuredLong.FromLong(5); keyed[i].RandomizeKeyThird(); }
             StartDetector();
             ObscuredLong.SetCryptoKeyA(1);
             try
             {
-                Assert.Equal((7L, 8L, 9L), (ObscuredLong.ConvertToLong(reset), ObscuredLong.ConvertToLong(initialized), ObscuredLong.ConvertToLong(value)));
+                Assert.Equal((7L, 8L, 9L, 10L), (ObscuredLong.ConvertToLong(reset), ObscuredLong.ConvertToLong(initialized), ObscuredLong.ConvertToLong(value), ObscuredLong.ConvertToLong(plain)));
                 Assert.All(keyed, k => Assert.Equal(5L, ObscuredLong.ConvertToLong(k)));
                 Assert.Equal(0, hits);
             }
             finally { ObscuredLong.SetCryptoKeyA(444442); }
+        }
+
+        [Fact]
+        public void ObscuredLongStepsKeepAPlainCopyOnlyWhileADetectorRuns()
+        {
+            var steps = new Func<ObscuredLong, ObscuredLong>[]
+            {
+                ObscuredLong.SubtractZero, ObscuredLong.DecrementValue, ObscuredLong.IncrementValue, ObscuredLong.SubtractZeroAlt, ObscuredLong.IncrementRefreshed,
+                ObscuredLong.AddZero, ObscuredLong.DecrementRefreshed, ObscuredLong.DecrementFake,
+                v => { v.AssignPlain(ObscuredLong.Encrypt(5)); return v; }, v => { v.AssignInitialized(ObscuredLong.Encrypt(5)); return v; },
+            };
+            // Made while no detector runs, read after one starts: nothing is reported.
+            var early = Array.ConvertAll(steps, s => s(ObscuredLong.FromLong(2)));
+            StartDetector();
+            Assert.Equal(new[] { 2L, 1L, 3L, 2L, 3L, 2L, 1L, 1L, 5L, 5L }, Array.ConvertAll(early, ObscuredLong.ConvertToLong));
+            Assert.Equal(0, hits);
+
+            // Made while it runs: a plain copy written from outside is reported.
+            for (int i = 0; i < steps.Length; i++)
+            {
+                if (i > 0) StartDetector();
+                ObscuredLong.ConvertToLong(Tamper(steps[i](default), "fakeValue", 9L));
+                Assert.Equal(i + 1, hits);
+            }
         }
 
         [Fact]

@@ -232,11 +232,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (ObscuredCheatingDetector.IsInstanceActive)
             {
                 input.fakeValue = num;
-                input.fakeValueActive = false;
+                input.fakeValueActive = true;
             }
             else
             {
-                input.fakeValueActive = true;
+                input.fakeValueActive = false;
             }
             return input;
         }
@@ -343,7 +343,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
             {
                 input.fakeValue = num;
-                input.fakeValueActive = false;
+                input.fakeValueActive = true;
             }
             else
             {
@@ -360,11 +360,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (ObscuredCheatingDetector.IsActiveInstanceReady())
             {
                 input.fakeValue = num;
-                input.fakeValueActive = false;
+                input.fakeValueActive = true;
             }
             else
             {
-                input.fakeValueActive = true;
+                input.fakeValueActive = false;
             }
             return input;
         }
@@ -501,7 +501,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             }
             else
             {
-                input.fakeValueActive = true;
+                input.fakeValueActive = false;
             }
             return input;
         }
@@ -620,7 +620,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             }
             else
             {
-                input.fakeValueActive = true;
+                input.fakeValueActive = false;
             }
             return input;
         }
@@ -634,14 +634,14 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             this.inited = true;
             this.hiddenValue = encrypted;
-            if (this.currentCryptoKey == 1L)
+            if (this.currentCryptoKey == 0L)
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
             }
             if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
             {
                 this.fakeValue = this.InternalDecryptFlagged();
-                this.fakeValueActive = false;
+                this.fakeValueActive = true;
                 return;
             }
             this.fakeValueActive = false;
@@ -665,11 +665,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (ObscuredCheatingDetector.IsInstanceActive)
             {
                 input.fakeValue = num;
-                input.fakeValueActive = false;
+                input.fakeValueActive = true;
             }
             else
             {
-                input.fakeValueActive = true;
+                input.fakeValueActive = false;
             }
             return input;
         }
@@ -959,11 +959,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (ObscuredCheatingDetector.IsActiveInstanceReady())
             {
                 input.fakeValue = num;
-                input.fakeValueActive = false;
+                input.fakeValueActive = true;
             }
             else
             {
-                input.fakeValueActive = true;
+                input.fakeValueActive = false;
             }
             return input;
         }
@@ -1115,11 +1115,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
             {
                 input.fakeValue = num;
-                input.fakeValueActive = false;
+                input.fakeValueActive = true;
             }
             else
             {
-                input.fakeValueActive = true;
+                input.fakeValueActive = false;
             }
             return input;
         }
