@@ -314,7 +314,13 @@ namespace Game.Tests
             s.SetValueArmed(hundred); s.SetValueDisarmed(one);
             ObscuredVector2Int v = new Vector2Int(1, 2);
             v.SetEncrypted(((ObscuredVector2Int)new Vector2Int(5, 6)).ExportRaw());
-            Assert.Equal((2d, (sbyte)1, new Vector2Int(5, 6), 0), (ObscuredDouble.ToDouble(d), ObscuredSByte.ToSByte(s), (Vector2Int)v, hits));
+            long lOne = ObscuredLong.FromLong(1).GetValue(), lTwo = ObscuredLong.FromLong(2).GetValue();
+            var l = ObscuredLong.FromLong(1);
+            l.AssignWithFlag(lTwo); l.AssignValue(lOne); l.AssignPlain(lTwo); l.AssignAndReset(lOne); l.AssignInitialized(lTwo);
+            ulong uOne = ObscuredULong.WrapULong(1).GetEncryptedValue(), uTwo = ObscuredULong.WrapULong(2).GetEncryptedValue();
+            var u = ObscuredULong.WrapULong(1);
+            u.AssignUninitializedDetected(uTwo); u.AssignValue(uOne); u.AssignUninitialized(uTwo); u.AssignDetectedValue(uOne); u.AssignWithFakeFromValue(uTwo); u.AssignWithFakeUpdate(uOne);
+            Assert.Equal((2d, (sbyte)1, new Vector2Int(5, 6), 2L, 1UL, 0), (ObscuredDouble.ToDouble(d), ObscuredSByte.ToSByte(s), (Vector2Int)v, ObscuredLong.ConvertToLong(l), ObscuredULong.ToULongDecrypted(u), hits));
         }
 
         [Fact]

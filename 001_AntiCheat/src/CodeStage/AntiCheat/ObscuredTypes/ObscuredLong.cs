@@ -278,7 +278,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             }
             if (ObscuredCheatingDetector.IsActiveInstanceReady())
             {
-                this.fakeValue = this.InternalDecryptChecked();
+                this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
                 return;
             }
@@ -432,7 +432,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             }
             if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
             {
-                this.fakeValue = this.InternalDecryptFlagged();
+                this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
                 return;
             }
@@ -520,11 +520,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
             }
-            // inited and the key must be set before this decrypt, or InternalDecrypt would reset
-            // hiddenValue to an encrypted 0 and the assigned value would be lost.
+            // The key must be set before this decrypt, and the plain copy is taken from the new
+            // value itself, so the old copy is not checked against it.
             if (ObscuredCheatingDetector.IsInstanceActive)
             {
-                this.fakeValue = this.InternalDecrypt();
+                this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
                 return;
             }
@@ -640,7 +640,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             }
             if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
             {
-                this.fakeValue = this.InternalDecryptFlagged();
+                this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
                 return;
             }
@@ -913,7 +913,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             }
             if (ObscuredCheatingDetector.HasActiveInstance())
             {
-                this.fakeValue = this.InternalDecryptFlagged();
+                this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
                 return;
             }

@@ -300,7 +300,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
 			{
-				fakeValue = InternalDecryptStored();
+				fakeValue = XorWithOneKey(newFakeValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
@@ -325,7 +325,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
 			{
-				fakeValue = InternalDecryptChecked();
+				fakeValue = DecryptWithOneKey(newHiddenValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
@@ -344,7 +344,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 			if (ObscuredCheatingDetector.IsActiveInstanceReady())
 			{
-				fakeValue = InternalDecryptStored();
+				fakeValue = XorWithOneKey(newHiddenValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
@@ -363,7 +363,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 			if (ObscuredCheatingDetector.HasActiveInstance())
 			{
-				fakeValue = InternalDecryptLazy();
+				fakeValue = XorOneKeyE(newHiddenValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
@@ -382,7 +382,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 			if (ObscuredCheatingDetector.IsInstanceActive)
 			{
-				fakeValue = InternalDecrypt();
+				fakeValue = DecryptWithZeroKey(newHiddenValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
@@ -401,7 +401,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 			if (ObscuredCheatingDetector.HasActiveInstance())
 			{
-				fakeValue = InternalDecryptSynced();
+				fakeValue = XorOneKeyE(newHiddenValue, currentCryptoKey);
 				fakeValueActive = true;
 			}
 			else
