@@ -3,23 +3,25 @@ using UnityEngine;
 
 namespace UltEvents
 {
+    /// <summary>
+    /// The event with no argument, which UltEventHolder holds: UltEvent&lt;T0&gt; with nothing to
+    /// cache. Invoke runs the persistent calls, then the runtime listeners.
+    /// </summary>
     [Serializable]
-    public class UltEvent<T0> : UltEventBase, IUltEvent<T0>, IUltEventBase
+    public class UltEvent : UltEventBase, IUltEventBase
     {
-        private Action<T0> _DynamicCalls;
+        private Action _DynamicCalls;
         protected override Delegate DynamicCallsBase {
             get { return _DynamicCalls; }
-            // Any other delegate type becomes null through the cast, dropping every runtime
-            // listener.
-            set { _DynamicCalls = value as Action<T0>; }
+            set { _DynamicCalls = value as Action; }
         }
 
-        public event Action<T0> OnInvoke {
+        public event Action OnInvoke {
             add { _DynamicCalls += value; }
             remove { _DynamicCalls -= value; }
         }
 
-        public event Action<T0> PersistentCalls {
+        public event Action PersistentCalls {
             add { AddPersistentCall(value); }
             remove { RemovePersistentCall(value); }
         }
@@ -27,11 +29,11 @@ namespace UltEvents
         /// <summary>
         /// Exceptions are logged, not rethrown; a throw still skips every call after it.
         /// </summary>
-        public virtual void Invoke( T0 arg0 )
+        public virtual void Invoke()
         {
             try
             {
-                invoke(arg0);
+                invoke();
             }
             catch ( Exception exception )
             {
@@ -39,54 +41,12 @@ namespace UltEvents
             }
         }
 
-        public virtual void invoke(T0 arg0)
+        public virtual void invoke()
         {
-            // Arguments are cached before BeginInvoke runs the stored calls; runtime listeners run
-            // after.
-            CacheParameter(arg0);
             BeginInvoke();
 
             if ( _DynamicCalls != null )
-                _DynamicCalls(arg0);
+                _DynamicCalls();
         }
-
-        public static void AddCall(ref UltEvent<T0> ultEvent, Action<T0> call)
-        {
-            if(ultEvent == null) ultEvent = new UltEvent<T0>();
-            ultEvent.OnInvoke += call;
-        }
-
-        /// <summary>
-        /// Creates the event when null so += works on an unset field; returns the same instance.
-        /// </summary>
-        public static UltEvent<T0> operator +(UltEvent<T0> ultEvent, Action<T0> call)
-        {
-            if(ultEvent == null) ultEvent = new UltEvent<T0>();
-            ultEvent.OnInvoke += call;
-            return ultEvent;
-        }
-
-        public static implicit operator UltEvent<T0>( Action<T0> call )
-        {
-            // A null call converts to a null event.
-            if (call == null) return null;
-            var ultEvent = new UltEvent<T0>();
-            ultEvent = ultEvent + call;
-            return ultEvent;
-        }
-
-        public static UltEvent<T0> operator -(UltEvent<T0> ultEvent, Action<T0> call)
-        {
-            if(ultEvent == null) return null;
-            ultEvent.OnInvoke -= call;
-            return ultEvent;
-        }
-
-		public static void RemoveListener( ref UltEvent<T0> ultEvent, Action<T0> call )
-        {
-            if (ultEvent != null)
-                ultEvent.OnInvoke -= call;
-        }
-
     }
 }
