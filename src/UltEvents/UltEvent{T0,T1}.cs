@@ -70,9 +70,7 @@ namespace UltEvents
         public static implicit operator UltEvent<T0, T1>( Action<T0, T1> call )
         {
             if (call == null) return null;
-            var ultEvent = new UltEvent<T0, T1>();
-            ultEvent = ultEvent + call;
-            return ultEvent;
+            return new UltEvent<T0, T1>() + call;
         }
 
         /// <summary>

@@ -70,9 +70,7 @@ namespace UltEvents
         {
             // A null call converts to a null event.
             if (call == null) return null;
-            var ultEvent = new UltEvent<T0>();
-            ultEvent = ultEvent + call;
-            return ultEvent;
+            return new UltEvent<T0>() + call;
         }
 
         public static UltEvent<T0> operator -(UltEvent<T0> ultEvent, Action<T0> call)
