@@ -1,5 +1,5 @@
 /*
- * A panel of Slots that items are dragged between. A drop (CDBCACDBDDCBCDAADABDCAB, which the Slot's
+ * A panel of Slots that items are dragged between. A drop (TryDrop, which the Slot's
  * drop methods call) asks the flags and the accept check; taken, the dropped item and the target slot's
  * item trade places (the source slot, maybe in another container, gets the target's), both containers
  * write the change back into their data, and each runs the after-drop hook for its slot. The accept
@@ -16,7 +16,7 @@ namespace DragAndDrop
         /// <summary>The item put into a slot that has none.</summary>
         public Draggable ItemPrefab;
 
-        public bool CDBCACDBDDCBCDAADABDCAB(Draggable dragged, Slot target)
+        public bool TryDrop(Draggable dragged, Slot target)
         {
             // Nothing is being dragged when a slot's drop method is called from elsewhere.
             if (dragged == null) return false;

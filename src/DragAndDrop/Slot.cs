@@ -3,7 +3,7 @@
  * decisions to an owning ObjectContainer. The setters that take a bool store the flag and tint the
  * slot's UI Image white when available and grey when not. The Assign methods overwrite the stored
  * item first and then run an empty virtual hook, so a subclass override already sees the new item.
- * The drop methods ask Container.CDBCACDBDDCBCDAADABDCAB about Draggable.draggable
+ * The drop methods ask Container.TryDrop about Draggable.draggable
  * and this slot, then raise OnAccepted or OnRejected. The other accessors return the flag, the
  * item or a content anchor, or raise OnUpdated.
  */
@@ -132,10 +132,10 @@ namespace DragAndDrop
         /// </summary>
         public void TryDropIntoContainer()
         {
-            // The && short-circuits: with no Container, CDBCACDBDDCBCDAADABDCAB is never called
+            // The && short-circuits: with no Container, TryDrop is never called
             // and OnRejected is raised. The item stored in this slot is not passed; only the
             // static Draggable.draggable and this slot are.
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
@@ -396,7 +396,7 @@ namespace DragAndDrop
         /// </summary>
         public void ResolveDrop()
         {
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
@@ -410,7 +410,7 @@ namespace DragAndDrop
 
         public void HandleDrop()
         {
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
@@ -418,7 +418,7 @@ namespace DragAndDrop
 
         public void HandleRelease()
         {
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
@@ -474,7 +474,7 @@ namespace DragAndDrop
         /// </summary>
         public void HandleDropOnSlot()
         {
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
@@ -526,7 +526,7 @@ namespace DragAndDrop
 
         public void HandleDropInto()
         {
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
@@ -536,7 +536,7 @@ namespace DragAndDrop
       
         public void HandleDropFrom()
         {
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
@@ -573,7 +573,7 @@ namespace DragAndDrop
 
         public void HandleDropOnce()
         {
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
@@ -616,12 +616,12 @@ namespace DragAndDrop
 
         /// <summary>
         /// The last of the drop entry points. It calls the container with the same arguments, so
-        /// when Container is set, the decision rests entirely on what CDBCACDBDDCBCDAADABDCAB
+        /// when Container is set, the decision rests entirely on what TryDrop
         /// returns at that moment.
         /// </summary>
         public void HandleDropLast()
         {
-            if (Container != null && Container.CDBCACDBDDCBCDAADABDCAB(DragAndDrop.Draggable.draggable, this))
+            if (Container != null && Container.TryDrop(DragAndDrop.Draggable.draggable, this))
                 OnAccepted.Invoke();
             else
                 OnRejected.Invoke();
