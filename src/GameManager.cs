@@ -16,10 +16,10 @@ public partial class GameManager : MonoBehaviour
 
     void Start()
     {
-        StartCoroutine(WaitFor(Delay, CarToFollow));
+        StartCoroutine(TakeCarPositionAfterDelay(Delay, CarToFollow));
     }
 
-    IEnumerator WaitFor(float duration, GameObject carToFollow)
+    IEnumerator TakeCarPositionAfterDelay(float duration, GameObject carToFollow)
     {
         yield return new WaitForSeconds(duration);
 
