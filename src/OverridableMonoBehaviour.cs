@@ -1,6 +1,6 @@
 /*
  * Serves as a base class for scripts that get their per-frame calls from the update manager rather
- * than their own Update. Each instance passes itself to UpdateManager.AddFixedUpdateWrapper in
+ * than their own Update. Each instance passes itself to UpdateManager.AddBehaviour in
  * Awake, so it is registered once, before its Start runs. A serialized flag, read through
  * IsUpdateWhenDisabled, tells callers whether the instance should keep receiving calls while
  * disabled. A long set of empty virtual hooks lets subclasses override only the ones they need.
@@ -19,7 +19,7 @@ public class OverridableMonoBehaviour : MonoBehaviour {
   /// base.Awake(), or the instance never reaches the manager.
   /// </summary>
   protected virtual void Awake () {
-    UpdateManager.AddFixedUpdateWrapper (this);
+    UpdateManager.AddBehaviour (this);
   }
 
   /// <summary>

@@ -26,7 +26,7 @@ namespace Game.Tests
         {
             foreach (var (array, count) in Arrays)
             {
-                Set(manager, array, manager.IncludeLateUpdateBehaviour(Field<OverridableMonoBehaviour[]>(manager, array), script));
+                Set(manager, array, manager.IncludeBehaviour(Field<OverridableMonoBehaviour[]>(manager, array), script));
                 Set(manager, count, Field<int>(manager, count) + 1);
             }
         }
@@ -39,7 +39,7 @@ namespace Game.Tests
             // Awake's registration meets the hidden name at UpdateManager.cs:122: logged, nothing joined.
             Assert.Single(Debug.Logged);
             Assert.Empty(Field<OverridableMonoBehaviour[]>(manager, "updateableScripts"));
-            Assert.ThrowsAny<System.Exception>(() => UpdateManager.RegisterLateUpdateWrapper(a));
+            Assert.ThrowsAny<System.Exception>(() => UpdateManager.RegisterBehaviour(a));
 
             var b = Place<Hooked>("B");
             Join(manager, a); Join(manager, b);
@@ -56,12 +56,12 @@ namespace Game.Tests
             Assert.Equal((4, 2), (a.updates, b.lateUpdates));
 
             // The remover takes a script out of all three arrays; the destroyer also destroys its object.
-            UpdateManager.AddLateUpdateWrapper(a);
-            UpdateManager.AddLateUpdateWrapper(a); // absent: no change, no throw
+            UpdateManager.RemoveBehaviour(a);
+            UpdateManager.RemoveBehaviour(a); // absent: no change, no throw
             b.gameObject.SetActive(true);
             Frames(1);
             Assert.Equal((4, 3), (a.updates, b.updates));
-            UpdateManager.DestroyFixedUpdateBehaviour(b);
+            UpdateManager.RemoveAndDestroyObject(b);
             Assert.True(b == null && b.gameObject == null);
             Assert.All(Arrays, x => Assert.Equal(0, Field<int>(manager, x.count)));
             Assert.All(Arrays, x => Assert.Empty(Field<OverridableMonoBehaviour[]>(manager, x.array)));
@@ -69,11 +69,11 @@ namespace Game.Tests
             // The array helpers keep order.
             var (c, d) = (Place<Hooked>("C"), Place<Hooked>("D"));
             var dac = new OverridableMonoBehaviour[] { d, a, c };
-            Assert.Equal(new OverridableMonoBehaviour[] { d, c }, manager.ExcludeFixedUpdateBehaviour(dac, a));
-            Assert.Equal(new OverridableMonoBehaviour[] { d, a, c, a }, manager.IncludeLateUpdateBehaviour(dac, a));
-            Assert.True(manager.ContainsBehaviourLate(dac, c));
-            Assert.False(manager.ContainsBehaviourLate(new[] { d }, c));
-            Assert.Throws<System.IndexOutOfRangeException>(() => manager.ExcludeFixedUpdateBehaviour(new[] { d }, c));
+            Assert.Equal(new OverridableMonoBehaviour[] { d, c }, manager.ExcludeBehaviour(dac, a));
+            Assert.Equal(new OverridableMonoBehaviour[] { d, a, c, a }, manager.IncludeBehaviour(dac, a));
+            Assert.True(manager.ContainsBehaviour(dac, c));
+            Assert.False(manager.ContainsBehaviour(new[] { d }, c));
+            Assert.Throws<System.IndexOutOfRangeException>(() => manager.ExcludeBehaviour(new[] { d }, c));
 
             // A script destroyed without being removed is skipped as null, and the others still run.
             Join(manager, d); Join(manager, a); Join(manager, c);
