@@ -1,6 +1,6 @@
 /*
  * Decides which charm may be dropped into which of seven slots, copies every slot's charm onto
- * Owner, and fills Slots from Owner's charms on Start. Start and ClearSlotCharms use the same
+ * Owner, and fills Slots from Owner's charms on Start. Start and CopyCharmsToOwner use the same
  * slot-to-field pairing, so a charm stays on the same Owner field in both directions.
  * SetPrimarySlotsVisible needs Start to have run first.
  */
@@ -31,7 +31,7 @@ public class EquipScreen : DragAndDrop.ObjectContainer
 				((charm.charmType == Charm.CharmKind.FlagFour) && (dest == RingSlot));
     }
 
-	public override void ClearSlotCharms(DragAndDrop.Slot slot, DragAndDrop.ObjectContainer prevContainer)
+	public override void CopyCharmsToOwner(DragAndDrop.Slot slot, DragAndDrop.ObjectContainer prevContainer)
     {
 
         // Every slot is copied here, not only the slot passed in.

@@ -36,11 +36,11 @@ namespace DragAndDrop
             Store(target);
             from.Store(source);
             DroppedInSlot(target, from);
-            ClearSlotCharms(target, from);
+            CopyCharmsToOwner(target, from);
             if (source != target)
             {
                 from.DroppedInSlot(source, this);
-                from.ClearSlotCharms(source, this);
+                from.CopyCharmsToOwner(source, this);
             }
             return true;
         }
@@ -79,7 +79,7 @@ namespace DragAndDrop
         public virtual bool CanDropCharm(Draggable draggable, Slot slot) { return true; }
         public virtual bool CanAcceptCharm(Draggable draggable, Slot slot) { return true; }
         public virtual void DroppedInSlot(Slot slot, ObjectContainer from) { }
-        public virtual void ClearSlotCharms(Slot slot, ObjectContainer from) { }
+        public virtual void CopyCharmsToOwner(Slot slot, ObjectContainer from) { }
         /// <summary>Run when a drag begins from one of this container's slots.</summary>
         public virtual void ShowCharmHeader() { }
 
