@@ -20,22 +20,22 @@ namespace DragAndDropShop
 		public override void DroppedInSlot(DragAndDrop.Slot slot, DragAndDrop.ObjectContainer from)
 		{
 			// Guardamos un item de las cosas que movemos
-			Item coche = slot.CurrentItem.obj as Item;
+			Item movedItem = slot.CurrentItem.obj as Item;
 
-            // Compara si coche se puede convertir a Item (si es un item)
-			if(coche != null)
+            // Compara si movedItem se puede convertir a Item (si es un item)
+			if(movedItem != null)
 			{
                 // Si el bool está activado
 				if(LinkedInventory.IsEnabled)
                     // SOLO EN ESTE CASO (PORQUE ESTAMOS EN EL INVENTARIO) actualizamos el precio
-					LinkedInventory.Capacity -= coche.cost;
+					LinkedInventory.Capacity -= movedItem.cost;
 				
 				// Payment only goes back to a source that is also an InventoryUI; any other
 				// container receives nothing.
 				InventoryUI fromInv = from as InventoryUI;
 				
 				if(fromInv != null && fromInv.LinkedInventory.IsEnabled)
-					fromInv.LinkedInventory.Capacity += coche.cost;
+					fromInv.LinkedInventory.Capacity += movedItem.cost;
 			}
 			
 			// This runs after the Capacity changes, and also for items that are not an Item.
@@ -58,17 +58,17 @@ namespace DragAndDropShop
 				
 				// Starting at 1 means Capacity must be at least the price plus one: a cost of 50
 				// needs a Capacity of 51.
-				Item cocheEntero = objeto.obj as Item;
+				Item draggedItem = objeto.obj as Item;
 				
-				if(cocheEntero != null)
-					dineroPosible += cocheEntero.cost;
+				if(draggedItem != null)
+					dineroPosible += draggedItem.cost;
 				
 				// When the target slot is occupied, its item's cost is subtracted. Moving a 50
 				// onto a 20 gives 1+50−20 = 31 needed.
-				Item cocheQuieto = slot.FetchCurrent().obj as Item;
-				// Si el slot ya tiene un coche, su precio se descuenta de lo que hace falta
-				if(cocheQuieto != null)
-					dineroPosible -= cocheQuieto.cost;
+				Item targetItem = slot.FetchCurrent().obj as Item;
+				// Si el slot ya tiene un item, su precio se descuenta de lo que hace falta
+				if(targetItem != null)
+					dineroPosible -= targetItem.cost;
 				
 				return dineroPosible <= LinkedInventory.Capacity;
 			}
