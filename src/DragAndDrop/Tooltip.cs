@@ -34,7 +34,7 @@ namespace DragAndDrop
 
             Vector2 position = Input.mousePosition;
 
-            GameObject current = ReturnPointer(position);
+            GameObject current = ObjectUnderPointer(position);
             if (current)
             {
                 CurrentTrigger = current.GetComponent<IToolTipText>();
@@ -68,12 +68,12 @@ namespace DragAndDrop
             TooltipRoot.SetActive(CurrentTrigger != null);
         }
 
-        GameObject ReturnPointer(Vector3 pos)
+        GameObject ObjectUnderPointer(Vector3 pos)
         {
-            PointerEventData pointerPos = new PointerEventData(EventSystem.current);
-            pointerPos.position = pos;
+            PointerEventData pointerData = new PointerEventData(EventSystem.current);
+            pointerData.position = pos;
 
-            EventSystem.current.RaycastAll(pointerPos, hitObjects);
+            EventSystem.current.RaycastAll(pointerData, hitObjects);
             // hitObjects is reused across frames, and the first result is the frontmost hit.
             return hitObjects.Count > 0 ? hitObjects[0].gameObject : null;
         }
