@@ -25,8 +25,7 @@ public class CharmsArrayUI : ObjectContainerArray
         
         // Any shared bit accepts: charmType 2|4 against 4 gives 4 (true); against 8 gives 0
         // (false).
-        int flags = (int)charm.charmType & (int)AcceptedKinds;
-        return flags != 0;
+        return ((int)charm.charmType & (int)AcceptedKinds) != 0;
     }
 
     void Start()

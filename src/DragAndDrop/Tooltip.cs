@@ -50,10 +50,9 @@ namespace DragAndDrop
                         TooltipText.text = string.Empty;
                         TooltipText.text = message;
                         tooltipRect.position = position;
-                        bool pivotX = position.x > Screen.width / 2;
                         // Example: on a 1920x1080 screen, a pointer at (1500, 200) gives pivot (1,
                         // 0), so the box extends left and up from the pointer.
-                        tooltipRect.pivot = new Vector2(pivotX ? 1 : 0, position.y > Screen.height / 2 ? 1 : 0);
+                        tooltipRect.pivot = new Vector2(position.x > Screen.width / 2 ? 1 : 0, position.y > Screen.height / 2 ? 1 : 0);
 
                     }
                     else
