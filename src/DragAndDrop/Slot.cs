@@ -187,9 +187,9 @@ namespace DragAndDrop
                 available = value;
                 if (slotImage == null)
                     slotImage = base.GetComponent<UnityEngine.UI.Image>();
-                // The explicit bool cast uses Unity's null-or-destroyed test, so a destroyed Image
+                // The bool conversion uses Unity's null-or-destroyed test, so a destroyed Image
                 // is skipped rather than written.
-                if ((bool)slotImage)
+                if (slotImage)
                     slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
             }
         }
@@ -204,7 +204,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -213,7 +213,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -246,7 +246,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -319,7 +319,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -352,7 +352,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -364,7 +364,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -435,7 +435,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -464,7 +464,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -500,7 +500,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -584,7 +584,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
@@ -610,7 +610,7 @@ namespace DragAndDrop
             available = value;
             if (slotImage == null)
                 slotImage = base.GetComponent<UnityEngine.UI.Image>();
-            if ((bool)slotImage)
+            if (slotImage)
                 slotImage.color = available ? UnityEngine.Color.white : UnityEngine.Color.grey;
         }
 
