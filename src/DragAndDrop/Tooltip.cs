@@ -34,7 +34,7 @@ namespace DragAndDrop
 
             Vector2 position = Input.mousePosition;
 
-            GameObject current = ReturnPointer(position);
+            GameObject current = ObjectUnderPointer(position);
             if (current)
             {
                 CurrentTrigger = current.GetComponent<IToolTipText>();
@@ -50,10 +50,9 @@ namespace DragAndDrop
                         TooltipText.text = string.Empty;
                         TooltipText.text = message;
                         tooltipRect.position = position;
-                        bool pivotX = position.x > Screen.width / 2;
                         // Example: on a 1920x1080 screen, a pointer at (1500, 200) gives pivot (1,
                         // 0), so the box extends left and up from the pointer.
-                        tooltipRect.pivot = new Vector2(pivotX ? 1 : 0, position.y > Screen.height / 2 ? 1 : 0);
+                        tooltipRect.pivot = new Vector2(position.x > Screen.width / 2 ? 1 : 0, position.y > Screen.height / 2 ? 1 : 0);
 
                     }
                     else
@@ -68,12 +67,12 @@ namespace DragAndDrop
             TooltipRoot.SetActive(CurrentTrigger != null);
         }
 
-        GameObject ReturnPointer(Vector3 pos)
+        GameObject ObjectUnderPointer(Vector3 pos)
         {
-            PointerEventData pointerPos = new PointerEventData(EventSystem.current);
-            pointerPos.position = pos;
+            PointerEventData pointerData = new PointerEventData(EventSystem.current);
+            pointerData.position = pos;
 
-            EventSystem.current.RaycastAll(pointerPos, hitObjects);
+            EventSystem.current.RaycastAll(pointerData, hitObjects);
             // hitObjects is reused across frames, and the first result is the frontmost hit.
             return hitObjects.Count > 0 ? hitObjects[0].gameObject : null;
         }
