@@ -13,9 +13,9 @@ public static partial class Host
         {
             var p = new PageLoader();
             Console.WriteLine($"state {p.State}");
-            p.DBCDBCDADADDDDDDACABADD();
+            p.Resolve();
             Console.WriteLine($"state {p.State}");
-            try { p.BCCCBACDCBCBCBDCBDAACBC(new Exception("again")); }
+            try { p.Reject(new Exception("again")); }
             catch (PromiseException e) { Console.WriteLine($"second settle: {e.Message}"); }
             p.Then(() => Console.WriteLine("late handler ran")).Done();
         },
@@ -29,19 +29,19 @@ public static partial class Host
                 .Then(() => Console.WriteLine("skipped"))
                 .Catch(e => Console.WriteLine($"caught: {e.Message}"))
                 .Finally(() => Console.WriteLine("finally")).Done();
-            source.DBCDBCDADADDDDDDACABADD();
-            inner.CACBAAADCBDCADCDBADCCDC(0.5f);
-            inner.DBCDBCDADADDDDDDACABADD();
+            source.Resolve();
+            inner.ReportProgress(0.5f);
+            inner.Resolve();
         },
-        ["all"] = () => Combine(PageLoader.All, 3, (ps, i) => ps[i].DBCDBCDADADDDDDDACABADD()),
-        ["race"] = () => Combine(PageLoader.Race, 3, (ps, i) => { if (i == 0) ps[i].BCCCBACDCBCBCBDCBDAACBC(new Exception("input 0 failed first")); else ps[i].DBCDBCDADADDDDDDACABADD(); }),
-        ["any"] = () => Combine(PageLoader.Any, 3, (ps, i) => { if (i < 2) ps[i].BCCCBACDCBCBCBDCBDAACBC(new Exception("input " + i)); else ps[i].DBCDBCDADADDDDDDACABADD(); }),
+        ["all"] = () => Combine(PageLoader.All, 3, (ps, i) => ps[i].Resolve()),
+        ["race"] = () => Combine(PageLoader.Race, 3, (ps, i) => { if (i == 0) ps[i].Reject(new Exception("input 0 failed first")); else ps[i].Resolve(); }),
+        ["any"] = () => Combine(PageLoader.Any, 3, (ps, i) => { if (i < 2) ps[i].Reject(new Exception("input " + i)); else ps[i].Resolve(); }),
         ["sequence"] = () =>
         {
             var inputs = new[] { new PageLoader(), new PageLoader(), new PageLoader() };
             var all = PageLoader.Sequence(inputs.Select((p, i) => (Func<IPromise2>)(() => { Console.WriteLine($"step {i} starts"); return p; })));
             all.Progress(v => Console.WriteLine($"progress {v:F2}")).Then(() => Console.WriteLine("sequence resolved")).Done();
-            foreach (var p in inputs) { p.CACBAAADCBDCADCDBADCCDC(0.5f); p.DBCDBCDADADDDDDDACABADD(); }
+            foreach (var p in inputs) { p.ReportProgress(0.5f); p.Resolve(); }
         },
         ["typed"] = () =>
         {
@@ -58,7 +58,7 @@ public static partial class Host
             PageLoader.UnhandledException += report;
             var p = new PageLoader();
             p.Then(() => Console.WriteLine("skipped")).Done();
-            p.BCCCBACDCBCBCBDCBDAACBC(new Exception("nobody caught this"));
+            p.Reject(new Exception("nobody caught this"));
             PageLoader.UnhandledException -= report;
         },
     };

@@ -28,12 +28,11 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     public static IPromise2 Resolved()
     {
         PageLoader promise = new PageLoader();
-        promise.DBCDBCDADADDDDDDACABADD();
+        promise.Resolve();
         return promise;
     }
 
-    // Resolve.
-    public void DBCDBCDADADDDDDDACABADD()
+    public void Resolve()
     {
         RequirePending(State, "resolve");
         State = PromiseState.Resolved;
@@ -44,8 +43,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         ClearHandlers();
     }
 
-    // Reject.
-    public void BCCCBACDCBCBCBDCBDAACBC(Exception ex)
+    public void Reject(Exception ex)
     {
         RequirePending(State, "reject");
         rejection = ex;
@@ -57,8 +55,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         ClearHandlers();
     }
 
-    // Report progress; once settled the handlers are cleared, so late progress goes nowhere.
-    public void CACBAAADCBDCADCDBADCCDC(float progress)
+    // Once settled the handlers are cleared, so late progress goes nowhere.
+    public void ReportProgress(float progress)
     {
         foreach (ValueContinuationArgs handler in progressHandlers.ToArray())
         {
@@ -66,19 +64,19 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         }
     }
 
-    internal void ExecuteNext() => DBCDBCDADADDDDDDACABADD();
-    internal void ExecuteCompletion() => DBCDBCDADADDDDDDACABADD();
-    internal void DBBCCCCCAADDBBCCDBCDBBB() => DBCDBCDADADDDDDDACABADD();
-    internal void Complete() => DBCDBCDADADDDDDDACABADD();
-    internal void FailWith(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void FailWithSecondary(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void HandleFailure(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void DCABABACBAACACBADDDDAAD(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void DDDDBBBCABCADDDABBBDADA(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void Fail() => BCCCBACDCBCBCBDCBDAACBC(new PromiseException());
-    internal void NotifyValue(float progress) => CACBAAADCBDCADCDBADCCDC(progress);
-    internal void NotifyValueStep(float progress) => CACBAAADCBDCADCDBADCCDC(progress);
-    internal void CDCACCBABCACAACBBABCDAD(float progress) => CACBAAADCBDCADCDBADCCDC(progress);
+    internal void ExecuteNext() => Resolve();
+    internal void ExecuteCompletion() => Resolve();
+    internal void DBBCCCCCAADDBBCCDBCDBBB() => Resolve();
+    internal void Complete() => Resolve();
+    internal void FailWith(Exception ex) => Reject(ex);
+    internal void FailWithSecondary(Exception ex) => Reject(ex);
+    internal void HandleFailure(Exception ex) => Reject(ex);
+    internal void DCABABACBAACACBADDDDAAD(Exception ex) => Reject(ex);
+    internal void DDDDBBBCABCADDDABBBDADA(Exception ex) => Reject(ex);
+    internal void Fail() => Reject(new PromiseException());
+    internal void NotifyValue(float progress) => ReportProgress(progress);
+    internal void NotifyValueStep(float progress) => ReportProgress(progress);
+    internal void CDCACCBABCACAACBBABCDAD(float progress) => ReportProgress(progress);
     internal PromiseState GetState() => State;
     internal PromiseState GetStatus() => State;
     internal PromiseState ReadState() => State;
@@ -102,7 +100,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         }
         catch (Exception ex)
         {
-            owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+            owner.Reject(ex);
         }
     }
 
@@ -280,8 +278,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         foreach (IPromise2 promise in all)
         {
             promise.DDDADBCBBCDBCACACDACABB(
-                () => { if (result.State == 0) result.DBCDBCDADADDDDDDACABADD(); },
-                ex => { errors.Add(ex); if (errors.Count == all.Length && result.State == 0) result.BCCCBACDCBCBCBDCBDAACBC(new AggregateException(errors)); });
+                () => { if (result.State == 0) result.Resolve(); },
+                ex => { errors.Add(ex); if (errors.Count == all.Length && result.State == 0) result.Reject(new AggregateException(errors)); });
         }
         return result;
     }
@@ -297,7 +295,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             previous = scope.Step(previous, all[i], i);
         }
-        previous.DDDADBCBBCDBCACACDACABB(result.DBCDBCDADADDDDDDACABADD, result.BCCCBACDCBCBCBDCBDAACBC);
+        previous.DDDADBCBBCDBCACACDACABB(result.Resolve, result.Reject);
         return result;
     }
 }

@@ -60,10 +60,6 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         progressHandlers.ToList().ForEach(relay.RelayProgress1);
     }
 
-    public void DBCDBCDADADDDDDDACABADD(PromisedT value) => Resolve(value);
-    public void BCCCBACDCBCBCBDCBDAACBC(Exception ex) => Reject(ex);
-    public void CACBAAADCBDCADCDBADCCDC(float progress) => ReportProgress(progress);
-
     /// <summary>Runs a handler with its value; a throw in it fails the handler's owner.</summary>
     private void DABADAAABACAABBCAACDCDB<T>(Action<T> callback, IBridgeHost owner, T value)
         => PageLoader.Invoke(() => callback(value), owner);
@@ -120,7 +116,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
     public IPromise2 Then(Action<PromisedT> onResolved)
     {
         PageLoader result = new PageLoader();
-        AddHandlers(value => { onResolved(value); result.DBCDBCDADADDDDDDACABADD(); }, result.BCCCBACDCBCBCBDCBDAACBC, result);
+        AddHandlers(value => { onResolved(value); result.Resolve(); }, result.Reject, result);
         return result;
     }
 

@@ -166,32 +166,32 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         }
         /// <summary>
         /// Passes the value unchanged with no range check, so any float, including negatives or
-        /// NaN, reaches CACBAAADCBDCADCDBADCCDC as given.
+        /// NaN, reaches ReportProgress as given.
         /// </summary>
         internal void ForwardProgress1(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         internal void ForwardProgress2(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         /// <summary>
-        /// Keeps HandleError1's order but pairs the other follow-up, DBCDBCDADADDDDDDACABADD, with
-        /// BCCCBACDCBCBCBDCBDAACBC as the failure target.
+        /// Keeps HandleError1's order but pairs the other follow-up, Resolve, with
+        /// Reject as the failure target.
         /// </summary>
         internal void HandleError2(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         /// <summary>
         /// Same target as ForwardProgress1 and ForwardProgress2.
         /// </summary>
         internal void ForwardProgress3(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         /// <summary>
         /// Same follow-up as HandleError1 but sends failures to DDDDBBBCABCADDDABBBDADA. The
@@ -210,10 +210,10 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError4(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         /// <summary>
@@ -229,14 +229,14 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError5(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         /// <summary>
-        /// Pairs DBBCCCCCAADDBBCCDBCDBBB with BCCCBACDCBCBCBDCBDAACBC, a combination not used by
+        /// Pairs DBBCCCCCAADDBBCCDBCDBBB with Reject, a combination not used by
         /// the first five handlers.
         /// </summary>
         internal void HandleError6(System.Exception error) {
@@ -245,7 +245,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
                 Owner.DBBCCCCCAADDBBCCDBCDBBB();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         internal void ForwardProgress5(float progress) {
@@ -276,15 +276,15 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             Owner.CDCACCBABCACAACBBABCDAD(progress);
         }
         internal void ForwardProgress7(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         /// <summary>
-        /// Pairs DBCDBCDADADDDDDDACABADD with DCABABACBAACACBADDDDAAD as the failure target.
+        /// Pairs Resolve with DCABABACBAACACBADDDDAAD as the failure target.
         /// </summary>
         internal void HandleError9(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
                 Owner.DCABABACBAACACBADDDDAAD(ex);
@@ -297,29 +297,29 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             Owner.CDCACCBABCACAACBBABCDAD(progress);
         }
         /// <summary>
-        /// Pairs DBCDBCDADADDDDDDACABADD with DDDDBBBCABCADDDABBBDADA. All six follow-up and
+        /// Pairs Resolve with DDDDBBBCABCADDDABBBDADA. All six follow-up and
         /// failure combinations appear among the handlers.
         /// </summary>
         internal void HandleError10(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
                 Owner.DDDDBBBCABCADDDABBBDADA(ex);
             }
         }
         /// <summary>
-        /// ForwardProgress10 through 12 all go to CACBAAADCBDCADCDBADCCDC.
+        /// ForwardProgress10 through 12 all go to ReportProgress.
         /// </summary>
         internal void ForwardProgress10(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         internal void ForwardProgress11(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         internal void ForwardProgress12(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         internal void HandleError11(System.Exception error) {
             try {
@@ -340,21 +340,21 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             Owner.CDCACCBABCACAACBBABCDAD(progress);
         }
         internal void ForwardProgress15(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         internal void HandleError12(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         internal void HandleError13(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
                 Owner.DDDDBBBCABCADDDABBBDADA(ex);
@@ -363,7 +363,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError14(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
                 Owner.DCABABACBAACACBADDDDAAD(ex);
@@ -373,7 +373,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             Owner.CDCACCBABCACAACBBABCDAD(progress);
         }
         /// <summary>
-        /// If the callback succeeds but DBBCCCCCAADDBBCCDBCDBBB throws, BCCCBACDCBCBCBDCBDAACBC
+        /// If the callback succeeds but DBBCCCCCAADDBBCCDBCDBBB throws, Reject
         /// still receives that exception, since both calls share the try.
         /// </summary>
         internal void HandleError15(System.Exception error) {
@@ -382,13 +382,13 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
                 Owner.DBBCCCCCAADDBBCCDBCDBBB();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         internal void HandleError16(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
                 Owner.DDDDBBBCABCADDDABBBDADA(ex);
@@ -397,17 +397,17 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError17(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         internal void ForwardProgress17(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         internal void ForwardProgress18(float progress) {
-            Owner.CACBAAADCBDCADCDBADCCDC(progress);
+            Owner.ReportProgress(progress);
         }
         /// <summary>
         /// Same pairing as HandleError1.
@@ -424,10 +424,10 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError19(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         /// <summary>
@@ -439,10 +439,10 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError20(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         internal void HandleError21(System.Exception error) {
@@ -466,15 +466,15 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError23(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBCDBCDADADDDDDDACABADD();
+                Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
         /// <summary>
         /// Same pairing as HandleError6. If the callback throws, the loader gets only
-        /// BCCCBACDCBCBCBDCBDAACBC, and no follow-up call is made.
+        /// Reject, and no follow-up call is made.
         /// </summary>
         internal void HandleError24(System.Exception error) {
             try {
@@ -482,7 +482,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
                 Owner.DBBCCCCCAADDBBCCDBCDBBB();
             }
             catch(System.Exception ex) {
-                Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+                Owner.Reject(ex);
             }
         }
     }

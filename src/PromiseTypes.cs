@@ -34,7 +34,7 @@ public interface IPromise2
 public interface AnimationBehaviour : IBridgeHost
 {
     int ACBCCCBADDDDBBBBADBCBAA { get; }
-    void DBCDBCDADADDDDDDACABADD();
+    void Resolve();
 }
 
 public interface PromiseBase<PromisedT>
@@ -65,7 +65,7 @@ public interface IChainable
 
 public interface IBridgeHost
 {
-    void BCCCBACDCBCBCBDCBDAACBC(Exception ex);
+    void Reject(Exception ex);
 }
 
 public enum PromiseState

@@ -58,8 +58,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
   /// <summary>
   /// Binds one step of a Promise&lt;ConvertedT&gt; chain to its owning promise. Results go to Owner
-  /// through DBCDBCDADADDDDDDACABADD, faults through BCCCBACDCBCBCBDCBDAACBC, and float values
-  /// through CACBAAADCBDCADCDBADCCDC.
+  /// through Resolve, faults through Reject, and float values
+  /// through ReportProgress.
   /// </summary>
   private sealed class ResultContinuation<ConvertedT> {
     /// <summary>
@@ -90,7 +90,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// </summary>
     internal void HandleFaultAndContinue(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       // The try covers both the handler call and the callback registration, so a handler that
@@ -99,7 +99,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
@@ -109,77 +109,77 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// </summary>
     internal void HandleFaultWithChain(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     /// <summary>
-    /// Like every ForwardProgressOn method, passes the value to CACBAAADCBDCADCDBADCCDC unchanged,
+    /// Like every ForwardProgressOn method, passes the value to ReportProgress unchanged,
     /// with no clamping or filtering here.
     /// </summary>
     internal void ForwardProgressToOwner(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void ForwardProgressOnResume(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     /// <summary>
     /// Like every FailOwnerOn method and ForwardFaultToOwner, passes the exception unchanged to
-    /// BCCCBACDCBCBCBDCBDAACBC.
+    /// Reject.
     /// </summary>
     internal void FailOwner(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void HandleFaultOnCompletion(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void FailOwnerOnError(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void HandleFaultOnSuccess(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void HandleFaultOnNotify(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
@@ -198,35 +198,35 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     internal void HandleFaultOnCancel(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void FailOwnerOnCancel(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void ForwardProgressOnCancel(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void FailOwnerOnDisposal(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnTimeout(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnAbort(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void RestartChainOnResume() {
@@ -234,7 +234,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void FailOwnerOnFault(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void RestartChainOnSignal() {
@@ -245,23 +245,23 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// Exception callback wired by StartChain and by every RestartChain method.
     /// </summary>
     internal void ForwardFaultToOwner(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnRelease(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnShutdown(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnBreak(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnStop(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     /// <summary>
@@ -269,36 +269,36 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// does the same for the promise from ResultFactory.
     /// </summary>
     internal void CompleteOwnerWithResult(ConvertedT result) {
-      this.Owner.DBCDBCDADADDDDDDACABADD(result);
+      this.Owner.Resolve(result);
     }
 
     internal void HandleFaultOnEnd(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void FailOwnerOnEnd(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnDrain(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void ForwardProgressOnDrain(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void FailOwnerOnFinish(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     /// <summary>
@@ -306,40 +306,40 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// Owner with the recovery's exception, not the one first handled.
     /// </summary>
     internal void FailOwnerOnPause(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void ForwardProgressOnPause(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void FailOwnerOnQuit(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void HandleFaultOnQuit(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void HandleFaultOnRecover(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
@@ -348,44 +348,44 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void CompleteOwnerOnResult(ConvertedT result) {
-      this.Owner.DBCDBCDADADDDDDDACABADD(result);
+      this.Owner.Resolve(result);
     }
 
     internal void FailOwnerOnRetry(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void ForwardProgressOnRetry(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void HandleFaultOnRetry(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void FailOwnerOnSkip(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void HandleFaultOnSkip(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
@@ -394,19 +394,19 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void ForwardProgressOnSkip(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void HandleFaultOnWait(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
         this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
@@ -415,7 +415,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void ForwardProgressOnWait(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     /// <summary>

@@ -13,17 +13,17 @@ namespace Game.Tests
         {
             var p = new PageLoader();
             Assert.Equal(PromiseState.Pending, p.State);
-            p.DBCDBCDADADDDDDDACABADD();
+            p.Resolve();
             Assert.Equal(PromiseState.Resolved, p.State);
-            Assert.Throws<PromiseException>(() => p.DBCDBCDADADDDDDDACABADD());
-            Assert.Throws<PromiseException>(() => p.BCCCBACDCBCBCBDCBDAACBC(new Exception("late")));
+            Assert.Throws<PromiseException>(() => p.Resolve());
+            Assert.Throws<PromiseException>(() => p.Reject(new Exception("late")));
             int ran = 0;
             p.Then(() => ran++).Done();
             Assert.Equal(1, ran);
 
             var q = new PageLoader();
             var error = new Exception("boom");
-            q.BCCCBACDCBCBCBDCBDAACBC(error);
+            q.Reject(error);
             Assert.Equal(PromiseState.Rejected, q.State);
             Exception seen = null;
             q.Catch(e => seen = e).Done();
@@ -52,10 +52,10 @@ namespace Game.Tests
                 .Catch(e => log.Add("caught " + e.Message))
                 .Finally(() => log.Add("finally"))
                 .Done();
-            source.DBCDBCDADADDDDDDACABADD();
-            inner.CACBAAADCBDCADCDBADCCDC(0.5f);
+            source.Resolve();
+            inner.ReportProgress(0.5f);
             Assert.Equal(new[] { "progress 0.5" }, log);
-            inner.DBCDBCDADADDDDDDACABADD();
+            inner.Resolve();
             Assert.Equal(new[] { "progress 0.5", "then", "seen handler", "caught handler", "finally" }, log);
 
             // A rejection skips Then, runs Finally once, and stays a rejection past it.
@@ -64,8 +64,8 @@ namespace Game.Tests
             IPromise2 end = failing.Then(() => log.Add("skipped")).Finally(() => log.Add("finally"));
             end.Catch(e => log.Add("caught " + e.Message)).Done();
             failing.Progress(v => log.Add("progress " + v));
-            failing.CACBAAADCBDCADCDBADCCDC(0.25f);
-            failing.BCCCBACDCBCBCBDCBDAACBC(new Exception("fail"));
+            failing.ReportProgress(0.25f);
+            failing.Reject(new Exception("fail"));
             Assert.Equal(new[] { "progress 0.25", "finally", "caught fail" }, log);
             Assert.Equal(PromiseState.Rejected, ((PageLoader)end).State);
         }
@@ -78,34 +78,34 @@ namespace Game.Tests
             var progress = new List<float>();
             var all = (PageLoader)PageLoader.All(new IPromise2[] { a, b, c });
             all.Progress(progress.Add);
-            a.CACBAAADCBDCADCDBADCCDC(0.5f);
-            a.DBCDBCDADADDDDDDACABADD();
-            b.DBCDBCDADADDDDDDACABADD();
+            a.ReportProgress(0.5f);
+            a.Resolve();
+            b.Resolve();
             Assert.Equal(PromiseState.Pending, all.State);
-            c.CACBAAADCBDCADCDBADCCDC(0.5f);
-            c.DBCDBCDADADDDDDDACABADD();
+            c.ReportProgress(0.5f);
+            c.Resolve();
             Assert.Equal(PromiseState.Resolved, all.State);
             Assert.Equal(new[] { 0.5f / 3, 2.5f / 3 }, progress);
 
             var x = new PageLoader(); var y = new PageLoader();
             var allFails = (PageLoader)PageLoader.All(new IPromise2[] { x, y });
-            x.BCCCBACDCBCBCBDCBDAACBC(new Exception("first"));
-            y.BCCCBACDCBCBCBDCBDAACBC(new Exception("second"));
+            x.Reject(new Exception("first"));
+            y.Reject(new Exception("second"));
             Exception error = null;
             allFails.Catch(e => error = e).Done();
             Assert.Equal("first", error.Message);
 
             var r1 = new PageLoader(); var r2 = new PageLoader();
             var race = (PageLoader)PageLoader.Race(new IPromise2[] { r1, r2 });
-            r2.DBCDBCDADADDDDDDACABADD();
-            r1.BCCCBACDCBCBCBDCBDAACBC(new Exception("late"));
+            r2.Resolve();
+            r1.Reject(new Exception("late"));
             Assert.Equal(PromiseState.Resolved, race.State);
 
             var n1 = new PageLoader(); var n2 = new PageLoader();
             var any = (PageLoader)PageLoader.Any(new IPromise2[] { n1, n2 });
-            n1.BCCCBACDCBCBCBDCBDAACBC(new Exception("one"));
+            n1.Reject(new Exception("one"));
             Assert.Equal(PromiseState.Pending, any.State);
-            n2.DBCDBCDADADDDDDDACABADD();
+            n2.Resolve();
             Assert.Equal(PromiseState.Resolved, any.State);
 
             var steps = new List<string>();
@@ -113,9 +113,9 @@ namespace Game.Tests
             var sequence = (PageLoader)PageLoader.Sequence(Enumerable.Range(0, 2).Select(i => (Func<IPromise2>)(() => { steps.Add("start " + i); return pending[i]; })));
             sequence.Progress(v => steps.Add("progress " + v));
             Assert.Equal(new[] { "start 0" }, steps);
-            pending[0].CACBAAADCBDCADCDBADCCDC(0.5f);
-            pending[0].DBCDBCDADADDDDDDACABADD();
-            pending[1].DBCDBCDADADDDDDDACABADD();
+            pending[0].ReportProgress(0.5f);
+            pending[0].Resolve();
+            pending[1].Resolve();
             Assert.Equal(new[] { "start 0", "progress 0.25", "progress 0.5", "start 1" }, steps);
             Assert.Equal(PromiseState.Resolved, sequence.State);
         }
@@ -185,13 +185,13 @@ namespace Game.Tests
             {
                 var untyped = new PageLoader();
                 untyped.Then(() => { }).Done();
-                untyped.BCCCBACDCBCBCBDCBDAACBC(new Exception("untyped"));
+                untyped.Reject(new Exception("untyped"));
                 var typed = new Promise<int>();
                 typed.Done();
                 typed.Reject(new Exception("typed"));
                 var handled = new PageLoader();
                 handled.Catch(e => { }).Done();
-                handled.BCCCBACDCBCBCBDCBDAACBC(new Exception("handled"));
+                handled.Reject(new Exception("handled"));
             }
             finally
             {
@@ -207,7 +207,7 @@ namespace Game.Tests
             var source = new PageLoader();
             int bridged = 0;
             source.Then(() => Promise<int>.Resolved(1), e => Promise<int>.Resolved(-1)).Then(v => bridged = v).Done();
-            source.BCCCBACDCBCBCBDCBDAACBC(new Exception("recover"));
+            source.Reject(new Exception("recover"));
             Assert.Equal(-1, bridged);
 
             var typed = new Promise<int>();
@@ -219,8 +219,8 @@ namespace Game.Tests
             var failed = new PageLoader();
             var next = new PageLoader();
             var continued = (PageLoader)failed.ContinueWith(() => next);
-            failed.BCCCBACDCBCBCBDCBDAACBC(new Exception("ignored"));
-            next.DBCDBCDADADDDDDDACABADD();
+            failed.Reject(new Exception("ignored"));
+            next.Resolve();
             Assert.Equal(PromiseState.Resolved, continued.State);
             int after = 0;
             var typedFailed = new Promise<int>();
