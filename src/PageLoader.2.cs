@@ -1,8 +1,8 @@
 /*
  * Routes callbacks from chained loading operations back to an owning PageLoader. Each ChainStart
  * method calls Factory to get a further operation, gives it a float callback through
- * BDCACBDAADCBDACBBDBCCAA, then gives the result a no-argument callback and an Exception callback
- * through DDDADBCBBCDBCACACDACABB. When Factory is null, it advances Owner at once instead. The
+ * Progress, then gives the result a no-argument callback and an Exception callback
+ * through Subscribe. When Factory is null, it advances Owner at once instead. The
  * other methods are those callbacks: floats go to Owner.NotifyValueStep or Owner.NotifyValue,
  * success goes to Owner.ExecuteNext or Owner.ExecuteCompletion, and failures go to
  * Owner.HandleFailure, Owner.FailWith or Owner.FailWithSecondary. The Handled variants call
@@ -150,10 +150,10 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
             // finishes at once.
             if (Factory != null)
             {
-                // The order is fixed by the calls: BDCACBDAADCBDACBBDBCCAA takes the float
-                // callback and returns the object on which DDDADBCBBCDBCACACDACABB registers the
+                // The order is fixed by the calls: Progress takes the float
+                // callback and returns the object on which Subscribe registers the
                 // success and Exception callbacks. Factory is called once per ChainStart call.
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardProgressToOwnerStep).DDDADBCBBCDBCACACDACABB(ACCDBCDACADABBBCBCCCADC, FailDirect2);
+                Factory().Progress(ForwardProgressToOwnerStep).Subscribe(ACCDBCDACADABBBCBCCCADC, FailDirect2);
             }
             else
             {
@@ -172,7 +172,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(DCDDBBBBCAABBBCDDDBBBCA).DDDADBCBBCDBCACACDACABB(FinishDirect4, FailDirect4);
+                Factory().Progress(DCDDBBBBCAABBBCDDDBBBCA).Subscribe(FinishDirect4, FailDirect4);
             }
             else
             {
@@ -191,7 +191,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
             {
                 // A failure here reaches Owner.FailWith through CancelDirect6 without
                 // ErrorHandler; progress goes through ForwardProgress2 to NotifyValueStep.
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardProgress2).DDDADBCBBCDBCACACDACABB(FinishDirect8, CancelDirect6);
+                Factory().Progress(ForwardProgress2).Subscribe(FinishDirect8, CancelDirect6);
             }
             else
             {
@@ -212,7 +212,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(CACCAADCACBADBBBDACBACD).DDDADBCBBCDBCACACDACABB(StartDirect6, DABACCCDDAADBDADDDCBADB);
+                Factory().Progress(CACCAADCACBADBBBDACBACD).Subscribe(StartDirect6, DABACCCDDAADBDADDDCBADB);
             }
             else
             {
@@ -267,7 +267,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardProgressToOwnerStep).DDDADBCBBCDBCACACDACABB(BBDCBBAACDADACABABBACBC, CCCDCBBDBDACABBBDCDAABA);
+                Factory().Progress(ForwardProgressToOwnerStep).Subscribe(BBDCBBAACDADACABABBACBC, CCCDCBBDBDACABBBDCDAABA);
             }
             else
             {
@@ -297,7 +297,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardProgress5).DDDADBCBBCDBCACACDACABB(CompleteOwnerOnStart, CancelDirect4);
+                Factory().Progress(ForwardProgress5).Subscribe(CompleteOwnerOnStart, CancelDirect4);
             }
             else
             {
@@ -332,7 +332,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardProgressToOwnerStep).DDDADBCBBCDBCACACDACABB(CompleteOwnerOnFinish, ForwardFaultToOwnerOnRelease);
+                Factory().Progress(ForwardProgressToOwnerStep).Subscribe(CompleteOwnerOnFinish, ForwardFaultToOwnerOnRelease);
             }
             else
             {
@@ -365,7 +365,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
             {
                 // RejectDirect1 receives failures, so an error from this operation reaches
                 // FailWithSecondary without ErrorHandler; success goes to ResetOwner.
-                Factory().BDCACBDAADCBDACBBDBCCAA(CCBBBADADCCCDDDBBACBCDA).DDDADBCBBCDBCACACDACABB(ResetOwner, RejectDirect1);
+                Factory().Progress(CCBBBADADCCCDDDBBACBCDA).Subscribe(ResetOwner, RejectDirect1);
             }
             else
             {
@@ -442,7 +442,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(DBDBBCCDABCBCADCADBDDBC).DDDADBCBBCDBCACACDACABB(StartDirect4, AACACAADBCACCADDBBBCADD);
+                Factory().Progress(DBDBBCCDABCBCADCADBDDBC).Subscribe(StartDirect4, AACACAADBCACCADDBBBCADD);
             }
             else
             {
@@ -472,7 +472,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardValue5).DDDADBCBBCDBCACACDACABB(FinishDirect3, ABBBBADCACBABDAAAAACADA);
+                Factory().Progress(ForwardValue5).Subscribe(FinishDirect3, ABBBBADCACBABDAAAAACADA);
             }
             else
             {
@@ -493,7 +493,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ACDABACDCCBBDDDABADACCB).DDDADBCBBCDBCACACDACABB(StartDirect1, DABACCCDDAADBDADDDCBADB);
+                Factory().Progress(ACDABACDCCBBDDDABADACCB).Subscribe(StartDirect1, DABACCCDDAADBDADDDCBADB);
             }
             else
             {
@@ -509,7 +509,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardValue5).DDDADBCBBCDBCACACDACABB(ACCDBCDACADABBBCBCCCADC, ABDBCADBACDADDADCBDCBBD);
+                Factory().Progress(ForwardValue5).Subscribe(ACCDBCDACADABBBCBCCCADC, ABDBCADBACDADDADCBDCBBD);
             }
             else
             {
@@ -565,7 +565,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardValue5).DDDADBCBBCDBCACACDACABB(StartDirect4, DABACCCDDAADBDADDDCBADB);
+                Factory().Progress(ForwardValue5).Subscribe(StartDirect4, DABACCCDDAADBDADDDCBADB);
             }
             else
             {
@@ -591,7 +591,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(CAADAAADCACBBADBBDADCDB).DDDADBCBBCDBCACACDACABB(DDBAAAADBBBCDBDDBCCBDCD, ACAABBABCDCBBBBAACCCCDB);
+                Factory().Progress(CAADAAADCACBBADBBDADCDB).Subscribe(DDBAAAADBBBCDBDDBCCBDCD, ACAABBABCDCBBBBAACCCCDB);
             }
             else
             {
@@ -673,7 +673,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(DCDDBBBBCAABBBCDDDBBBCA).DDDADBCBBCDBCACACDACABB(ACCDBCDACADABBBCBCCCADC, RejectDirect7);
+                Factory().Progress(DCDDBBBBCAABBBCDDDBBBCA).Subscribe(ACCDBCDACADABBBCBCCCADC, RejectDirect7);
             }
             else
             {
@@ -709,7 +709,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardProgress5).DDDADBCBBCDBCACACDACABB(StartDirect3, RejectDirect2);
+                Factory().Progress(ForwardProgress5).Subscribe(StartDirect3, RejectDirect2);
             }
             else
             {
@@ -725,7 +725,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().BDCACBDAADCBDACBBDBCCAA(ForwardValue5).DDDADBCBBCDBCACACDACABB(FinishDirect1, CCACABDAABBABCADCBABABB);
+                Factory().Progress(ForwardValue5).Subscribe(FinishDirect1, CCACABDAABBABCADCBABABB);
             }
             else
             {

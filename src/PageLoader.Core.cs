@@ -143,10 +143,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return this;
     }
 
-    public IPromise2 BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress) => Progress(onProgress);
-
     /// <summary>Registers both handlers directly; a throw in either is reported as unhandled.</summary>
-    public void DDDADBCBBCDBCACACDACABB(Action onResolved, Action<Exception> onRejected)
+    public void Subscribe(Action onResolved, Action<Exception> onRejected)
     {
         PageLoader owner = new PageLoader();
         AddHandlers(onResolved, onRejected, owner);
@@ -185,8 +183,6 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         AddProgressHandler(signaler.ForwardValueOne_00, result);
         return result;
     }
-
-    public IPromise2 BBAACDCADCCDCDBCDDAAADA(Action<Exception> onRejected) => Catch(onRejected);
 
     /// <summary>Runs onComplete once whether this promise resolves or rejects.</summary>
     public IPromise2 Finally(Action onComplete)
@@ -232,8 +228,6 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         Catch(ex => ReportUnhandled(this, ex));
     }
 
-    public void CBBCABBCADBDBADCDCCDCAA() => Done();
-
     internal static void ReportUnhandled(object sender, Exception ex)
     {
         UnhandledException?.Invoke(sender, new ErrorEventArgs(ex));
@@ -277,7 +271,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         List<Exception> errors = new List<Exception>();
         foreach (IPromise2 promise in all)
         {
-            promise.DDDADBCBBCDBCACACDACABB(
+            promise.Subscribe(
                 () => { if (result.State == 0) result.Resolve(); },
                 ex => { errors.Add(ex); if (errors.Count == all.Length && result.State == 0) result.Reject(new AggregateException(errors)); });
         }
@@ -295,7 +289,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             previous = scope.Step(previous, all[i], i);
         }
-        previous.DDDADBCBBCDBCACACDACABB(result.Resolve, result.Reject);
+        previous.Subscribe(result.Resolve, result.Reject);
         return result;
     }
 }

@@ -21,10 +21,10 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             ChildHandlers handlers = new ChildHandlers();
             handlers.Owner = this;
             handlers.ChildIndex = childIndex;
-            child.BDCACBDAADCBDACBBDBCCAA(new Action<float>(handlers.Report1))
-                .DDDADBCBBCDBCACACDACABB(new Action<PromisedT>(handlers.Resolve))
-                .BBAACDCADCCDCDBCDDAAADA(new Action<Exception>(handlers.Reject12))
-                .CBBCABBCADBDBADCDCCDCAA();
+            child.Progress(new Action<float>(handlers.Report1))
+                .Subscribe(new Action<PromisedT>(handlers.Resolve))
+                .Catch(new Action<Exception>(handlers.Reject12))
+                .Done();
         }
 
         private sealed partial class ChildHandlers

@@ -98,8 +98,6 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         return this;
     }
 
-    public PromiseBase<PromisedT> BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress) => Progress(onProgress);
-
     public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved) => Then(onResolved, null);
 
     public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected)
@@ -120,7 +118,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         return result;
     }
 
-    public IPromise2 DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved) => Then(onResolved);
+    public IPromise2 Subscribe(Action<PromisedT> onResolved) => Then(onResolved);
 
     /// <summary>Runs the handler on a rejection and resolves the untyped result, so the chain goes on.</summary>
     public IPromise2 Catch(Action<Exception> onRejected)
@@ -167,7 +165,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         owner.Done();
     }
 
-    public void DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved, Action<Exception> onRejected) => Done(onResolved, onRejected);
+    public void Subscribe(Action<PromisedT> onResolved, Action<Exception> onRejected) => Done(onResolved, onRejected);
 
     /// <summary>Ends a chain: a rejection that reaches here is reported through PageLoader.UnhandledException.</summary>
     public void Done()

@@ -16,9 +16,7 @@ public interface IPromise2
     IPromise2 Then(Func<IPromise2> onResolved, Action<Exception> onRejected);
     PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected = null);
     IPromise2 Catch(Action<Exception> onRejected);
-    IPromise2 BBAACDCADCCDCDBCDDAAADA(Action<Exception> onRejected);
     IPromise2 Progress(Action<float> onProgress);
-    IPromise2 BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress);
     IPromise2 Finally(Action onComplete);
     IPromise2 ContinueWith(Func<IPromise2> onComplete);
     PromiseBase<ConvertedT> ContinueWith<ConvertedT>(Func<PromiseBase<ConvertedT>> onComplete);
@@ -27,8 +25,7 @@ public interface IPromise2
     IPromise2 ThenAny(Func<IEnumerable<IPromise2>> chain);
     PromiseBase<IEnumerable<ConvertedT>> ThenAll<ConvertedT>(Func<IEnumerable<PromiseBase<ConvertedT>>> chain);
     void Done();
-    void CBBCABBCADBDBADCDCCDCAA();
-    void DDDADBCBBCDBCACACDACABB(Action onResolved, Action<Exception> onRejected);
+    void Subscribe(Action onResolved, Action<Exception> onRejected);
 }
 
 public interface AnimationBehaviour : IBridgeHost
@@ -43,15 +40,14 @@ public interface PromiseBase<PromisedT>
     PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved, Func<Exception, PromiseBase<ConvertedT>> onRejected);
     PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, ConvertedT> transform);
     IPromise2 Then(Action<PromisedT> onResolved);
-    IPromise2 DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved);
+    IPromise2 Subscribe(Action<PromisedT> onResolved);
     IPromise2 Catch(Action<Exception> onRejected);
     PromiseBase<PromisedT> Progress(Action<float> onProgress);
-    PromiseBase<PromisedT> BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress);
     PromiseBase<PromisedT> Finally(Action onComplete);
     IPromise2 ContinueWith(Func<IPromise2> onComplete);
     PromiseBase<ConvertedT> ContinueWith<ConvertedT>(Func<PromiseBase<ConvertedT>> onComplete);
     void Done(Action<PromisedT> onResolved, Action<Exception> onRejected);
-    void DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved, Action<Exception> onRejected);
+    void Subscribe(Action<PromisedT> onResolved, Action<Exception> onRejected);
     void Done();
 }
 

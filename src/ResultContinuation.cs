@@ -74,13 +74,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     internal Func<Exception, PromiseBase<ConvertedT>> FaultHandler;
 
     /// <summary>
-    /// Calls ResultFactory, attaches ForwardProgressToOwner through BDCACBDAADCBDACBBDBCCAA, then
+    /// Calls ResultFactory, attaches ForwardProgressToOwner through Progress, then
     /// registers CompleteOwnerOnResult and ForwardFaultToOwner as the result and exception
     /// callbacks. Nothing here catches an exception thrown by ResultFactory, so it reaches the
     /// caller rather than Owner.
     /// </summary>
     internal void StartChain() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     /// <summary>
@@ -96,7 +96,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
       // The try covers both the handler call and the callback registration, so a handler that
       // throws X fails Owner with X and E is discarded.
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -113,7 +113,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -146,7 +146,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -163,7 +163,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -176,7 +176,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -189,11 +189,11 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// promises able to report to Owner.
     /// </summary>
     internal void RestartChain() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void RestartChainOnRetry() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void HandleFaultOnCancel(Exception exception) {
@@ -202,7 +202,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -230,7 +230,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void RestartChainOnResume() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void FailOwnerOnFault(Exception exception) {
@@ -238,7 +238,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void RestartChainOnSignal() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     /// <summary>
@@ -278,7 +278,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -323,7 +323,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -336,7 +336,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -344,7 +344,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void RestartChainOnRecover() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void CompleteOwnerOnResult(ConvertedT result) {
@@ -365,7 +365,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -382,7 +382,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -390,7 +390,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void RestartChainOnSkip() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void ForwardProgressOnSkip(float progress) {
@@ -403,7 +403,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
         this.Owner.Reject(ex);
@@ -411,7 +411,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     internal void RestartChainOnWait() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void ForwardProgressOnWait(float progress) {
@@ -422,7 +422,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// Same body as StartChain, like every other RestartChain method.
     /// </summary>
     internal void RestartChainOnYield() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
   }
 
@@ -471,7 +471,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// </summary>
     internal void StartChainWithHandlers() {
       if ((object)this.Factory != null) {
-        this.Factory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.BBDDBDCDDCBDBDDCCDCCADA)).DDDADBCBBCDBCACACDACABB(new Action(this.ACCDBCDACADABBBCBCCCADC), new Action<Exception>(this.DCBDDACBBBCCBCDBCAAACBC));
+        this.Factory().Progress(new Action<float>(this.BBDDBDCDDCBDBDDCCDCCADA)).Subscribe(new Action(this.ACCDBCDACADABBBCBCCCADC), new Action<Exception>(this.DCBDDACBBBCCBCDBCAAACBC));
       }
       else {
         this.Owner.ExecuteNext();
@@ -565,7 +565,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// </summary>
     internal void StartChainWithFloatHandler() {
       if ((object)this.Factory != null) {
-        this.Factory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.DADBDACDCABBCCCABBDDCCA)).DDDADBCBBCDBCACACDACABB(new Action(this.BDDBAABCDCDCDDDBDABBBDA), new Action<Exception>(this.ABBBBADCACBABDAAAAACADA));
+        this.Factory().Progress(new Action<float>(this.DADBDACDCABBCCCABBDDCCA)).Subscribe(new Action(this.BDDBAABCDCDCDDDBDABBBDA), new Action<Exception>(this.ABBBBADCACBABDAAAAACADA));
       }
       else {
         this.Owner.ExecuteNext();
