@@ -23,7 +23,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     public PromiseState State { get; private set; }
 
-    public int ACBCCCBADDDDBBBBADBCBAA => id;
+    public int Id => id;
 
     public static IPromise2 Resolved()
     {
@@ -50,7 +50,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         State = PromiseState.Rejected;
         foreach (ContinuationArgs handler in rejectHandlers)
         {
-            Invoke(() => handler.ACBDABCDDBDADDABBDACBCB(ex), handler.BCADDCADDADBCCDACABCADB);
+            Invoke(() => handler.Callback(ex), handler.Owner);
         }
         ClearHandlers();
     }
@@ -60,7 +60,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     {
         foreach (ValueContinuationArgs handler in progressHandlers.ToArray())
         {
-            Invoke(() => handler.ACBDABCDDBDADDABBDACBCB(progress), handler.BCADDCADDADBCCDACABCADB);
+            Invoke(() => handler.Callback(progress), handler.Owner);
         }
     }
 
@@ -117,7 +117,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         if (State == PromiseState.Pending)
         {
             resolveHandlers.Add(new RouteBinding { Handler = onResolved, Owner = owner });
-            rejectHandlers.Add(new ContinuationArgs { ACBDABCDDBDADDABBDACBCB = onRejected, BCADDCADDADBCCDACABCADB = owner });
+            rejectHandlers.Add(new ContinuationArgs { Callback = onRejected, Owner = owner });
         }
         else if (State == PromiseState.Resolved)
         {
@@ -133,7 +133,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     {
         if (State == PromiseState.Pending)
         {
-            progressHandlers.Add(new ValueContinuationArgs { ACBDABCDDBDADDABBDACBCB = onProgress, BCADDCADDADBCCDACABCADB = owner });
+            progressHandlers.Add(new ValueContinuationArgs { Callback = onProgress, Owner = owner });
         }
     }
 

@@ -38,7 +38,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         CurState = PromiseState.Resolved;
         foreach (ValueHandler handler in resolveHandlers)
         {
-            DABADAAABACAABBCAACDCDB(handler.Callback, handler.Owner, value);
+            InvokeHandler(handler.Callback, handler.Owner, value);
         }
         ClearHandlers();
     }
@@ -48,7 +48,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         PageLoader.RequirePending(CurState, "reject");
         rejection = ex;
         CurState = PromiseState.Rejected;
-        FaultRelay relay = new FaultRelay { ADCADCACDDBDBCBDAABDADB = this, BDDAABCDCBCBADCABAAAABD = ex };
+        FaultRelay relay = new FaultRelay { Owner = this, Error = ex };
         rejectHandlers.ForEach(relay.RelayError1);
         ClearHandlers();
     }
@@ -61,7 +61,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
     }
 
     /// <summary>Runs a handler with its value; a throw in it fails the handler's owner.</summary>
-    private void DABADAAABACAABBCAACDCDB<T>(Action<T> callback, IBridgeHost owner, T value)
+    private void InvokeHandler<T>(Action<T> callback, IBridgeHost owner, T value)
         => PageLoader.Invoke(() => callback(value), owner);
 
     private void ClearHandlers()
@@ -77,15 +77,15 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         if (CurState == PromiseState.Pending)
         {
             resolveHandlers.Add(new ValueHandler { Callback = onResolved, Owner = owner });
-            rejectHandlers.Add(new ContinuationArgs { ACBDABCDDBDADDABBDACBCB = onRejected, BCADDCADDADBCCDACABCADB = owner });
+            rejectHandlers.Add(new ContinuationArgs { Callback = onRejected, Owner = owner });
         }
         else if (CurState == PromiseState.Resolved)
         {
-            DABADAAABACAABBCAACDCDB(onResolved, owner, resolveValue);
+            InvokeHandler(onResolved, owner, resolveValue);
         }
         else
         {
-            DABADAAABACAABBCAACDCDB(onRejected, owner, rejection);
+            InvokeHandler(onRejected, owner, rejection);
         }
     }
 
@@ -93,7 +93,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
     {
         if (CurState == PromiseState.Pending)
         {
-            progressHandlers.Add(new ValueContinuationArgs { ACBDABCDDBDADDABBDACBCB = onProgress, BCADDCADDADBCCDACABCADB = this });
+            progressHandlers.Add(new ValueContinuationArgs { Callback = onProgress, Owner = this });
         }
         return this;
     }
@@ -214,8 +214,8 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     private sealed partial class FaultRelay
     {
-        internal Promise<PromisedT> ADCADCACDDBDBCBDAABDADB;
-        internal Exception BDDAABCDCBCBADCABAAAABD;
+        internal Promise<PromisedT> Owner;
+        internal Exception Error;
     }
 
     private sealed partial class ContinuationState<ConvertedT>

@@ -2,7 +2,7 @@
  * Nested helper classes of the generic Promise route failures and progress values onward through
  * small methods that each take one argument, either a continuation-argument object or a plain
  * value. FaultRelay and ProgressRelay pass two members of their argument, plus a third value, to a
- * generic DABADAAABACAABBCAACDCDB call. FaultRelay makes that call on ADCADCACDDBDBCBDAABDADB with
+ * generic InvokeHandler call. FaultRelay makes that call on Owner with
  * Exception as the type argument, and ProgressRelay makes it on its owning promise with float.
  * CallbackRunner holds a PageLoader and an error callback. Its handlers run the callback, then
  * notify the loader, and send any exception raised along the way to a loader method instead of
@@ -13,49 +13,49 @@ using System;
 public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<PromisedT>, IChainable, IBridgeHost {
     private sealed partial class FaultRelay {
         /// <summary>
-        /// Passes args.ACBDABCDDBDADDABBDACBCB and args.BCADDCADDADBCCDACABCADB through unchanged,
-        /// with BDDAABCDCBCBADCABAAAABD as the third argument. Nothing on the relay is changed, so
+        /// Passes args.Callback and args.Owner through unchanged,
+        /// with Error as the third argument. Nothing on the relay is changed, so
         /// calling it twice with the same args passes the same three values twice.
         /// </summary>
         internal void RelayError1(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         /// <summary>
         /// The body matches RelayError1 exactly, and the numbered variants differ only in name. An
         /// edit meant for all of them has to be repeated in each of the ten.
         /// </summary>
         internal void RelayError2(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         internal void RelayError3(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         internal void RelayError4(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         /// <summary>
         /// Same call as the other RelayError methods, with Exception fixed as the type argument.
         /// </summary>
         internal void RelayError5(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         internal void RelayError6(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         internal void RelayError7(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         internal void RelayError8(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         internal void RelayError9(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
         /// <summary>
         /// Last of the ten identical variants.
         /// </summary>
         internal void RelayError10(ContinuationArgs args) {
-            ADCADCACDDBDBCBDAABDADB.DABADAAABACAABBCAACDCDB<System.Exception>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, BDDAABCDCBCBADCABAAAABD);
+            Owner.InvokeHandler<System.Exception>(args.Callback, args.Owner, Error);
         }
     }
     /// <summary>
@@ -76,60 +76,60 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         /// <summary>
         /// The call goes to the Owner instance, so the promise that receives the value is whichever
         /// one Owner names at call time. Example: with Progress at 0.5f, this passes
-        /// args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB and 0.5f.
+        /// args.Callback, args.Owner and 0.5f.
         /// </summary>
         internal void RelayProgress1(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress2(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress3(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress4(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         /// <summary>
         /// Same body as RelayProgress1, and the same applies to all sixteen variants.
         /// </summary>
         internal void RelayProgress5(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress6(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress7(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress8(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress9(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress10(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress11(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress12(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress13(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress14(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress15(ValueContinuationArgs args) {
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
         internal void RelayProgress16(ValueContinuationArgs args) {
             // Last of the sixteen identical relays. An edit meant for all of them must be repeated
             // in each.
-            Owner.DABADAAABACAABBCAACDCDB<float>(args.ACBDABCDDBDADDABBDACBCB, args.BCADDCADDADBCCDACABCADB, Progress);
+            Owner.InvokeHandler<float>(args.Callback, args.Owner, Progress);
         }
     }
     private sealed partial class CallbackRunner {

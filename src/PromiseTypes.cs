@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 public interface IPromise2
 {
-    int ACBCCCBADDDDBBBBADBCBAA { get; }
+    int Id { get; }
     IPromise2 Then(Action onResolved);
     IPromise2 Then(Action onResolved, Action<Exception> onRejected);
     IPromise2 Then(Func<IPromise2> onResolved);
@@ -30,7 +30,7 @@ public interface IPromise2
 
 public interface AnimationBehaviour : IBridgeHost
 {
-    int ACBCCCBADDDDBBBBADBCBAA { get; }
+    int Id { get; }
     void Resolve();
 }
 
@@ -74,15 +74,15 @@ public enum PromiseState
 /// <summary>A stored rejection handler and the promise a throw in it fails.</summary>
 public struct ContinuationArgs
 {
-    public Action<Exception> ACBDABCDDBDADDABBDACBCB;
-    public IBridgeHost BCADDCADDADBCCDACABCADB;
+    public Action<Exception> Callback;
+    public IBridgeHost Owner;
 }
 
 /// <summary>A stored progress handler and the promise a throw in it fails.</summary>
 public struct ValueContinuationArgs
 {
-    public Action<float> ACBDABCDDBDADDABBDACBCB;
-    public IBridgeHost BCADDCADDADBCCDACABCADB;
+    public Action<float> Callback;
+    public IBridgeHost Owner;
 }
 
 public class Pair<T1, T2>

@@ -5,7 +5,7 @@
  * clock forward and walk the list from the head, refreshing each entry's Row with its elapsed time
  * and frame count before calling its condition. An entry leaves the list once its condition
  * returns true or throws, after its promise has been told which. The Fail and Fault methods find
- * an entry by its promise's ACBCCCBADDDDBBBBADBCBAA value and fail it with a PromiseException.
+ * an entry by its promise's Id value and fail it with a PromiseException.
  * Every member reads and writes the same list and clock fields, and none of them takes a lock.
  */
 using System;
@@ -362,7 +362,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 
 	/// <summary>
 	/// Linear scan from the head that returns the first entry whose promise has an
-	/// ACBCCCBADDDDBBBBADBCBAA equal to the argument's. It matches by Equals, not by reference, and
+	/// Id equal to the argument's. It matches by Equals, not by reference, and
 	/// returns null when the list is empty or nothing matches. On a non-empty list, a null promise
 	/// throws NullReferenceException. The other Find helpers repeat this body.
 	/// </summary>
@@ -370,7 +370,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.ACBCCCBADDDDBBBBADBCBAA.Equals(promise.ACBCCCBADDDDBBBBADBCBAA))
+			if (node.Value.Group.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -537,7 +537,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.ACBCCCBADDDDBBBBADBCBAA.Equals(promise.ACBCCCBADDDDBBBBADBCBAA))
+			if (node.Value.Group.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -606,7 +606,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.ACBCCCBADDDDBBBBADBCBAA.Equals(promise.ACBCCCBADDDDBBBBADBCBAA))
+			if (node.Value.Group.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -725,7 +725,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.ACBCCCBADDDDBBBBADBCBAA.Equals(promise.ACBCCCBADDDDBBBBADBCBAA))
+			if (node.Value.Group.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -740,7 +740,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.ACBCCCBADDDDBBBBADBCBAA.Equals(promise.ACBCCCBADDDDBBBBADBCBAA))
+			if (node.Value.Group.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -755,7 +755,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.ACBCCCBADDDDBBBBADBCBAA.Equals(promise.ACBCCCBADDDDBBBBADBCBAA))
+			if (node.Value.Group.Id.Equals(promise.Id))
 			{
 				return node;
 			}
