@@ -1,6 +1,6 @@
 /*
  * Builds combined promises and wires per-operation callbacks for PageLoader.
- * SequenceSourceResolver takes the sequence produced by CBACAADDACABACDAACADBBD and turns it into
+ * SequenceSourceResolver takes the sequence produced by SourceFactory and turns it into
  * one promise through PageLoader.All or PageLoader.Race. ConvertedSource does the same for typed
  * promises through Promise<ConvertedT>.All. CallbackBinder handles one promise and its index per
  * call. It attaches a progress handler, a completion handler and a failure handler, all bound to a
@@ -19,26 +19,26 @@ using UnityEngine.SceneManagement;
 public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBridgeHost {
     private sealed partial class SequenceSourceResolver {
         /// <summary>
-        /// Invokes CBACAADDACABACDAACADBBD anew on every call, so each resolve combines a freshly
+        /// Invokes SourceFactory anew on every call, so each resolve combines a freshly
         /// produced sequence rather than a cached one. PageLoader.All decides how the members are
         /// merged into the returned promise.
         /// </summary>
         internal IPromise2 ResolveAll01() {
-            return PageLoader.All(CBACAADDACABACDAACADBBD.Invoke());
+            return PageLoader.All(SourceFactory.Invoke());
         }
         /// <summary>
         /// Uses the same source as ResolveAll01 but combines it with PageLoader.Race instead of
         /// All.
         /// </summary>
         internal IPromise2 ResolveRace01() {
-            return PageLoader.Race(CBACAADDACABACDAACADBBD.Invoke());
+            return PageLoader.Race(SourceFactory.Invoke());
         }
         /// <summary>
         /// Has exactly the same body as ResolveRace01, so both return a race over a newly invoked
         /// sequence.
         /// </summary>
         internal IPromise2 ResolveRace02() {
-            return PageLoader.Race(CBACAADDACABACDAACADBBD.Invoke());
+            return PageLoader.Race(SourceFactory.Invoke());
         }
         /// <summary>
         /// ResolveAll02, ResolveAll03 and ResolveAll04 repeat ResolveAll01's body exactly. Each
@@ -46,13 +46,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         /// happens once per call.
         /// </summary>
         internal IPromise2 ResolveAll02() {
-            return PageLoader.All(CBACAADDACABACDAACADBBD.Invoke());
+            return PageLoader.All(SourceFactory.Invoke());
         }
         internal IPromise2 ResolveAll03() {
-            return PageLoader.All(CBACAADDACABACDAACADBBD.Invoke());
+            return PageLoader.All(SourceFactory.Invoke());
         }
         internal IPromise2 ResolveAll04() {
-            return PageLoader.All(CBACAADDACABACDAACADBBD.Invoke());
+            return PageLoader.All(SourceFactory.Invoke());
         }
     }
     /// <summary>

@@ -66,17 +66,17 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     internal void ExecuteNext() => Resolve();
     internal void ExecuteCompletion() => Resolve();
-    internal void DBBCCCCCAADDBBCCDBCDBBB() => Resolve();
+    internal void ResolveHandled() => Resolve();
     internal void Complete() => Resolve();
     internal void FailWith(Exception ex) => Reject(ex);
     internal void FailWithSecondary(Exception ex) => Reject(ex);
     internal void HandleFailure(Exception ex) => Reject(ex);
-    internal void DCABABACBAACACBADDDDAAD(Exception ex) => Reject(ex);
-    internal void DDDDBBBCABCADDDABBBDADA(Exception ex) => Reject(ex);
+    internal void RejectHandlerError(Exception ex) => Reject(ex);
+    internal void FailHandlerError(Exception ex) => Reject(ex);
     internal void Fail() => Reject(new PromiseException());
     internal void NotifyValue(float progress) => ReportProgress(progress);
     internal void NotifyValueStep(float progress) => ReportProgress(progress);
-    internal void CDCACCBABCACAACBBABCDAD(float progress) => ReportProgress(progress);
+    internal void ReportForwardedProgress(float progress) => ReportProgress(progress);
     internal PromiseState GetState() => State;
     internal PromiseState GetStatus() => State;
     internal PromiseState ReadState() => State;

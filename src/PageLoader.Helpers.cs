@@ -23,7 +23,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     private sealed partial class SequenceSourceResolver
     {
-        internal Func<IEnumerable<IPromise2>> CBACAADDACABACDAACADBBD;
+        internal Func<IEnumerable<IPromise2>> SourceFactory;
     }
 
     private sealed partial class LoadScope

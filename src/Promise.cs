@@ -145,23 +145,23 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         /// </summary>
         internal System.Action<System.Exception> ErrorHandler;
         /// <summary>
-        /// The callback runs first, then DBBCCCCCAADDBBCCDBCDBBB, and the follow-up runs only if
+        /// The callback runs first, then ResolveHandled, and the follow-up runs only if
         /// the callback returns normally. Example: if the callback throws
-        /// InvalidOperationException, DBBCCCCCAADDBBCCDBCDBBB is skipped and
-        /// DCABABACBAACACBADDDDAAD receives that exception.
+        /// InvalidOperationException, ResolveHandled is skipped and
+        /// RejectHandlerError receives that exception.
         /// </summary>
         internal void HandleError1(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
                 // This call is inside the try as well. An exception it raises is caught and handed
-                // to DCABABACBAACACBADDDDAAD, so the loader can be told of a failure even after
+                // to RejectHandlerError, so the loader can be told of a failure even after
                 // the callback succeeded.
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
                 // Only the caught exception is passed here, not the error that HandleError1 was
                 // given.
-                Owner.DCABABACBAACACBADDDDAAD(ex);
+                Owner.RejectHandlerError(ex);
             }
         }
         /// <summary>
@@ -194,17 +194,17 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             Owner.ReportProgress(progress);
         }
         /// <summary>
-        /// Same follow-up as HandleError1 but sends failures to DDDDBBBCABCADDDABBBDADA. The
+        /// Same follow-up as HandleError1 but sends failures to FailHandlerError. The
         /// handlers differ only in which follow-up and which failure method they pair, so choose by
         /// that pair, not by number.
         /// </summary>
         internal void HandleError3(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
-                Owner.DDDDBBBCABCADDDABBBDADA(ex);
+                Owner.FailHandlerError(ex);
             }
         }
         internal void HandleError4(System.Exception error) {
@@ -217,11 +217,11 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             }
         }
         /// <summary>
-        /// Sends to CDCACCBABCACAACBBABCDAD, the second of the two progress targets the forwarders
+        /// Sends to ReportForwardedProgress, the second of the two progress targets the forwarders
         /// split between.
         /// </summary>
         internal void ForwardProgress4(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         /// <summary>
         /// Same pairing as HandleError2 and HandleError4.
@@ -236,20 +236,20 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             }
         }
         /// <summary>
-        /// Pairs DBBCCCCCAADDBBCCDBCDBBB with Reject, a combination not used by
+        /// Pairs ResolveHandled with Reject, a combination not used by
         /// the first five handlers.
         /// </summary>
         internal void HandleError6(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
                 Owner.Reject(ex);
             }
         }
         internal void ForwardProgress5(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         /// <summary>
         /// Same pairing as HandleError3.
@@ -257,29 +257,29 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError7(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
-                Owner.DDDDBBBCABCADDDABBBDADA(ex);
+                Owner.FailHandlerError(ex);
             }
         }
         internal void HandleError8(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
-                Owner.DDDDBBBCABCADDDABBBDADA(ex);
+                Owner.FailHandlerError(ex);
             }
         }
         internal void ForwardProgress6(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         internal void ForwardProgress7(float progress) {
             Owner.ReportProgress(progress);
         }
         /// <summary>
-        /// Pairs Resolve with DCABABACBAACACBADDDDAAD as the failure target.
+        /// Pairs Resolve with RejectHandlerError as the failure target.
         /// </summary>
         internal void HandleError9(System.Exception error) {
             try {
@@ -287,17 +287,17 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
                 Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.DCABABACBAACACBADDDDAAD(ex);
+                Owner.RejectHandlerError(ex);
             }
         }
         internal void ForwardProgress8(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         internal void ForwardProgress9(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         /// <summary>
-        /// Pairs Resolve with DDDDBBBCABCADDDABBBDADA. All six follow-up and
+        /// Pairs Resolve with FailHandlerError. All six follow-up and
         /// failure combinations appear among the handlers.
         /// </summary>
         internal void HandleError10(System.Exception error) {
@@ -306,7 +306,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
                 Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.DDDDBBBCABCADDDABBBDADA(ex);
+                Owner.FailHandlerError(ex);
             }
         }
         /// <summary>
@@ -324,20 +324,20 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError11(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
-                Owner.DDDDBBBCABCADDDABBBDADA(ex);
+                Owner.FailHandlerError(ex);
             }
         }
         /// <summary>
-        /// ForwardProgress13 and 14 both go to CDCACCBABCACAACBBABCDAD.
+        /// ForwardProgress13 and 14 both go to ReportForwardedProgress.
         /// </summary>
         internal void ForwardProgress13(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         internal void ForwardProgress14(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         internal void ForwardProgress15(float progress) {
             Owner.ReportProgress(progress);
@@ -357,7 +357,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
                 Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.DDDDBBBCABCADDDABBBDADA(ex);
+                Owner.FailHandlerError(ex);
             }
         }
         internal void HandleError14(System.Exception error) {
@@ -366,20 +366,20 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
                 Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.DCABABACBAACACBADDDDAAD(ex);
+                Owner.RejectHandlerError(ex);
             }
         }
         internal void ForwardProgress16(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         /// <summary>
-        /// If the callback succeeds but DBBCCCCCAADDBBCCDBCDBBB throws, Reject
+        /// If the callback succeeds but ResolveHandled throws, Reject
         /// still receives that exception, since both calls share the try.
         /// </summary>
         internal void HandleError15(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
                 Owner.Reject(ex);
@@ -391,7 +391,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
                 Owner.Resolve();
             }
             catch(System.Exception ex) {
-                Owner.DDDDBBBCABCADDDABBBDADA(ex);
+                Owner.FailHandlerError(ex);
             }
         }
         internal void HandleError17(System.Exception error) {
@@ -415,10 +415,10 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError18(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
-                Owner.DCABABACBAACACBADDDDAAD(ex);
+                Owner.RejectHandlerError(ex);
             }
         }
         internal void HandleError19(System.Exception error) {
@@ -431,10 +431,10 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
             }
         }
         /// <summary>
-        /// Goes to CDCACCBABCACAACBBABCDAD, unlike ForwardProgress17 and 18.
+        /// Goes to ReportForwardedProgress, unlike ForwardProgress17 and 18.
         /// </summary>
         internal void ForwardProgress19(float progress) {
-            Owner.CDCACCBABCACAACBBABCDAD(progress);
+            Owner.ReportForwardedProgress(progress);
         }
         internal void HandleError20(System.Exception error) {
             try {
@@ -448,19 +448,19 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError21(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
-                Owner.DCABABACBAACACBADDDDAAD(ex);
+                Owner.RejectHandlerError(ex);
             }
         }
         internal void HandleError22(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
-                Owner.DDDDBBBCABCADDDABBBDADA(ex);
+                Owner.FailHandlerError(ex);
             }
         }
         internal void HandleError23(System.Exception error) {
@@ -479,7 +479,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         internal void HandleError24(System.Exception error) {
             try {
                 ErrorHandler.Invoke(error);
-                Owner.DBBCCCCCAADDBBCCDBCDBBB();
+                Owner.ResolveHandled();
             }
             catch(System.Exception ex) {
                 Owner.Reject(ex);
