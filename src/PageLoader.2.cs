@@ -141,7 +141,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
         /// <summary>
         /// Starts the next operation in the chain. Progress from it goes to
-        /// ForwardProgressToOwnerStep, success to ACCDBCDACADABBBCBCCCADC and failure to
+        /// ForwardProgressToOwnerStep, success to FinishDirect9 and failure to
         /// FailDirect2, so this step's failures skip ErrorHandler.
         /// </summary>
         internal void ChainStart1()
@@ -153,7 +153,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
                 // The order is fixed by the calls: Progress takes the float
                 // callback and returns the object on which Subscribe registers the
                 // success and Exception callbacks. Factory is called once per ChainStart call.
-                Factory().Progress(ForwardProgressToOwnerStep).Subscribe(ACCDBCDACADABBBCBCCCADC, FailDirect2);
+                Factory().Progress(ForwardProgressToOwnerStep).Subscribe(FinishDirect9, FailDirect2);
             }
             else
             {
@@ -165,14 +165,14 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         }
 
         /// <summary>
-        /// Same pattern as ChainStart1, with DCDDBBBBCAABBBCDDDBBBCA for floats, FinishDirect4
+        /// Same pattern as ChainStart1, with ForwardValue9 for floats, FinishDirect4
         /// (ExecuteNext) for success and FailDirect4 (HandleFailure) for failure.
         /// </summary>
         internal void ChainStart2()
         {
             if (Factory != null)
             {
-                Factory().Progress(DCDDBBBBCAABBBCDDDBBBCA).Subscribe(FinishDirect4, FailDirect4);
+                Factory().Progress(ForwardValue9).Subscribe(FinishDirect4, FailDirect4);
             }
             else
             {
@@ -212,7 +212,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().Progress(CACCAADCACBADBBBDACBACD).Subscribe(StartDirect6, DABACCCDDAADBDADDDCBADB);
+                Factory().Progress(ForwardValue10).Subscribe(StartDirect6, CancelDirect7);
             }
             else
             {
@@ -267,7 +267,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().Progress(ForwardProgressToOwnerStep).Subscribe(BBDCBBAACDADACABABBACBC, CCCDCBBDBDACABBBDCDAABA);
+                Factory().Progress(ForwardProgressToOwnerStep).Subscribe(FinishDirect10, CancelDirect8);
             }
             else
             {
@@ -365,7 +365,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
             {
                 // RejectDirect1 receives failures, so an error from this operation reaches
                 // FailWithSecondary without ErrorHandler; success goes to ResetOwner.
-                Factory().Progress(CCBBBADADCCCDDDBBACBCDA).Subscribe(ResetOwner, RejectDirect1);
+                Factory().Progress(ForwardValue11).Subscribe(ResetOwner, RejectDirect1);
             }
             else
             {
@@ -442,7 +442,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().Progress(DBDBBCCDABCBCADCADBDDBC).Subscribe(StartDirect4, AACACAADBCACCADDBBBCADD);
+                Factory().Progress(ForwardValue12).Subscribe(StartDirect4, CancelDirect9);
             }
             else
             {
@@ -472,7 +472,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().Progress(ForwardValue5).Subscribe(FinishDirect3, ABBBBADCACBABDAAAAACADA);
+                Factory().Progress(ForwardValue5).Subscribe(FinishDirect3, CancelDirect10);
             }
             else
             {
@@ -486,14 +486,14 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         }
 
         /// <summary>
-        /// Reuses DABACCCDDAADBDADDDCBADB as the failure callback, as ChainStart4 and ChainStart16
+        /// Reuses CancelDirect7 as the failure callback, as ChainStart4 and ChainStart16
         /// do, so these three steps report failures the same way.
         /// </summary>
         internal void ChainStart14()
         {
             if (Factory != null)
             {
-                Factory().Progress(ACDABACDCCBBDDDABADACCB).Subscribe(StartDirect1, DABACCCDDAADBDADDDCBADB);
+                Factory().Progress(ForwardValue13).Subscribe(StartDirect1, CancelDirect7);
             }
             else
             {
@@ -503,13 +503,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
         /// <summary>
         /// Like ChainStart1 in success callback and fallback, but values go to NotifyValue and
-        /// failures to ABDBCADBACDADDADCBDCBBD.
+        /// failures to CancelDirect11.
         /// </summary>
         internal void ChainStart15()
         {
             if (Factory != null)
             {
-                Factory().Progress(ForwardValue5).Subscribe(ACCDBCDACADABBBCBCCCADC, ABDBCADBACDADDADCBDCBBD);
+                Factory().Progress(ForwardValue5).Subscribe(FinishDirect9, CancelDirect11);
             }
             else
             {
@@ -565,7 +565,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().Progress(ForwardValue5).Subscribe(StartDirect4, DABACCCDDAADBDADDDCBADB);
+                Factory().Progress(ForwardValue5).Subscribe(StartDirect4, CancelDirect7);
             }
             else
             {
@@ -591,7 +591,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().Progress(CAADAAADCACBBADBBDADCDB).Subscribe(DDBAAAADBBBCDBDDBCCBDCD, ACAABBABCDCBBBBAACCCCDB);
+                Factory().Progress(ForwardValue14).Subscribe(FinishDirect11, CancelDirect12);
             }
             else
             {
@@ -673,7 +673,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             if (Factory != null)
             {
-                Factory().Progress(DCDDBBBBCAABBBCDDDBBBCA).Subscribe(ACCDBCDACADABBBCBCCCADC, RejectDirect7);
+                Factory().Progress(ForwardValue9).Subscribe(FinishDirect9, RejectDirect7);
             }
             else
             {
@@ -719,13 +719,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
         /// <summary>
         /// Values go to NotifyValue, success goes through FinishDirect1 to ExecuteNext, and
-        /// failures go to CCACABDAABBABCADCBABABB.
+        /// failures go to CancelDirect13.
         /// </summary>
         internal void ChainStart8()
         {
             if (Factory != null)
             {
-                Factory().Progress(ForwardValue5).Subscribe(FinishDirect1, CCACABDAABBABCADCBABABB);
+                Factory().Progress(ForwardValue5).Subscribe(FinishDirect1, CancelDirect13);
             }
             else
             {

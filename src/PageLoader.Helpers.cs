@@ -48,26 +48,26 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     private sealed partial class ContinuationState
     {
-        internal void DCDDBBBBCAABBBCDDDBBBCA(float value) { Owner.NotifyValue(value); }
-        internal void CACCAADCACBADBBBDACBACD(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
-        internal void CCBBBADADCCCDDDBBACBCDA(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
-        internal void DBDBBCCDABCBCADCADBDDBC(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
-        internal void ACDABACDCCBBDDDABADACCB(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
-        internal void CAADAAADCACBBADBBDADCDB(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
-        internal void BBDDBDCDDCBDBDDCCDCCADA(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
-        internal void DADBDACDCABBCCCABBDDCCA(float value) => DCDDBBBBCAABBBCDDDBBBCA(value);
-        internal void ACCDBCDACADABBBCBCCCADC() { Owner.ExecuteNext(); }
-        internal void BBDCBBAACDADACABABBACBC() => ACCDBCDACADABBBCBCCCADC();
-        internal void DDBAAAADBBBCDBDDBCCBDCD() => ACCDBCDACADABBBCBCCCADC();
-        internal void BDDBAABCDCDCDDDBDABBBDA() => ACCDBCDACADABBBCBCCCADC();
-        internal void DABACCCDDAADBDADDDCBADB(Exception exception) { Owner.FailWith(exception); }
-        internal void CCCDCBBDBDACABBBDCDAABA(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
-        internal void AACACAADBCACCADDBBBCADD(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
-        internal void ABBBBADCACBABDAAAAACADA(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
-        internal void ABDBCADBACDADDADCBDCBBD(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
-        internal void ACAABBABCDCBBBBAACCCCDB(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
-        internal void CCACABDAABBABCADCBABABB(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
-        internal void DCBDDACBBBCCBCDBCAAACBC(Exception exception) => DABACCCDDAADBDADDDCBADB(exception);
+        internal void ForwardValue9(float value) { Owner.NotifyValue(value); }
+        internal void ForwardValue10(float value) => ForwardValue9(value);
+        internal void ForwardValue11(float value) => ForwardValue9(value);
+        internal void ForwardValue12(float value) => ForwardValue9(value);
+        internal void ForwardValue13(float value) => ForwardValue9(value);
+        internal void ForwardValue14(float value) => ForwardValue9(value);
+        internal void ForwardValue15(float value) => ForwardValue9(value);
+        internal void ForwardValue16(float value) => ForwardValue9(value);
+        internal void FinishDirect9() { Owner.ExecuteNext(); }
+        internal void FinishDirect10() => FinishDirect9();
+        internal void FinishDirect11() => FinishDirect9();
+        internal void FinishDirect12() => FinishDirect9();
+        internal void CancelDirect7(Exception exception) { Owner.FailWith(exception); }
+        internal void CancelDirect8(Exception exception) => CancelDirect7(exception);
+        internal void CancelDirect9(Exception exception) => CancelDirect7(exception);
+        internal void CancelDirect10(Exception exception) => CancelDirect7(exception);
+        internal void CancelDirect11(Exception exception) => CancelDirect7(exception);
+        internal void CancelDirect12(Exception exception) => CancelDirect7(exception);
+        internal void CancelDirect13(Exception exception) => CancelDirect7(exception);
+        internal void CancelDirect14(Exception exception) => CancelDirect7(exception);
     }
 
     private sealed partial class CallbackBinder

@@ -465,13 +465,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     /// <summary>
     /// Example: with Factory null, no operation runs and the owner advances at once through
-    /// ExecuteNext. Otherwise the returned operation gets BBDDBDCDDCBDBDDCCDCCADA as its float
-    /// callback, ACCDBCDACADABBBCBCCCADC as its no-argument callback and DCBDDACBBBCCBCDBCAAACBC as
+    /// ExecuteNext. Otherwise the returned operation gets ForwardValue15 as its float
+    /// callback, FinishDirect9 as its no-argument callback and CancelDirect14 as
     /// its exception callback. An exception from Factory itself is not caught here.
     /// </summary>
     internal void StartChainWithHandlers() {
       if ((object)this.Factory != null) {
-        this.Factory().Progress(new Action<float>(this.BBDDBDCDDCBDBDDCCDCCADA)).Subscribe(new Action(this.ACCDBCDACADABBBCBCCCADC), new Action<Exception>(this.DCBDDACBBBCCBCDBCAAACBC));
+        this.Factory().Progress(new Action<float>(this.ForwardValue15)).Subscribe(new Action(this.FinishDirect9), new Action<Exception>(this.CancelDirect14));
       }
       else {
         this.Owner.ExecuteNext();
@@ -559,13 +559,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     /// <summary>
-    /// Same null-Factory fallback as StartChainWithHandlers, but binds DADBDACDCABBCCCABBDDCCA,
-    /// BDDBAABCDCDCDDDBDABBBDA and ABBBBADCACBABDAAAAACADA as the float, no-argument and exception
+    /// Same null-Factory fallback as StartChainWithHandlers, but binds ForwardValue16,
+    /// FinishDirect12 and CancelDirect10 as the float, no-argument and exception
     /// callbacks.
     /// </summary>
     internal void StartChainWithFloatHandler() {
       if ((object)this.Factory != null) {
-        this.Factory().Progress(new Action<float>(this.DADBDACDCABBCCCABBDDCCA)).Subscribe(new Action(this.BDDBAABCDCDCDDDBDABBBDA), new Action<Exception>(this.ABBBBADCACBABDAAAAACADA));
+        this.Factory().Progress(new Action<float>(this.ForwardValue16)).Subscribe(new Action(this.FinishDirect12), new Action<Exception>(this.CancelDirect10));
       }
       else {
         this.Owner.ExecuteNext();
