@@ -5,9 +5,9 @@
 public struct Row
 {
     /// <summary>Seconds since the entry was queued.</summary>
-    public float BDCBADBACCBCBACBAAAACCC;
+    public float ElapsedTime;
     /// <summary>Seconds since the entry's previous tick.</summary>
-    public float CBCCACDDAAAADAACDBCDBCA;
+    public float DeltaTime;
     /// <summary>Frames since the entry was queued.</summary>
-    public int CBDBDBDDADDADBDDBACDCDB;
+    public int ElapsedFrames;
 }

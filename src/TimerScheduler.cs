@@ -102,13 +102,13 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 			// Time since this entry's previous tick, because the Row still holds last tick's
 			// elapsed value here. For example, 0.75 now and 0.5 before give 0.25. This line must
 			// run before the next one overwrites that value.
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
 			// Stores this tick's elapsed value, both for the condition call below and for the
 			// delta computed on the next tick.
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
+			entry.Item.ElapsedTime = elapsed;
 			// Frames since queuing. For example, an entry queued at frame 10 reads 3 when
 			// currentFrame is 13.
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -204,9 +204,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -246,9 +246,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -284,9 +284,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -334,9 +334,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -408,9 +408,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -459,9 +459,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -573,9 +573,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -654,9 +654,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -776,9 +776,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -882,9 +882,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -921,9 +921,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -993,9 +993,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -1113,9 +1113,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -1152,9 +1152,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -1294,9 +1294,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -1409,9 +1409,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -1447,9 +1447,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -1497,9 +1497,9 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		{
 			FilterOptions entry = node.Value;
 			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.CBCCACDDAAAADAACDBCDBCA = elapsed - entry.Item.BDCBADBACCBCBACBAAAACCC;
-			entry.Item.BDCBADBACCBCBACBAAAACCC = elapsed;
-			entry.Item.CBDBDBDDADDADBDDBACDCDB = this.currentFrame - entry.Limit;
+			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.Item.ElapsedTime = elapsed;
+			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
 			bool result;
 			try
 			{
@@ -1541,7 +1541,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 
 	/// <summary>
 	/// Holds one threshold for a single entry. Its methods compare the entry's Row value
-	/// BDCBADBACCBCBACBAAAACCC, which the tick loop has just set to elapsed time, against that
+	/// ElapsedTime, which the tick loop has just set to elapsed time, against that
 	/// threshold.
 	/// </summary>
 	private sealed class ThresholdCapture
@@ -1551,7 +1551,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool ReachesCeiling(Row row)
 		{
-			return row.BDCBADBACCBCBACBAAAACCC >= this.threshold;
+			return row.ElapsedTime >= this.threshold;
 		}
 
 		/// <summary>
@@ -1560,7 +1560,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool TrailsLimit(Row row)
 		{
-			return !(row.BDCBADBACCBCBACBAAAACCC >= this.threshold);
+			return !(row.ElapsedTime >= this.threshold);
 		}
 
 		/// <summary>
@@ -1568,7 +1568,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool NotYetAtLimit(Row row)
 		{
-			return !(row.BDCBADBACCBCBACBAAAACCC >= this.threshold);
+			return !(row.ElapsedTime >= this.threshold);
 		}
 
 		/// <summary>
@@ -1576,7 +1576,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool ReachedBound(Row row)
 		{
-			return row.BDCBADBACCBCBACBAAAACCC >= this.threshold;
+			return row.ElapsedTime >= this.threshold;
 		}
 
 		/// <summary>
@@ -1584,7 +1584,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool ClearsBound(Row row)
 		{
-			return row.BDCBADBACCBCBACBAAAACCC >= this.threshold;
+			return row.ElapsedTime >= this.threshold;
 		}
 
 		/// <summary>
@@ -1592,7 +1592,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool CatchesBound(Row row)
 		{
-			return row.BDCBADBACCBCBACBAAAACCC >= this.threshold;
+			return row.ElapsedTime >= this.threshold;
 		}
 
 		/// <summary>
@@ -1600,7 +1600,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool AboveBound(Row row)
 		{
-			return row.BDCBADBACCBCBACBAAAACCC >= this.threshold;
+			return row.ElapsedTime >= this.threshold;
 		}
 
 		/// <summary>
@@ -1608,7 +1608,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool MeetsBound(Row row)
 		{
-			return row.BDCBADBACCBCBACBAAAACCC >= this.threshold;
+			return row.ElapsedTime >= this.threshold;
 		}
 
 		/// <summary>
@@ -1616,7 +1616,7 @@ public class TimerScheduler : DADCDCBDADADAACCDADABBD
 		/// </summary>
 		internal bool UnderBound(Row row)
 		{
-			return !(row.BDCBADBACCBCBACBAAAACCC >= this.threshold);
+			return !(row.ElapsedTime >= this.threshold);
 		}
 
 		/// <summary>

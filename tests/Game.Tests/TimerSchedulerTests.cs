@@ -32,8 +32,8 @@ namespace Game.Tests
             var timers = new TimerScheduler();
             var rows = new List<Row>();
             bool called = false;
-            var until = timers.WaitUntil(r => { called = true; rows.Add(r); return r.CBDBDBDDADDADBDDBACDCDB >= 2; });
-            var whileOpen = timers.WaitWhile(r => r.BDCBADBACCBCBACBAAAACCC < 0.5f);
+            var until = timers.WaitUntil(r => { called = true; rows.Add(r); return r.ElapsedFrames >= 2; });
+            var whileOpen = timers.WaitWhile(r => r.ElapsedTime < 0.5f);
             var error = new InvalidOperationException("condition");
             var failing = timers.WaitUntil(r => throw error);
             Exception seen = null;
@@ -50,9 +50,9 @@ namespace Game.Tests
             timers.AdvanceClock(0.5f);
             Assert.Equal(PromiseState.Resolved, StateOf(until));
 
-            Assert.Equal(new[] { 0.25f, 0.5f, 1f }, rows.ConvertAll(r => r.BDCBADBACCBCBACBAAAACCC));
-            Assert.Equal(new[] { 0.25f, 0.25f, 0.5f }, rows.ConvertAll(r => r.CBCCACDDAAAADAACDBCDBCA));
-            Assert.Equal(new[] { 1, 1, 2 }, rows.ConvertAll(r => r.CBDBDBDDADDADBDDBACDCDB));
+            Assert.Equal(new[] { 0.25f, 0.5f, 1f }, rows.ConvertAll(r => r.ElapsedTime));
+            Assert.Equal(new[] { 0.25f, 0.25f, 0.5f }, rows.ConvertAll(r => r.DeltaTime));
+            Assert.Equal(new[] { 1, 1, 2 }, rows.ConvertAll(r => r.ElapsedFrames));
         }
 
         // Job 3: a tick walks the queue in order, and an entry queued during the walk is reached in that walk.
