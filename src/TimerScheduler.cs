@@ -15,7 +15,7 @@ using System.Collections.Generic;
 /// Queuing never evaluates a condition. Even a condition that is already true waits until the next
 /// tick call, and it is measured from the time and frame held at the moment it was queued.
 /// </summary>
-public class TimerScheduler : DADCDCBDADADAACCDADABBD
+public class TimerScheduler : ITimerScheduler
 {
 	/// <summary>
 	/// Passes the caller's predicate through PredicateCapture.AcceptsItem to WaitUntil, so the

@@ -3,7 +3,7 @@
  */
 using System;
 
-public interface DADCDCBDADADAACCDADABBD
+public interface ITimerScheduler
 {
     IPromise2 WaitFor(float seconds);
     IPromise2 WaitUntil(Func<Row, bool> predicate);
