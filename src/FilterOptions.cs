@@ -7,8 +7,8 @@ using System;
 class FilterOptions
 {
     public Func < Row, bool > Predicate;
-    public float Weight;
-    public AnimationBehaviour Group;
-    public Row Item;
-    public int Limit;
+    public float StartTime;
+    public AnimationBehaviour Promise;
+    public Row TimeData;
+    public int StartFrame;
 }

@@ -33,7 +33,7 @@ public class TimerScheduler : ITimerScheduler
 
 	/// <summary>
 	/// Builds the general entry shape that every public enqueue method repeats: a new PageLoader as
-	/// the promise, the current time in Weight, the current frame in Limit and a default Row. A
+	/// the promise, the current time in StartTime, the current frame in StartFrame and a default Row. A
 	/// null predicate is accepted here. Its first Invoke then throws inside the tick loop's try,
 	/// and that fails the promise on the next tick.
 	/// </summary>
@@ -43,13 +43,13 @@ public class TimerScheduler : ITimerScheduler
 		FilterOptions entry = new FilterOptions();
 		// Start time for elapsed-time math. For example, an entry queued at currentTime 3.0 sees
 		// elapsed 0.5 once ticks have brought currentTime to 3.5.
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
 		// Start frame. The tick loop subtracts it from currentFrame, so the frame count starts at
 		// 0 for the entry.
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		// Appending at the tail keeps evaluation in queue order within a tick. An entry added
 		// while a tick is walking the list is reached later in that same walk.
 		this.waiting.AddLast(entry);
@@ -70,7 +70,7 @@ public class TimerScheduler : ITimerScheduler
 		}
 		// The message is built at call time by SealedMessageDecoder from the byte array. The
 		// promise is failed while its entry is still linked, and unlinking follows.
-		node.Value.Group.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 74, 38, 167, 14, 84, 249, 251, 33, 207, 67, 54, 144, 252, 179, 9, 125, 125, 82, 47, 165, 19, 8, 157, 116, 64, 249, 232, 181, 240, 188, 229, 221, 4, 133, 84, 148, 65, 37, 216, 170, 225, 23, 229, 147, 193, 248, 5, 36, 207, 1, 123, 247, 134, 16, 46, 20, 27, 203, 251, 102, 11, 17, 142, 201, 228, 40, 125, 89, 33, 88, 251, 78, 185, 164, 43, 49, 9, 133, 64, 155, 214, 100, 203, 41, 98, 248, 7, 132, 88, 168, 184, 4, 243, 10, 171, 132, 66, 86, 130, 216, 47, 14, 196, 160, 112, 222, 14, 150, 253, 42, 8, 114, 57, 74, 60, 168, 226, 154, 45, 180, 189, 180, 105, 20, 18, 181, 213, 74 }, false)));
+		node.Value.Promise.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 74, 38, 167, 14, 84, 249, 251, 33, 207, 67, 54, 144, 252, 179, 9, 125, 125, 82, 47, 165, 19, 8, 157, 116, 64, 249, 232, 181, 240, 188, 229, 221, 4, 133, 84, 148, 65, 37, 216, 170, 225, 23, 229, 147, 193, 248, 5, 36, 207, 1, 123, 247, 134, 16, 46, 20, 27, 203, 251, 102, 11, 17, 142, 201, 228, 40, 125, 89, 33, 88, 251, 78, 185, 164, 43, 49, 9, 133, 64, 155, 214, 100, 203, 41, 98, 248, 7, 132, 88, 168, 184, 4, 243, 10, 171, 132, 66, 86, 130, 216, 47, 14, 196, 160, 112, 222, 14, 150, 253, 42, 8, 114, 57, 74, 60, 168, 226, 154, 45, 180, 189, 180, 105, 20, 18, 181, 213, 74 }, false)));
 		// Removing by node needs no second search, and the node is known to be in this list
 		// because FindWaiting just returned it.
 		this.waiting.Remove(node);
@@ -96,31 +96,31 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			// Seconds since the entry was queued. For example, Weight 3.0 and currentTime 3.5 give
+			// Seconds since the entry was queued. For example, StartTime 3.0 and currentTime 3.5 give
 			// 0.5.
-			float elapsed = this.currentTime - entry.Weight;
+			float elapsed = this.currentTime - entry.StartTime;
 			// Time since this entry's previous tick, because the Row still holds last tick's
 			// elapsed value here. For example, 0.75 now and 0.5 before give 0.25. This line must
 			// run before the next one overwrites that value.
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
 			// Stores this tick's elapsed value, both for the condition call below and for the
 			// delta computed on the next tick.
-			entry.Item.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedTime = elapsed;
 			// Frames since queuing. For example, an entry queued at frame 10 reads 3 when
 			// currentFrame is 13.
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
 				// Only the condition call is guarded. A null Predicate also throws here and is
 				// handled by the catch like any other failure.
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
 				// The caught exception itself goes to the promise through Reject.
 				// The entry is not evaluated again.
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				// The helper unlinks the entry and returns its successor. The continue then skips
 				// the result check, because result was never assigned.
 				node = this.TakeNode(node);
@@ -130,7 +130,7 @@ public class TimerScheduler : ITimerScheduler
 			{
 				// The completion call sits outside the try. If it throws, the exception leaves the
 				// whole tick, the entry stays linked, and later entries are not visited this tick.
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				// Next is read only after the completion call has returned, so changes it made to
 				// the list further on are seen.
 				node = this.ClearNode(node);
@@ -203,24 +203,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.ReleaseNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.EvictNode(node);
 			}
 			else
@@ -245,24 +245,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.ClearNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.PopNode(node);
 			}
 			else
@@ -283,24 +283,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.ClearNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.UnlinkNode(node);
 			}
 			else
@@ -333,24 +333,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.DiscardNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.TakeNode(node);
 			}
 			else
@@ -370,7 +370,7 @@ public class TimerScheduler : ITimerScheduler
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.Id.Equals(promise.Id))
+			if (node.Value.Promise.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -386,11 +386,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -407,24 +407,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.UnlinkNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.EvictNode(node);
 			}
 			else
@@ -458,24 +458,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.PopNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.DetachNode(node);
 			}
 			else
@@ -504,11 +504,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -521,11 +521,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -537,7 +537,7 @@ public class TimerScheduler : ITimerScheduler
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.Id.Equals(promise.Id))
+			if (node.Value.Promise.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -552,11 +552,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -572,24 +572,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.UnlinkNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.UnlinkNode(node);
 			}
 			else
@@ -606,7 +606,7 @@ public class TimerScheduler : ITimerScheduler
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.Id.Equals(promise.Id))
+			if (node.Value.Promise.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -621,11 +621,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -653,24 +653,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.UnlinkNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.DiscardNode(node);
 			}
 			else
@@ -698,11 +698,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -725,7 +725,7 @@ public class TimerScheduler : ITimerScheduler
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.Id.Equals(promise.Id))
+			if (node.Value.Promise.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -740,7 +740,7 @@ public class TimerScheduler : ITimerScheduler
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.Id.Equals(promise.Id))
+			if (node.Value.Promise.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -755,7 +755,7 @@ public class TimerScheduler : ITimerScheduler
 	{
 		for (LinkedListNode<FilterOptions> node = this.waiting.First; node != null; node = node.Next)
 		{
-			if (node.Value.Group.Id.Equals(promise.Id))
+			if (node.Value.Promise.Id.Equals(promise.Id))
 			{
 				return node;
 			}
@@ -775,24 +775,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.TakeNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.ClearNode(node);
 			}
 			else
@@ -832,11 +832,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -860,11 +860,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -881,24 +881,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.RemoveNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.DropNode(node);
 			}
 			else
@@ -920,24 +920,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.EvictNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.DiscardNode(node);
 			}
 			else
@@ -992,24 +992,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.EvictNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.ReleaseNode(node);
 			}
 			else
@@ -1031,7 +1031,7 @@ public class TimerScheduler : ITimerScheduler
 		{
 			return true;
 		}
-		node.Value.Group.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 79, 216, 180, 80, 80, 7, 77, 179, 210, 195, 64, 222, 161, 198, 9, 27, 17, 121, 249, 84, 54, 162, 172, 140, 209, 145, 25, 216, 100, 214, 132, 201, 177, 38, 221, 94, 22, 170, 102, 244, 101, 125, 182, 226, 34, 232, 19, 163, 29, 133, 109, 253, 98, 177, 229, 240, 230, 20, 10, 209, 129, 188, 207, 216, 226, 191, 160, 108, 96, 25, 121, 40, 218, 147, 3, 70, 43, 234, 36, 230, 90, 247, 93, 33, 108, 166, 227, 253, 99, 29, 229, 48, 157, 152, 123, 171, 175, 69, 130, 163, 176, 177, 9, 251, 172, 131, 64, 185, 85, 163, 187, 33, 98, 45, 184, 223, 17, 174, 149, 236, 113, 193, 208, 112, 219, 105, 137, 82 }, false)));
+		node.Value.Promise.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 79, 216, 180, 80, 80, 7, 77, 179, 210, 195, 64, 222, 161, 198, 9, 27, 17, 121, 249, 84, 54, 162, 172, 140, 209, 145, 25, 216, 100, 214, 132, 201, 177, 38, 221, 94, 22, 170, 102, 244, 101, 125, 182, 226, 34, 232, 19, 163, 29, 133, 109, 253, 98, 177, 229, 240, 230, 20, 10, 209, 129, 188, 207, 216, 226, 191, 160, 108, 96, 25, 121, 40, 218, 147, 3, 70, 43, 234, 36, 230, 90, 247, 93, 33, 108, 166, 227, 253, 99, 29, 229, 48, 157, 152, 123, 171, 175, 69, 130, 163, 176, 177, 9, 251, 172, 131, 64, 185, 85, 163, 187, 33, 98, 45, 184, 223, 17, 174, 149, 236, 113, 193, 208, 112, 219, 105, 137, 82 }, false)));
 		this.waiting.Remove(node);
 		return false;
 	}
@@ -1058,7 +1058,7 @@ public class TimerScheduler : ITimerScheduler
 		{
 			return true;
 		}
-		node.Value.Group.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 107, 203, 127, 155, 74, 116, 174, 87, 170, 52, 26, 158, 254, 218, 252, 187, 116, 169, 131, 59, 90, 69, 199, 91, 251, 184, 127, 184, 92, 189, 179, 62, 251, 103, 236, 105, 102, 220, 20, 169, 6, 57, 146, 130, 226, 42, 171, 7, 37, 196, 225, 167, 5, 189, 99, 151, 125, 123, 152, 225, 91, 146, 1, 176, 27, 68, 17, 60, 92, 193, 44, 40, 155, 250, 199, 196, 224, 243, 49, 0, 17, 77, 23, 103, 232, 246, 181, 88, 151, 230, 22, 229, 167, 190, 77, 196, 94, 48, 158, 139, 229, 137, 93, 73, 17, 87, 12, 27, 30, 57, 87, 181, 91, 253, 102, 248, 173, 158, 61, 166, 104, 223, 83, 29, 82, 166, 91, 143 }, false)));
+		node.Value.Promise.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 107, 203, 127, 155, 74, 116, 174, 87, 170, 52, 26, 158, 254, 218, 252, 187, 116, 169, 131, 59, 90, 69, 199, 91, 251, 184, 127, 184, 92, 189, 179, 62, 251, 103, 236, 105, 102, 220, 20, 169, 6, 57, 146, 130, 226, 42, 171, 7, 37, 196, 225, 167, 5, 189, 99, 151, 125, 123, 152, 225, 91, 146, 1, 176, 27, 68, 17, 60, 92, 193, 44, 40, 155, 250, 199, 196, 224, 243, 49, 0, 17, 77, 23, 103, 232, 246, 181, 88, 151, 230, 22, 229, 167, 190, 77, 196, 94, 48, 158, 139, 229, 137, 93, 73, 17, 87, 12, 27, 30, 57, 87, 181, 91, 253, 102, 248, 173, 158, 61, 166, 104, 223, 83, 29, 82, 166, 91, 143 }, false)));
 		this.waiting.Remove(node);
 		return false;
 	}
@@ -1081,11 +1081,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -1112,24 +1112,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.PopNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.UnlinkNode(node);
 			}
 			else
@@ -1151,24 +1151,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.DetachNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.RemoveNode(node);
 			}
 			else
@@ -1196,11 +1196,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -1216,7 +1216,7 @@ public class TimerScheduler : ITimerScheduler
 		{
 			return true;
 		}
-		node.Value.Group.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 56, 223, 70, 69, 229, 175, 147, 170, 16, 74, 197, 30, 133, 125, 67, 172, 211, 164, 90, 118, 94, 188, 13, 109, 172, 8, 212, 14, 171, 250, 98, 118, 151, 1, 10, 67, 179, 17, 154, 29, 40, 117, 13, 104, 144, 83, 173, 15, 171, 25, 178, 16, 86, 76, 99, 209, 165, 153, 185, 5, 235, 28, 19, 136, 221, 10, 90, 36, 181, 25, 38, 182, 29, 77, 86, 12, 197, 114, 58, 54, 211, 112, 67, 232, 41, 37, 74, 90, 101, 65, 212, 35, 40, 142, 116, 74, 19, 26, 163, 163, 63, 125, 250, 84, 85, 219, 24, 227, 199, 41, 208, 82, 88, 161, 162, 244, 152, 37, 193, 223, 1, 101, 71, 241, 150, 237, 222, 93 }, false)));
+		node.Value.Promise.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 56, 223, 70, 69, 229, 175, 147, 170, 16, 74, 197, 30, 133, 125, 67, 172, 211, 164, 90, 118, 94, 188, 13, 109, 172, 8, 212, 14, 171, 250, 98, 118, 151, 1, 10, 67, 179, 17, 154, 29, 40, 117, 13, 104, 144, 83, 173, 15, 171, 25, 178, 16, 86, 76, 99, 209, 165, 153, 185, 5, 235, 28, 19, 136, 221, 10, 90, 36, 181, 25, 38, 182, 29, 77, 86, 12, 197, 114, 58, 54, 211, 112, 67, 232, 41, 37, 74, 90, 101, 65, 212, 35, 40, 142, 116, 74, 19, 26, 163, 163, 63, 125, 250, 84, 85, 219, 24, 227, 199, 41, 208, 82, 88, 161, 162, 244, 152, 37, 193, 223, 1, 101, 71, 241, 150, 237, 222, 93 }, false)));
 		this.waiting.Remove(node);
 		return false;
 	}
@@ -1232,7 +1232,7 @@ public class TimerScheduler : ITimerScheduler
 		{
 			return true;
 		}
-		node.Value.Group.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 78, 177, 213, 207, 68, 94, 159, 47, 167, 37, 230, 169, 189, 12, 126, 172, 109, 185, 101, 155, 178, 12, 156, 189, 19, 88, 152, 102, 9, 149, 97, 68, 28, 201, 96, 239, 237, 99, 180, 10, 94, 65, 85, 125, 180, 36, 67, 95, 188, 110, 81, 250, 220, 189, 165, 70, 172, 7, 9, 211, 148, 128, 184, 219, 224, 6, 249, 195, 106, 4, 71, 252, 210, 97, 59, 140, 86, 48, 242, 205, 56, 14, 101, 194, 91, 221, 237, 67, 246, 25, 96, 127, 224, 106, 181, 153, 182, 20, 191, 44, 176, 11, 170, 50, 50, 165, 223, 238, 12, 146, 222, 39, 72, 85, 10, 70, 60, 231, 150, 237, 67, 72, 38, 179, 210, 140, 198, 235 }, false)));
+		node.Value.Promise.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 78, 177, 213, 207, 68, 94, 159, 47, 167, 37, 230, 169, 189, 12, 126, 172, 109, 185, 101, 155, 178, 12, 156, 189, 19, 88, 152, 102, 9, 149, 97, 68, 28, 201, 96, 239, 237, 99, 180, 10, 94, 65, 85, 125, 180, 36, 67, 95, 188, 110, 81, 250, 220, 189, 165, 70, 172, 7, 9, 211, 148, 128, 184, 219, 224, 6, 249, 195, 106, 4, 71, 252, 210, 97, 59, 140, 86, 48, 242, 205, 56, 14, 101, 194, 91, 221, 237, 67, 246, 25, 96, 127, 224, 106, 181, 153, 182, 20, 191, 44, 176, 11, 170, 50, 50, 165, 223, 238, 12, 146, 222, 39, 72, 85, 10, 70, 60, 231, 150, 237, 67, 72, 38, 179, 210, 140, 198, 235 }, false)));
 		this.waiting.Remove(node);
 		return false;
 	}
@@ -1245,11 +1245,11 @@ public class TimerScheduler : ITimerScheduler
 	{
 		PageLoader promise = new PageLoader();
 		FilterOptions entry = new FilterOptions();
-		entry.Weight = this.currentTime;
-		entry.Group = promise;
-		entry.Item = default(Row);
+		entry.StartTime = this.currentTime;
+		entry.Promise = promise;
+		entry.TimeData = default(Row);
 		entry.Predicate = predicate;
-		entry.Limit = this.currentFrame;
+		entry.StartFrame = this.currentFrame;
 		this.waiting.AddLast(entry);
 		return promise;
 	}
@@ -1265,7 +1265,7 @@ public class TimerScheduler : ITimerScheduler
 		{
 			return false;
 		}
-		node.Value.Group.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 64, 110, 0, 157, 170, 136, 181, 31, 13, 91, 44, 105, 136, 64, 188, 255, 46, 104, 52, 97, 44, 120, 230, 205, 113, 250, 109, 31, 35, 216, 249, 166, 63, 208, 22, 72, 97, 96, 46, 251, 39, 2, 41, 96, 74, 54, 47, 86, 92, 33, 19, 240, 109, 247, 12, 73, 177, 48, 208, 3, 70, 1, 173, 2, 237, 61, 132, 105, 184, 167, 217, 83, 77, 245, 196, 209, 244, 72, 46, 129, 207, 219, 162, 216, 1, 70, 67, 28, 122, 129, 161, 134, 247, 33, 48, 222, 207, 27, 125, 20, 237, 177, 251, 160, 78, 195, 214, 59, 212, 233, 112, 219, 130, 7, 97, 61, 242, 77, 75, 41, 194, 237, 73, 150, 46, 210, 166, 78 }, false)));
+		node.Value.Promise.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 64, 110, 0, 157, 170, 136, 181, 31, 13, 91, 44, 105, 136, 64, 188, 255, 46, 104, 52, 97, 44, 120, 230, 205, 113, 250, 109, 31, 35, 216, 249, 166, 63, 208, 22, 72, 97, 96, 46, 251, 39, 2, 41, 96, 74, 54, 47, 86, 92, 33, 19, 240, 109, 247, 12, 73, 177, 48, 208, 3, 70, 1, 173, 2, 237, 61, 132, 105, 184, 167, 217, 83, 77, 245, 196, 209, 244, 72, 46, 129, 207, 219, 162, 216, 1, 70, 67, 28, 122, 129, 161, 134, 247, 33, 48, 222, 207, 27, 125, 20, 237, 177, 251, 160, 78, 195, 214, 59, 212, 233, 112, 219, 130, 7, 97, 61, 242, 77, 75, 41, 194, 237, 73, 150, 46, 210, 166, 78 }, false)));
 		this.waiting.Remove(node);
 		return true;
 	}
@@ -1293,24 +1293,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.DetachNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.ReleaseNode(node);
 			}
 			else
@@ -1354,7 +1354,7 @@ public class TimerScheduler : ITimerScheduler
 		{
 			return true;
 		}
-		node.Value.Group.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 126, 13, 145, 40, 83, 61, 210, 26, 192, 157, 115, 184, 241, 234, 41, 164, 190, 229, 73, 93, 54, 219, 232, 158, 35, 48, 242, 77, 170, 155, 235, 154, 120, 201, 41, 10, 33, 100, 165, 124, 20, 253, 140, 213, 188, 220, 82, 62, 4, 146, 121, 94, 35, 86, 170, 191, 107, 33, 46, 17, 230, 151, 69, 56, 104, 220, 202, 116, 45, 30, 141, 100, 152, 39, 242, 55, 27, 87, 232, 85, 205, 239, 58, 195, 47, 25, 177, 58, 235, 232, 116, 7, 100, 96, 29, 195, 111, 120, 124, 238, 6, 0, 177, 68, 188, 0, 204, 207, 196, 85, 29, 122, 90, 129, 184, 133, 128, 24, 120, 193, 200, 129, 96, 37, 196, 56, 92, 186 }, false)));
+		node.Value.Promise.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 126, 13, 145, 40, 83, 61, 210, 26, 192, 157, 115, 184, 241, 234, 41, 164, 190, 229, 73, 93, 54, 219, 232, 158, 35, 48, 242, 77, 170, 155, 235, 154, 120, 201, 41, 10, 33, 100, 165, 124, 20, 253, 140, 213, 188, 220, 82, 62, 4, 146, 121, 94, 35, 86, 170, 191, 107, 33, 46, 17, 230, 151, 69, 56, 104, 220, 202, 116, 45, 30, 141, 100, 152, 39, 242, 55, 27, 87, 232, 85, 205, 239, 58, 195, 47, 25, 177, 58, 235, 232, 116, 7, 100, 96, 29, 195, 111, 120, 124, 238, 6, 0, 177, 68, 188, 0, 204, 207, 196, 85, 29, 122, 90, 129, 184, 133, 128, 24, 120, 193, 200, 129, 96, 37, 196, 56, 92, 186 }, false)));
 		this.waiting.Remove(node);
 		return true;
 	}
@@ -1381,7 +1381,7 @@ public class TimerScheduler : ITimerScheduler
 		{
 			return false;
 		}
-		node.Value.Group.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 22, 163, 40, 155, 208, 98, 240, 112, 50, 195, 32, 132, 86, 228, 27, 63, 247, 5, 72, 239, 0, 10, 77, 159, 95, 8, 27, 34, 223, 170, 51, 245, 248, 64, 215, 126, 252, 68, 245, 83, 211, 33, 174, 75, 126, 202, 97, 203, 1, 94, 4, 103, 104, 104, 250, 98, 166, 215, 178, 245, 12, 177, 94, 105, 111, 143, 126, 7, 100, 64, 29, 148, 124, 212, 233, 159, 202, 187, 33, 7, 252, 174, 80, 53, 166, 134, 222, 129, 212, 174, 171, 59, 174, 98, 156, 45, 44, 134, 105, 251, 21, 24, 0, 108, 77, 193, 18, 234, 9, 130, 203, 105, 163, 59, 7, 221, 250, 29, 136, 4, 12, 192, 167, 24, 38, 60, 76, 119 }, false)));
+		node.Value.Promise.Reject(new PromiseException(RsaTextCodec.Decode(new byte[] { 22, 163, 40, 155, 208, 98, 240, 112, 50, 195, 32, 132, 86, 228, 27, 63, 247, 5, 72, 239, 0, 10, 77, 159, 95, 8, 27, 34, 223, 170, 51, 245, 248, 64, 215, 126, 252, 68, 245, 83, 211, 33, 174, 75, 126, 202, 97, 203, 1, 94, 4, 103, 104, 104, 250, 98, 166, 215, 178, 245, 12, 177, 94, 105, 111, 143, 126, 7, 100, 64, 29, 148, 124, 212, 233, 159, 202, 187, 33, 7, 252, 174, 80, 53, 166, 134, 222, 129, 212, 174, 171, 59, 174, 98, 156, 45, 44, 134, 105, 251, 21, 24, 0, 108, 77, 193, 18, 234, 9, 130, 203, 105, 163, 59, 7, 221, 250, 29, 136, 4, 12, 192, 167, 24, 38, 60, 76, 119 }, false)));
 		this.waiting.Remove(node);
 		return true;
 	}
@@ -1408,24 +1408,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.TakeNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.TakeNode(node);
 			}
 			else
@@ -1446,24 +1446,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.RemoveNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.RemoveNode(node);
 			}
 			else
@@ -1496,24 +1496,24 @@ public class TimerScheduler : ITimerScheduler
 		while (node != null)
 		{
 			FilterOptions entry = node.Value;
-			float elapsed = this.currentTime - entry.Weight;
-			entry.Item.DeltaTime = elapsed - entry.Item.ElapsedTime;
-			entry.Item.ElapsedTime = elapsed;
-			entry.Item.ElapsedFrames = this.currentFrame - entry.Limit;
+			float elapsed = this.currentTime - entry.StartTime;
+			entry.TimeData.DeltaTime = elapsed - entry.TimeData.ElapsedTime;
+			entry.TimeData.ElapsedTime = elapsed;
+			entry.TimeData.ElapsedFrames = this.currentFrame - entry.StartFrame;
 			bool result;
 			try
 			{
-				result = entry.Predicate.Invoke(entry.Item);
+				result = entry.Predicate.Invoke(entry.TimeData);
 			}
 			catch (Exception ex)
 			{
-				entry.Group.Reject(ex);
+				entry.Promise.Reject(ex);
 				node = this.EvictNode(node);
 				continue;
 			}
 			if (result)
 			{
-				entry.Group.Resolve();
+				entry.Promise.Resolve();
 				node = this.DetachNode(node);
 			}
 			else
@@ -1530,12 +1530,12 @@ public class TimerScheduler : ITimerScheduler
 	private readonly LinkedList<FilterOptions> waiting = new LinkedList<FilterOptions>();
 
 	/// <summary>
-	/// Total of every deltaTime passed to a tick. New entries copy it into Weight.
+	/// Total of every deltaTime passed to a tick. New entries copy it into StartTime.
 	/// </summary>
 	private float currentTime;
 
 	/// <summary>
-	/// Counts only the frame-advancing ticks. New entries copy it into Limit.
+	/// Counts only the frame-advancing ticks. New entries copy it into StartFrame.
 	/// </summary>
 	private int currentFrame;
 
