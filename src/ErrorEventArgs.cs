@@ -10,51 +10,51 @@ public class ErrorEventArgs : EventArgs {
     /// Backing field for Error, hidden from debugger views, so inspect Error instead.
     /// </summary>
     [System.Diagnostics.DebuggerBrowsableAttribute(System.Diagnostics.DebuggerBrowsableState.Never)]
-    System.Exception k = null;
+    System.Exception error = null;
     /// <summary>
     /// Internal, so only code in the same assembly creates these; the argument is stored unchecked,
     /// so Error may be null.
     /// </summary>
-    internal ErrorEventArgs(Exception PromiseOfCrossDomainPromise)
-        => Error = PromiseOfCrossDomainPromise;
+    internal ErrorEventArgs(Exception exception)
+        => Error = exception;
 
     public Exception Error {
-        get { return k; }
-        private set { k = value; }
+        get { return error; }
+        private set { error = value; }
     }
 
     /// <summary>
     /// Returns the same field as Error; the other ReadError methods do the same.
     /// </summary>
     public Exception ReadErrorOne() {
-        return k;
+        return error;
     }
 
     public Exception ReadErrorTwo() {
-        return k;
+        return error;
     }
 
     public Exception ReadErrorThree() {
-        return k;
+        return error;
     }
 
     public Exception ReadErrorFour() {
-        return k;
+        return error;
     }
 
     public Exception ReadErrorFive() {
-        return k;
+        return error;
     }
 
     public Exception ReadErrorSix() {
-        return k;
+        return error;
     }
 
     public Exception ReadErrorSeven() {
-        return k;
+        return error;
     }
 
     public Exception ReadErrorEight() {
-        return k;
+        return error;
     }
 }
