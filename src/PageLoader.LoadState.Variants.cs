@@ -24,8 +24,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant01(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetState() == 0)
 				{
 					// Enumerable.Average walks every slot on each report, so its cost grows with
 					// the number of steps. It throws on an empty sequence, but the write above
@@ -41,8 +40,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant02(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.NotifyValueStep(Enumerable.Average(this.Owner.Samples));
 				}
@@ -54,8 +52,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			/// </summary>
 			internal void ReportErrorVariant01(Exception error)
 			{
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.FailWithSecondary(error);
 				}
@@ -75,8 +72,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 				// still passes the count check, and only the status check holds it back. For
 				// example, with Remaining at 3, three finish calls are needed, and the third
 				// brings it to 0 and calls ExecuteCompletion.
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -88,8 +84,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			/// </summary>
 			internal void ReportErrorVariant02(Exception error)
 			{
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.FailWith(error);
 				}
@@ -102,8 +97,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant03(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.NotifyValue(Enumerable.Average(this.Owner.Samples));
 				}
@@ -113,8 +107,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1666f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.ExecuteNext();
 				}
@@ -127,8 +120,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant04(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.NotifyValue(Enumerable.Average(this.Owner.Samples));
 				}
@@ -139,8 +131,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			/// </summary>
 			internal void ReportErrorVariant03(Exception error)
 			{
-				bool flag = this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.HandleFailure(error);
 				}
@@ -148,8 +139,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
 			internal void ReportErrorVariant04(Exception error)
 			{
-				bool flag = this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.FailWithSecondary(error);
 				}
@@ -162,8 +152,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant05(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.NotifyValue(Enumerable.Average(this.Owner.Samples));
 				}
@@ -172,8 +161,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant06(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.NotifyValueStep(Enumerable.Average(this.Owner.Samples));
 				}
@@ -183,8 +171,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 619f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.ExecuteNext();
 				}
@@ -193,8 +180,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant07(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.NotifyValueStep(Enumerable.Average(this.Owner.Samples));
 				}
@@ -208,8 +194,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1513f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.ExecuteNext();
 				}
@@ -223,8 +208,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1199f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -233,8 +217,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant08(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.NotifyValue(Enumerable.Average(this.Owner.Samples));
 				}
@@ -244,8 +227,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 573f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -256,8 +238,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			/// </summary>
 			internal void ReportErrorVariant05(Exception error)
 			{
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.HandleFailure(error);
 				}
@@ -267,8 +248,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1270f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.ExecuteNext();
 				}
@@ -277,8 +257,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant09(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.NotifyValue(Enumerable.Average(this.Owner.Samples));
 				}
@@ -286,8 +265,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
 			internal void ReportErrorVariant06(Exception error)
 			{
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.HandleFailure(error);
 				}
@@ -295,8 +273,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
 			internal void ReportErrorVariant07(Exception error)
 			{
-				bool flag = this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.FailWith(error);
 				}
@@ -310,8 +287,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1294f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -324,8 +300,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1856f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -334,8 +309,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant10(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.NotifyValue(Enumerable.Average(this.Owner.Samples));
 				}
@@ -344,8 +318,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant11(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.NotifyValueStep(Enumerable.Average(this.Owner.Samples));
 				}
@@ -354,8 +327,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant12(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.NotifyValueStep(Enumerable.Average(this.Owner.Samples));
 				}
@@ -363,8 +335,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
 			internal void ReportErrorVariant08(Exception error)
 			{
-				bool flag = this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.FailWith(error);
 				}
@@ -374,8 +345,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1178f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.ExecuteNext();
 				}
@@ -383,8 +353,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
 			internal void ReportErrorVariant09(Exception error)
 			{
-				bool flag = this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.FailWith(error);
 				}
@@ -392,8 +361,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
 			internal void ReportErrorVariant10(Exception error)
 			{
-				bool flag = this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.FailWithSecondary(error);
 				}
@@ -403,8 +371,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1259f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.ExecuteNext();
 				}
@@ -418,8 +385,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1501f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -429,8 +395,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 1635f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -444,8 +409,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 91f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.State == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -458,8 +422,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant13(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.NotifyValueStep(Enumerable.Average(this.Owner.Samples));
 				}
@@ -473,8 +436,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			{
 				this.Owner.Samples[this.SampleIndex] = 902f;
 				this.Owner.Remaining--;
-				bool flag = this.Owner.Remaining <= 0 && this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Remaining <= 0 && this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.ExecuteCompletion();
 				}
@@ -485,8 +447,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			/// </summary>
 			internal void ReportErrorVariant11(Exception error)
 			{
-				bool flag = this.Owner.Owner.GetStatus() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetStatus() == 0)
 				{
 					this.Owner.Owner.FailWithSecondary(error);
 				}
@@ -499,8 +460,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 			internal void AcceptSampleReportAverageVariant14(float value)
 			{
 				this.Owner.Samples[this.SampleIndex] = value;
-				bool flag = this.Owner.Owner.GetState() == 0;
-				if (flag)
+				if (this.Owner.Owner.GetState() == 0)
 				{
 					this.Owner.Owner.NotifyValue(Enumerable.Average(this.Owner.Samples));
 				}
