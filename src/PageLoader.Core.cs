@@ -211,13 +211,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     public IPromise2 ThenAll(Func<IEnumerable<IPromise2>> chain)
-        => Then(new SequenceResolver { SourceFactory = chain }.ResolveFirstTarget);
+        => Then(new SequenceResolver { SourceFactory = chain }.ResolveWithAll1);
 
     public IPromise2 ThenRace(Func<IEnumerable<IPromise2>> chain)
-        => Then(new SequenceResolver { SourceFactory = chain }.ResolveThirdTarget);
+        => Then(new SequenceResolver { SourceFactory = chain }.ResolveWithRace1);
 
     public IPromise2 ThenAny(Func<IEnumerable<IPromise2>> chain)
-        => Then(new SequenceResolver { SourceFactory = chain }.ResolveFourthTarget);
+        => Then(new SequenceResolver { SourceFactory = chain }.ResolveWithAny1);
 
     public PromiseBase<IEnumerable<ConvertedT>> ThenAll<ConvertedT>(Func<IEnumerable<PromiseBase<ConvertedT>>> chain)
         => Then(new ConvertedSource<ConvertedT> { SourceFactory = chain }.GetConvertedValues);

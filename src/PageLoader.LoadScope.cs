@@ -215,66 +215,66 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         /// Invokes the factory, then passes the resulting sequence to PageLoader.All. A null
         /// factory throws NullReferenceException here.
         /// </summary>
-        internal IPromise2 ResolveFirstTarget()
+        internal IPromise2 ResolveWithAll1()
         {
             return PageLoader.All(SourceFactory());
         }
-        internal IPromise2 ResolveSecondTarget()
+        internal IPromise2 ResolveWithAll2()
         {
             return PageLoader.All(SourceFactory());
         }
-        internal IPromise2 ResolveThirdTarget()
+        internal IPromise2 ResolveWithRace1()
         {
             // Uses Race where the All methods wait for every source, so the combined promise is
             // driven by whichever source settles first.
             return PageLoader.Race(SourceFactory());
         }
-        internal IPromise2 ResolveFourthTarget()
+        internal IPromise2 ResolveWithAny1()
         {
             // Uses Any instead of All or Race over the same factory output.
             return PageLoader.Any(SourceFactory());
         }
-        internal IPromise2 ResolveFifthTarget()
+        internal IPromise2 ResolveWithAll3()
         {
             return PageLoader.All(SourceFactory());
         }
-        internal IPromise2 ResolveSixthTarget()
+        internal IPromise2 ResolveWithAll4()
         {
             return PageLoader.All(SourceFactory());
         }
-        internal IPromise2 ResolveSeventhTarget()
+        internal IPromise2 ResolveWithRace2()
         {
             return PageLoader.Race(SourceFactory());
         }
-        internal IPromise2 ResolveEighthTarget()
+        internal IPromise2 ResolveWithAll5()
         {
             return PageLoader.All(SourceFactory());
         }
-        internal IPromise2 ResolveNinthTarget()
+        internal IPromise2 ResolveWithAny2()
         {
             return PageLoader.Any(SourceFactory());
         }
-        internal IPromise2 ResolveTenthTarget()
+        internal IPromise2 ResolveWithRace3()
         {
             return PageLoader.Race(SourceFactory());
         }
-        internal IPromise2 ResolveEleventhTarget()
+        internal IPromise2 ResolveWithAny3()
         {
             return PageLoader.Any(SourceFactory());
         }
-        internal IPromise2 ResolveTwelfthTarget()
+        internal IPromise2 ResolveWithRace4()
         {
             return PageLoader.Race(SourceFactory());
         }
-        internal IPromise2 ResolveThirteenthTarget()
+        internal IPromise2 ResolveWithAll6()
         {
             return PageLoader.All(SourceFactory());
         }
-        internal IPromise2 ResolveFourteenthTarget()
+        internal IPromise2 ResolveWithRace5()
         {
             return PageLoader.Race(SourceFactory());
         }
-        internal IPromise2 ResolveFifteenthTarget()
+        internal IPromise2 ResolveWithAll7()
         {
             // Last of the fifteen resolvers, and identical in body to the other All-based ones.
             return PageLoader.All(SourceFactory());
