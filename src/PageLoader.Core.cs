@@ -23,17 +23,16 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     public PromiseState State { get; private set; }
 
-    public int ACBCCCBADDDDBBBBADBCBAA => id;
+    public int Id => id;
 
     public static IPromise2 Resolved()
     {
         PageLoader promise = new PageLoader();
-        promise.DBCDBCDADADDDDDDACABADD();
+        promise.Resolve();
         return promise;
     }
 
-    // Resolve.
-    public void DBCDBCDADADDDDDDACABADD()
+    public void Resolve()
     {
         RequirePending(State, "resolve");
         State = PromiseState.Resolved;
@@ -44,41 +43,40 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         ClearHandlers();
     }
 
-    // Reject.
-    public void BCCCBACDCBCBCBDCBDAACBC(Exception ex)
+    public void Reject(Exception ex)
     {
         RequirePending(State, "reject");
         rejection = ex;
         State = PromiseState.Rejected;
         foreach (ContinuationArgs handler in rejectHandlers)
         {
-            Invoke(() => handler.ACBDABCDDBDADDABBDACBCB(ex), handler.BCADDCADDADBCCDACABCADB);
+            Invoke(() => handler.Callback(ex), handler.Owner);
         }
         ClearHandlers();
     }
 
-    // Report progress; once settled the handlers are cleared, so late progress goes nowhere.
-    public void CACBAAADCBDCADCDBADCCDC(float progress)
+    // Once settled the handlers are cleared, so late progress goes nowhere.
+    public void ReportProgress(float progress)
     {
         foreach (ValueContinuationArgs handler in progressHandlers.ToArray())
         {
-            Invoke(() => handler.ACBDABCDDBDADDABBDACBCB(progress), handler.BCADDCADDADBCCDACABCADB);
+            Invoke(() => handler.Callback(progress), handler.Owner);
         }
     }
 
-    internal void ExecuteNext() => DBCDBCDADADDDDDDACABADD();
-    internal void ExecuteCompletion() => DBCDBCDADADDDDDDACABADD();
-    internal void DBBCCCCCAADDBBCCDBCDBBB() => DBCDBCDADADDDDDDACABADD();
-    internal void Complete() => DBCDBCDADADDDDDDACABADD();
-    internal void FailWith(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void FailWithSecondary(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void HandleFailure(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void DCABABACBAACACBADDDDAAD(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void DDDDBBBCABCADDDABBBDADA(Exception ex) => BCCCBACDCBCBCBDCBDAACBC(ex);
-    internal void Fail() => BCCCBACDCBCBCBDCBDAACBC(new PromiseException());
-    internal void NotifyValue(float progress) => CACBAAADCBDCADCDBADCCDC(progress);
-    internal void NotifyValueStep(float progress) => CACBAAADCBDCADCDBADCCDC(progress);
-    internal void CDCACCBABCACAACBBABCDAD(float progress) => CACBAAADCBDCADCDBADCCDC(progress);
+    internal void ExecuteNext() => Resolve();
+    internal void ExecuteCompletion() => Resolve();
+    internal void ResolveHandled() => Resolve();
+    internal void Complete() => Resolve();
+    internal void FailWith(Exception ex) => Reject(ex);
+    internal void FailWithSecondary(Exception ex) => Reject(ex);
+    internal void HandleFailure(Exception ex) => Reject(ex);
+    internal void RejectHandlerError(Exception ex) => Reject(ex);
+    internal void FailHandlerError(Exception ex) => Reject(ex);
+    internal void Fail() => Reject(new PromiseException());
+    internal void NotifyValue(float progress) => ReportProgress(progress);
+    internal void NotifyValueStep(float progress) => ReportProgress(progress);
+    internal void ReportForwardedProgress(float progress) => ReportProgress(progress);
     internal PromiseState GetState() => State;
     internal PromiseState GetStatus() => State;
     internal PromiseState ReadState() => State;
@@ -102,7 +100,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         }
         catch (Exception ex)
         {
-            owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+            owner.Reject(ex);
         }
     }
 
@@ -119,7 +117,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         if (State == PromiseState.Pending)
         {
             resolveHandlers.Add(new RouteBinding { Handler = onResolved, Owner = owner });
-            rejectHandlers.Add(new ContinuationArgs { ACBDABCDDBDADDABBDACBCB = onRejected, BCADDCADDADBCCDACABCADB = owner });
+            rejectHandlers.Add(new ContinuationArgs { Callback = onRejected, Owner = owner });
         }
         else if (State == PromiseState.Resolved)
         {
@@ -135,7 +133,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     {
         if (State == PromiseState.Pending)
         {
-            progressHandlers.Add(new ValueContinuationArgs { ACBDABCDDBDADDABBDACBCB = onProgress, BCADDCADDADBCCDACABCADB = owner });
+            progressHandlers.Add(new ValueContinuationArgs { Callback = onProgress, Owner = owner });
         }
     }
 
@@ -145,10 +143,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return this;
     }
 
-    public IPromise2 BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress) => Progress(onProgress);
-
     /// <summary>Registers both handlers directly; a throw in either is reported as unhandled.</summary>
-    public void DDDADBCBBCDBCACACDACABB(Action onResolved, Action<Exception> onRejected)
+    public void Subscribe(Action onResolved, Action<Exception> onRejected)
     {
         PageLoader owner = new PageLoader();
         AddHandlers(onResolved, onRejected, owner);
@@ -188,8 +184,6 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         return result;
     }
 
-    public IPromise2 BBAACDCADCCDCDBCDDAAADA(Action<Exception> onRejected) => Catch(onRejected);
-
     /// <summary>Runs onComplete once whether this promise resolves or rejects.</summary>
     public IPromise2 Finally(Action onComplete)
     {
@@ -217,13 +211,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     public IPromise2 ThenAll(Func<IEnumerable<IPromise2>> chain)
-        => Then(new SequenceResolver { SourceFactory = chain }.ResolveFirstTarget);
+        => Then(new SequenceResolver { SourceFactory = chain }.ResolveWithAll1);
 
     public IPromise2 ThenRace(Func<IEnumerable<IPromise2>> chain)
-        => Then(new SequenceResolver { SourceFactory = chain }.ResolveThirdTarget);
+        => Then(new SequenceResolver { SourceFactory = chain }.ResolveWithRace1);
 
     public IPromise2 ThenAny(Func<IEnumerable<IPromise2>> chain)
-        => Then(new SequenceResolver { SourceFactory = chain }.ResolveFourthTarget);
+        => Then(new SequenceResolver { SourceFactory = chain }.ResolveWithAny1);
 
     public PromiseBase<IEnumerable<ConvertedT>> ThenAll<ConvertedT>(Func<IEnumerable<PromiseBase<ConvertedT>>> chain)
         => Then(new ConvertedSource<ConvertedT> { SourceFactory = chain }.GetConvertedValues);
@@ -233,8 +227,6 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     {
         Catch(ex => ReportUnhandled(this, ex));
     }
-
-    public void CBBCABBCADBDBADCDCCDCAA() => Done();
 
     internal static void ReportUnhandled(object sender, Exception ex)
     {
@@ -279,9 +271,9 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         List<Exception> errors = new List<Exception>();
         foreach (IPromise2 promise in all)
         {
-            promise.DDDADBCBBCDBCACACDACABB(
-                () => { if (result.State == 0) result.DBCDBCDADADDDDDDACABADD(); },
-                ex => { errors.Add(ex); if (errors.Count == all.Length && result.State == 0) result.BCCCBACDCBCBCBDCBDAACBC(new AggregateException(errors)); });
+            promise.Subscribe(
+                () => { if (result.State == 0) result.Resolve(); },
+                ex => { errors.Add(ex); if (errors.Count == all.Length && result.State == 0) result.Reject(new AggregateException(errors)); });
         }
         return result;
     }
@@ -297,7 +289,7 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
         {
             previous = scope.Step(previous, all[i], i);
         }
-        previous.DDDADBCBBCDBCACACDACABB(result.DBCDBCDADADDDDDDACABADD, result.BCCCBACDCBCBCBDCBDAACBC);
+        previous.Subscribe(result.Resolve, result.Reject);
         return result;
     }
 }

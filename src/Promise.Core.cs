@@ -38,7 +38,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         CurState = PromiseState.Resolved;
         foreach (ValueHandler handler in resolveHandlers)
         {
-            DABADAAABACAABBCAACDCDB(handler.Callback, handler.Owner, value);
+            InvokeHandler(handler.Callback, handler.Owner, value);
         }
         ClearHandlers();
     }
@@ -48,7 +48,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         PageLoader.RequirePending(CurState, "reject");
         rejection = ex;
         CurState = PromiseState.Rejected;
-        FaultRelay relay = new FaultRelay { ADCADCACDDBDBCBDAABDADB = this, BDDAABCDCBCBADCABAAAABD = ex };
+        FaultRelay relay = new FaultRelay { Owner = this, Error = ex };
         rejectHandlers.ForEach(relay.RelayError1);
         ClearHandlers();
     }
@@ -60,12 +60,8 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         progressHandlers.ToList().ForEach(relay.RelayProgress1);
     }
 
-    public void DBCDBCDADADDDDDDACABADD(PromisedT value) => Resolve(value);
-    public void BCCCBACDCBCBCBDCBDAACBC(Exception ex) => Reject(ex);
-    public void CACBAAADCBDCADCDBADCCDC(float progress) => ReportProgress(progress);
-
     /// <summary>Runs a handler with its value; a throw in it fails the handler's owner.</summary>
-    private void DABADAAABACAABBCAACDCDB<T>(Action<T> callback, IBridgeHost owner, T value)
+    private void InvokeHandler<T>(Action<T> callback, IBridgeHost owner, T value)
         => PageLoader.Invoke(() => callback(value), owner);
 
     private void ClearHandlers()
@@ -81,15 +77,15 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         if (CurState == PromiseState.Pending)
         {
             resolveHandlers.Add(new ValueHandler { Callback = onResolved, Owner = owner });
-            rejectHandlers.Add(new ContinuationArgs { ACBDABCDDBDADDABBDACBCB = onRejected, BCADDCADDADBCCDACABCADB = owner });
+            rejectHandlers.Add(new ContinuationArgs { Callback = onRejected, Owner = owner });
         }
         else if (CurState == PromiseState.Resolved)
         {
-            DABADAAABACAABBCAACDCDB(onResolved, owner, resolveValue);
+            InvokeHandler(onResolved, owner, resolveValue);
         }
         else
         {
-            DABADAAABACAABBCAACDCDB(onRejected, owner, rejection);
+            InvokeHandler(onRejected, owner, rejection);
         }
     }
 
@@ -97,12 +93,10 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
     {
         if (CurState == PromiseState.Pending)
         {
-            progressHandlers.Add(new ValueContinuationArgs { ACBDABCDDBDADDABBDACBCB = onProgress, BCADDCADDADBCCDACABCADB = this });
+            progressHandlers.Add(new ValueContinuationArgs { Callback = onProgress, Owner = this });
         }
         return this;
     }
-
-    public PromiseBase<PromisedT> BDCACBDAADCBDACBBDBCCAA(Action<float> onProgress) => Progress(onProgress);
 
     public PromiseBase<ConvertedT> Then<ConvertedT>(Func<PromisedT, PromiseBase<ConvertedT>> onResolved) => Then(onResolved, null);
 
@@ -120,11 +114,11 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
     public IPromise2 Then(Action<PromisedT> onResolved)
     {
         PageLoader result = new PageLoader();
-        AddHandlers(value => { onResolved(value); result.DBCDBCDADADDDDDDACABADD(); }, result.BCCCBACDCBCBCBDCBDAACBC, result);
+        AddHandlers(value => { onResolved(value); result.Resolve(); }, result.Reject, result);
         return result;
     }
 
-    public IPromise2 DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved) => Then(onResolved);
+    public IPromise2 Subscribe(Action<PromisedT> onResolved) => Then(onResolved);
 
     /// <summary>Runs the handler on a rejection and resolves the untyped result, so the chain goes on.</summary>
     public IPromise2 Catch(Action<Exception> onRejected)
@@ -171,7 +165,7 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
         owner.Done();
     }
 
-    public void DDDADBCBBCDBCACACDACABB(Action<PromisedT> onResolved, Action<Exception> onRejected) => Done(onResolved, onRejected);
+    public void Subscribe(Action<PromisedT> onResolved, Action<Exception> onRejected) => Done(onResolved, onRejected);
 
     /// <summary>Ends a chain: a rejection that reaches here is reported through PageLoader.UnhandledException.</summary>
     public void Done()
@@ -220,8 +214,8 @@ public partial class Promise<PromisedT> : PromiseBase<PromisedT>, IPromise<Promi
 
     private sealed partial class FaultRelay
     {
-        internal Promise<PromisedT> ADCADCACDDBDBCBDAABDADB;
-        internal Exception BDDAABCDCBCBADCABAAAABD;
+        internal Promise<PromisedT> Owner;
+        internal Exception Error;
     }
 
     private sealed partial class ContinuationState<ConvertedT>

@@ -58,8 +58,8 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
   /// <summary>
   /// Binds one step of a Promise&lt;ConvertedT&gt; chain to its owning promise. Results go to Owner
-  /// through DBCDBCDADADDDDDDACABADD, faults through BCCCBACDCBCBCBDCBDAACBC, and float values
-  /// through CACBAAADCBDCADCDBADCCDC.
+  /// through Resolve, faults through Reject, and float values
+  /// through ReportProgress.
   /// </summary>
   private sealed class ResultContinuation<ConvertedT> {
     /// <summary>
@@ -74,13 +74,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     internal Func<Exception, PromiseBase<ConvertedT>> FaultHandler;
 
     /// <summary>
-    /// Calls ResultFactory, attaches ForwardProgressToOwner through BDCACBDAADCBDACBBDBCCAA, then
+    /// Calls ResultFactory, attaches ForwardProgressToOwner through Progress, then
     /// registers CompleteOwnerOnResult and ForwardFaultToOwner as the result and exception
     /// callbacks. Nothing here catches an exception thrown by ResultFactory, so it reaches the
     /// caller rather than Owner.
     /// </summary>
     internal void StartChain() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     /// <summary>
@@ -90,16 +90,16 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// </summary>
     internal void HandleFaultAndContinue(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       // The try covers both the handler call and the callback registration, so a handler that
       // throws X fails Owner with X and E is discarded.
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
@@ -109,77 +109,77 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// </summary>
     internal void HandleFaultWithChain(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     /// <summary>
-    /// Like every ForwardProgressOn method, passes the value to CACBAAADCBDCADCDBADCCDC unchanged,
+    /// Like every ForwardProgressOn method, passes the value to ReportProgress unchanged,
     /// with no clamping or filtering here.
     /// </summary>
     internal void ForwardProgressToOwner(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void ForwardProgressOnResume(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     /// <summary>
     /// Like every FailOwnerOn method and ForwardFaultToOwner, passes the exception unchanged to
-    /// BCCCBACDCBCBCBDCBDAACBC.
+    /// Reject.
     /// </summary>
     internal void FailOwner(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void HandleFaultOnCompletion(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void FailOwnerOnError(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void HandleFaultOnSuccess(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void HandleFaultOnNotify(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
@@ -189,79 +189,79 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// promises able to report to Owner.
     /// </summary>
     internal void RestartChain() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void RestartChainOnRetry() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void HandleFaultOnCancel(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void FailOwnerOnCancel(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void ForwardProgressOnCancel(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void FailOwnerOnDisposal(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnTimeout(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnAbort(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void RestartChainOnResume() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void FailOwnerOnFault(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void RestartChainOnSignal() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     /// <summary>
     /// Exception callback wired by StartChain and by every RestartChain method.
     /// </summary>
     internal void ForwardFaultToOwner(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnRelease(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnShutdown(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnBreak(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnStop(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     /// <summary>
@@ -269,36 +269,36 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// does the same for the promise from ResultFactory.
     /// </summary>
     internal void CompleteOwnerWithResult(ConvertedT result) {
-      this.Owner.DBCDBCDADADDDDDDACABADD(result);
+      this.Owner.Resolve(result);
     }
 
     internal void HandleFaultOnEnd(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void FailOwnerOnEnd(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void FailOwnerOnDrain(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void ForwardProgressOnDrain(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void FailOwnerOnFinish(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     /// <summary>
@@ -306,123 +306,123 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     /// Owner with the recovery's exception, not the one first handled.
     /// </summary>
     internal void FailOwnerOnPause(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void ForwardProgressOnPause(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void FailOwnerOnQuit(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void HandleFaultOnQuit(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void HandleFaultOnRecover(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void RestartChainOnRecover() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void CompleteOwnerOnResult(ConvertedT result) {
-      this.Owner.DBCDBCDADADDDDDDACABADD(result);
+      this.Owner.Resolve(result);
     }
 
     internal void FailOwnerOnRetry(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void ForwardProgressOnRetry(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void HandleFaultOnRetry(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void FailOwnerOnSkip(Exception exception) {
-      this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+      this.Owner.Reject(exception);
     }
 
     internal void HandleFaultOnSkip(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void RestartChainOnSkip() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void ForwardProgressOnSkip(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     internal void HandleFaultOnWait(Exception exception) {
       if ((object)this.FaultHandler == null) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(exception);
+        this.Owner.Reject(exception);
         return;
       }
       try {
-        this.FaultHandler(exception).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
+        this.FaultHandler(exception).Subscribe(new Action<ConvertedT>(this.CompleteOwnerWithResult), new Action<Exception>(this.FailOwnerOnPause));
       }
       catch (Exception ex) {
-        this.Owner.BCCCBACDCBCBCBDCBDAACBC(ex);
+        this.Owner.Reject(ex);
       }
     }
 
     internal void RestartChainOnWait() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
 
     internal void ForwardProgressOnWait(float progress) {
-      this.Owner.CACBAAADCBDCADCDBADCCDC(progress);
+      this.Owner.ReportProgress(progress);
     }
 
     /// <summary>
     /// Same body as StartChain, like every other RestartChain method.
     /// </summary>
     internal void RestartChainOnYield() {
-      this.ResultFactory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.ForwardProgressToOwner)).DDDADBCBBCDBCACACDACABB(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
+      this.ResultFactory().Progress(new Action<float>(this.ForwardProgressToOwner)).Subscribe(new Action<ConvertedT>(this.CompleteOwnerOnResult), new Action<Exception>(this.ForwardFaultToOwner));
     }
   }
 
@@ -465,13 +465,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
 
     /// <summary>
     /// Example: with Factory null, no operation runs and the owner advances at once through
-    /// ExecuteNext. Otherwise the returned operation gets BBDDBDCDDCBDBDDCCDCCADA as its float
-    /// callback, ACCDBCDACADABBBCBCCCADC as its no-argument callback and DCBDDACBBBCCBCDBCAAACBC as
+    /// ExecuteNext. Otherwise the returned operation gets ForwardValue15 as its float
+    /// callback, FinishDirect9 as its no-argument callback and CancelDirect14 as
     /// its exception callback. An exception from Factory itself is not caught here.
     /// </summary>
     internal void StartChainWithHandlers() {
       if ((object)this.Factory != null) {
-        this.Factory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.BBDDBDCDDCBDBDDCCDCCADA)).DDDADBCBBCDBCACACDACABB(new Action(this.ACCDBCDACADABBBCBCCCADC), new Action<Exception>(this.DCBDDACBBBCCBCDBCAAACBC));
+        this.Factory().Progress(new Action<float>(this.ForwardValue15)).Subscribe(new Action(this.FinishDirect9), new Action<Exception>(this.CancelDirect14));
       }
       else {
         this.Owner.ExecuteNext();
@@ -559,13 +559,13 @@ public partial class PageLoader : IPromise2, AnimationBehaviour, IChainable, IBr
     }
 
     /// <summary>
-    /// Same null-Factory fallback as StartChainWithHandlers, but binds DADBDACDCABBCCCABBDDCCA,
-    /// BDDBAABCDCDCDDDBDABBBDA and ABBBBADCACBABDAAAAACADA as the float, no-argument and exception
+    /// Same null-Factory fallback as StartChainWithHandlers, but binds ForwardValue16,
+    /// FinishDirect12 and CancelDirect10 as the float, no-argument and exception
     /// callbacks.
     /// </summary>
     internal void StartChainWithFloatHandler() {
       if ((object)this.Factory != null) {
-        this.Factory().BDCACBDAADCBDACBBDBCCAA(new Action<float>(this.DADBDACDCABBCCCABBDDCCA)).DDDADBCBBCDBCACACDACABB(new Action(this.BDDBAABCDCDCDDDBDABBBDA), new Action<Exception>(this.ABBBBADCACBABDAAAAACADA));
+        this.Factory().Progress(new Action<float>(this.ForwardValue16)).Subscribe(new Action(this.FinishDirect12), new Action<Exception>(this.CancelDirect10));
       }
       else {
         this.Owner.ExecuteNext();
