@@ -101,7 +101,7 @@ namespace Game.Tests
             var detections = new int[1];
             var failures = 0;
             var detector = PlaceDetector<TimeCheatingDetector>(d => d.MaxAllowedDriftMinutes = 5, detections);
-            Frames(2); // its start stops at the hidden InvokeRepeating name (TimeCheatingDetector.2.cs:384)
+            Frames(2); // its start stops at the hidden InvokeRepeating name (TimeCheatingDetector.RepeatingCheck.cs:385)
             Assert.IsType<System.DivideByZeroException>(Debug.Logged[^1]);
             typeof(TimeCheatingDetector).GetField("CheatDetectedHandler", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(detector, (UnityAction)(() => failures++));
