@@ -14,7 +14,7 @@ internal class FourLaneHash32
     /// Only the first length bytes of data are read, so data must hold at least that many; a length
     /// of 0 skips both tail loops and returns the finalized seed.
     /// </summary>
-    public static UInt32 HashBytesVariant12 (byte[] data, int length, uint seed) 
+    public static UInt32 Hash (byte[] data, int length, uint seed) 
     {
     	uint hash;
     	int index = 0;

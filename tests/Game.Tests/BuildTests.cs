@@ -16,7 +16,7 @@ namespace Game.Tests
         public void HashesLikeThePublishedVectors(string text, uint seed, uint expected)
         {
             var data = Encoding.ASCII.GetBytes(text);
-            Assert.Equal(expected, FourLaneHash32.HashBytesVariant12(data, data.Length, seed));
+            Assert.Equal(expected, FourLaneHash32.Hash(data, data.Length, seed));
         }
     }
 
