@@ -242,9 +242,9 @@ namespace CodeStage.AntiCheat.Detectors
 			if (ProbeRigidbody.transform.localPosition.z > 1f)
 			{
 				// Each pass-through adds one sample; the probe is relaunched only while
-				// ShouldReset says the threshold is not yet reached.
+				// DetectionLevelExceeded says the threshold is not yet reached.
 				RigidbodySample++;
-				if (!ShouldReset())
+				if (!DetectionLevelExceeded())
 				{
 					ResetRigidbodyVelocity();
 					RunRigidbodyCheck();
@@ -377,10 +377,10 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 			else
 			{
-				// A miss adds one sample; once ShouldReset reports the limit, the check is not
+				// A miss adds one sample; once DetectionLevelExceeded reports the limit, the check is not
 				// rescheduled.
 				RaycastSample++;
-				if (ShouldReset())
+				if (DetectionLevelExceeded())
 				{
 					return;
 				}

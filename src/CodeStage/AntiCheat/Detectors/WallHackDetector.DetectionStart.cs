@@ -17,7 +17,7 @@ namespace CodeStage.AntiCheat.Detectors
 				return;
 			}
 
-			if (!WireframeScheduled)
+			if (!WireframeDetected)
 				base.Invoke(RsaTextCodec.Decode(new byte[] { 98, 201, 240, 4, 208, 51, 222, 105, 113, 185, 183, 202, 137, 150, 136, 176, 188, 87, 181, 208, 242, 181, 105, 200, 216, 92, 161, 202, 92, 4, 82, 114, 88, 63, 245, 237, 184, 23, 45, 108, 255, 5, 86, 165, 215, 27, 19, 143, 206, 217, 177, 104, 29, 138, 213, 165, 46, 235, 104, 193, 232, 166, 242, 50, 164, 109, 181, 84, 29, 190, 130, 80, 30, 51, 25, 151, 150, 81, 125, 239, 24, 242, 74, 112, 31, 18, 243, 230, 66, 201, 123, 165, 23, 202, 216, 253, 212, 30, 170, 131, 61, 59, 71, 116, 88, 46, 0, 251, 109, 22, 118, 37, 88, 253, 37, 253, 191, 82, 220, 248, 50, 218, 147, 69, 247, 44, 41, 211 }, false), CheckInterval);
 		}
 
@@ -149,7 +149,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			internal WallHackDetector Owner;
 			internal object Current;
-			internal bool KeepRunning;
+			internal bool Disposed;
 			internal int State;
 
 			public void Reset2()
@@ -180,7 +180,7 @@ namespace CodeStage.AntiCheat.Detectors
 				{
 				case 0:
 					Current = Owner.waitFrame;
-					if (!KeepRunning)
+					if (!Disposed)
 					{
 						State = 1;
 					}
@@ -227,7 +227,7 @@ namespace CodeStage.AntiCheat.Detectors
 				{
 				case 0:
 					Current = Owner.waitFrame;
-					if (!KeepRunning)
+					if (!Disposed)
 					{
 						State = 1;
 					}
@@ -263,7 +263,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			public void SuspendLoop()
 			{
-				KeepRunning = true;
+				Disposed = true;
 				State = -1;
 			}
 
@@ -284,19 +284,19 @@ namespace CodeStage.AntiCheat.Detectors
 
 			public void ResumeLoop()
 			{
-				KeepRunning = false;
+				Disposed = false;
 				State = -1;
 			}
 
 			public void ResumeLoopAlt()
 			{
-				KeepRunning = false;
+				Disposed = false;
 				State = -1;
 			}
 
 			public void SuspendLoopAlt()
 			{
-				KeepRunning = true;
+				Disposed = true;
 				State = -1;
 			}
 
@@ -323,7 +323,7 @@ namespace CodeStage.AntiCheat.Detectors
 				{
 				case 0:
 					Current = Owner.waitFrame;
-					if (!KeepRunning)
+					if (!Disposed)
 					{
 						State = 0;
 					}
@@ -359,7 +359,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			public void SuspendLoopThird()
 			{
-				KeepRunning = true;
+				Disposed = true;
 				State = -1;
 			}
 
@@ -370,13 +370,13 @@ namespace CodeStage.AntiCheat.Detectors
 
 			public void SuspendLoopFourth()
 			{
-				KeepRunning = true;
+				Disposed = true;
 				State = -1;
 			}
 
 			public void SuspendLoopFifth()
 			{
-				KeepRunning = true;
+				Disposed = true;
 				State = -1;
 			}
 
@@ -393,7 +393,7 @@ namespace CodeStage.AntiCheat.Detectors
 				{
 				case 0:
 					Current = Owner.waitFrame;
-					if (!KeepRunning)
+					if (!Disposed)
 					{
 						State = 0;
 					}
@@ -434,7 +434,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			public void ResumeLoopThird()
 			{
-				KeepRunning = false;
+				Disposed = false;
 				State = -1;
 			}
 
@@ -445,7 +445,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			public void ResumeLoopFifth()
 			{
-				KeepRunning = false;
+				Disposed = false;
 				State = -1;
 			}
 
@@ -486,7 +486,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			public void ResumeLoopSixth()
 			{
-				KeepRunning = false;
+				Disposed = false;
 				State = -1;
 			}
 
@@ -522,7 +522,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			public void ResumeLoopFourth()
 			{
-				KeepRunning = false;
+				Disposed = false;
 				State = -1;
 			}
 
@@ -539,7 +539,7 @@ namespace CodeStage.AntiCheat.Detectors
 				{
 				case 0:
 					Current = Owner.waitFrame;
-					if (!KeepRunning)
+					if (!Disposed)
 					{
 						State = 1;
 					}

@@ -39,7 +39,7 @@ namespace CodeStage.AntiCheat.Detectors
 			[System.Diagnostics.DebuggerHidden]
 			public void Dispose()
 			{
-				KeepRunning = true;
+				Disposed = true;
 				State = -1;
 			}
 
@@ -51,7 +51,7 @@ namespace CodeStage.AntiCheat.Detectors
 				{
 					case 0:
 						Current = Owner.waitFrame;
-						if (!KeepRunning)
+						if (!Disposed)
 						{
 							State = 1;
 						}
@@ -90,7 +90,7 @@ namespace CodeStage.AntiCheat.Detectors
 		private sealed partial class ProbeRoutineState : IEnumerator, System.IDisposable, IEnumerator<object>
 		{
 			internal RenderTexture previousActive;
-			internal bool passed;
+			internal bool pixelsChanged;
 			internal WallHackDetector detector;
 			internal object currentValue;
 			internal bool disposed;

@@ -19,7 +19,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// Called after a sample was counted: when any count is over DetectionLevel, reports the detection
 		/// and returns true so the check is not scheduled again.
 		/// </summary>
-		private bool ShouldReset()
+		private bool DetectionLevelExceeded()
 		{
 			if (RigidbodySample > DetectionLevel || ControllerSample > DetectionLevel ||
 			    WireframeSample > DetectionLevel || RaycastSample > DetectionLevel)

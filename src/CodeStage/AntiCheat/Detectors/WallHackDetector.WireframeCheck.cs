@@ -50,7 +50,7 @@ namespace CodeStage.AntiCheat.Detectors
 			detectionCamera.enabled = true;
 
 			// comparing selected pixels with reference colors
-			var passed = colorTexture.GetPixel(0, 3) != firstColor ||
+			var pixelsChanged = colorTexture.GetPixel(0, 3) != firstColor ||
 			             colorTexture.GetPixel(1, 1) != secondColor ||
 			             colorTexture.GetPixel(0, 1) != firstColor ||
 			             colorTexture.GetPixel(3, 1) != secondColor ||
@@ -59,7 +59,7 @@ namespace CodeStage.AntiCheat.Detectors
 			             colorTexture.GetPixel(1, 1) != secondColor ||
 			             colorTexture.GetPixel(2, 1) != secondColor;
 
-			if (!passed)
+			if (!pixelsChanged)
 			{
 				if (WireframeSample > 1)
 					WireframeSample = 0;
@@ -67,7 +67,7 @@ namespace CodeStage.AntiCheat.Detectors
 			else
 			{
 				WireframeSample++;
-				WireframeScheduled = ShouldReset();
+				WireframeDetected = DetectionLevelExceeded();
 			}
 
 			yield return null;

@@ -81,9 +81,9 @@ namespace CodeStage.AntiCheat.Detectors
 
 				detector.detectionCamera.enabled = false;
 
-				// Any pixel differing from the expected colour sets passed, and that counts as a
+				// Any pixel differing from the expected colour sets pixelsChanged, and that counts as a
 				// suspicious sample.
-				passed = detector.colorTexture.GetPixel(0, 3) != detector.firstColor ||
+				pixelsChanged = detector.colorTexture.GetPixel(0, 3) != detector.firstColor ||
 						 detector.colorTexture.GetPixel(0, 1) != detector.secondColor ||
 						 detector.colorTexture.GetPixel(3, 3) != detector.firstColor ||
 						 detector.colorTexture.GetPixel(3, 1) != detector.secondColor ||
@@ -92,7 +92,7 @@ namespace CodeStage.AntiCheat.Detectors
 						 detector.colorTexture.GetPixel(1, 1) != detector.secondColor ||
 						 detector.colorTexture.GetPixel(2, 1) != detector.secondColor;
 
-				if (!passed)
+				if (!pixelsChanged)
 				{
 					// A clean read clears the consecutive suspicious count.
 					if (detector.WireframeSample > 0)
@@ -103,7 +103,7 @@ namespace CodeStage.AntiCheat.Detectors
 				else
 				{
 					detector.WireframeSample++;
-					detector.WireframeScheduled = detector.ShouldReset();
+					detector.WireframeDetected = detector.DetectionLevelExceeded();
 				}
 
 				currentValue = null;

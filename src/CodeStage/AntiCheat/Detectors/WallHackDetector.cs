@@ -61,7 +61,7 @@ namespace CodeStage.AntiCheat.Detectors
 		private byte ControllerSample;
 		private byte WireframeSample;
 		private byte RaycastSample;
-		private bool WireframeScheduled;
+		private bool WireframeDetected;
 
 		private readonly Vector3 dummyPosition = new Vector3(0f, 0f, 1f);
 		/// <summary>
@@ -135,10 +135,9 @@ namespace CodeStage.AntiCheat.Detectors
 				return;
 			}
 
-			// This guard keeps a second wireframe Invoke from being queued while one is still
-			// pending. Without it, calls would stack up and the check would run more often than
-			// CheckInterval.
-			if (!WireframeScheduled)
+			// Once the wireframe check has reported a detection, no further wireframe Invoke is
+			// queued.
+			if (!WireframeDetected)
 			{
 				Invoke(RsaTextCodec.Decode(new byte[] { 62, 182, 120, 199, 67, 241, 251, 244, 136, 125, 67, 197, 154, 178, 244, 8, 13, 190, 87, 84, 189, 130, 126, 194, 219, 168, 108, 92, 1, 13, 35, 190, 22, 245, 73, 75, 205, 45, 62, 190, 27, 38, 9, 68, 65, 144, 164, 167, 121, 248, 124, 197, 227, 93, 215, 199, 86, 28, 21, 156, 66, 86, 93, 227, 106, 1, 229, 105, 109, 213, 95, 193, 159, 20, 201, 217, 128, 101, 88, 172, 181, 14, 14, 21, 22, 215, 81, 208, 241, 247, 96, 224, 1, 12, 180, 176, 157, 73, 252, 61, 184, 251, 177, 187, 130, 83, 184, 88, 204, 173, 206, 251, 29, 24, 54, 225, 128, 19, 80, 251, 164, 10, 167, 75, 185, 101, 40, 205 }, false), CheckInterval);
 			}
@@ -188,7 +187,7 @@ namespace CodeStage.AntiCheat.Detectors
 			else
 			{
 				RaycastSample++;
-				if (ShouldReset()) return;
+				if (DetectionLevelExceeded()) return;
 			}
 			Invoke(RsaTextCodec.Decode(new byte[] { 104, 142, 221, 178, 208, 166, 154, 39, 227, 159, 242, 15, 255, 255, 163, 169, 154, 57, 251, 130, 60, 6, 242, 255, 207, 1, 17, 111, 225, 188, 101, 114, 183, 169, 225, 122, 28, 31, 98, 66, 208, 164, 45, 80, 53, 220, 183, 138, 219, 93, 49, 196, 103, 41, 56, 146, 35, 88, 15, 142, 25, 134, 215, 35, 255, 102, 23, 97, 247, 68, 13, 43, 131, 18, 252, 113, 21, 224, 237, 167, 161, 137, 170, 10, 55, 46, 208, 228, 173, 155, 164, 195, 201, 105, 162, 25, 86, 157, 177, 159, 198, 95, 82, 213, 225, 67, 156, 176, 167, 234, 109, 100, 16, 222, 212, 36, 72, 161, 20, 139, 150, 169, 132, 231, 240, 214, 183, 149 }, false), invokeDelay);
 		}
@@ -429,7 +428,7 @@ namespace CodeStage.AntiCheat.Detectors
 				return;
 			}
 
-			if (!WireframeScheduled)
+			if (!WireframeDetected)
 			{
 				Invoke(RsaTextCodec.Decode(new byte[] { 16, 161, 249, 139, 95, 9, 93, 84, 233, 234, 135, 76, 58, 249, 211, 141, 245, 121, 149, 17, 119, 159, 250, 239, 60, 50, 145, 144, 213, 35, 193, 209, 116, 124, 119, 16, 28, 69, 149, 129, 28, 82, 30, 32, 200, 252, 237, 73, 150, 32, 139, 218, 133, 243, 76, 199, 93, 213, 233, 207, 83, 154, 151, 224, 60, 131, 40, 19, 233, 211, 20, 184, 148, 111, 38, 35, 146, 27, 7, 227, 162, 71, 203, 91, 58, 28, 227, 3, 253, 228, 102, 114, 7, 189, 97, 228, 221, 83, 120, 148, 173, 133, 190, 201, 15, 230, 58, 154, 122, 1, 189, 119, 1, 204, 106, 140, 172, 85, 235, 19, 74, 12, 122, 161, 65, 167, 132, 208 }, false), CheckInterval);
 			}
