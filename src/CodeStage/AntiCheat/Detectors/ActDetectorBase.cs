@@ -49,7 +49,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// <summary>
 		/// Detection was started (and not stopped); pausing keeps it set.
 		/// </summary>
-		protected bool isPaused;
+		protected bool isStarted;
 
 		private void Start()
 		{
@@ -63,19 +63,19 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected virtual void OnEnable()
 		{
-			if (isPaused)
+			if (isStarted)
 				ResumeDetector();
 		}
 
 		protected virtual void OnDisable()
 		{
-			if (isPaused)
+			if (isStarted)
 				PauseDetector();
 		}
 
 		private void OnApplicationPause(bool pause)
 		{
-			if (!isPaused)
+			if (!isStarted)
 				return;
 
 			if (pause)
@@ -136,11 +136,11 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected virtual void StopDetectionInternal()
 		{
-			if (!isPaused)
+			if (!isStarted)
 				return;
 
 			detectionCallback = null;
-			isPaused = false;
+			isStarted = false;
 			isDetecting = false;
 		}
 

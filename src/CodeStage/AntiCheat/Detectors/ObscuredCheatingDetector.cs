@@ -84,7 +84,7 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 
 			detectionCallback = newCallback;
-			isPaused = true;
+			isStarted = true;
 			isDetecting = true;
 		}
 

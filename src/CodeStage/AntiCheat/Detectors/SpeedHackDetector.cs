@@ -229,7 +229,7 @@ namespace CodeStage.AntiCheat.Detectors
 			fpsAllowedFalsePositivesCount = 0;
 			fpsChecksPassedInRow = 0;
 			// StopDetectionInternal returns early unless this flag is set.
-			isPaused = true;
+			isStarted = true;
 			isDetecting = true;
 		}
 
@@ -240,11 +240,11 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected override void StopDetectionInternal()
 		{
-			if (!isPaused)
+			if (!isStarted)
 				return;
 
 			detectionCallback = null;
-			isPaused = false;
+			isStarted = false;
 			isDetecting = false;
 		}
 

@@ -13,14 +13,14 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			// This returns early when nothing is scheduled, so cancelling twice leaves the state
 			// untouched.
-			if (!isPaused)
+			if (!isStarted)
 				return;
 			CancelInvoke(RsaTextCodec.Decode(new byte[] {115, 36, 91, 194, 225, 125, 38, 155, 223, 134, 7, 240, 17, 141, 174, 148, 114, 243, 13, 99, 220, 13, 57, 82, 86, 243, 185, 29, 246, 238, 205, 152, 77, 108, 192, 243, 240, 218, 235, 105, 124, 143, 154, 216, 189, 253, 250, 168, 136, 186, 245, 63, 196, 171, 59, 7, 141, 94, 227, 37, 95, 154, 83, 190, 118, 213, 168, 216, 22, 185, 118, 242, 60, 251, 18, 43, 192, 152, 97, 231, 43, 119, 196, 207, 219, 101, 214, 99, 139, 17, 94, 194, 187, 79, 239, 238, 78, 203, 143, 217, 160, 253, 177, 78, 196, 8, 101, 56, 83, 86, 32, 191, 189, 158, 233, 141, 240, 37, 31, 111, 47, 61, 16, 220, 254, 253, 113, 98}, false));
 
 			// This drops the listener and clears the scheduled flag, so a later start can schedule
 			// the repeating call again.
 			detectionCallback = null;
-			isPaused = false;
+			isStarted = false;
 			isDetecting = false;
 		}
 

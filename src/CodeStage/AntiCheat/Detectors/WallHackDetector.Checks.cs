@@ -30,7 +30,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				// Before the detector has started only the flag is stored; StartDetection reads it
 				// later.
-				if (!isPaused) return;
+				if (!isStarted) return;
 
 				UpdateDetectorObjects();
 				if (checkRigidbody)
@@ -53,7 +53,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				checkRaycast = value;
 
-				if (!isPaused) return;
+				if (!isStarted) return;
 
 				UpdateDetectorObjects();
 				if (checkRaycast)
@@ -76,7 +76,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				checkWireframe = value;
 
-				if (!isPaused) return;
+				if (!isStarted) return;
 
 				UpdateDetectorObjects();
 				if (checkWireframe)
@@ -149,7 +149,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected override void StopDetectionInternal()
 		{
-			if (!isPaused) return;
+			if (!isStarted) return;
 
 			// Runs while isRunning is still true so the probes and scheduled checks are torn down;
 			// only then are the callback and running flag cleared.

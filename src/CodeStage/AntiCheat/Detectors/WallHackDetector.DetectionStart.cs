@@ -92,7 +92,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			StartCoroutine(RunProbeLoop());
 
-			isPaused = true;
+			isStarted = true;
 			isDetecting = true;
 		}
 

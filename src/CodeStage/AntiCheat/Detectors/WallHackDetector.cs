@@ -214,7 +214,7 @@ namespace CodeStage.AntiCheat.Detectors
 			if (detectionCallback == null && !detectionEventHasListener)
 				return;
 
-			isPaused = false;
+			isStarted = false;
 
 			if (checkRigidbody)
 				RunRigidbodyCheck();
@@ -291,7 +291,7 @@ namespace CodeStage.AntiCheat.Detectors
 			PauseDetector();
 
 			detectionCallback = null;
-			isPaused = false;
+			isStarted = false;
 		}
 		#endregion
 
