@@ -19,7 +19,7 @@ namespace CodeStage.AntiCheat.Detectors
 
         public static void StartDetection(UnityAction cheatingStartedHandler, UnityAction cheatingStoppedHandler = null)
         {
-            // The check interval is read from the instance returned by FetchInstance and passed on
+            // The check interval is read from the instance returned by LazyInstance and passed on
             // as the repeat period.
             RegisterCallbackWithPeriod(cheatingStartedHandler, cheatingStoppedHandler, LazyInstance.CheckIntervalSeconds);
         }
@@ -312,7 +312,7 @@ namespace CodeStage.AntiCheat.Detectors
                 SetInstance2(this);
             }
 
-            // Same ordering as in InitializeDetector: the shared slot is settled first, then scene
+            // Same ordering as in Awake: the shared slot is settled first, then scene
             // loads are subscribed to.
             SceneManager.sceneLoaded += OnSceneLoaded2;
         }

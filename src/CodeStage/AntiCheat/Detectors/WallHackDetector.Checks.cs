@@ -151,7 +151,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			if (!isStarted) return;
 
-			// Runs while isRunning is still true so the probes and scheduled checks are torn down;
+			// Runs while isDetecting is still true so the probes and scheduled checks are torn down;
 			// only then are the callback and running flag cleared.
 			PauseDetector();
 			detectionCallback = null;
@@ -160,8 +160,8 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected override void PauseDetector()
 		{
-			// Returns early when not running, so StopDetection must call this before clearing
-			// isRunning or no probe or scheduled check would be cancelled.
+			// Returns early when not running, so StopDetectionInternal must call this before clearing
+			// isDetecting or no probe or scheduled check would be cancelled.
 			if (!isDetecting) return;
 
 			isDetecting = false;

@@ -411,7 +411,7 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			base.DisposeInternal();
 
-			// The same ownership rule as ReleaseInstance2: the static reference is cleared only by
+			// The same ownership rule as DisposeInternal: the static reference is cleared only by
 			// the component it refers to.
 			if (Instance == this)
 			{
