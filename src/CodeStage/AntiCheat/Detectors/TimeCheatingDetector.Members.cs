@@ -45,7 +45,7 @@ namespace CodeStage.AntiCheat.Detectors
 		private readonly DateTime startTime = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
 		private Socket udpSocket;
-		private SocketAsyncEventArgs connectArgs2;
+		private SocketAsyncEventArgs connectArgs;
 		private SocketAsyncEventArgs sendArgs;
 		private SocketAsyncEventArgs receiveArgs;
 		private byte[] receiveBuffer = new byte[BufferLength];

@@ -126,13 +126,13 @@ namespace CodeStage.AntiCheat.Detectors
 
 				// The event args are created and the Completed handler attached only once.
 				// Repeated queries then reuse them without stacking duplicate handlers.
-				if (connectArgs2 == null)
+				if (connectArgs == null)
 				{
-					connectArgs2 = new SocketAsyncEventArgs();
-					connectArgs2.Completed += OnConnectCompleted;
+					connectArgs = new SocketAsyncEventArgs();
+					connectArgs.Completed += OnConnectCompleted;
 				}
 
-				connectArgs2.RemoteEndPoint = remoteEndPoint;
+				connectArgs.RemoteEndPoint = remoteEndPoint;
 				// The timeout is 3000 ms, so 3 seconds. It governs blocking receives on this
 				// socket.
 				udpSocket.ReceiveTimeout = 3000;
@@ -141,8 +141,8 @@ namespace CodeStage.AntiCheat.Detectors
 				ServerTimeReceived = callback;
 				// This returns immediately. The result reaches the callback through
 				// OnConnectCompleted, on a socket thread or here when the connect completed at once.
-				if (!udpSocket.ConnectAsync(connectArgs2))
-					OnConnectCompleted(udpSocket, connectArgs2);
+				if (!udpSocket.ConnectAsync(connectArgs))
+					OnConnectCompleted(udpSocket, connectArgs);
 			}
 			catch (Exception e)
 			{
@@ -170,7 +170,7 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 		}
 
-		public static void RestartDetection3()
+		public static void DisposeCurrentDetector()
 		{
 			if (CurrentInstance != null)
 			{
@@ -223,7 +223,7 @@ namespace CodeStage.AntiCheat.Detectors
 		}
 
 		/// <summary>
-		/// This releases the detector when no value has been received. With fewer than 2 instances
+		/// This releases the detector when it is not kept alive. With fewer than 2 instances
 		/// that applies to this one. Otherwise it applies only to a component that is not the
 		/// active instance.
 		/// </summary>
@@ -297,7 +297,7 @@ namespace CodeStage.AntiCheat.Detectors
 			instance = value;
 		}
 
-		public static void RestartActiveDetector()
+		public static void DisposeActiveDetector()
 		{
 			if (GetInstance() != null)
 			{
@@ -305,7 +305,7 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 		}
 
-		public static void ResetDetector2()
+		public static void StopRegisteredDetection()
 		{
 			if (ReadActiveInstance() != null)
 			{

@@ -68,7 +68,7 @@ namespace CodeStage.AntiCheat.Detectors
         /// This does nothing when no detector is registered, so it is safe to call before one
         /// exists.
         /// </summary>
-        public static void CheckInstance()
+        public static void StopDetection()
         {
             if (CurrentInstance != null)
             {
@@ -76,7 +76,7 @@ namespace CodeStage.AntiCheat.Detectors
             }
         }
 
-        public static void CheckCurrentInstance()
+        public static void StopCurrentDetection()
         {
             if (GetInstance() != null)
             {
@@ -84,7 +84,7 @@ namespace CodeStage.AntiCheat.Detectors
             }
         }
 
-        public static void NotifyCurrentInstance()
+        public static void StopSharedDetection()
         {
             if (GetSharedDetector() != null)
             {
@@ -207,7 +207,7 @@ namespace CodeStage.AntiCheat.Detectors
             isDetecting = false;
         }
 
-        private void SuspendDetection2()
+        private void SuspendDetection()
         {
             isDetecting = false;
         }
