@@ -103,7 +103,7 @@ namespace Game.Tests
             var detector = PlaceDetector<TimeCheatingDetector>(d => d.MaxAllowedDriftMinutes = 5, detections);
             Frames(2); // its start stops at the hidden InvokeRepeating name (TimeCheatingDetector.RepeatingCheck.cs:385)
             Assert.IsType<System.DivideByZeroException>(Debug.Logged[^1]);
-            typeof(TimeCheatingDetector).GetField("CheatDetectedHandler", BindingFlags.Instance | BindingFlags.NonPublic)
+            typeof(TimeCheatingDetector).GetField("TimeReadFailedHandler", BindingFlags.Instance | BindingFlags.NonPublic)
                 .SetValue(detector, (UnityAction)(() => failures++));
             detector.gameObject.SendMessage("ResumeDetector");
 

@@ -37,7 +37,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// <summary>
 		/// Called when the online time could not be read.
 		/// </summary>
-		private UnityAction CheatDetectedHandler;
+		private UnityAction TimeReadFailedHandler;
 
 		/// <summary>
 		/// The NTP epoch: server times count milliseconds from it.

@@ -162,7 +162,7 @@ namespace CodeStage.AntiCheat.Detectors
 			// callback is lost.
 			if (CurrentInstance != null)
 			{
-				CurrentInstance.CheatDetectedHandler = callback;
+				CurrentInstance.TimeReadFailedHandler = callback;
 			}
 			else
 			{
@@ -264,10 +264,10 @@ namespace CodeStage.AntiCheat.Detectors
 				return;
 
 			receiveBuffer = e.Buffer;
-			var tmp1 = ((ulong) receiveBuffer[40] << 24) | ((ulong) receiveBuffer[41] << 16) | ((ulong) receiveBuffer[42] << 8) | receiveBuffer[43];
-			var tmp2 = ((ulong) receiveBuffer[44] << 24) | ((ulong) receiveBuffer[45] << 16) | ((ulong) receiveBuffer[46] << 8) | receiveBuffer[47];
+			var seconds = ((ulong) receiveBuffer[40] << 24) | ((ulong) receiveBuffer[41] << 16) | ((ulong) receiveBuffer[42] << 8) | receiveBuffer[43];
+			var fraction = ((ulong) receiveBuffer[44] << 24) | ((ulong) receiveBuffer[45] << 16) | ((ulong) receiveBuffer[46] << 8) | receiveBuffer[47];
 			
-			var answer = tmp1 * 1000 + tmp2 * 1000 / 0x100000000UL;
+			var answer = seconds * 1000 + fraction * 1000 / 0x100000000UL;
 
 			// The callback may be unset when a response arrives, so it is checked before it is
 			// invoked.

@@ -111,7 +111,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (GetInstance() != null)
             {
-                Instance().CheatDetectedHandler = cheatingStoppedHandler;
+                Instance().TimeReadFailedHandler = cheatingStoppedHandler;
             }
             else
             {
@@ -123,7 +123,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (GetSharedDetector() != null)
             {
-                Instance().CheatDetectedHandler = cheatingStoppedHandler;
+                Instance().TimeReadFailedHandler = cheatingStoppedHandler;
             }
             else
             {
@@ -376,7 +376,7 @@ namespace CodeStage.AntiCheat.Detectors
             // The handlers and the interval are stored before scheduling, so the first repeated
             // call already sees them.
             detectionCallback = cheatingStartedHandler;
-            CheatDetectedHandler = cheatingStoppedHandler;
+            TimeReadFailedHandler = cheatingStoppedHandler;
             CheckIntervalSeconds = intervalSec;
 
             // InvokeRepeating counts in seconds. The first sample waits 1493 seconds, and later
@@ -396,9 +396,9 @@ namespace CodeStage.AntiCheat.Detectors
             // made, so a failed request never raises a cheat detection by itself.
             if (timestamp <= 0)
             {
-                if (CheatDetectedHandler != null)
+                if (TimeReadFailedHandler != null)
                 {
-                    CheatDetectedHandler();
+                    TimeReadFailedHandler();
                 }
 
                 Debug.LogWarning(RsaTextCodec.Decode(new byte[] { 62, 29, 249, 49, 208, 183, 143, 155, 117, 184, 150, 237, 154, 109, 249, 13, 99, 22, 31, 234, 197, 13, 41, 171, 182, 171, 200, 3, 68, 179, 182, 108, 19, 22, 118, 57, 114, 247, 164, 40, 172, 20, 123, 44, 158, 112, 39, 218, 153, 3, 212, 150, 156, 120, 164, 83, 77, 167, 177, 2, 240, 196, 228, 165, 35, 74, 85, 12, 155, 158, 32, 55, 79, 157, 84, 254, 161, 171, 168, 82, 131, 92, 38, 101, 72, 89, 99, 43, 1, 211, 107, 148, 231, 39, 23, 122, 164, 253, 162, 62, 169, 88, 20, 240, 220, 104, 184, 145, 37, 5, 152, 210, 45, 235, 3, 55, 42, 231, 236, 7, 196, 215, 217, 155, 67, 221, 107, 1 }, false));
@@ -406,19 +406,19 @@ namespace CodeStage.AntiCheat.Detectors
             }
 
             // Local elapsed time is measured in milliseconds from startTime on the UTC clock.
-            var epoch2 = ElapsedMsSinceStart();
+            var localMs = ElapsedMsSinceStart();
             // The server value is in milliseconds and becomes ticks through TicksPerMillisecond.
             // The cast to long drops any fractional millisecond before the multiplication.
-            var dt1 = new TimeSpan(((long)timestamp) * TimeSpan.TicksPerMillisecond);
+            var serverTime = new TimeSpan(((long)timestamp) * TimeSpan.TicksPerMillisecond);
             // The local side is scaled the same way, so both TimeSpans count from the same units
             // before their minutes are subtracted.
-            var dt2 = new TimeSpan((((long) epoch2) * TimeSpan.TicksPerMillisecond));
-            var dtdiff = dt1.TotalMinutes - dt2.TotalMinutes;
+            var localTime = new TimeSpan((((long) localMs) * TimeSpan.TicksPerMillisecond));
+            var driftMinutes = serverTime.TotalMinutes - localTime.TotalMinutes;
             // The drift is compared in minutes and flagged only when it exceeds
             // MaxAllowedDriftMinutes in either direction. For example, a server value of 600000 ms
             // is 10 minutes and a local elapsed time of 180000 ms is 3 minutes, so the difference
             // is 7. That 7 trips a limit of 5 but not a limit of 10.
-            if (Math.Abs(dtdiff) > MaxAllowedDriftMinutes)
+            if (Math.Abs(driftMinutes) > MaxAllowedDriftMinutes)
             {
                 OnCheatingDetected();
             }
@@ -443,15 +443,15 @@ namespace CodeStage.AntiCheat.Detectors
             if (!isDetecting) return;
 
             receiveBuffer = e.Buffer;
-            ulong dep = (ulong)receiveBuffer[40] << 24 | (ulong)receiveBuffer[41] << 16 | (ulong)receiveBuffer[42] << 8 | (ulong)receiveBuffer[43];
-            ulong ret = (ulong)receiveBuffer[44] << 24 | (ulong)receiveBuffer[45] << 16 | (ulong)receiveBuffer[46] << 8 | (ulong)receiveBuffer[47];
-            double data = dep * 1000.0 + ret * 1000.0 / 0x100000000UL;
+            ulong seconds = (ulong)receiveBuffer[40] << 24 | (ulong)receiveBuffer[41] << 16 | (ulong)receiveBuffer[42] << 8 | receiveBuffer[43];
+            ulong fraction = (ulong)receiveBuffer[44] << 24 | (ulong)receiveBuffer[45] << 16 | (ulong)receiveBuffer[46] << 8 | receiveBuffer[47];
+            double serverMs = seconds * 1000.0 + fraction * 1000.0 / 0x100000000UL;
             // The delegate is copied to a local first, so an unsubscribe between the null check
             // and the call cannot leave a null to invoke.
             var netCallback = ServerTimeReceived;
             if (netCallback != null)
             {
-                netCallback(data);
+                netCallback(serverMs);
             }
         }
     }

@@ -115,7 +115,7 @@ namespace CodeStage.AntiCheat.Detectors
 			// Without a live detector the handler is not stored and only an error is logged, so
 			// register after the detector exists.
 			if (GetInstance() != null)
-				GetActiveDetector().CheatDetectedHandler = handler;
+				GetActiveDetector().TimeReadFailedHandler = handler;
 			else
 				Debug.LogError(RsaTextCodec.Decode(new byte[] { 104, 157, 167, 20, 57, 21, 154, 1, 229, 34, 62, 172, 127, 136, 178, 184, 248, 60, 13, 44, 87, 107, 182, 52, 47, 21, 148, 53, 29, 204, 11, 12, 197, 31, 128, 56, 254, 133, 155, 40, 91, 118, 38, 164, 24, 119, 43, 88, 100, 110, 194, 25, 82, 8, 225, 19, 56, 33, 61, 101, 163, 136, 191, 42, 134, 249, 23, 201, 115, 90, 38, 42, 60, 11, 230, 228, 62, 157, 5, 10, 234, 209, 40, 85, 59, 68, 92, 136, 3, 8, 92, 191, 94, 17, 134, 212, 100, 195, 150, 232, 98, 120, 106, 146, 135, 232, 20, 188, 207, 202, 128, 221, 254, 192, 0, 243, 123, 58, 173, 157, 37, 174, 190, 212, 94, 9, 83, 9 }, false));
 		}
