@@ -88,7 +88,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// Reading it for default values therefore creates the detector too, with field-initializer
 		/// settings.
 		/// </summary>
-		private static SpeedHackDetector DetectionEventRelay
+		private static SpeedHackDetector LazyInstance
 		{
 			get
 			{
@@ -131,7 +131,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// <param name="newCallback">Callback or Lambda to call on detection</param>
 		public static void StartDetection(UnityAction newCallback)
 		{
-			StartDetection(newCallback, DetectionEventRelay.CheckInterval);
+			StartDetection(newCallback, LazyInstance.CheckInterval);
 		}
 
 		/// <summary>
@@ -142,7 +142,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// <param name="newCheckInterval">New check interval</param>
 		public static void StartDetection(UnityAction newCallback, float newCheckInterval)
 		{
-			StartDetection(newCallback, newCheckInterval, DetectionEventRelay.AllowedCheatCount);
+			StartDetection(newCallback, newCheckInterval, LazyInstance.AllowedCheatCount);
 		}
 
 		/// <summary>
@@ -156,14 +156,14 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			// Each overload fills its missing arguments from the current or newly created
 			// detector.
-			StartDetection(newCallback, newCheckInterval, newAllowedCheatCount, DetectionEventRelay.RecoveryCheckCount);
+			StartDetection(newCallback, newCheckInterval, newAllowedCheatCount, LazyInstance.RecoveryCheckCount);
 		}
 
 		/// <inheritdoc cref="StartDetection(UnityEngine.Events.UnityAction,float,byte)"/>
 		/// <param name="newRecoveryCheckCount">New count of clean checks in a row.</param>
 		public static void StartDetection(UnityAction newCallback, float newCheckInterval, byte newAllowedCheatCount, int newRecoveryCheckCount)
 		{
-			DetectionEventRelay.StartDetectionInternal(newCallback, newCheckInterval, newAllowedCheatCount, newRecoveryCheckCount);
+			LazyInstance.StartDetectionInternal(newCallback, newCheckInterval, newAllowedCheatCount, newRecoveryCheckCount);
 		}
 
 		/// <summary>
@@ -350,9 +350,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			// verifying fps
 
-			long now;
-			System.DateTime n = System.DateTime.UtcNow;
-			now = n.Ticks;
+			long now = System.DateTime.UtcNow.Ticks;
 
 			var fpsDelta = now - currentTicksMS;
 

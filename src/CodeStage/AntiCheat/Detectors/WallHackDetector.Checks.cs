@@ -95,14 +95,14 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			// Keeps the current detection position and, in the overload below, the current
 			// detection level.
-			AddDetectionListener(callback, Instance2.DetectionPosition);
+			AddDetectionListener(callback, LazyInstance.DetectionPosition);
 		}
 
 		/// <param name="callback">UnityAction callback method</param>
 		/// <param name="detectorPosition">New position for the Detector's gameobject.</param>
 		public static void AddDetectionListener(UnityAction callback, Vector3 detectorPosition)
 		{
-			AddDetectionListener(callback, detectorPosition, Instance2.DetectionLevel);
+			AddDetectionListener(callback, detectorPosition, LazyInstance.DetectionLevel);
 		}
 
 		public static void StopActiveDetection()
@@ -388,7 +388,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			// Reschedules itself after invokeDelay seconds, so the raycast repeats until cancelled
 			// or the limit is reached.
-			Invoke(RsaTextCodec.Decode(new byte[] {85, 93, 152, 221, 232, 93, 196, 18, 141, 16, 189, 100, 130, 253, 131, 57, 28, 247, 39, 107, 85, 237, 161, 127, 243, 208, 177, 198, 157, 6, 132, 120, 74, 228, 222, 179, 57, 248, 0, 250, 200, 230, 212, 243, 251, 35, 84, 149, 193, 60, 191, 116, 57, 62, 78, 155, 41, 206, 50, 163, 138, 143, 216, 245, 49, 2, 107, 128, 89, 112, 101, 37, 108, 229, 32, 173, 110, 73, 113, 108, 31, 118, 232, 38, 206, 112, 198, 144, 4, 214, 140, 213, 5, 134, 86, 20, 172, 48, 113, 154, 17, 208, 146, 174, 19, 195, 109, 81, 3, 224, 146, 226, 76, 158, 227, 85, 21, 94, 192, 58, 134, 110, 192, 114, 145, 7, 148, 102}, false), (float)invokeDelay);
+			Invoke(RsaTextCodec.Decode(new byte[] {85, 93, 152, 221, 232, 93, 196, 18, 141, 16, 189, 100, 130, 253, 131, 57, 28, 247, 39, 107, 85, 237, 161, 127, 243, 208, 177, 198, 157, 6, 132, 120, 74, 228, 222, 179, 57, 248, 0, 250, 200, 230, 212, 243, 251, 35, 84, 149, 193, 60, 191, 116, 57, 62, 78, 155, 41, 206, 50, 163, 138, 143, 216, 245, 49, 2, 107, 128, 89, 112, 101, 37, 108, 229, 32, 173, 110, 73, 113, 108, 31, 118, 232, 38, 206, 112, 198, 144, 4, 214, 140, 213, 5, 134, 86, 20, 172, 48, 113, 154, 17, 208, 146, 174, 19, 195, 109, 81, 3, 224, 146, 226, 76, 158, 227, 85, 21, 94, 192, 58, 134, 110, 192, 114, 145, 7, 148, 102}, false), invokeDelay);
 		}
 
 		/// <summary>

@@ -25,7 +25,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// Stores Wall Hack detection event handler with no parameters.
 		/// Matches UnityAction delegate.
 		/// </summary>
-		public static void StartDetection(UnityAction callBack, Vector3 checkpointPosition) { AddDetectionListener(callBack, checkpointPosition, Instance2.DetectionLevel); }
+		public static void StartDetection(UnityAction callBack, Vector3 checkpointPosition) { AddDetectionListener(callBack, checkpointPosition, LazyInstance.DetectionLevel); }
 
 		#region base overrides
 		private void RunChecks()
@@ -113,13 +113,13 @@ namespace CodeStage.AntiCheat.Detectors
 			SceneManager.sceneLoaded += OnSceneLoaded;
 		}
 
-		private void RestartDetection2()
+		private void RestartDetection()
 		{
 			BeginDetection(null, DetectionPosition, DetectionLevel);
 		}
 
 		#region static interface
-		private static WallHackDetector Instance2
+		private static WallHackDetector LazyInstance
 		{
 			get
 			{

@@ -371,7 +371,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// <summary>
 		/// Dynamically turns detection from wireframe hack on and off.
 		/// </summary>
-		public void SetWireframeCheck2(bool value)
+		public void SetWireframeCheck(bool value)
 		{
 			// The same guards apply to the wireframe flag. Turning it on while running reschedules
 			// the check, and turning it off cancels the pending one.
@@ -404,7 +404,7 @@ namespace CodeStage.AntiCheat.Detectors
 		public static void AddDetectionListener(UnityAction callback, Vector3 detectionPosition, byte detectionLevel)
 		{
 			// Registers the callback and starts detection at the given position and level.
-			Instance2.BeginDetection(callback, detectionPosition, detectionLevel);
+			LazyInstance.BeginDetection(callback, detectionPosition, detectionLevel);
 		}
 
 		private void ReleaseDetectorState()
