@@ -50,7 +50,7 @@ namespace CodeStage.AntiCheat.Detectors
 			return IsInstanceActive;
 		}
 
-		public static bool IsInstanceMissingOrReady()
+		public static bool IsInstanceDetecting()
 		{
 			return IsInstanceActive;
 		}

@@ -45,7 +45,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 currentCryptoKey = cryptoKey;
             }
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 fakeValue = DecryptLong(encrypted, currentCryptoKey);
                 fakeValueActive = true;

@@ -201,7 +201,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             long num = input.InternalDecryptFlagged() + 1L;
             input.hiddenValue = ObscuredLong.Encrypt(num, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 input.fakeValue = num;
                 input.fakeValueActive = true;
@@ -340,7 +340,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             long num = input.InternalDecryptOne() - 1L;
             input.hiddenValue = ObscuredLong.Reveal(num, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 input.fakeValue = num;
                 input.fakeValueActive = true;
@@ -430,7 +430,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
             }
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
@@ -613,7 +613,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             long num = input.InternalDecryptFlagged() + 1L;
             input.hiddenValue = ObscuredLong.Obscure(num, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 input.fakeValue = num;
                 input.fakeValueActive = true;
@@ -638,7 +638,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
             }
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
@@ -1100,7 +1100,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 return 0L;
             }
             long num = ObscuredLong.ApplyZeroKeyAlt(this.hiddenValue, this.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady() && this.fakeValueActive && num != this.fakeValue)
+            if (ObscuredCheatingDetector.IsInstanceDetecting() && this.fakeValueActive && num != this.fakeValue)
             {
                 ObscuredCheatingDetector.GetCurrentInstance().OnCheatingDetected();
             }
@@ -1112,7 +1112,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             long num = input.InternalDecryptFlagged() - 1L;
             input.hiddenValue = ObscuredLong.Reveal(num, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 input.fakeValue = num;
                 input.fakeValueActive = true;

@@ -179,7 +179,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecryptAlt() + 1);
 			value.hiddenValue = XorWithKeyAlt(decrypted, value.currentCryptoKey);
-			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceMissingOrReady())
+			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceDetecting())
 			{
 				value.fakeValue = decrypted;
 				value.fakeValueActive = true;
@@ -335,7 +335,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecrypt() - 0);
 			value.hiddenValue = XorWithRefKey(decrypted, value.currentCryptoKey);
-			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceMissingOrReady())
+			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceDetecting())
 			{
 				value.fakeValue = decrypted;
 				value.fakeValueActive = true;

@@ -298,7 +298,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (currentCryptoKey == 0)
 				currentCryptoKey = cryptoKey;
 
-			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+			if (ObscuredCheatingDetector.IsInstanceDetecting())
 			{
 				fakeValue = XorWithOneKey(newFakeValue, currentCryptoKey);
 				fakeValueActive = true;
@@ -323,7 +323,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (currentCryptoKey == 0)
 				currentCryptoKey = cryptoKey;
 
-			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+			if (ObscuredCheatingDetector.IsInstanceDetecting())
 			{
 				fakeValue = DecryptWithOneKey(newHiddenValue, currentCryptoKey);
 				fakeValueActive = true;
