@@ -45,7 +45,7 @@ namespace Game.Tests
             Assert.Equal(('a'.GetHashCode(), "a", "a"), (c.GetHashCode(), c.ToString(), c.ToFormattedStringChecked(Inv)));
 
             ObscuredDecimal m = 1.5m;
-            Assert.NotEqual(1.5m, m.ReadDecryptedValueB());
+            Assert.NotEqual(1.5m, m.GetEncrypted());
             m++; Assert.Equal(2.5m, (decimal)m); m--;
             Assert.True(m.Equals((ObscuredDecimal)1.5m) && !m.Equals((object)1.5m));
             Assert.Equal((1.5m.GetHashCode(), "1.5", "1.50", "1.500"), (m.GetHashCode(), m.ToStringFormat(Inv), m.ToStringFormatted("F2"), m.ToString("F3", Inv)));
@@ -66,7 +66,7 @@ namespace Game.Tests
             Assert.Equal((0.5f.GetHashCode(), "0.50", "0,5"), (f.GetHashCode(), f.FormatValueWithPattern("F2"), f.FormatValue(new NumberFormatInfo { NumberDecimalSeparator = "," })));
 
             var l = ObscuredLong.FromLong(long.MaxValue);
-            Assert.NotEqual(long.MaxValue, l.GetValue());
+            Assert.NotEqual(long.MaxValue, l.GetEncryptedValue());
             Assert.Equal(long.MinValue, ObscuredLong.ConvertToLong(ObscuredLong.IncrementChecked(l)));
             Assert.Equal(long.MaxValue - 1, ObscuredLong.ConvertToLong(ObscuredLong.DecrementPlain(l)));
             Assert.True(l.Equals(ObscuredLong.FromLong(long.MaxValue)) && !l.Equals((object)long.MaxValue));
@@ -166,13 +166,13 @@ namespace Game.Tests
             StartDetector();
 
             ObscuredChar c = 'x'; c.RandomizeKeyFull();
-            var c2 = default(ObscuredChar); c2.SetEncrypted(c.GetValue());
-            Assert.Equal(('x', 'x', ObscuredChar.EncryptChar('x')), ((char)c, (char)c2, c.GetValue()));
+            var c2 = default(ObscuredChar); c2.SetEncrypted(c.GetEncrypted());
+            Assert.Equal(('x', 'x', ObscuredChar.EncryptChar('x')), ((char)c, (char)c2, c.GetEncrypted()));
 
             ObscuredDecimal m = -7.25m; m.RandomizeKeyPositive();
-            var m2 = default(ObscuredDecimal); m2.SetDecimalValue(m.ReadDecryptedValueB());
-            Assert.Equal((-7.25m, -7.25m, -7.25m), ((decimal)m, (decimal)m2, ObscuredDecimal.DecryptDefault(m.ReadDecryptedValueB())));
-            Assert.Equal(ObscuredDecimal.DecryptDefaultKey(-7.25m), m.ReadDecryptedValueB());
+            var m2 = default(ObscuredDecimal); m2.SetEncrypted(m.GetEncrypted());
+            Assert.Equal((-7.25m, -7.25m, -7.25m), ((decimal)m, (decimal)m2, ObscuredDecimal.DecryptDefault(m.GetEncrypted())));
+            Assert.Equal(ObscuredDecimal.EncryptDefault(-7.25m), m.GetEncrypted());
 
             var d = ObscuredDouble.FromDouble(Math.PI); d.RandomizeCryptoKey();
             var d2 = default(ObscuredDouble); d2.SetEncryptedLongAndMark(d.GetHiddenLong());
@@ -185,9 +185,9 @@ namespace Game.Tests
             Assert.Equal(ObscuredFloat.XorFloatBitsDefault(-3.5f), f.GetHiddenBits());
 
             var l = ObscuredLong.FromLong(-42); l.RandomizeKeyNonZero();
-            var l2 = default(ObscuredLong); l2.AssignWithFlag(l.GetValue());
-            Assert.Equal((-42L, -42L, -42L), (ObscuredLong.ConvertToLong(l), ObscuredLong.ConvertToLong(l2), ObscuredLong.DecryptDefault(l.GetValue())));
-            Assert.Equal(ObscuredLong.Encrypt(-42), l.GetValue());
+            var l2 = default(ObscuredLong); l2.AssignWithFlag(l.GetEncryptedValue());
+            Assert.Equal((-42L, -42L, -42L), (ObscuredLong.ConvertToLong(l), ObscuredLong.ConvertToLong(l2), ObscuredLong.DecryptDefault(l.GetEncryptedValue())));
+            Assert.Equal(ObscuredLong.Encrypt(-42), l.GetEncryptedValue());
 
             var s = ObscuredSByte.FromSByte(99); s.RandomizeKeyWide();
             var s2 = default(ObscuredSByte); s2.SetValueGuarded(s.GetHiddenValue());
@@ -314,7 +314,7 @@ namespace Game.Tests
             s.SetValueArmed(hundred); s.SetValueDisarmed(one);
             ObscuredVector2Int v = new Vector2Int(1, 2);
             v.SetEncrypted(((ObscuredVector2Int)new Vector2Int(5, 6)).ExportRaw());
-            long lOne = ObscuredLong.FromLong(1).GetValue(), lTwo = ObscuredLong.FromLong(2).GetValue();
+            long lOne = ObscuredLong.FromLong(1).GetEncryptedValue(), lTwo = ObscuredLong.FromLong(2).GetEncryptedValue();
             var l = ObscuredLong.FromLong(1);
             l.AssignWithFlag(lTwo); l.AssignValue(lOne); l.AssignPlain(lTwo); l.AssignAndReset(lOne); l.AssignInitialized(lTwo);
             ulong uOne = ObscuredULong.WrapULong(1).GetEncryptedValue(), uTwo = ObscuredULong.WrapULong(2).GetEncryptedValue();

@@ -89,7 +89,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
 
         /// <summary>
-        /// SetEncrypted and GetValue methods provide direct access
+        /// SetEncrypted and GetEncrypted methods provide direct access
         /// to underlying encrypted value, i.e. allows to modify it avoiding cryptography.<br/>
         /// You need to make sure that encrypted value always has correct cryptokey.
         /// </summary>
@@ -122,7 +122,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// and returns the encrypted value.
         /// </summary>
         /// <returns>The encrypted value of ObscuredChar.</returns>
-        public char GetValue()
+        public char GetEncrypted()
         {
             SyncCryptoKeyLoad();
             return hiddenValue;

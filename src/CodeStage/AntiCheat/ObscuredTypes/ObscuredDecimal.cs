@@ -52,7 +52,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// <para>Warning: changing crypto key during the app execution will make previously encoded values being decoded incorrectly.</para>
 		/// </summary>
 		/// <param name="newKey">Any unique long</param>
-		public static void SetCryptoKeyA(long newKey)
+		public static void SetCryptoKey(long newKey)
 		{
 			cryptoKey = newKey;
 		}
@@ -60,15 +60,15 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// <summary>
 		/// Encrypts passed value using the current global crypto key.
 		/// </summary>
-		public static decimal DecryptDefaultKey(decimal value)
+		public static decimal EncryptDefault(decimal value)
 		{
-			return DecryptWithKeyG(value, cryptoKey);
+			return EncryptWithKey(value, cryptoKey);
 		}
 
 		/// <summary>
 		/// Encrypts passed value using the passed crypto key.
 		/// </summary>
-		public static decimal DecryptWithKeyG(decimal value, long key)
+		public static decimal EncryptWithKey(decimal value, long key)
 		{
 			// XOR with the same key is its own inverse, so encrypting and decrypting are the same
 			// operation. For example, bits 0b1010 with key 0b0110 give 0b1100, and XOR again gives
@@ -87,13 +87,13 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// </summary>
 		public static decimal DecryptDefault(decimal value)
 		{
-			return DecryptWithKeyH(value, cryptoKey);
+			return DecryptWithKey(value, cryptoKey);
 		}
 
 		/// <summary>
 		/// Decrypts passed value using the passed crypto key.
 		/// </summary>
-		public static decimal DecryptWithKeyH(decimal value, long key)
+		public static decimal DecryptWithKey(decimal value, long key)
 		{
 			var obj = new DecimalLongLayout();
 			obj.decVal = value;
@@ -138,7 +138,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// <summary>
 		/// Returns the encrypted value, re-encrypted with the current global crypto key if needed.
 		/// </summary>
-		public decimal ReadDecryptedValueB()
+		public decimal GetEncrypted()
 		{
 			RefreshCryptoKey();
 
@@ -152,7 +152,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// <summary>
 		/// Sets the already encrypted value.
 		/// </summary>
-		public void SetDecimalValue(decimal encrypted)
+		public void SetEncrypted(decimal encrypted)
 		{
 			inited = true;
 

@@ -151,7 +151,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// Returns the encrypted form under the current shared key. The instance is re-keyed first
         /// so the result can be decrypted with cryptoKey alone.
         /// </summary>
-        public long GetValue()
+        public long GetEncryptedValue()
         {
             this.ApplyNewCryptoKey();
             return this.hiddenValue;
@@ -507,7 +507,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
 
         /// <summary>
-        /// Takes an already-encrypted value, such as one returned by GetValue. It must have been
+        /// Takes an already-encrypted value, such as one returned by GetEncryptedValue. It must have been
         /// encrypted under this instance's key, or under the shared key when no key is set yet.
         /// </summary>
         public void AssignWithFlag(long encrypted)

@@ -192,7 +192,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// These setters only replace the static key. Instances already created keep their own
 		/// currentCryptoKey until they re-mask.
 		/// </summary>
-		public static void AssignRawValue(ulong newKey)
+		public static void SetCryptoKey(ulong newKey)
 		{
 			cryptoKey = newKey;
 		}
