@@ -292,7 +292,7 @@ namespace Game.Tests
         {
             var five = ObscuredSByte.FromSByte(5);
             var withFake = default(ObscuredSByte); withFake.SetValueWithFake(five.GetHiddenValue());
-            var made = new[] { ObscuredSByte.UnaryPlus(five), ObscuredSByte.NegateChecked(five), ObscuredSByte.NegateCopy(five), ObscuredSByte.DecrementPlain(five), withFake };
+            var made = new[] { ObscuredSByte.UnaryPlus(five), ObscuredSByte.SubtractZeroAlt(five), ObscuredSByte.SubtractZero(five), ObscuredSByte.DecrementPlain(five), withFake };
             StartDetector();
             foreach (var value in made) ObscuredSByte.ToSByte(value);
             Assert.Equal(0, hits);

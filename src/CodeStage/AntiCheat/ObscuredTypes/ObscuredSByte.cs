@@ -275,7 +275,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 		}
 
-		public static ObscuredSByte Negate(ObscuredSByte value)
+		public static ObscuredSByte SubtractZeroGuarded(ObscuredSByte value)
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecryptGuarded() - 0);
 			value.hiddenValue = XorWithStoredKey(decrypted, value.currentCryptoKey);
@@ -291,7 +291,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return value;
 		}
 
-		public static ObscuredSByte NegateChecked(ObscuredSByte value)
+		public static ObscuredSByte SubtractZeroAlt(ObscuredSByte value)
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecryptAlt() - 0);
 			value.hiddenValue = XorWithRefKey(decrypted, value.currentCryptoKey);
@@ -331,7 +331,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return InternalDecrypt().GetHashCode();
 		}
 
-		public static ObscuredSByte NegateCopy(ObscuredSByte value)
+		public static ObscuredSByte SubtractZero(ObscuredSByte value)
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecrypt() - 0);
 			value.hiddenValue = XorWithRefKey(decrypted, value.currentCryptoKey);
