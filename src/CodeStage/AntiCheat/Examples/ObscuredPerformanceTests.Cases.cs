@@ -60,7 +60,7 @@ namespace CodeStage.AntiCheat.Examples
 			Measure("bool", () => value = !value, null);
 		}
 
-		private void RunByteBenchmark3()
+		private void RunByteBenchmark()
 		{
 			byte value = 0;
 			Measure("byte", () => value++, null);
@@ -97,7 +97,7 @@ namespace CodeStage.AntiCheat.Examples
 			Measure("long", () => value++, () => hidden = ObscuredLong.FromLong(ObscuredLong.ToLong(hidden) + 1));
 		}
 
-		private void RunFloatBenchmark2()
+		private void RunFloatBenchmark()
 		{
 			float value = 0;
 			var hidden = ObscuredFloat.FromFloatValue(0);
@@ -111,13 +111,13 @@ namespace CodeStage.AntiCheat.Examples
 			Measure("double", () => value++, () => hidden = ObscuredDouble.FromDouble(ObscuredDouble.ToDouble(hidden) + 1));
 		}
 
-		private void RunStringBenchmark2()
+		private void RunStringBenchmark()
 		{
 			var value = "";
 			Measure("string", () => value = value.Length > 8 ? "" : value + "a", null);
 		}
 
-		private void BenchmarkVector32()
+		private void BenchmarkVector3()
 		{
 			var value = UnityEngine.Vector3.zero;
 			Measure("Vector3", () => value.x++, null);

@@ -15,16 +15,16 @@ namespace CodeStage.AntiCheat.Examples
 			// Enabled cases run one after another in this fixed order, and disabled ones are
 			// skipped entirely.
 			if (CaseOneEnabled) RunBoolPerformanceTest();
-			if (CaseTwoEnabled) RunByteBenchmark3();
+			if (CaseTwoEnabled) RunByteBenchmark();
 			if (CaseThreeEnabled) MeasureShortPerformance();
 			if (CaseFourEnabled) RunUShortBenchmark();
 			if (CaseFiveEnabled) RunIntBenchmark();
 			if (CaseSixEnabled) BenchmarkUInt();
 			if (CaseSevenEnabled) RunObscuredLongBenchmark();
-			if (CaseEightEnabled) RunFloatBenchmark2();
+			if (CaseEightEnabled) RunFloatBenchmark();
 			if (CaseNineEnabled) MeasureDoublePerformance();
-			if (CaseTenEnabled) RunStringBenchmark2();
-			if (CaseElevenEnabled) BenchmarkVector32();
+			if (CaseTenEnabled) RunStringBenchmark();
+			if (CaseElevenEnabled) BenchmarkVector3();
 			if (CaseTwelveEnabled) RunBenchmark2();
 
 			// Logged once, after every case, so the whole report shows up as a single log entry.
