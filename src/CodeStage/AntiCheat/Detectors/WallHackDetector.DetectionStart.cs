@@ -45,7 +45,7 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 		}
 
-		private void StopDetector()
+		private void DisposeDetector()
 		{
 			base.DisposeInternal();
 

@@ -164,9 +164,9 @@ namespace CodeStage.AntiCheat.Detectors
 		}
 
 		/// <summary>
-		/// Statically stops active WallHack Detector.
+		/// Statically disposes active WallHack Detector.
 		/// </summary>
-		public static void StopActiveDetector()
+		public static void DisposeActiveDetector()
 		{
 			// Does nothing when no detector is active.
 			if (Instance != null)
@@ -456,7 +456,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// <summary>
 		/// Statically starts the active WallHack Detector with its current settings.
 		/// </summary>
-		public static void DispatchDetection()
+		public static void StartDetection()
 		{
 			if (Instance != null)
 			{
