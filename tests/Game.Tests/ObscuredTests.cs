@@ -126,14 +126,14 @@ namespace Game.Tests
             var keyed = new ObscuredLong[2000];
             for (int i = 0; i < keyed.Length; i++) { keyed[i] = ObscuredLong.FromLong(5); keyed[i].RandomizeKeyThird(); }
             StartDetector();
-            ObscuredLong.SetCryptoKeyA(1);
+            ObscuredLong.SetCryptoKey(1);
             try
             {
                 Assert.Equal((7L, 8L, 9L, 10L), (ObscuredLong.ConvertToLong(reset), ObscuredLong.ConvertToLong(initialized), ObscuredLong.ConvertToLong(value), ObscuredLong.ConvertToLong(plain)));
                 Assert.All(keyed, k => Assert.Equal(5L, ObscuredLong.ConvertToLong(k)));
                 Assert.Equal(0, hits);
             }
-            finally { ObscuredLong.SetCryptoKeyA(444442); }
+            finally { ObscuredLong.SetCryptoKey(444442); }
         }
 
         [Fact]

@@ -459,7 +459,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// Sets the key for values created from now on. Existing instances keep reading correctly
         /// with their stored key and only switch over through ApplyNewCryptoKey.
         /// </summary>
-        public static void SetCryptoKeyA(long newKey)
+        public static void SetCryptoKey(long newKey)
         {
             ObscuredLong.cryptoKey = newKey;
         }
