@@ -169,7 +169,7 @@ namespace Game.Tests
             var c2 = default(ObscuredChar); c2.SetEncrypted(c.GetEncrypted());
             Assert.Equal(('x', 'x', ObscuredChar.EncryptChar('x')), ((char)c, (char)c2, c.GetEncrypted()));
 
-            ObscuredDecimal m = -7.25m; m.RandomizeKeyPositive();
+            ObscuredDecimal m = -7.25m; m.RandomizeKey();
             var m2 = default(ObscuredDecimal); m2.SetEncrypted(m.GetEncrypted());
             Assert.Equal((-7.25m, -7.25m, -7.25m), ((decimal)m, (decimal)m2, ObscuredDecimal.DecryptDefault(m.GetEncrypted())));
             Assert.Equal(ObscuredDecimal.EncryptDefault(-7.25m), m.GetEncrypted());

@@ -124,7 +124,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// <returns>The encrypted value of ObscuredChar.</returns>
         public char GetEncrypted()
         {
-            SyncCryptoKeyLoad();
+            SyncCryptoKey();
             return hiddenValue;
         }
 
@@ -132,7 +132,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// Re-encrypts the value with the current global crypto key
         /// if this instance uses another one.
         /// </summary>
-        public void SyncCryptoKeyLoad()
+        public void SyncCryptoKey()
         {
             // Decrypt must happen before currentCryptoKey is replaced, or the old hidden value
             // would be decoded with the new key.

@@ -119,7 +119,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// <summary>
 		/// <para>Creates a new random crypto key and re-encrypts the value with it.</para>
 		/// </summary>
-		public void RandomizeKeyPositive()
+		public void RandomizeKey()
 		{
 			var value = InternalDecrypt();
 
