@@ -50,7 +50,7 @@ namespace CodeStage.AntiCheat.Detectors
 			return IsInstanceActive;
 		}
 
-		public static bool IsInstanceMissingOrReady()
+		public static bool IsInstanceDetecting()
 		{
 			return IsInstanceActive;
 		}
@@ -84,7 +84,7 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 
 			detectionCallback = newCallback;
-			isPaused = true;
+			isStarted = true;
 			isDetecting = true;
 		}
 

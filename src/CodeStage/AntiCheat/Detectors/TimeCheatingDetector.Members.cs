@@ -37,7 +37,7 @@ namespace CodeStage.AntiCheat.Detectors
 		/// <summary>
 		/// Called when the online time could not be read.
 		/// </summary>
-		private UnityAction CheatDetectedHandler;
+		private UnityAction TimeReadFailedHandler;
 
 		/// <summary>
 		/// The NTP epoch: server times count milliseconds from it.
@@ -45,7 +45,7 @@ namespace CodeStage.AntiCheat.Detectors
 		private readonly DateTime startTime = new DateTime(1900, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
 		private Socket udpSocket;
-		private SocketAsyncEventArgs connectArgs2;
+		private SocketAsyncEventArgs connectArgs;
 		private SocketAsyncEventArgs sendArgs;
 		private SocketAsyncEventArgs receiveArgs;
 		private byte[] receiveBuffer = new byte[BufferLength];

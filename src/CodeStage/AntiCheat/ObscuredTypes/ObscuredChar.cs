@@ -89,7 +89,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
 
         /// <summary>
-        /// SetEncrypted and GetValue methods provide direct access
+        /// SetEncrypted and GetEncrypted methods provide direct access
         /// to underlying encrypted value, i.e. allows to modify it avoiding cryptography.<br/>
         /// You need to make sure that encrypted value always has correct cryptokey.
         /// </summary>
@@ -122,9 +122,9 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// and returns the encrypted value.
         /// </summary>
         /// <returns>The encrypted value of ObscuredChar.</returns>
-        public char GetValue()
+        public char GetEncrypted()
         {
-            SyncCryptoKeyLoad();
+            SyncCryptoKey();
             return hiddenValue;
         }
 
@@ -132,7 +132,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// Re-encrypts the value with the current global crypto key
         /// if this instance uses another one.
         /// </summary>
-        public void SyncCryptoKeyLoad()
+        public void SyncCryptoKey()
         {
             // Decrypt must happen before currentCryptoKey is replaced, or the old hidden value
             // would be decoded with the new key.

@@ -151,7 +151,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// Returns the encrypted form under the current shared key. The instance is re-keyed first
         /// so the result can be decrypted with cryptoKey alone.
         /// </summary>
-        public long GetValue()
+        public long GetEncryptedValue()
         {
             this.ApplyNewCryptoKey();
             return this.hiddenValue;
@@ -201,7 +201,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             long num = input.InternalDecryptFlagged() + 1L;
             input.hiddenValue = ObscuredLong.Encrypt(num, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 input.fakeValue = num;
                 input.fakeValueActive = true;
@@ -340,7 +340,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             long num = input.InternalDecryptOne() - 1L;
             input.hiddenValue = ObscuredLong.Reveal(num, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 input.fakeValue = num;
                 input.fakeValueActive = true;
@@ -430,7 +430,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
             }
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
@@ -459,7 +459,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         /// Sets the key for values created from now on. Existing instances keep reading correctly
         /// with their stored key and only switch over through ApplyNewCryptoKey.
         /// </summary>
-        public static void SetCryptoKeyA(long newKey)
+        public static void SetCryptoKey(long newKey)
         {
             ObscuredLong.cryptoKey = newKey;
         }
@@ -507,7 +507,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         }
 
         /// <summary>
-        /// Takes an already-encrypted value, such as one returned by GetValue. It must have been
+        /// Takes an already-encrypted value, such as one returned by GetEncryptedValue. It must have been
         /// encrypted under this instance's key, or under the shared key when no key is set yet.
         /// </summary>
         public void AssignWithFlag(long encrypted)
@@ -613,7 +613,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             long num = input.InternalDecryptFlagged() + 1L;
             input.hiddenValue = ObscuredLong.Obscure(num, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 input.fakeValue = num;
                 input.fakeValueActive = true;
@@ -638,7 +638,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
             {
                 this.currentCryptoKey = ObscuredLong.cryptoKey;
             }
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 this.fakeValue = ObscuredLong.Decrypt(encrypted, this.currentCryptoKey);
                 this.fakeValueActive = true;
@@ -1100,7 +1100,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
                 return 0L;
             }
             long num = ObscuredLong.ApplyZeroKeyAlt(this.hiddenValue, this.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady() && this.fakeValueActive && num != this.fakeValue)
+            if (ObscuredCheatingDetector.IsInstanceDetecting() && this.fakeValueActive && num != this.fakeValue)
             {
                 ObscuredCheatingDetector.GetCurrentInstance().OnCheatingDetected();
             }
@@ -1112,7 +1112,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
         {
             long num = input.InternalDecryptFlagged() - 1L;
             input.hiddenValue = ObscuredLong.Reveal(num, input.currentCryptoKey);
-            if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+            if (ObscuredCheatingDetector.IsInstanceDetecting())
             {
                 input.fakeValue = num;
                 input.fakeValueActive = true;

@@ -179,7 +179,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecryptAlt() + 1);
 			value.hiddenValue = XorWithKeyAlt(decrypted, value.currentCryptoKey);
-			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceMissingOrReady())
+			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceDetecting())
 			{
 				value.fakeValue = decrypted;
 				value.fakeValueActive = true;
@@ -275,7 +275,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			}
 		}
 
-		public static ObscuredSByte Negate(ObscuredSByte value)
+		public static ObscuredSByte SubtractZeroGuarded(ObscuredSByte value)
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecryptGuarded() - 0);
 			value.hiddenValue = XorWithStoredKey(decrypted, value.currentCryptoKey);
@@ -291,7 +291,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return value;
 		}
 
-		public static ObscuredSByte NegateChecked(ObscuredSByte value)
+		public static ObscuredSByte SubtractZeroAlt(ObscuredSByte value)
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecryptAlt() - 0);
 			value.hiddenValue = XorWithRefKey(decrypted, value.currentCryptoKey);
@@ -331,11 +331,11 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			return InternalDecrypt().GetHashCode();
 		}
 
-		public static ObscuredSByte NegateCopy(ObscuredSByte value)
+		public static ObscuredSByte SubtractZero(ObscuredSByte value)
 		{
 			sbyte decrypted = (sbyte)(value.InternalDecrypt() - 0);
 			value.hiddenValue = XorWithRefKey(decrypted, value.currentCryptoKey);
-			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceMissingOrReady())
+			if (CodeStage.AntiCheat.Detectors.ObscuredCheatingDetector.IsInstanceDetecting())
 			{
 				value.fakeValue = decrypted;
 				value.fakeValueActive = true;

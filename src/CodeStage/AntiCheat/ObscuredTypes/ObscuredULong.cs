@@ -192,7 +192,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 		/// These setters only replace the static key. Instances already created keep their own
 		/// currentCryptoKey until they re-mask.
 		/// </summary>
-		public static void AssignRawValue(ulong newKey)
+		public static void SetCryptoKey(ulong newKey)
 		{
 			cryptoKey = newKey;
 		}
@@ -298,7 +298,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (currentCryptoKey == 0)
 				currentCryptoKey = cryptoKey;
 
-			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+			if (ObscuredCheatingDetector.IsInstanceDetecting())
 			{
 				fakeValue = XorWithOneKey(newFakeValue, currentCryptoKey);
 				fakeValueActive = true;
@@ -323,7 +323,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 			if (currentCryptoKey == 0)
 				currentCryptoKey = cryptoKey;
 
-			if (ObscuredCheatingDetector.IsInstanceMissingOrReady())
+			if (ObscuredCheatingDetector.IsInstanceDetecting())
 			{
 				fakeValue = DecryptWithOneKey(newHiddenValue, currentCryptoKey);
 				fakeValueActive = true;

@@ -30,7 +30,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				// Before the detector has started only the flag is stored; StartDetection reads it
 				// later.
-				if (!isPaused) return;
+				if (!isStarted) return;
 
 				UpdateDetectorObjects();
 				if (checkRigidbody)
@@ -53,7 +53,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				checkRaycast = value;
 
-				if (!isPaused) return;
+				if (!isStarted) return;
 
 				UpdateDetectorObjects();
 				if (checkRaycast)
@@ -76,7 +76,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 				checkWireframe = value;
 
-				if (!isPaused) return;
+				if (!isStarted) return;
 
 				UpdateDetectorObjects();
 				if (checkWireframe)
@@ -95,14 +95,14 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			// Keeps the current detection position and, in the overload below, the current
 			// detection level.
-			AddDetectionListener(callback, Instance2.DetectionPosition);
+			AddDetectionListener(callback, LazyInstance.DetectionPosition);
 		}
 
 		/// <param name="callback">UnityAction callback method</param>
 		/// <param name="detectorPosition">New position for the Detector's gameobject.</param>
 		public static void AddDetectionListener(UnityAction callback, Vector3 detectorPosition)
 		{
-			AddDetectionListener(callback, detectorPosition, Instance2.DetectionLevel);
+			AddDetectionListener(callback, detectorPosition, LazyInstance.DetectionLevel);
 		}
 
 		public static void StopActiveDetection()
@@ -149,9 +149,9 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected override void StopDetectionInternal()
 		{
-			if (!isPaused) return;
+			if (!isStarted) return;
 
-			// Runs while isRunning is still true so the probes and scheduled checks are torn down;
+			// Runs while isDetecting is still true so the probes and scheduled checks are torn down;
 			// only then are the callback and running flag cleared.
 			PauseDetector();
 			detectionCallback = null;
@@ -160,8 +160,8 @@ namespace CodeStage.AntiCheat.Detectors
 
 		protected override void PauseDetector()
 		{
-			// Returns early when not running, so StopDetection must call this before clearing
-			// isRunning or no probe or scheduled check would be cancelled.
+			// Returns early when not running, so StopDetectionInternal must call this before clearing
+			// isDetecting or no probe or scheduled check would be cancelled.
 			if (!isDetecting) return;
 
 			isDetecting = false;
@@ -242,9 +242,9 @@ namespace CodeStage.AntiCheat.Detectors
 			if (ProbeRigidbody.transform.localPosition.z > 1f)
 			{
 				// Each pass-through adds one sample; the probe is relaunched only while
-				// ShouldReset says the threshold is not yet reached.
+				// DetectionLevelExceeded says the threshold is not yet reached.
 				RigidbodySample++;
-				if (!ShouldReset())
+				if (!DetectionLevelExceeded())
 				{
 					ResetRigidbodyVelocity();
 					RunRigidbodyCheck();
@@ -377,10 +377,10 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 			else
 			{
-				// A miss adds one sample; once ShouldReset reports the limit, the check is not
+				// A miss adds one sample; once DetectionLevelExceeded reports the limit, the check is not
 				// rescheduled.
 				RaycastSample++;
-				if (ShouldReset())
+				if (DetectionLevelExceeded())
 				{
 					return;
 				}
@@ -388,7 +388,7 @@ namespace CodeStage.AntiCheat.Detectors
 
 			// Reschedules itself after invokeDelay seconds, so the raycast repeats until cancelled
 			// or the limit is reached.
-			Invoke(RsaTextCodec.Decode(new byte[] {85, 93, 152, 221, 232, 93, 196, 18, 141, 16, 189, 100, 130, 253, 131, 57, 28, 247, 39, 107, 85, 237, 161, 127, 243, 208, 177, 198, 157, 6, 132, 120, 74, 228, 222, 179, 57, 248, 0, 250, 200, 230, 212, 243, 251, 35, 84, 149, 193, 60, 191, 116, 57, 62, 78, 155, 41, 206, 50, 163, 138, 143, 216, 245, 49, 2, 107, 128, 89, 112, 101, 37, 108, 229, 32, 173, 110, 73, 113, 108, 31, 118, 232, 38, 206, 112, 198, 144, 4, 214, 140, 213, 5, 134, 86, 20, 172, 48, 113, 154, 17, 208, 146, 174, 19, 195, 109, 81, 3, 224, 146, 226, 76, 158, 227, 85, 21, 94, 192, 58, 134, 110, 192, 114, 145, 7, 148, 102}, false), (float)invokeDelay);
+			Invoke(RsaTextCodec.Decode(new byte[] {85, 93, 152, 221, 232, 93, 196, 18, 141, 16, 189, 100, 130, 253, 131, 57, 28, 247, 39, 107, 85, 237, 161, 127, 243, 208, 177, 198, 157, 6, 132, 120, 74, 228, 222, 179, 57, 248, 0, 250, 200, 230, 212, 243, 251, 35, 84, 149, 193, 60, 191, 116, 57, 62, 78, 155, 41, 206, 50, 163, 138, 143, 216, 245, 49, 2, 107, 128, 89, 112, 101, 37, 108, 229, 32, 173, 110, 73, 113, 108, 31, 118, 232, 38, 206, 112, 198, 144, 4, 214, 140, 213, 5, 134, 86, 20, 172, 48, 113, 154, 17, 208, 146, 174, 19, 195, 109, 81, 3, 224, 146, 226, 76, 158, 227, 85, 21, 94, 192, 58, 134, 110, 192, 114, 145, 7, 148, 102}, false), invokeDelay);
 		}
 
 		/// <summary>

@@ -13,14 +13,14 @@ namespace CodeStage.AntiCheat.Detectors
 		{
 			// This returns early when nothing is scheduled, so cancelling twice leaves the state
 			// untouched.
-			if (!isPaused)
+			if (!isStarted)
 				return;
 			CancelInvoke(RsaTextCodec.Decode(new byte[] {115, 36, 91, 194, 225, 125, 38, 155, 223, 134, 7, 240, 17, 141, 174, 148, 114, 243, 13, 99, 220, 13, 57, 82, 86, 243, 185, 29, 246, 238, 205, 152, 77, 108, 192, 243, 240, 218, 235, 105, 124, 143, 154, 216, 189, 253, 250, 168, 136, 186, 245, 63, 196, 171, 59, 7, 141, 94, 227, 37, 95, 154, 83, 190, 118, 213, 168, 216, 22, 185, 118, 242, 60, 251, 18, 43, 192, 152, 97, 231, 43, 119, 196, 207, 219, 101, 214, 99, 139, 17, 94, 194, 187, 79, 239, 238, 78, 203, 143, 217, 160, 253, 177, 78, 196, 8, 101, 56, 83, 86, 32, 191, 189, 158, 233, 141, 240, 37, 31, 111, 47, 61, 16, 220, 254, 253, 113, 98}, false));
 
 			// This drops the listener and clears the scheduled flag, so a later start can schedule
 			// the repeating call again.
 			detectionCallback = null;
-			isPaused = false;
+			isStarted = false;
 			isDetecting = false;
 		}
 
@@ -126,13 +126,13 @@ namespace CodeStage.AntiCheat.Detectors
 
 				// The event args are created and the Completed handler attached only once.
 				// Repeated queries then reuse them without stacking duplicate handlers.
-				if (connectArgs2 == null)
+				if (connectArgs == null)
 				{
-					connectArgs2 = new SocketAsyncEventArgs();
-					connectArgs2.Completed += OnConnectCompleted;
+					connectArgs = new SocketAsyncEventArgs();
+					connectArgs.Completed += OnConnectCompleted;
 				}
 
-				connectArgs2.RemoteEndPoint = remoteEndPoint;
+				connectArgs.RemoteEndPoint = remoteEndPoint;
 				// The timeout is 3000 ms, so 3 seconds. It governs blocking receives on this
 				// socket.
 				udpSocket.ReceiveTimeout = 3000;
@@ -141,8 +141,8 @@ namespace CodeStage.AntiCheat.Detectors
 				ServerTimeReceived = callback;
 				// This returns immediately. The result reaches the callback through
 				// OnConnectCompleted, on a socket thread or here when the connect completed at once.
-				if (!udpSocket.ConnectAsync(connectArgs2))
-					OnConnectCompleted(udpSocket, connectArgs2);
+				if (!udpSocket.ConnectAsync(connectArgs))
+					OnConnectCompleted(udpSocket, connectArgs);
 			}
 			catch (Exception e)
 			{
@@ -162,7 +162,7 @@ namespace CodeStage.AntiCheat.Detectors
 			// callback is lost.
 			if (CurrentInstance != null)
 			{
-				CurrentInstance.CheatDetectedHandler = callback;
+				CurrentInstance.TimeReadFailedHandler = callback;
 			}
 			else
 			{
@@ -170,7 +170,7 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 		}
 
-		public static void RestartDetection3()
+		public static void DisposeCurrentDetector()
 		{
 			if (CurrentInstance != null)
 			{
@@ -223,7 +223,7 @@ namespace CodeStage.AntiCheat.Detectors
 		}
 
 		/// <summary>
-		/// This releases the detector when no value has been received. With fewer than 2 instances
+		/// This releases the detector when it is not kept alive. With fewer than 2 instances
 		/// that applies to this one. Otherwise it applies only to a component that is not the
 		/// active instance.
 		/// </summary>
@@ -264,10 +264,10 @@ namespace CodeStage.AntiCheat.Detectors
 				return;
 
 			receiveBuffer = e.Buffer;
-			var tmp1 = ((ulong) receiveBuffer[40] << 24) | ((ulong) receiveBuffer[41] << 16) | ((ulong) receiveBuffer[42] << 8) | receiveBuffer[43];
-			var tmp2 = ((ulong) receiveBuffer[44] << 24) | ((ulong) receiveBuffer[45] << 16) | ((ulong) receiveBuffer[46] << 8) | receiveBuffer[47];
+			var seconds = ((ulong) receiveBuffer[40] << 24) | ((ulong) receiveBuffer[41] << 16) | ((ulong) receiveBuffer[42] << 8) | receiveBuffer[43];
+			var fraction = ((ulong) receiveBuffer[44] << 24) | ((ulong) receiveBuffer[45] << 16) | ((ulong) receiveBuffer[46] << 8) | receiveBuffer[47];
 			
-			var answer = tmp1 * 1000 + tmp2 * 1000 / 0x100000000UL;
+			var answer = seconds * 1000 + fraction * 1000 / 0x100000000UL;
 
 			// The callback may be unset when a response arrives, so it is checked before it is
 			// invoked.
@@ -297,7 +297,7 @@ namespace CodeStage.AntiCheat.Detectors
 			instance = value;
 		}
 
-		public static void RestartActiveDetector()
+		public static void DisposeActiveDetector()
 		{
 			if (GetInstance() != null)
 			{
@@ -305,7 +305,7 @@ namespace CodeStage.AntiCheat.Detectors
 			}
 		}
 
-		public static void ResetDetector2()
+		public static void StopRegisteredDetection()
 		{
 			if (ReadActiveInstance() != null)
 			{

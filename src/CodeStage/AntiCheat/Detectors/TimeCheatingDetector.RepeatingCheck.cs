@@ -19,7 +19,7 @@ namespace CodeStage.AntiCheat.Detectors
 
         public static void StartDetection(UnityAction cheatingStartedHandler, UnityAction cheatingStoppedHandler = null)
         {
-            // The check interval is read from the instance returned by FetchInstance and passed on
+            // The check interval is read from the instance returned by LazyInstance and passed on
             // as the repeat period.
             RegisterCallbackWithPeriod(cheatingStartedHandler, cheatingStoppedHandler, LazyInstance.CheckIntervalSeconds);
         }
@@ -68,7 +68,7 @@ namespace CodeStage.AntiCheat.Detectors
         /// This does nothing when no detector is registered, so it is safe to call before one
         /// exists.
         /// </summary>
-        public static void CheckInstance()
+        public static void StopDetection()
         {
             if (CurrentInstance != null)
             {
@@ -76,7 +76,7 @@ namespace CodeStage.AntiCheat.Detectors
             }
         }
 
-        public static void CheckCurrentInstance()
+        public static void StopCurrentDetection()
         {
             if (GetInstance() != null)
             {
@@ -84,7 +84,7 @@ namespace CodeStage.AntiCheat.Detectors
             }
         }
 
-        public static void NotifyCurrentInstance()
+        public static void StopSharedDetection()
         {
             if (GetSharedDetector() != null)
             {
@@ -111,7 +111,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (GetInstance() != null)
             {
-                Instance().CheatDetectedHandler = cheatingStoppedHandler;
+                Instance().TimeReadFailedHandler = cheatingStoppedHandler;
             }
             else
             {
@@ -123,7 +123,7 @@ namespace CodeStage.AntiCheat.Detectors
         {
             if (GetSharedDetector() != null)
             {
-                Instance().CheatDetectedHandler = cheatingStoppedHandler;
+                Instance().TimeReadFailedHandler = cheatingStoppedHandler;
             }
             else
             {
@@ -207,7 +207,7 @@ namespace CodeStage.AntiCheat.Detectors
             isDetecting = false;
         }
 
-        private void SuspendDetection2()
+        private void SuspendDetection()
         {
             isDetecting = false;
         }
@@ -312,7 +312,7 @@ namespace CodeStage.AntiCheat.Detectors
                 SetInstance2(this);
             }
 
-            // Same ordering as in InitializeDetector: the shared slot is settled first, then scene
+            // Same ordering as in Awake: the shared slot is settled first, then scene
             // loads are subscribed to.
             SceneManager.sceneLoaded += OnSceneLoaded2;
         }
@@ -376,7 +376,7 @@ namespace CodeStage.AntiCheat.Detectors
             // The handlers and the interval are stored before scheduling, so the first repeated
             // call already sees them.
             detectionCallback = cheatingStartedHandler;
-            CheatDetectedHandler = cheatingStoppedHandler;
+            TimeReadFailedHandler = cheatingStoppedHandler;
             CheckIntervalSeconds = intervalSec;
 
             // InvokeRepeating counts in seconds. The first sample waits 1493 seconds, and later
@@ -384,7 +384,7 @@ namespace CodeStage.AntiCheat.Detectors
             // interval of 2 gives a sample every 230 seconds.
             InvokeRepeating(RsaTextCodec.Decode(new byte[] { 12, 216, 15, 162, 145, 106, 104, 109, 211, 147, 126, 187, 206, 251, 67, 144, 58, 150, 88, 22, 254, 231, 137, 162, 238, 102, 236, 136, 142, 119, 124, 150, 101, 241, 8, 188, 116, 3, 240, 214, 226, 194, 32, 62, 224, 161, 153, 201, 64, 99, 143, 60, 26, 106, 158, 235, 17, 50, 189, 99, 81, 248, 168, 89, 57, 151, 159, 211, BufferLength, 230, 127, 12, 232, 44, 22, 121, 34, 175, 117, 64, 63, 210, 135, 78, 234, 91, 169, 237, 26, 120, 156, 25, 80, 221, 175, 98, 229, 29, 113, 187, 86, 95, 120, 85, 89, 104, 104, 122, 148, 141, 172, 178, 149, 216, 51, 190, 165, 104, 208, 206, 222, 49, 146, 14, 25, 199, 193, 215 }, false), 1493f, CheckIntervalSeconds * 115);
 
-            isPaused = true;
+            isStarted = true;
 
             isDetecting = true;
         }
@@ -396,9 +396,9 @@ namespace CodeStage.AntiCheat.Detectors
             // made, so a failed request never raises a cheat detection by itself.
             if (timestamp <= 0)
             {
-                if (CheatDetectedHandler != null)
+                if (TimeReadFailedHandler != null)
                 {
-                    CheatDetectedHandler();
+                    TimeReadFailedHandler();
                 }
 
                 Debug.LogWarning(RsaTextCodec.Decode(new byte[] { 62, 29, 249, 49, 208, 183, 143, 155, 117, 184, 150, 237, 154, 109, 249, 13, 99, 22, 31, 234, 197, 13, 41, 171, 182, 171, 200, 3, 68, 179, 182, 108, 19, 22, 118, 57, 114, 247, 164, 40, 172, 20, 123, 44, 158, 112, 39, 218, 153, 3, 212, 150, 156, 120, 164, 83, 77, 167, 177, 2, 240, 196, 228, 165, 35, 74, 85, 12, 155, 158, 32, 55, 79, 157, 84, 254, 161, 171, 168, 82, 131, 92, 38, 101, 72, 89, 99, 43, 1, 211, 107, 148, 231, 39, 23, 122, 164, 253, 162, 62, 169, 88, 20, 240, 220, 104, 184, 145, 37, 5, 152, 210, 45, 235, 3, 55, 42, 231, 236, 7, 196, 215, 217, 155, 67, 221, 107, 1 }, false));
@@ -406,19 +406,19 @@ namespace CodeStage.AntiCheat.Detectors
             }
 
             // Local elapsed time is measured in milliseconds from startTime on the UTC clock.
-            var epoch2 = ElapsedMsSinceStart();
+            var localMs = ElapsedMsSinceStart();
             // The server value is in milliseconds and becomes ticks through TicksPerMillisecond.
             // The cast to long drops any fractional millisecond before the multiplication.
-            var dt1 = new TimeSpan(((long)timestamp) * TimeSpan.TicksPerMillisecond);
+            var serverTime = new TimeSpan(((long)timestamp) * TimeSpan.TicksPerMillisecond);
             // The local side is scaled the same way, so both TimeSpans count from the same units
             // before their minutes are subtracted.
-            var dt2 = new TimeSpan((((long) epoch2) * TimeSpan.TicksPerMillisecond));
-            var dtdiff = dt1.TotalMinutes - dt2.TotalMinutes;
+            var localTime = new TimeSpan((((long) localMs) * TimeSpan.TicksPerMillisecond));
+            var driftMinutes = serverTime.TotalMinutes - localTime.TotalMinutes;
             // The drift is compared in minutes and flagged only when it exceeds
             // MaxAllowedDriftMinutes in either direction. For example, a server value of 600000 ms
             // is 10 minutes and a local elapsed time of 180000 ms is 3 minutes, so the difference
             // is 7. That 7 trips a limit of 5 but not a limit of 10.
-            if (Math.Abs(dtdiff) > MaxAllowedDriftMinutes)
+            if (Math.Abs(driftMinutes) > MaxAllowedDriftMinutes)
             {
                 OnCheatingDetected();
             }
@@ -443,15 +443,15 @@ namespace CodeStage.AntiCheat.Detectors
             if (!isDetecting) return;
 
             receiveBuffer = e.Buffer;
-            ulong dep = (ulong)receiveBuffer[40] << 24 | (ulong)receiveBuffer[41] << 16 | (ulong)receiveBuffer[42] << 8 | (ulong)receiveBuffer[43];
-            ulong ret = (ulong)receiveBuffer[44] << 24 | (ulong)receiveBuffer[45] << 16 | (ulong)receiveBuffer[46] << 8 | (ulong)receiveBuffer[47];
-            double data = dep * 1000.0 + ret * 1000.0 / 0x100000000UL;
+            ulong seconds = (ulong)receiveBuffer[40] << 24 | (ulong)receiveBuffer[41] << 16 | (ulong)receiveBuffer[42] << 8 | receiveBuffer[43];
+            ulong fraction = (ulong)receiveBuffer[44] << 24 | (ulong)receiveBuffer[45] << 16 | (ulong)receiveBuffer[46] << 8 | receiveBuffer[47];
+            double serverMs = seconds * 1000.0 + fraction * 1000.0 / 0x100000000UL;
             // The delegate is copied to a local first, so an unsubscribe between the null check
             // and the call cannot leave a null to invoke.
             var netCallback = ServerTimeReceived;
             if (netCallback != null)
             {
-                netCallback(data);
+                netCallback(serverMs);
             }
         }
     }
