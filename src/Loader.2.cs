@@ -16,7 +16,7 @@ public partial class Loader : MonoBehaviour
     private string ResponseMarker;
     private bool AppsFlyerIdPending;
     private bool LaunchedFromNotification;
-    private static Loader Instance2;
+    private static Loader Instance;
 
     private void OnDeferredLinkReceived(IAppLinkResult result)
     {
@@ -31,7 +31,7 @@ public partial class Loader : MonoBehaviour
         OnDeferredLinkReceived(result);
     }
 
-    private void TrackAndLoadScene2()
+    private void TrackAndLoadScene()
     {
         AppsFlyer.trackRichEvent(Config.Subtitle, new Dictionary<string, string>());
         ApplyPortraitLayout();
@@ -44,7 +44,7 @@ public partial class Loader : MonoBehaviour
         SceneManager.LoadScene(1);
     }
 
-    private IEnumerator WaitSeconds2(float seconds)
+    private IEnumerator WaitSeconds(float seconds)
     {
         yield return new WaitForSeconds(seconds);
     }

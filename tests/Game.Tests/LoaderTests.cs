@@ -52,7 +52,7 @@ namespace Game.Tests
             AndroidNotificationCenter.Displayed.Add(new AndroidNotification());
             AndroidNotificationCenter.LastIntent = null;
             loader.SendMessage("InitializeNotificationState");
-            Assert.Same(loader, Loader.GetInstance2());
+            Assert.Same(loader, Loader.GetInstance());
             Assert.False(Field<bool>(loader, "LaunchedFromNotification"));
             Assert.Single(AndroidNotificationCenter.Displayed);
 
