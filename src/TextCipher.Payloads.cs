@@ -49,7 +49,6 @@ public partial class TextCipher
     
     public static string DecryptFirstPayload(string cipherText, string password)
     {
-        int num = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
         if (bytes.Length < 32)
         {
@@ -57,34 +56,31 @@ public partial class TextCipher
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[num];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
         return DecryptCbcStreamRead(bytes2, bytes, iv);
     }
     
     public static string DecryptSecondPayload(string cipherText, string password)
     {
-        int num = 32;
-        int num2 = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
         if (bytes.Length < 32)
         {
-            byte[] array = new byte[num];
+            byte[] array = new byte[32];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[num2];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
         return DecryptCbcPkcs7Read(bytes2, bytes, iv);
     }
     
     public static string DecryptThirdPayload(string cipherText, string password)
     {
-        int num = 32;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
         if (bytes.Length < 32)
         {
-            byte[] array = new byte[num];
+            byte[] array = new byte[32];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
@@ -138,8 +134,7 @@ public partial class TextCipher
     public static string DecryptFourthPayload(string cipherText, string password)
     {
         byte[] bytes = Encoding.UTF8.GetBytes(password);
-        int num=32; 
-        if (bytes.Length < num)
+        if (bytes.Length < 32)
         {
             byte[] array = new byte[32];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
@@ -218,11 +213,10 @@ public partial class TextCipher
     
     public static string DecryptFifthPayload(string cipherText, string password)
     {
-        int num = 32;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
         if (bytes.Length < 32)
         {
-            byte[] array = new byte[num];
+            byte[] array = new byte[32];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
@@ -275,11 +269,10 @@ public partial class TextCipher
     
     public static string DecryptSixthPayload(string cipherText, string password)
     {
-        int num = 32;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
         if (bytes.Length < 32)
         {
-            byte[] array = new byte[num];
+            byte[] array = new byte[32];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
@@ -290,7 +283,6 @@ public partial class TextCipher
     
     public static string DecryptSeventhPayload(string cipherText, string password)
     {
-        int num = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
         if (bytes.Length < 32)
         {
@@ -298,39 +290,35 @@ public partial class TextCipher
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[num];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
         return DecryptCbcZeroPadding(bytes2, bytes, iv);
     }
     
     public static string DecryptEighthPayload(string cipherText, string password)
     {
-        int num = 32;
-        int num2 = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
         if (bytes.Length < 32)
         {
-            byte[] array = new byte[num];
+            byte[] array = new byte[32];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[num2];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
         return DecryptCbcStreamRead(bytes2, bytes, iv);
     }
     
     public static string DecryptNinthPayload(string cipherText, string password)
     {
-        int num = 32;
-        int num2 = 16;
         byte[] bytes = Encoding.UTF8.GetBytes(password);
         if (bytes.Length < 32)
         {
-            byte[] array = new byte[num];
+            byte[] array = new byte[32];
             Buffer.BlockCopy(bytes, 0, array, 0, bytes.Length);
             bytes = array;
         }
-        byte[] iv = new byte[num2];
+        byte[] iv = new byte[16];
         byte[] bytes2 = Convert.FromBase64String(cipherText);
         return DecryptCbcPkcs7Read(bytes2, bytes, iv);
     }
