@@ -388,7 +388,7 @@ public class UniWebView: MonoBehaviour {
 
     public void Load() {
         // A non-empty Url is trimmed of surrounding whitespace, so "  page.html " becomes
-        // "page.html". A null or empty Url falls back to the string SealedMessageDecoder returns
+        // "page.html". A null or empty Url falls back to the string RsaTextCodec.Decode returns
         // for the embedded bytes.
         string url = !string.IsNullOrEmpty(this.Url) ?
             this.Url.Trim() : RsaTextCodec.Decode(new byte[]{74, 38, 167, 14, 84, 249, 251, 33, 207, 67, 54, 144, 252, 179, 9, 125, 125, 82, 47, 165, 19, 8, 157, 116, 64, 249, 232, 181, 240, 188, 229, 221, 4, 133, 84, 148, 65, 37, 216, 170, 225, 23, 229, 147, 193, 248, 5, 36, 207, 1, 123, 247, 134, 16, 46, 20, 27, 203, 251, 102, 11, 17, 142, 201, 228, 40, 125, 89, 33, 88, 251, 78, 185, 164, 43, 49, 9, 133, 64, 155, 214, 100, 203, 41, 98, 248, 7, 132, 88, 168, 184, 4, 243, 10, 171, 132, 66, 86, 130, 216, 47, 14, 196, 160, 112, 222, 14, 150, 253, 42, 8, 114, 57, 74, 60, 168, 226, 154, 45, 180, 189, 180, 105, 20, 18, 181, 213, 74}, false);
@@ -570,7 +570,7 @@ public class UniWebView: MonoBehaviour {
     /// Only an exact empty string counts as success; any other text, null included, is a failure.
     /// On success it reports true with a null error and, when ShowLoadingOnLoad is set, shows the
     /// view with ShowOverlay's defaults. On failure it logs a warning built from
-    /// SealedMessageDecoder strings, the object name, the Url and the error, then reports false
+    /// RsaTextCodec.Decode strings, the object name, the Url and the error, then reports false
     /// with that error.
     /// </summary>
     private void DCCAABADDCDDABCACCCBCBD(string errorMessage) {
