@@ -71,9 +71,9 @@ namespace Game.Tests
             promise.Then(_ => settled = true).Catch(_ => settled = true);
             Frames(5);
 
-            // The coroutine ran on the runner object up to ResponseCallbacks.5.cs:39, where the
-            // header key is a hidden string; the engine logs the throw and ends the coroutine, so
-            // the promise stays pending and nothing reaches the server.
+            // The coroutine ran on the runner object up to ResponseCallbacks.SendRequestIterator.cs:39,
+            // where the header key is a hidden string; the engine logs the throw and ends the
+            // coroutine, so the promise stays pending and nothing reaches the server.
             Assert.NotNull(GameObject.Find("RequestRunner"));
             Exception stop = Assert.Single(Debug.Logged);
             Assert.Contains("RsaTextCodec.Decode", stop.StackTrace);
@@ -116,7 +116,8 @@ namespace Game.Tests
             Assert.Equal(new[] { "a", "b" }, Array.ConvertAll(items, i => i.Title));
 
             // A body that is not JSON makes the parse throw; the report's format string is hidden
-            // (ResponseCallbacks.cs:257, ResponseCallbacks.4.cs:337), so the callbacks are not reached.
+            // (ResponseCallbacks.cs:257, ResponseCallbacks.ResponseHandler.cs:337), so the callbacks
+            // are not reached.
             using var broken = new LocalServer("not json");
             var bad = new ResponseHelper(Fetch(broken.Url));
             bool reached = false;
