@@ -3,7 +3,7 @@
  * ResponseHelper, tries to turn one of the reply's string members into a TResponse with
  * JsonUtility, and passes the outcome on. Every handler follows the same order: start from
  * default(TResponse), parse only when no exception arrived and a chosen string is non-empty, and
- * send a parse failure to ResponseCallbacks.CBCAADDCBCCACBDADABAADA with the wrapper's sent flag
+ * send a parse failure to ResponseCallbacks.DebugLog with the wrapper's sent flag
  * and a decoded format string. It then calls the wrapper's Callback. The handlers differ only in
  * which member they test, which member they parse, how they read the sent flag, and the boolean
  * passed on failure.
@@ -44,7 +44,7 @@ public static partial class ResponseCallbacks
                     // string held an index above {0}, string.Format would throw from inside the
                     // catch and the Callback call below would be skipped. The last argument here
                     // is false.
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         93, 77, 249, 198, 126, 73, 39, 117, 240, 220, 20, 185, 160, 56, 148, 79, 184, 158, 160, 230, 53, 220, 111, 215, 15, 223, 253, 139, 43, 205, 114, 155, 12, 201, 62, 115, 114, 196, 80, 213,
                         219, 111, 63, 147, 80, 101, 213, 247, 70, 127, 240, 27, 116, 156, 28, 2, 29, 33, 190, 28, 60, 242, 60, 212, 218, 56, 174, 99, 21, 13, 232, 234, 245, 26, 177, 81, 246, 111, 203, 96, 60, 170,
@@ -80,7 +80,7 @@ public static partial class ResponseCallbacks
                     // Uses the same byte array as ParseTextPropertyPlain, so both report with the
                     // same format string. The sent flag here comes from options.GetIsSent(), and
                     // the final argument is false.
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         44, 15, 5, 44, 198, 34, 72, 127, 250, 156, 16, 62, 13, 243, 89, 49, 49, 60, 143, 28, 190, 176, 20, 203, 243, 151, 230, 36, 243, 225, 173, 92, 68, 37, 189, 120, 165, 88, 246, 80,
                         159, 155, 221, 7, 38, 222, 226, 25, 226, 182, 249, 89, 224, 174, 218, 43, 167, 172, 209, 85, 173, 87, 129, 203, 182, 131, 111, 237, 97, 61, 26, 108, 176, 93, 112, 128, 220, 50, 177, 144,
@@ -111,7 +111,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.IsSent, string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.IsSent, string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         8, 71, 67, 73, 78, 240, 120, 109, 202, 22, 157, 225, 105, 42, 125, 170, 0, 39, 78, 44, 13, 241, 244, 231, 202, 155, 129, 141, 133, 223, 139, 234, 168, 110, 180, 55, 139, 216, 31, 115,
                         22, 220, 96, 91, 77, 157, 25, 35, 50, 111, 159, 42, 231, 62, 77, 112, 183, 199, 13, 77, 156, 172, 143, 186, 117, 160, 121, 25, 54, 252, 63, 190, 247, 222, 199, 247, 47, 61, 206, 152, 44, 5,
@@ -139,7 +139,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         40, 102, 106, 23, 184, 36, 223, 59, 56, 143, 224, 18, 61, 183, 55, 234, 134, 19, 204, 245, 48, 121, 12, 152, 121, 244, 41, 166, 190, 195, 147, 145, 5, 130, 158, 20, 146, 207, 178, 178,
                         175, 107, 221, 161, 119, 246, 147, 94, 84, 114, 128, 172, 58, 19, 139, 201, 115, 28, 8, 240, 75, 12, 244, 168, 194, 41, 219, 60, 49, 255, 86, 37, 49, 84, 57, 76, 175, 58, 209, 179, 82, 83,
@@ -171,7 +171,7 @@ public static partial class ResponseCallbacks
                 {
                     // Uses the same bytes, flag reader and final true as ParseRawBodyShowError, so
                     // the two report a failure identically apart from how the flag is read.
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         73, 54, 67, 92, 202, 190, 84, 129, 27, 27, 141, 136, 199, 73, 137, 123, 112, 82, 30, 19, 3, 242, 152, 136, 129, 82, 253, 223, 203, 65, 143, 49, 27, 14, 217, 75, 197,
                         130, 176, 124, 136, 64, 251, 10, 14, 146, 105, 229, 28, 160, 38, 241, 82, 105, 217, 200, 250, 123, 237, 91, 197, 120, 60, 152, 19, 94, 113, 56, 232, 88, 204, 63, 174,
@@ -199,7 +199,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         14, 142, 96, 34, 246, 197, 22, 116, 116, 58, 253, 240, 11, 53, 144, 213, 192, 55, 64, 202, 72, 38, 67, 189, 16, 192, 38, 94, 211, 226, 255, 44, 93, 254, 98, 112, 155,
                         184, 202, 48, 196, 23, 145, 158, 211, 255, 196, 219, 99, 104, 239, 249, 0, 27, 136, 18, 107, 225, 130, 201, 46, 55, 153, 70, 222, 89, 76, 25, 175, 47, 40, 78, 230, 154,
@@ -228,7 +228,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.IsSent, string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.IsSent, string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         73, 54, 67, 92, 202, 190, 84, 129, 27, 27, 141, 136, 199, 73, 137, 123, 112, 82, 30, 19, 3, 242, 152, 136, 129, 82, 253, 223, 203, 65, 143, 49, 27, 14, 217, 75, 197,
                         130, 176, 124, 136, 64, 251, 10, 14, 146, 105, 229, 28, 160, 38, 241, 82, 105, 217, 200, 250, 123, 237, 91, 197, 120, 60, 152, 19, 94, 113, 56, 232, 88, 204, 63, 174,
@@ -255,7 +255,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         99, 225, 26, 147, 65, 3, 171, 95, 210, 116, 153, 34, 68, 155, 50, 41, 58, 3, 97, 23, 30, 135, 100, 143, 87, 102, 237, 101, 103, 199, 105, 224, 62, 219, 142, 28, 133, 169, 235, 96,
                         36, 152, 181, 255, 200, 221, 139, 0, 65, 225, 65, 87, 216, 33, 102, 97, 245, 110, 57, 227, 189, 111, 182, 108, 108, 9, 204, 103, 154, 187, 133, 195, 106, 157, 56, 125, 41, 104, 135, 158,
@@ -282,7 +282,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         2, 247, 71, 114, 180, 146, 223, 202, 48, 190, 188, 168, 69, 246, 179, 4, 160, 91, 54, 168, 219, 108, 227, 78, 184, 139, 98, 223, 39, 30, 166, 242, 174, 222, 0, 61,
                         171, 129, 179, 232, 45, 18, 214, 135, 224, 5, 71, 159, 84, 144, 200, 4, 1, 255, 193, 192, 146, 226, 111, 177, 182, 0, 199, 75, 125, 93, 208, 251, 23, 170, 41, 69,
@@ -313,7 +313,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.IsSent, string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.IsSent, string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         122, 44, 215, 22, 90, 184, 132, 217, 68, 232, 196, 247, 77, 18, 171, 164, 215, 67, 161, 51, 80, 223, 92, 81, 231, 15, 69, 160, 245, 179, 1, 224, 197, 250, 111, 51, 63,
                         94, 33, 32, 147, 105, 207, 69, 124, 216, 95, 183, 120, 28, 80, 153, 82, 244, 15, 132, 33, 2, 230, 93, 78, 127, 163, 59, 185, 38, 26, 81, 63, 34, 198, 141, 189, 245, 149,
@@ -340,7 +340,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         44, 39, 138, 1, 70, 69, 92, 197, 66, 81, 193, 56, 131, 198, 37, 231, 97, 67, 239, 219, 48, 116, 194, 255, 75, 41, 248, 47, 70, 230, 145, 98, 156, 164, 76, 173, 18,
                         29, 46, 59, 246, 87, 136, 61, 93, 93, 228, 134, 234, 64, 46, 121, 71, 153, 196, 0, 113, 13, 160, 95, 106, 113, 132, 74, 93, 66, 128, 86, 177, 230, 130, 138, 185,
@@ -367,7 +367,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         44, 15, 5, 44, 198, 34, 72, 127, 250, 156, 16, 62, 13, 243, 89, 49, 49, 60, 143, 28, 190, 176, 20, 203, 243, 151, 230, 36, 243, 225, 173, 92, 68, 37, 189, 120, 165, 88, 246, 80,
                         159, 155, 221, 7, 38, 222, 226, 25, 226, 182, 249, 89, 224, 174, 218, 43, 167, 172, 209, 85, 173, 87, 129, 203, 182, 131, 111, 237, 97, 61, 26, 108, 176, 93, 112, 128, 220, 50, 177, 144,
@@ -394,7 +394,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         66, 139, 197, 81, 13, 203, 39, 1, 55, 124, 169, 90, 182, 54, 78, 196, 192, 48, 168, 36, 133, 159, 175, 166, 230, 252, 147, 82, 86, 139, 16, 61, 175, 81, 181, 216, 240,
                         75, 0, 131, 47, 75, 164, 213, 141, 27, 91, 84, 28, 159, 118, 218, 114, 241, 238, 167, 253, 157, 62, 123, 148, 79, 160, 129, 69, 99, 226, 246, 144, 198, 18, 34, 128,
@@ -422,7 +422,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    ResponseCallbacks.CBCAADDCBCCACBDADABAADA(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
+                    ResponseCallbacks.DebugLog(options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[]
                     {
                         107, 203, 127, 155, 74, 116, 174, 87, 170, 52, 26, 158, 254, 218, 252, 187, 116, 169, 131, 59, 90, 69, 199, 91, 251, 184, 127, 184, 92, 189, 179, 62, 251, 103,
                         236, 105, 102, 220, 20, 169, 6, 57, 146, 130, 226, 42, 171, 7, 37, 196, 225, 167, 5, 189, 99, 151, 125, 123, 152, 225, 91, 146, 1, 176, 27, 68, 17, 60, 92, 193,

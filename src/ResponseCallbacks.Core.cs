@@ -17,7 +17,7 @@ public static partial class ResponseCallbacks
     /// <summary>
     /// Logs a message when the request's flag asks for it, as an error when isError is set.
     /// </summary>
-    internal static void CBCAADDCBCCACBDADABAADA(bool enabled, string message, bool isError)
+    internal static void DebugLog(bool enabled, string message, bool isError)
     {
         if (enabled)
         {
@@ -28,8 +28,8 @@ public static partial class ResponseCallbacks
         }
     }
 
-    internal static void ReportParseError(bool enabled, string message, bool isError) => CBCAADDCBCCACBDADABAADA(enabled, message, isError);
-    internal static void LogParseError(bool enabled, string message, bool isError) => CBCAADDCBCCACBDADABAADA(enabled, message, isError);
+    internal static void ReportParseError(bool enabled, string message, bool isError) => DebugLog(enabled, message, isError);
+    internal static void LogParseError(bool enabled, string message, bool isError) => DebugLog(enabled, message, isError);
 
     internal static IEnumerator SendRequest(WebRequestWrapper options, string method, Action<RecordException, ResponseHelper> callback)
     {
