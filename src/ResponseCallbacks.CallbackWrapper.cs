@@ -17,7 +17,7 @@ public static partial class ResponseCallbacks
     private sealed partial class CallbackWrapper<TResponse>
     {
         /// <summary>
-        /// Tests and parses the same member, BDAACBDDDDABACBDDACCDCB, so the value checked for
+        /// Tests and parses the same member, ReadJson, so the value checked for
         /// emptiness is the value read. Because &amp;&amp; short-circuits, the response is touched
         /// only when exception is null, so a failed request may arrive with a null response and
         /// still reach Callback. Trace: exception non-null and TResponse a class gives no parse and
@@ -31,11 +31,11 @@ public static partial class ResponseCallbacks
             // caller receives it whenever no parse succeeds; for TResponse = int that is 0, which
             // looks the same as a parsed 0.
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.BDAACBDDDDABACBDDACCDCB()))
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJson()))
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.BDAACBDDDDABACBDDACCDCB());
+                    obj = JsonUtility.FromJson<TResponse>(response.ReadJson());
                 }
                 catch (Exception ex)
                 {
@@ -60,20 +60,20 @@ public static partial class ResponseCallbacks
         }
 
         /// <summary>
-        /// Tests ADDBBCCCAABBADABCDBCBAC but parses CABADDBABCBCCADADCCADDB. These are two separate
+        /// Tests ReadJsonText but parses GetJsonText. These are two separate
         /// calls on the response, so the emptiness test says nothing directly about the string
         /// handed to FromJson.
         /// </summary>
         internal void ParseRawBodyOrErrorDelegate(RecordException exception, ResponseHelper response)
         {
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.ADDBBCCCAABBADABCDBCBAC()))
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJsonText()))
             {
                 try
                 {
-                    // The call to CABADDBABCBCCADADCCADDB sits inside the try, so anything that
+                    // The call to GetJsonText sits inside the try, so anything that
                     // member throws is caught and reported the same way as a JSON error.
-                    obj = JsonUtility.FromJson<TResponse>(response.CABADDBABCBCCADADCCADDB());
+                    obj = JsonUtility.FromJson<TResponse>(response.GetJsonText());
                 }
                 catch (Exception ex)
                 {
@@ -93,14 +93,14 @@ public static partial class ResponseCallbacks
         }
 
         /// <summary>
-        /// Tests ADDBBCCCAABBADABCDBCBAC but parses the Text property. The sent flag is read from
+        /// Tests ReadJsonText but parses the Text property. The sent flag is read from
         /// the options.IsSent property rather than through a method, and a failure passes true as
         /// the last argument.
         /// </summary>
         internal void ParseTextPropertyWithErrorDetails(RecordException exception, ResponseHelper response)
         {
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.ADDBBCCCAABBADABCDBCBAC()))
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJsonText()))
             {
                 try
                 {
@@ -131,11 +131,11 @@ public static partial class ResponseCallbacks
         internal void ParseRawBodyKeepErrorText(RecordException exception, ResponseHelper response)
         {
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.ADDBBCCCAABBADABCDBCBAC()))
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJsonText()))
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.CABADDBABCBCCADADCCADDB());
+                    obj = JsonUtility.FromJson<TResponse>(response.GetJsonText());
                 }
                 catch (Exception ex)
                 {
@@ -152,7 +152,7 @@ public static partial class ResponseCallbacks
         }
 
         /// <summary>
-        /// Tests the Text property but parses BCCAAADCDBABCBDBDAABDAA, so a non-empty Text lets the
+        /// Tests the Text property but parses GetJson, so a non-empty Text lets the
         /// parse run even if that member's string is empty. The flag comes from ReadIsSent() and a
         /// failure passes true.
         /// </summary>
@@ -165,7 +165,7 @@ public static partial class ResponseCallbacks
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.BCCAAADCDBABCBDBDAABDAA());
+                    obj = JsonUtility.FromJson<TResponse>(response.GetJson());
                 }
                 catch (Exception ex)
                 {
@@ -191,11 +191,11 @@ public static partial class ResponseCallbacks
         internal void ParseRawBodyIgnoreError(RecordException exception, ResponseHelper response)
         {
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.ADDBBCCCAABBADABCDBCBAC()))
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJsonText()))
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.CABADDBABCBCCADADCCADDB());
+                    obj = JsonUtility.FromJson<TResponse>(response.GetJsonText());
                 }
                 catch (Exception ex)
                 {
@@ -212,7 +212,7 @@ public static partial class ResponseCallbacks
         }
 
         /// <summary>
-        /// Tests BCCAAADCDBABCBDBDAABDAA and parses CABADDBABCBCCADADCCADDB, reading the flag from
+        /// Tests GetJson and parses GetJsonText, reading the flag from
         /// the IsSent property and passing true on failure.
         /// </summary>
         internal void ParseRawBodyShowError(RecordException exception, ResponseHelper response)
@@ -220,11 +220,11 @@ public static partial class ResponseCallbacks
             TResponse obj = default(TResponse);
             // When exception is non-null the member below is never called, so obj stays at its
             // default and goes straight to Callback.
-            if (exception == null && !string.IsNullOrEmpty(response.BCCAAADCDBABCBDBDAABDAA()))
+            if (exception == null && !string.IsNullOrEmpty(response.GetJson()))
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.CABADDBABCBCCADADCCADDB());
+                    obj = JsonUtility.FromJson<TResponse>(response.GetJsonText());
                 }
                 catch (Exception ex)
                 {
@@ -241,7 +241,7 @@ public static partial class ResponseCallbacks
         }
 
         /// <summary>
-        /// Tests the Text property but parses BDAACBDDDDABACBDDACCDCB. The flag comes from
+        /// Tests the Text property but parses ReadJson. The flag comes from
         /// ReadIsSent() and a failure passes true.
         /// </summary>
         internal void ParseTextPropertyFromBody(RecordException exception, ResponseHelper response)
@@ -251,7 +251,7 @@ public static partial class ResponseCallbacks
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.BDAACBDDDDABACBDDACCDCB());
+                    obj = JsonUtility.FromJson<TResponse>(response.ReadJson());
                 }
                 catch (Exception ex)
                 {
@@ -268,17 +268,17 @@ public static partial class ResponseCallbacks
         }
 
         /// <summary>
-        /// Tests BDAACBDDDDABACBDDACCDCB and parses CABADDBABCBCCADADCCADDB. The flag comes from
+        /// Tests ReadJson and parses GetJsonText. The flag comes from
         /// ReadIsSent() and a failure passes true.
         /// </summary>
         internal void ParseRawBodyNoErrorDetail(RecordException exception, ResponseHelper response)
         {
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.BDAACBDDDDABACBDDACCDCB()))
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJson()))
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.CABADDBABCBCCADADCCADDB());
+                    obj = JsonUtility.FromJson<TResponse>(response.GetJsonText());
                 }
                 catch (Exception ex)
                 {
@@ -326,17 +326,17 @@ public static partial class ResponseCallbacks
         }
 
         /// <summary>
-        /// Tests BDAACBDDDDABACBDDACCDCB but parses BCCAAADCDBABCBDBDAABDAA. The flag comes from
+        /// Tests ReadJson but parses GetJson. The flag comes from
         /// ReadIsSent() and a failure passes true.
         /// </summary>
         internal void ParseMixedSourceA(RecordException exception, ResponseHelper response)
         {
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.BDAACBDDDDABACBDDACCDCB()))
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJson()))
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.BCCAAADCDBABCBDBDAABDAA());
+                    obj = JsonUtility.FromJson<TResponse>(response.GetJson());
                 }
                 catch (Exception ex)
                 {
@@ -386,11 +386,11 @@ public static partial class ResponseCallbacks
         internal void ParseRawBodyOnlyBody(RecordException exception, ResponseHelper response)
         {
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.BDAACBDDDDABACBDDACCDCB()))
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJson()))
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.BDAACBDDDDABACBDDACCDCB());
+                    obj = JsonUtility.FromJson<TResponse>(response.ReadJson());
                 }
                 catch (Exception ex)
                 {
@@ -407,18 +407,18 @@ public static partial class ResponseCallbacks
         }
 
         /// <summary>
-        /// Tests BCCAAADCDBABCBDBDAABDAA but parses BDAACBDDDDABACBDDACCDCB, the reverse of the
+        /// Tests GetJson but parses ReadJson, the reverse of the
         /// pairing in ParseTextPropertyCheckRaw's neighbours. The flag comes from ReadIsSent() and
         /// a failure passes false.
         /// </summary>
         internal void ParseMixedSourceB(RecordException exception, ResponseHelper response)
         {
             TResponse obj = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.BCCAAADCDBABCBDBDAABDAA()))
+            if (exception == null && !string.IsNullOrEmpty(response.GetJson()))
             {
                 try
                 {
-                    obj = JsonUtility.FromJson<TResponse>(response.BDAACBDDDDABACBDDACCDCB());
+                    obj = JsonUtility.FromJson<TResponse>(response.ReadJson());
                 }
                 catch (Exception ex)
                 {

@@ -139,7 +139,7 @@ public static partial class ResponseCallbacks {
         internal Action<RecordException, ResponseHelper, TResponse> Callback;
 
         /// <summary>
-        /// Uses BCCAAADCDBABCBDBDAABDAA both for the emptiness guard and as the JSON source.
+        /// Uses GetJson both for the emptiness guard and as the JSON source.
         /// </summary>
         internal void ParseJsonBody(RecordException exception, ResponseHelper response) {
             TResponse data;
@@ -149,12 +149,12 @@ public static partial class ResponseCallbacks {
             data = default(TResponse);
             // A non-null exception or a null or empty body skips parsing and makes no report.
             // Example: an exception together with a valid JSON body still yields default data.
-            if (exception == null && !string.IsNullOrEmpty(response.BCCAAADCDBABCBDBDAABDAA())) {
+            if (exception == null && !string.IsNullOrEmpty(response.GetJson())) {
                 try {
                     // JsonUtility.FromJson throws on malformed input, and only that throw reaches
                     // the catch. data is assigned only when the call returns, so it never holds a
                     // partial result.
-                    data = JsonUtility.FromJson<TResponse>(response.BCCAAADCDBABCBDBDAABDAA());
+                    data = JsonUtility.FromJson<TResponse>(response.GetJson());
                 } catch (Exception e) {
                     // The failure is reported, not rethrown. The flag comes from options.IsSent,
                     // the message is a template formatted with e.Message, and true is the final
@@ -169,14 +169,14 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Guards on BDAACBDDDDABACBDDACCDCB but parses response.Text. A failure is reported
+        /// Guards on ReadJson but parses response.Text. A failure is reported
         /// through options.GetIsSent() with false as the final argument.
         /// </summary>
         internal void ParseJsonRawBody(RecordException exception, ResponseHelper response) {
             TResponse data;
 
             data = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.BDAACBDDDDABACBDDACCDCB())) {
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJson())) {
                 try {
                     data = JsonUtility.FromJson<TResponse>(response.Text);
                 } catch (Exception e) {
@@ -189,16 +189,16 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Guards on CABADDBABCBCCADADCCADDB and parses ADDBBCCCAABBADABCDBCBAC. A failure is
+        /// Guards on GetJsonText and parses ReadJsonText. A failure is
         /// reported through options.ReadIsSent() with true.
         /// </summary>
         internal void ParseJsonBodyDecoded(RecordException exception, ResponseHelper response) {
             TResponse data;
 
             data = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.CABADDBABCBCCADADCCADDB())) {
+            if (exception == null && !string.IsNullOrEmpty(response.GetJsonText())) {
                 try {
-                    data = JsonUtility.FromJson<TResponse>(response.ADDBBCCCAABBADABCDBCBAC());
+                    data = JsonUtility.FromJson<TResponse>(response.ReadJsonText());
                 } catch (Exception e) {
                     DebugLog(this.options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[] { 99, 147, 205, 68, 242, 250, 210, 127, 199, 6, 235, 224, 88, 25, 99, 201, 231, 46, 186, 125, 75, 62, 160, 184, 170, 177, 67, 219, 48, 113, 253, 57, 42, 252, 203, 5, 134, 42, 98, 214, 195, 38, 112, 68, 177, 47, 113, 47, 194, 152, 171, 48, 175, 79, 67, 17, 147, 2, 210, 123, 64, 70, 30, 30, 71, 140, 45, 57, 80, 26, 18, 248, 214, 130, 225, 217, 20, 253, 28, 56, 12, 101, 106, 76, 159, 76, 142, 160, 64, 54, 13, 71, 218, 50, 225, 248, 168, 202, 137, 74, 40, 99, 157, 183, 52, 102, 65, 162, 37, 21, 35, 25, 141, 198, 3, 22, 111, 163, 237, 71, 39, 52, 194, 251, 208, 96, 104, 86 }, false), e.Message), true);
                 }
@@ -207,7 +207,7 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Guards on Text and parses BDAACBDDDDABACBDDACCDCB. A failure is reported through
+        /// Guards on Text and parses ReadJson. A failure is reported through
         /// ReadIsSent() with false.
         /// </summary>
         internal void ParseJsonTextProperty(RecordException exception, ResponseHelper response) {
@@ -216,7 +216,7 @@ public static partial class ResponseCallbacks {
             data = default(TResponse);
             if (exception == null && !string.IsNullOrEmpty(response.Text)) {
                 try {
-                    data = JsonUtility.FromJson<TResponse>(response.BDAACBDDDDABACBDDACCDCB());
+                    data = JsonUtility.FromJson<TResponse>(response.ReadJson());
                 } catch (Exception e) {
                     DebugLog(this.options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[] { 22, 163, 40, 155, 208, 98, 240, 112, 50, 195, 32, 132, 86, 228, 27, 63, 247, 5, 72, 239, 0, 10, 77, 159, 95, 8, 27, 34, 223, 170, 51, 245, 248, 64, 215, 126, 252, 68, 245, 83, 211, 33, 174, 75, 126, 202, 97, 203, 1, 94, 4, 103, 104, 104, 250, 98, 166, 215, 178, 245, 12, 177, 94, 105, 111, 143, 126, 7, 100, 64, 29, 148, 124, 212, 233, 159, 202, 187, 33, 7, 252, 174, 80, 53, 166, 134, 222, 129, 212, 174, 171, 59, 174, 98, 156, 45, 44, 134, 105, 251, 21, 24, 0, 108, 77, 193, 18, 234, 9, 130, 203, 105, 163, 59, 7, 221, 250, 29, 136, 4, 12, 192, 167, 24, 38, 60, 76, 119 }, false), e.Message), false);
                 }
@@ -234,7 +234,7 @@ public static partial class ResponseCallbacks {
             data = default(TResponse);
             if (exception == null && !string.IsNullOrEmpty(response.Text)) {
                 try {
-                    data = JsonUtility.FromJson<TResponse>(response.BDAACBDDDDABACBDDACCDCB());
+                    data = JsonUtility.FromJson<TResponse>(response.ReadJson());
                 } catch (Exception e) {
                     DebugLog(this.options.IsSent, string.Format(RsaTextCodec.Decode(new byte[] { 73, 54, 67, 92, 202, 190, 84, 129, 27, 27, 141, 136, 199, 73, 137, 123, 112, 82, 30, 19, 3, 242, 152, 136, 129, 82, 253, 223, 203, 65, 143, 49, 27, 14, 217, 75, 197, 130, 176, 124, 136, 64, 251, 10, 14, 146, 105, 229, 28, 160, 38, 241, 82, 105, 217, 200, 250, 123, 237, 91, 197, 120, 60, 152, 19, 94, 113, 56, 232, 88, 204, 63, 174, 43, 224, 247, 191, 85, 120, 228, 125, 31, 168, 199, 179, 149, 36, 214, 146, 118, 188, 229, 118, 94, 49, 55, 179, 171, 33, 216, 116, 66, 145, 151, 28, 149, 127, 117, 189, 46, 79, 95, 125, 27, 125, 127, 3, 23, 252, 4, 153, 176, 15, 74, 117, 140, 180, 102 }, false), e.Message), false);
                 }
@@ -261,16 +261,16 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Checks and parses CABADDBABCBCCADADCCADDB, reporting failures through GetIsSent() with
+        /// Checks and parses GetJsonText, reporting failures through GetIsSent() with
         /// false.
         /// </summary>
         internal void ParseJsonTextStrict(RecordException exception, ResponseHelper response) {
             TResponse data;
 
             data = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.CABADDBABCBCCADADCCADDB())) {
+            if (exception == null && !string.IsNullOrEmpty(response.GetJsonText())) {
                 try {
-                    data = JsonUtility.FromJson<TResponse>(response.CABADDBABCBCCADADCCADDB());
+                    data = JsonUtility.FromJson<TResponse>(response.GetJsonText());
                 } catch (Exception e) {
                     DebugLog(this.options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[] { 44, 15, 5, 44, 198, 34, 72, 127, 250, 156, 16, 62, 13, 243, 89, 49, 49, 60, 143, 28, 190, 176, 20, 203, 243, 151, 230, 36, 243, 225, 173, 92, 68, 37, 189, 120, 165, 88, 246, 80, 159, 155, 221, 7, 38, 222, 226, 25, 226, 182, 249, 89, 224, 174, 218, 43, 167, 172, 209, 85, 173, 87, 129, 203, 182, 131, 111, 237, 97, 61, 26, 108, 176, 93, 112, 128, 220, 50, 177, 144, 205, 242, 114, 69, 130, 153, 152, 197, 35, 85, 98, 82, 65, 254, 32, 143, 115, 106, 153, 69, 118, 4, 29, 229, 82, 166, 138, 90, 229, 217, 216, 206, 13, 220, 12, 81, 35, 95, 81, 109, 231, 191, 231, 167, 182, 234, 149, 71 }, false), e.Message), false);
                 }
@@ -286,9 +286,9 @@ public static partial class ResponseCallbacks {
             TResponse data;
 
             data = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.CABADDBABCBCCADADCCADDB())) {
+            if (exception == null && !string.IsNullOrEmpty(response.GetJsonText())) {
                 try {
-                    data = JsonUtility.FromJson<TResponse>(response.CABADDBABCBCCADADCCADDB());
+                    data = JsonUtility.FromJson<TResponse>(response.GetJsonText());
                 } catch (Exception e) {
                     DebugLog(this.options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[] { 129, 160, 248, 170, 211, 142, 90, 81, 231, 176, 48, 252, 255, 140, 34, 125, 7, 136, 222, 98, 84, 47, 29, 57, 23, 66, 94, 148, 19, 113, 95, 66, 130, 85, 148, 112, 132, 144, 157, 101, 198, 37, 105, 86, 26, 101, 6, 23, 206, 70, 200, 214, 132, 109, 23, 182, 131, 201, 109, 207, 86, 250, 115, 80, 108, 112, 215, 75, 16, 154, 27, 84, 178, 172, 226, 160, 143, 87, 204, 187, 111, 219, 236, 135, 14, 111, 26, 99, 72, 89, 107, 84, 108, 114, 24, 172, 156, 37, 109, 171, 37, 171, 81, 19, 170, 145, 131, 184, 64, 253, 227, 156, 103, 76, 123, 68, 245, 230, 62, 155, 213, 73, 84, 214, 103, 39, 58, 236 }, false), e.Message), false);
                 }
@@ -297,16 +297,16 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Checks and parses ADDBBCCCAABBADABCDBCBAC, reporting failures through the IsSent
+        /// Checks and parses ReadJsonText, reporting failures through the IsSent
         /// property with true.
         /// </summary>
         internal void ParseJsonDecodedPlain(RecordException exception, ResponseHelper response) {
             TResponse data;
 
             data = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.ADDBBCCCAABBADABCDBCBAC())) {
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJsonText())) {
                 try {
-                    data = JsonUtility.FromJson<TResponse>(response.ADDBBCCCAABBADABCDBCBAC());
+                    data = JsonUtility.FromJson<TResponse>(response.ReadJsonText());
                 } catch (Exception e) {
                     DebugLog(this.options.IsSent, string.Format(RsaTextCodec.Decode(new byte[] { 78, 177, 213, 207, 68, 94, 159, 47, 167, 37, 230, 169, 189, 12, 126, 172, 109, 185, 101, 155, 178, 12, 156, 189, 19, 88, 152, 102, 9, 149, 97, 68, 28, 201, 96, 239, 237, 99, 180, 10, 94, 65, 85, 125, 180, 36, 67, 95, 188, 110, 81, 250, 220, 189, 165, 70, 172, 7, 9, 211, 148, 128, 184, 219, 224, 6, 249, 195, 106, 4, 71, 252, 210, 97, 59, 140, 86, 48, 242, 205, 56, 14, 101, 194, 91, 221, 237, 67, 246, 25, 96, 127, 224, 106, 181, 153, 182, 20, 191, 44, 176, 11, 170, 50, 50, 165, 223, 238, 12, 146, 222, 39, 72, 85, 10, 70, 60, 231, 150, 237, 67, 72, 38, 179, 210, 140, 198, 235 }, false), e.Message), true);
                 }
@@ -321,9 +321,9 @@ public static partial class ResponseCallbacks {
             TResponse data;
 
             data = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.ADDBBCCCAABBADABCDBCBAC())) {
+            if (exception == null && !string.IsNullOrEmpty(response.ReadJsonText())) {
                 try {
-                    data = JsonUtility.FromJson<TResponse>(response.ADDBBCCCAABBADABCDBCBAC());
+                    data = JsonUtility.FromJson<TResponse>(response.ReadJsonText());
                 } catch (Exception e) {
                     DebugLog(this.options.ReadIsSent(), string.Format(RsaTextCodec.Decode(new byte[] { 99, 147, 205, 68, 242, 250, 210, 127, 199, 6, 235, 224, 88, 25, 99, 201, 231, 46, 186, 125, 75, 62, 160, 184, 170, 177, 67, 219, 48, 113, 253, 57, 42, 252, 203, 5, 134, 42, 98, 214, 195, 38, 112, 68, 177, 47, 113, 47, 194, 152, 171, 48, 175, 79, 67, 17, 147, 2, 210, 123, 64, 70, 30, 30, 71, 140, 45, 57, 80, 26, 18, 248, 214, 130, 225, 217, 20, 253, 28, 56, 12, 101, 106, 76, 159, 76, 142, 160, 64, 54, 13, 71, 218, 50, 225, 248, 168, 202, 137, 74, 40, 99, 157, 183, 52, 102, 65, 162, 37, 21, 35, 25, 141, 198, 3, 22, 111, 163, 237, 71, 39, 52, 194, 251, 208, 96, 104, 86 }, false), e.Message), true);
                 }
@@ -350,14 +350,14 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Guards on CABADDBABCBCCADADCCADDB and parses Text, reporting failures through
+        /// Guards on GetJsonText and parses Text, reporting failures through
         /// ReadIsSent() with true.
         /// </summary>
         internal void ParseJsonDecodedChecked(RecordException exception, ResponseHelper response) {
             TResponse data;
 
             data = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.CABADDBABCBCCADADCCADDB())) {
+            if (exception == null && !string.IsNullOrEmpty(response.GetJsonText())) {
                 try {
                     data = JsonUtility.FromJson<TResponse>(response.Text);
                 } catch (Exception e) {
@@ -368,16 +368,16 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Guards on CABADDBABCBCCADADCCADDB and parses BCCAAADCDBABCBDBDAABDAA, reporting failures
+        /// Guards on GetJsonText and parses GetJson, reporting failures
         /// through GetIsSent() with false.
         /// </summary>
         internal void ParseJsonDecodedOnly(RecordException exception, ResponseHelper response) {
             TResponse data;
 
             data = default(TResponse);
-            if (exception == null && !string.IsNullOrEmpty(response.CABADDBABCBCCADADCCADDB())) {
+            if (exception == null && !string.IsNullOrEmpty(response.GetJsonText())) {
                 try {
-                    data = JsonUtility.FromJson<TResponse>(response.BCCAAADCDBABCBDBDAABDAA());
+                    data = JsonUtility.FromJson<TResponse>(response.GetJson());
                 } catch (Exception e) {
                     DebugLog(this.options.GetIsSent(), string.Format(RsaTextCodec.Decode(new byte[] { 8, 66, 5, 88, 162, 40, 165, 116, 167, 15, 178, 19, 199, 178, 116, 125, 32, 122, 81, 0, 60, 14, 118, 234, 124, 213, 99, 79, 199, 102, 53, 98, 107, 217, 196, 74, 2, 196, 172, 22, 241, 138, 152, 87, 142, 8, 37, 246, 185, 161, 81, 161, 196, 1, 134, 136, 199, 43, 174, 24, 9, 236, 88, 82, 195, 183, 9, 6, 162, 143, 25, 164, 115, 74, 157, 14, 1, 95, 145, 164, 162, 223, 92, 138, 151, 195, 164, 157, 151, 175, 67, 16, 166, 41, 205, 243, 95, 60, 167, 207, 193, 210, 202, 146, 34, 231, 83, 255, 213, 166, 240, 252, 224, 163, 153, 124, 106, 145, 113, 183, 247, 16, 229, 223, 186, 174, 79, 251 }, false), e.Message), false);
                 }

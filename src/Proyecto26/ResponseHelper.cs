@@ -31,10 +31,10 @@ namespace Proyecto26
         public string GetDataText() => Text;
         public string GetDecodedText() => Text;
         public string GetContent() => Text;
-        public string BCCAAADCDBABCBDBDAABDAA() => Text;
-        public string BDAACBDDDDABACBDDACCDCB() => Text;
-        public string CABADDBABCBCCADADCCADDB() => Text;
-        public string ADDBBCCCAABBADABCDBCBAC() => Text;
+        public string GetJson() => Text;
+        public string ReadJson() => Text;
+        public string GetJsonText() => Text;
+        public string ReadJsonText() => Text;
 
         /// <summary>
         /// One line for the log: the status code, the error (empty when none) and the body text.
