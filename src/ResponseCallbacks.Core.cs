@@ -88,9 +88,9 @@ public static partial class ResponseCallbacks
 
         void IDisposable.Dispose() => ReleaseRequest();
 
-        private void BDDBDDDDDCDDDADDDCCDCCA() => DisposeRequest();
-        private void BBCBDDBAABDDCBBCCAACACB() => DisposeRequest();
-        private void DDADACCDBDABACCBDBADDBB() => DisposeRequest();
+        private void DisposeOnRelease() => DisposeRequest();
+        private void DisposeOnCancel() => DisposeRequest();
+        private void DisposeOnAbort() => DisposeRequest();
     }
 
     private sealed partial class SendRequestIterator

@@ -29,7 +29,7 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Resets the enumerator and runs BDDBDDDDDCDDDADDDCCDCCA only when it was in state 1 or 2.
+        /// Resets the enumerator and runs DisposeOnRelease only when it was in state 1 or 2.
         /// Example: from State 2 it sets Started to false and State to -1, then makes the call.
         /// From State 0 or -1 it only resets.
         /// </summary>
@@ -51,7 +51,7 @@ public static partial class ResponseCallbacks {
                     // already been reset.
                     try {
                     } finally {
-                        BDDBDDDDDCDDDADDDCCDCCA();
+                        DisposeOnRelease();
                     }
                     break;
             }
@@ -72,7 +72,7 @@ public static partial class ResponseCallbacks {
 
         /// <summary>
         /// Same reset-then-cleanup sequence as ReleaseRequest, but the call made for states 1 and 2
-        /// is BBCBDDBAABDDCBBCCAACACB. The three release methods differ only in that call.
+        /// is DisposeOnCancel. The three release methods differ only in that call.
         /// </summary>
         public void CancelRequest() {
             int previousState = State;
@@ -84,14 +84,14 @@ public static partial class ResponseCallbacks {
                 case 2:
                     try {
                     } finally {
-                        BBCBDDBAABDDCBBCCAACACB();
+                        DisposeOnCancel();
                     }
                     break;
             }
         }
 
         /// <summary>
-        /// Third variant of the sequence, calling DDADACCDBDABACCBDBADDBB. All three set State to
+        /// Third variant of the sequence, calling DisposeOnAbort. All three set State to
         /// -1 first, so once any one has run, the others find neither state 1 nor 2 and only reset.
         /// </summary>
         public void AbortRequest() {
@@ -104,7 +104,7 @@ public static partial class ResponseCallbacks {
                 case 2:
                     try {
                     } finally {
-                        DDADACCDBDABACCBDBADDBB();
+                        DisposeOnAbort();
                     }
                     break;
             }
