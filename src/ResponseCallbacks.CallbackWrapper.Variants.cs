@@ -40,7 +40,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    // The message is the string from SealedMessageDecoder.DecryptSkipFirstTrimEnd2
+                    // The message is the string from RsaTextCodec.Decode
                     // over a fixed byte array, used as the format string with ex.Message as its
                     // argument. The exception is swallowed, not rethrown, so control still falls
                     // through to the callback.

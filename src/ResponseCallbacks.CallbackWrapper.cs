@@ -39,7 +39,7 @@ public static partial class ResponseCallbacks
                 }
                 catch (Exception ex)
                 {
-                    // The format string comes from SealedMessageDecoder.DecryptSkipFirstTrimEnd2
+                    // The format string comes from RsaTextCodec.Decode
                     // over the byte array, and ex.Message fills its first placeholder. If that
                     // string held an index above {0}, string.Format would throw from inside the
                     // catch and the Callback call below would be skipped. The last argument here

@@ -3,7 +3,7 @@
  * handler has fourteen near-identical methods, each taking the request's RecordException and
  * ResponseHelper. Each method checks one text accessor of the reply for content and parses that
  * accessor or another one with JsonParser.ParseJson. A parse exception is caught and logged
- * through LogParseError, with a message built from a byte array by SealedMessageDecoder. The
+ * through LogParseError, with a message built from a byte array by RsaTextCodec.Decode. The
  * methods differ only in the accessor checked, the accessor parsed, the Errors member passed and
  * the final bool. Nothing is shared between calls except the handler's Completed, which every
  * normal path ends in.
