@@ -105,12 +105,12 @@ public static partial class ResponseCallbacks
         internal Dictionary<string, string>.Enumerator DefaultHeaderEnumerator;
         internal Dictionary<string, string>.Enumerator CustomHeaderEnumerator;
 
-        bool IEnumerator.MoveNext() => MoveNext2();
+        bool IEnumerator.MoveNext() => MoveNext();
 
         object IEnumerator.Current => GetCurrent();
 
         object IEnumerator<object>.Current => GetCurrent();
 
-        void IDisposable.Dispose() => Dispose3();
+        void IDisposable.Dispose() => Dispose();
     }
 }

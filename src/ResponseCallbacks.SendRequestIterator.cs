@@ -1,6 +1,6 @@
 /*
  * Runs as the first step of a coroutine that configures a UnityWebRequest from a Source
- * description and then yields its send operation. MoveNext2 chooses one body in priority order:
+ * description and then yields its send operation. MoveNext chooses one body in priority order:
  * raw text or JSON of user data, then a simple form, then multipart sections. It records a content
  * type, seeded first by a header lookup or a decoded default. It then installs certificate, upload
  * and download handlers, copies default and then per-request headers, applies optional timeout and
@@ -19,7 +19,7 @@ public static partial class ResponseCallbacks
 {
 	private sealed partial class SendRequestIterator : IEnumerator, IDisposable, IEnumerator<object>
 	{
-		public bool MoveNext2()
+		public bool MoveNext()
 		{
 			int state = State;
 			// State is set to -1 before dispatch, so a throw during setup leaves the iterator
@@ -170,7 +170,7 @@ public static partial class ResponseCallbacks
 				// send operation then becomes the current value for the coroutine runner to wait on.
 				Source.ActiveRequest = Request;
 				CurrentValue = Request.SendWebRequest();
-				// If disposal was requested during setup, State stays -1, so the next MoveNext2
+				// If disposal was requested during setup, State stays -1, so the next MoveNext
 				// returns false instead of entering step 1.
 				if (!IsDisposing)
 				{
@@ -187,7 +187,7 @@ public static partial class ResponseCallbacks
 		}
 
 		/// <summary>
-		/// Cancel clears the disposing flag and ends the iterator, so a later MoveNext2 falls
+		/// Cancel clears the disposing flag and ends the iterator, so a later MoveNext falls
 		/// through the switch and returns false.
 		/// </summary>
 		public void Cancel()
@@ -196,7 +196,7 @@ public static partial class ResponseCallbacks
 			State = -1;
 		}
 
-		public void Dispose3()
+		public void Dispose()
 		{
 			// The flag stops a setup pass that is still running from advancing State to 1.
 			IsDisposing = true;

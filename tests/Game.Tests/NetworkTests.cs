@@ -77,7 +77,7 @@ namespace Game.Tests
             Assert.NotNull(GameObject.Find("RequestRunner"));
             Exception stop = Assert.Single(Debug.Logged);
             Assert.Contains("RsaTextCodec.Decode", stop.StackTrace);
-            Assert.Contains("SendRequestIterator.MoveNext2", stop.StackTrace);
+            Assert.Contains("SendRequestIterator.MoveNext", stop.StackTrace);
             Assert.Equal(PromiseState.Pending, ((Promise<ResponseHelper>)promise).CurState);
             Assert.False(settled);
             Assert.Equal(0, server.Received);
