@@ -146,23 +146,19 @@ public static partial class ResponseCallbacks
 				}
 				// Each optional setting is copied only when it has a value; otherwise the request
 				// keeps its existing value.
-				int? timeout = Source.Timeout;
-				if (timeout.HasValue)
+				if (Source.Timeout.HasValue)
 				{
 					Request.timeout = Source.Timeout.Value;
 				}
-				bool? followRedirects = Source.GetFollowRedirects();
-				if (followRedirects.HasValue)
+				if (Source.GetFollowRedirects().HasValue)
 				{
 					Request.chunkedTransfer = Source.FollowRedirects.Value;
 				}
-				bool? useHttpContinue = Source.UseHttpContinue;
-				if (useHttpContinue.HasValue)
+				if (Source.UseHttpContinue.HasValue)
 				{
 					Request.useHttpContinue = Source.UseHttpContinue.Value;
 				}
-				int? maxRedirects = Source.MaxRedirects;
-				if (maxRedirects.HasValue)
+				if (Source.MaxRedirects.HasValue)
 				{
 					Request.redirectLimit = Source.MaxRedirects.Value;
 				}
