@@ -379,7 +379,7 @@ public static partial class ResponseCallbacks
         /// <summary>
         /// Typed as WebRequestWrapper, not as the RecordException the parse methods receive.
         /// </summary>
-        internal WebRequestWrapper Errors;
+        internal WebRequestWrapper Options;
         /// <summary>
         /// Completed receives an array of TResponse as its third argument, not the single value
         /// that the parse methods in CallbackWrapper hand to Callback.

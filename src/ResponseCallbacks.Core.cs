@@ -43,7 +43,7 @@ public static partial class ResponseCallbacks
 
     public static Action<RecordException, ResponseHelper> ParseArrayInto<TResponse>(WebRequestWrapper options, Action<RecordException, ResponseHelper, TResponse[]> callback)
     {
-        return new ResponseHandler<TResponse> { Errors = options, Completed = callback }.InvokeTextGuardTextParseLogged;
+        return new ResponseHandler<TResponse> { Options = options, Completed = callback }.InvokeTextGuardTextParseLogged;
     }
 
     private sealed partial class RequestEnumerator
