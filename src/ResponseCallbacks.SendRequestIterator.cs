@@ -150,9 +150,9 @@ public static partial class ResponseCallbacks
 				{
 					Request.timeout = Source.Timeout.Value;
 				}
-				if (Source.GetFollowRedirects().HasValue)
+				if (Source.GetChunkedTransfer().HasValue)
 				{
-					Request.chunkedTransfer = Source.FollowRedirects.Value;
+					Request.chunkedTransfer = Source.ChunkedTransfer.Value;
 				}
 				if (Source.UseHttpContinue.HasValue)
 				{

@@ -37,7 +37,7 @@ public class WebRequestWrapper
     /// the settings.
     /// </summary>
     private bool isSent;
-    private bool? followRedirects;
+    private bool? chunkedTransfer;
     private bool? useHttpContinue;
     private int? maxRedirects;
     private bool isStreaming;
@@ -125,10 +125,10 @@ public class WebRequestWrapper
         set { isSent = value; }
     }
 
-    public bool? FollowRedirects
+    public bool? ChunkedTransfer
     {
-        get { return followRedirects; }
-        set { followRedirects = value; }
+        get { return chunkedTransfer; }
+        set { chunkedTransfer = value; }
     }
 
     public bool? UseHttpContinue
@@ -418,9 +418,9 @@ public class WebRequestWrapper
         return isSent;
     }
 
-    public bool? GetFollowRedirects()
+    public bool? GetChunkedTransfer()
     {
-        return followRedirects;
+        return chunkedTransfer;
     }
 
     public bool GetIsStreaming()
