@@ -41,10 +41,10 @@ public static partial class ResponseCallbacks
 					ContentType = RsaTextCodec.Decode(new byte[]{44, 39, 138, 1, 70, 69, 92, 197, 66, 81, 193, 56, 131, 198, 37, 231, 97, 67, 239, 219, 48, 116, 194, 255, 75, 41, 248, 47, 70, 230, 145, 98, 156, 164, 76, 173, 18, 29, 46, 59, 246, 87, 136, 61, 93, 93, 228, 134, 234, 64, 46, 121, 71, 153, 196, 0, 113, 13, 160, 95, 106, 113, 132, 74, 93, 66, 128, 86, 177, 230, 130, 138, 185, 206, 185, 253, 140, 228, 43, 211, 191, 196, 63, 20, 153, 40, 104, 40, 191, 143, 66, 226, 71, 206, 90, 103, 112, 189, 191, 237, 2, 92, 48, 192, 228, 222, 103, 204, 12, 189, 129, 238, 6, 121, 11, 160, 247, 166, 84, 234, 186, 43, 135, 67, 28, 155, 36, 212}, false);
 				}
 				// User data takes precedence over the text. With both set, the JSON of UserData is
-				// sent and UserAgent is ignored; with only UserAgent, its text is sent as UTF-8.
-				if (Source.UserData != null || !string.IsNullOrEmpty(Source.UserAgent))
+				// sent and BodyText is ignored; with only BodyText, its text is sent as UTF-8.
+				if (Source.UserData != null || !string.IsNullOrEmpty(Source.BodyText))
 				{
-					string rawData = Source.UserAgent;
+					string rawData = Source.BodyText;
 					if (Source.GetUserData() != null)
 					{
 						rawData = JsonUtility.ToJson(Source.UserData);

@@ -21,7 +21,7 @@ public class WebRequestWrapper
     private string requestUrl;
     private string contentType;
     private object userData;
-    private string userAgent;
+    private string bodyText;
     private byte[] bodyBytes;
     /// <summary>
     /// The nullable fields, this one and the redirect and continue options below, can tell a value
@@ -77,10 +77,10 @@ public class WebRequestWrapper
         set { userData = value; }
     }
 
-    public string UserAgent
+    public string BodyText
     {
-        get { return userAgent; }
-        set { userAgent = value; }
+        get { return bodyText; }
+        set { bodyText = value; }
     }
 
     public byte[] BodyBytes
