@@ -111,12 +111,12 @@ public static partial class ResponseCallbacks {
         }
 
         /// <summary>
-        /// Disposes Request through IDisposable when it is set and does nothing when it is null.
+        /// Disposes Request when it is set and does nothing when it is null.
         /// The field stays assigned afterwards.
         /// </summary>
         private void DisposeRequest() {
             if (this.Request != null)
-                ((IDisposable)this.Request).Dispose();
+                this.Request.Dispose();
         }
 
         /// <summary>
