@@ -21,7 +21,7 @@ public class WebRequestWrapper
     private string requestUrl;
     private string contentType;
     private object userData;
-    private string userAgent;
+    private string bodyText;
     private byte[] bodyBytes;
     /// <summary>
     /// The nullable fields, this one and the redirect and continue options below, can tell a value
@@ -37,7 +37,7 @@ public class WebRequestWrapper
     /// the settings.
     /// </summary>
     private bool isSent;
-    private bool? followRedirects;
+    private bool? chunkedTransfer;
     private bool? useHttpContinue;
     private int? maxRedirects;
     private bool isStreaming;
@@ -77,10 +77,10 @@ public class WebRequestWrapper
         set { userData = value; }
     }
 
-    public string UserAgent
+    public string BodyText
     {
-        get { return userAgent; }
-        set { userAgent = value; }
+        get { return bodyText; }
+        set { bodyText = value; }
     }
 
     public byte[] BodyBytes
@@ -125,10 +125,10 @@ public class WebRequestWrapper
         set { isSent = value; }
     }
 
-    public bool? FollowRedirects
+    public bool? ChunkedTransfer
     {
-        get { return followRedirects; }
-        set { followRedirects = value; }
+        get { return chunkedTransfer; }
+        set { chunkedTransfer = value; }
     }
 
     public bool? UseHttpContinue
@@ -418,9 +418,9 @@ public class WebRequestWrapper
         return isSent;
     }
 
-    public bool? GetFollowRedirects()
+    public bool? GetChunkedTransfer()
     {
-        return followRedirects;
+        return chunkedTransfer;
     }
 
     public bool GetIsStreaming()

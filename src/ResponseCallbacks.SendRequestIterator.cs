@@ -1,6 +1,6 @@
 /*
  * Runs as the first step of a coroutine that configures a UnityWebRequest from a Source
- * description and then yields its send operation. MoveNext2 chooses one body in priority order:
+ * description and then yields its send operation. MoveNext chooses one body in priority order:
  * raw text or JSON of user data, then a simple form, then multipart sections. It records a content
  * type, seeded first by a header lookup or a decoded default. It then installs certificate, upload
  * and download handlers, copies default and then per-request headers, applies optional timeout and
@@ -19,7 +19,7 @@ public static partial class ResponseCallbacks
 {
 	private sealed partial class SendRequestIterator : IEnumerator, IDisposable, IEnumerator<object>
 	{
-		public bool MoveNext2()
+		public bool MoveNext()
 		{
 			int state = State;
 			// State is set to -1 before dispatch, so a throw during setup leaves the iterator
@@ -41,10 +41,10 @@ public static partial class ResponseCallbacks
 					ContentType = RsaTextCodec.Decode(new byte[]{44, 39, 138, 1, 70, 69, 92, 197, 66, 81, 193, 56, 131, 198, 37, 231, 97, 67, 239, 219, 48, 116, 194, 255, 75, 41, 248, 47, 70, 230, 145, 98, 156, 164, 76, 173, 18, 29, 46, 59, 246, 87, 136, 61, 93, 93, 228, 134, 234, 64, 46, 121, 71, 153, 196, 0, 113, 13, 160, 95, 106, 113, 132, 74, 93, 66, 128, 86, 177, 230, 130, 138, 185, 206, 185, 253, 140, 228, 43, 211, 191, 196, 63, 20, 153, 40, 104, 40, 191, 143, 66, 226, 71, 206, 90, 103, 112, 189, 191, 237, 2, 92, 48, 192, 228, 222, 103, 204, 12, 189, 129, 238, 6, 121, 11, 160, 247, 166, 84, 234, 186, 43, 135, 67, 28, 155, 36, 212}, false);
 				}
 				// User data takes precedence over the text. With both set, the JSON of UserData is
-				// sent and UserAgent is ignored; with only UserAgent, its text is sent as UTF-8.
-				if (Source.UserData != null || !string.IsNullOrEmpty(Source.UserAgent))
+				// sent and BodyText is ignored; with only BodyText, its text is sent as UTF-8.
+				if (Source.UserData != null || !string.IsNullOrEmpty(Source.BodyText))
 				{
-					string rawData = Source.UserAgent;
+					string rawData = Source.BodyText;
 					if (Source.GetUserData() != null)
 					{
 						rawData = JsonUtility.ToJson(Source.UserData);
@@ -146,23 +146,19 @@ public static partial class ResponseCallbacks
 				}
 				// Each optional setting is copied only when it has a value; otherwise the request
 				// keeps its existing value.
-				int? timeout = Source.Timeout;
-				if (timeout.HasValue)
+				if (Source.Timeout.HasValue)
 				{
 					Request.timeout = Source.Timeout.Value;
 				}
-				bool? followRedirects = Source.GetFollowRedirects();
-				if (followRedirects.HasValue)
+				if (Source.GetChunkedTransfer().HasValue)
 				{
-					Request.chunkedTransfer = Source.FollowRedirects.Value;
+					Request.chunkedTransfer = Source.ChunkedTransfer.Value;
 				}
-				bool? useHttpContinue = Source.UseHttpContinue;
-				if (useHttpContinue.HasValue)
+				if (Source.UseHttpContinue.HasValue)
 				{
 					Request.useHttpContinue = Source.UseHttpContinue.Value;
 				}
-				int? maxRedirects = Source.MaxRedirects;
-				if (maxRedirects.HasValue)
+				if (Source.MaxRedirects.HasValue)
 				{
 					Request.redirectLimit = Source.MaxRedirects.Value;
 				}
@@ -170,7 +166,7 @@ public static partial class ResponseCallbacks
 				// send operation then becomes the current value for the coroutine runner to wait on.
 				Source.ActiveRequest = Request;
 				CurrentValue = Request.SendWebRequest();
-				// If disposal was requested during setup, State stays -1, so the next MoveNext2
+				// If disposal was requested during setup, State stays -1, so the next MoveNext
 				// returns false instead of entering step 1.
 				if (!IsDisposing)
 				{
@@ -187,7 +183,7 @@ public static partial class ResponseCallbacks
 		}
 
 		/// <summary>
-		/// Cancel clears the disposing flag and ends the iterator, so a later MoveNext2 falls
+		/// Cancel clears the disposing flag and ends the iterator, so a later MoveNext falls
 		/// through the switch and returns false.
 		/// </summary>
 		public void Cancel()
@@ -196,7 +192,7 @@ public static partial class ResponseCallbacks
 			State = -1;
 		}
 
-		public void Dispose3()
+		public void Dispose()
 		{
 			// The flag stops a setup pass that is still running from advancing State to 1.
 			IsDisposing = true;

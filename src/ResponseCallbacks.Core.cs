@@ -17,7 +17,7 @@ public static partial class ResponseCallbacks
     /// <summary>
     /// Logs a message when the request's flag asks for it, as an error when isError is set.
     /// </summary>
-    internal static void CBCAADDCBCCACBDADABAADA(bool enabled, string message, bool isError)
+    internal static void DebugLog(bool enabled, string message, bool isError)
     {
         if (enabled)
         {
@@ -28,8 +28,8 @@ public static partial class ResponseCallbacks
         }
     }
 
-    internal static void ReportParseError(bool enabled, string message, bool isError) => CBCAADDCBCCACBDADABAADA(enabled, message, isError);
-    internal static void LogParseError(bool enabled, string message, bool isError) => CBCAADDCBCCACBDADABAADA(enabled, message, isError);
+    internal static void ReportParseError(bool enabled, string message, bool isError) => DebugLog(enabled, message, isError);
+    internal static void LogParseError(bool enabled, string message, bool isError) => DebugLog(enabled, message, isError);
 
     internal static IEnumerator SendRequest(WebRequestWrapper options, string method, Action<RecordException, ResponseHelper> callback)
     {
@@ -43,7 +43,7 @@ public static partial class ResponseCallbacks
 
     public static Action<RecordException, ResponseHelper> ParseArrayInto<TResponse>(WebRequestWrapper options, Action<RecordException, ResponseHelper, TResponse[]> callback)
     {
-        return new ResponseHandler<TResponse> { Errors = options, Completed = callback }.InvokeTextGuardTextParseLogged;
+        return new ResponseHandler<TResponse> { Options = options, Completed = callback }.InvokeTextGuardTextParseLogged;
     }
 
     private sealed partial class RequestEnumerator
@@ -88,9 +88,9 @@ public static partial class ResponseCallbacks
 
         void IDisposable.Dispose() => ReleaseRequest();
 
-        private void BDDBDDDDDCDDDADDDCCDCCA() => DisposeRequest();
-        private void BBCBDDBAABDDCBBCCAACACB() => DisposeRequest();
-        private void DDADACCDBDABACCBDBADDBB() => DisposeRequest();
+        private void DisposeOnRelease() => DisposeRequest();
+        private void DisposeOnCancel() => DisposeRequest();
+        private void DisposeOnAbort() => DisposeRequest();
     }
 
     private sealed partial class SendRequestIterator
@@ -105,12 +105,12 @@ public static partial class ResponseCallbacks
         internal Dictionary<string, string>.Enumerator DefaultHeaderEnumerator;
         internal Dictionary<string, string>.Enumerator CustomHeaderEnumerator;
 
-        bool IEnumerator.MoveNext() => MoveNext2();
+        bool IEnumerator.MoveNext() => MoveNext();
 
         object IEnumerator.Current => GetCurrent();
 
         object IEnumerator<object>.Current => GetCurrent();
 
-        void IDisposable.Dispose() => Dispose3();
+        void IDisposable.Dispose() => Dispose();
     }
 }
